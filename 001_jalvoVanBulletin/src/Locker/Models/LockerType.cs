@@ -1,0 +1,8 @@
+namespace jalvoVan.Bulletin.Lockers.Models
+{
+    public enum LockerType
+    {
+        Mylocker,
+        SharedLocker
+    }
+}

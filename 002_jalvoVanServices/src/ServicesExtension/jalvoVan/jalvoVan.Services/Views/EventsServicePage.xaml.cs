@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.Services.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EventsServicePage : ContentPage
+    {
+        public EventsServicePage()
+        {
+            InitializeComponent();
+        }
+
+
+    }
+}

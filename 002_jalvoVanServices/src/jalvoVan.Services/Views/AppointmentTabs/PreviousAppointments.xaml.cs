@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.Services.Views.AppointmentTabs
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PreviousAppointments : ContentPage
+    {
+        public PreviousAppointments()
+        {
+            InitializeComponent();
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            (this.BindingContext as ViewModels.AppointmentTabs.PreviousAppointmentsViewModel).GoBackMethod();
+            return true;
+        }
+    }
+}

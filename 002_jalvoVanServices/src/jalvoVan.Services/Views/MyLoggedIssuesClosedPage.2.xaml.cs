@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.Services.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MyLoggedIssuesClosedPage : ContentPage
+    {
+        public MyLoggedIssuesClosedPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using jalvoVan.Services.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.Services.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ServicesHomePage : ContentPage
+    {
+        public ServicesHomePage()
+        {
+            InitializeComponent();
+            BindingContext = new HomePageViewModel(AppRequests.HomePage);
+        }
+    }
+}

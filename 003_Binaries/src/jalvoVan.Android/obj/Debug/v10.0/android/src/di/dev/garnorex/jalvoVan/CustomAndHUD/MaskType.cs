@@ -1,0 +1,9 @@
+namespace jalvoVan.Droid.CustAndHUD
+{
+	public enum MaskType : int
+	{
+		None = 1,
+		Clear,
+		Black
+	}
+}

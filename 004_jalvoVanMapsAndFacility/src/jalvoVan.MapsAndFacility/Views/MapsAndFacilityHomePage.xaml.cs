@@ -1,0 +1,13 @@
+using jalvoVan.MapsAndFacility.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.MapsAndFacility.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MapsAndFacilityHomePage : ContentPage
+	{
+	}
+}

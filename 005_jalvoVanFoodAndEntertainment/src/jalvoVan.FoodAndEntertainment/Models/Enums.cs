@@ -1,0 +1,8 @@
+namespace jalvoVan.FoodAndEntertainment.Models
+{
+    public enum ReminderType
+    {
+        LunchReminder,
+        RestaurantPreferenceReminder
+    }
+}

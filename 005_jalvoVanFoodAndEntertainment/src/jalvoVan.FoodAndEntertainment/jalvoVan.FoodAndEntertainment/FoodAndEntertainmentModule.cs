@@ -1,0 +1,12 @@
+using Prism.Ioc;
+using Prism.Modularity;
+
+namespace jalvoVan.FoodAndEntertainment
+{
+    public partial class FoodAndEntertainmentModule : IModule
+    {
+        public void OnInitialized(IContainerProvider containerProvider)
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Prism.Mvvm;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.ParkAndRide.Views.Commute {
+    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/Commute/CommuteSettingsPage.xaml")]
+    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    public partial class CommuteSettingsPage : global::Xamarin.Forms.ContentPage {
+        object LoadDataTemplate() {
+            var footer = new StackLayout();
+            object footerHeight;
+            if ((Resources != null && Resources.TryGetValue("ListViewFooterHeight", out footerHeight))
+                || (Application.Current != null && Application.Current.Resources.TryGetValue("ListViewFooterHeight", out footerHeight)))
+            {
+                footer.HeightRequest = (double) footerHeight;
+            }
+            return footer;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace jalvoVan.ParkAndRide.Models.MyCar
+{
+    public class CarTypeModel
+    {
+        public string TypeOfCar { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.ParkAndRide.Views.Commute
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CommuteMainPage : ContentPage
+    {
+        public CommuteMainPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

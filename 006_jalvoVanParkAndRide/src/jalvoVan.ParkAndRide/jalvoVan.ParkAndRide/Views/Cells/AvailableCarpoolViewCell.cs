@@ -1,0 +1,14 @@
+using jalvoVan.ParkAndRide.Helpers;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.ParkAndRide.Views.Cells
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AvailableCarpoolViewCell : BaseTemplate
+    {
+        public AvailableCarpoolViewCell()
+        {
+            InitializeComponent();
+        }
+    }
+}

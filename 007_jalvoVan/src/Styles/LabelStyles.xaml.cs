@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.Styles
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LabelStyles : ResourceDictionary
+    {
+        public LabelStyles()
+        {
+            InitializeComponent();
+        }
+    }
+}

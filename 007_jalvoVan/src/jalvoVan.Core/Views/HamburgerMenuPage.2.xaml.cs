@@ -1,0 +1,81 @@
+using jalvoVan.FoodAndEntertainment.Views;
+using jalvoVan.Core.FacilityFeatures;
+using jalvoVan.Views;
+using jalvoVan.Services;
+using Prism.Navigation;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Prism.Services;
+using jalvoVan.Core.Services;
+using jalvoVan.Core.Models;
+using jalvoVan.Core.CustomRenderers;
+using jalvoVan.Views.BinenytTransaction;
+
+namespace jalvoVan.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HamburgerMenuPage : MasterDetailPage
+    {
+
+        public HamburgerMenuPage()
+        {
+            InitializeComponent();
+            try
+            {
+                versionLbl.Text = "v" + JalvovanCore.Instance.ThisAppInstalledVersion;
+
+                var hasUpdate = jalvoVanApplication.Instance.UpdateVersionDataShareCenter.UpdateStatus;
+                if (!hasUpdate)
+                {
+                    var updateViewModel = (this.BindingContext as HamburgerMenuPageViewModel);
+                    updateViewModel.IfhasUpdate = false;
+                }
+            }
+            catch (Exception ex) { }
+        }
+
+        private DataTemplate CreateGroupHeaderTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var cell = new ExtendedViewCellCore
+                {
+                    SelectedBackgroundColor = (Color)FindStaticResource("WhiteColor")
+                };
+
+                var layout = new StackLayout
+                {
+                    Margin = new Thickness(0, 0, 0, 0),
+                    Padding = new Thickness(0, 0, 0, 0),
+                    BackgroundColor = (Color)FindStaticResource("LightBlueColor"),
+                    Orientation = StackOrientation.Vertical,
+                    VerticalOptions = LayoutOptions.StartAndExpand,
+                    HeightRequest = 50,
+                    MinimumHeightRequest = 50
+                };
+
+                var groupLabel = new Label
+                {
+                    Margin = new Thickness(16, 13, 0, 10),
+                    FontFamily = (string)FindStaticResource("IntelRegularFont"),
+                    TextColor = (Color)FindStaticResource("DarkBlackColor"),
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    FontSize = Device.RuntimePlatform == Device.UWP ? 16d : 14d
+                };
+                groupLabel.SetBinding(Label.TextProperty, "GroupName");
+
+                layout.Children.Add(groupLabel);
+                cell.View = layout;
+                return cell;
+            });
+        }
+
+        private object FindStaticResource(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+                return value;
+            return Application.Current.Resources[key];
+        }
+    }
+}

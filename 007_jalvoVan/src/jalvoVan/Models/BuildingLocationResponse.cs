@@ -1,0 +1,6 @@
+namespace jalvoVan.Models
+{
+    public class BuildingLocationResponse : BuildingLocationModel
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using jalvoVan.Core.Helpers;
+using jalvoVan.Core.Resources;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.Views.Cells
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CarTemplateNotRegistered : BaseTemplateCell
+    {
+        public CarTemplateNotRegistered()
+        {
+            InitializeComponent();
+        }
+    }
+}

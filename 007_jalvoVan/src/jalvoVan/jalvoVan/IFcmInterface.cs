@@ -1,0 +1,9 @@
+namespace jalvoVan
+{
+    public interface IFcmInterface
+    {
+        #region Declarations
+        void CallFCM(); 	
+        #endregion
+    }
+}

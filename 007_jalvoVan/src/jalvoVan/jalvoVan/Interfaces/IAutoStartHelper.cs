@@ -1,0 +1,10 @@
+namespace jalvoVan.Interfaces
+{
+    /// <summary>
+    /// Auto start helper.
+    /// </summary>
+    public interface IAutoStartHelper
+    {
+        void SetAutoStart();
+    }
+}

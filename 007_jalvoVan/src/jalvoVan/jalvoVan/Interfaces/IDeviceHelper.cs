@@ -1,0 +1,10 @@
+namespace jalvoVan.Interfaces
+{
+    /// <summary>
+    /// Device helper.
+    /// </summary>
+    public interface IDeviceHelper
+    {
+        void GoToSettingsPage();
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.Core.Views.Cells
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DashboardViewCell : ViewCell
+    {
+        public DashboardViewCell()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+namespace jalvoVan.Core.Views.Cells
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class IncomingViewCell : ViewCell
+    {
+        public IncomingViewCell()
+        {
+	        InitializeComponent();		
+        }
+    }
+}

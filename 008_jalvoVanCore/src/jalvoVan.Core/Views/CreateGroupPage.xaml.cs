@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.Core.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CreateGroupPage : ContentPage
+    {
+        public CreateGroupPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace jalvoVan.Core.Models
+{
+    [ExcludeFromCodeCoverage]
+    public class IntelColleague
+    {
+    }
+}
