@@ -1,0 +1,8 @@
+// Stand-in for Prism.Core: Prism.Navigation.IDestructible.
+namespace Prism.Navigation
+{
+    public interface IDestructible
+    {
+        void Destroy();
+    }
+}
