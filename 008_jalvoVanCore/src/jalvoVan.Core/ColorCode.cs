@@ -34,5 +34,12 @@ namespace jalvoVan.Core
 
         public Color LightVioletColor => Color.FromHex("#6699FF");
 
+        public enum AlertPopupType
+        {
+            Success,
+            Warning,
+            Error
+        }
+
     }
 }

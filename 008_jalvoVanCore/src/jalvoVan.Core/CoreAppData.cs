@@ -343,7 +343,7 @@ namespace jalvoVan.Core
             return await ConvertFileToBytes(file);
         }
 
-        public async Task RemovePopupPageMethod(bool isAnimated)
+        public async Task RemovePopupPageMethod(bool isAnimated = true)
         {
             if (PopupNavigation.Instance.PopupStack.Count > 0)
             {

@@ -797,7 +797,7 @@ namespace jalvoVan.Core.ViewModels
                 MemberList = memberlist
             };
 
-            UpdateMemberResponseData response = await _CoreServices.AddMembers(postmodel);
+            UpdateMemberPost response = await _CoreServices.AddMembers(postmodel);
             if (response.Response.Code == HttpResponseCode.Instance.Success)
             {
                 CoreAppData.RunDashFromBehind = true;

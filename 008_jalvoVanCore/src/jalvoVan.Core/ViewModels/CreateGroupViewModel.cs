@@ -4,7 +4,6 @@ using System;
 using System.Threading.Tasks;
 using jalvoVan.Core.Base.Services;
 using jalvoVan.Core.Resources;
-using Microsoft.AppCenter.Crashes;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

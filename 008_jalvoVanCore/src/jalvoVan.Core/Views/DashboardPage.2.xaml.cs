@@ -5,18 +5,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Skeleton;
 using Xamarin.Forms.Skeleton.Animations;
-using jalvoVan.Abstractions.Models;
 
 namespace jalvoVan.Core.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage
     {
-        public DashboardPage()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             StyleId = "dashboardPage";

@@ -10,15 +10,9 @@ using SkeletonView = Xamarin.Forms.Skeleton.Skeleton;
 
 namespace jalvoVan.Core.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage
     {
         private static readonly Color ShimmerColor = Color.FromHex("#BBBBBB");
-
-        public DashboardPage()
-        {
-            InitializeComponent ();
-        }
 
         private object GetResource(string key)
         {
@@ -28,6 +22,11 @@ namespace jalvoVan.Core.Views
         }
 
         private static bool IsUwp => Device.RuntimePlatform == Device.UWP;
+
+        private object LoadDataTemplate()
+        {
+            return CreateGroupCell();
+        }
 
         private ViewCell CreateGroupCell()
         {

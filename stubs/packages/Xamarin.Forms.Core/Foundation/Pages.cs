@@ -327,6 +327,7 @@ namespace Xamarin.Forms
         T CurrentPage { get; }
     }
 
+    [ContentProperty("Children")]
     public abstract class MultiPage<T> : Page, IPageContainer<T> where T : Page
     {
         readonly ObservableCollection<T> children = new ObservableCollection<T>();

@@ -2,7 +2,7 @@ using System;
 
 namespace jalvoVan.Core.Interfaces
 {
-    public interface IDownload
+    public interface IDownloader
     {
         event EventHandler<DownloadEventArgs> OnFileDownloaded;
         void DownloadFile(string url);

@@ -5,8 +5,6 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using jalvoVan.Core.Authentication;
-using jalvoVan.Core.Customs.Effects;
-using jalvoVan.Core.Utilites;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

@@ -12,7 +12,6 @@ using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Models;
 using jalvoVan.Core.Services;
 using jalvoVan.Core.Resources;
-using jalvoVan.Core.CustomControls;
 
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace jalvoVan.Core.Behaviours
+{
+    public class ValidationGroupBehavior : Behavior<View>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms.Maps;
+
+namespace jalvoVan.Core.Controls
+{
+    public class CustomMap : Map
+    {
+    }
+}

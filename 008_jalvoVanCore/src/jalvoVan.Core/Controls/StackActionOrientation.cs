@@ -1,0 +1,8 @@
+namespace jalvoVan.Core.Controls
+{
+    public enum StackActionOrientation
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,7 @@
+namespace jalvoVan.Core.Interfaces
+{
+    public interface ICloseApplication
+    {
+        void ExitApplication();
+    }
+}

@@ -1,0 +1,7 @@
+namespace jalvoVan.Core.Interfaces
+{
+    public interface ICoreToastMessage
+    {
+        void ShowToast(string message);
+    }
+}

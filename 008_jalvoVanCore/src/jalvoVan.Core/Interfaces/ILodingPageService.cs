@@ -1,0 +1,8 @@
+namespace jalvoVan.Core.Interfaces
+{
+    public interface ILodingPageService
+    {
+        void ShowLoadingPage();
+        void HideLoadingPage();
+    }
+}

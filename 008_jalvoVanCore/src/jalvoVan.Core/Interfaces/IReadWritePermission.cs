@@ -1,0 +1,7 @@
+namespace jalvoVan.Core.Interfaces
+{
+    public interface IReadWritePermission
+    {
+        void AllowReadWritePermission();
+    }
+}

@@ -1,0 +1,8 @@
+namespace jalvoVan.Core.Models
+{
+    public enum StatusResult
+    {
+        NULL,
+        Info
+    }
+}
