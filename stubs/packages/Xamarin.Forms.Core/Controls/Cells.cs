@@ -5,8 +5,6 @@ namespace Xamarin.Forms
 {
     public abstract class Cell : Element
     {
-        public const int DefaultCellHeight = 40;
-
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(Cell), true);
 
         double height = -1;
@@ -24,8 +22,6 @@ namespace Xamarin.Forms
                 OnPropertyChanged();
             }
         }
-
-        public double RenderHeight => Height > 0 ? Height : (Parent as ListView)?.RowHeight > 0 ? ((ListView)Parent).RowHeight : DefaultCellHeight;
 
         public event EventHandler Appearing;
         public event EventHandler Disappearing;

@@ -141,7 +141,6 @@ namespace Xamarin.Forms
         public interface IAbsoluteList<T> : IList<T> where T : View
         {
             void Add(View view, Rectangle bounds, AbsoluteLayoutFlags flags = AbsoluteLayoutFlags.None);
-            void Add(View view, Point position);
         }
 
         sealed class AbsoluteElementCollection : ChildrenList, IAbsoluteList<View>
@@ -152,12 +151,6 @@ namespace Xamarin.Forms
             {
                 SetLayoutBounds(view, bounds);
                 SetLayoutFlags(view, flags);
-                inner.Add(view);
-            }
-
-            public void Add(View view, Point position)
-            {
-                SetLayoutBounds(view, new Rectangle(position.X, position.Y, AutoSize, AutoSize));
                 inner.Add(view);
             }
         }

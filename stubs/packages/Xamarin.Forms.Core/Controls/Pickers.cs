@@ -36,9 +36,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty MaximumTrackColorProperty = BindableProperty.Create(nameof(MaximumTrackColor), typeof(Color), typeof(Slider), Color.Default);
         public static readonly BindableProperty ThumbColorProperty = BindableProperty.Create(nameof(ThumbColor), typeof(Color), typeof(Slider), Color.Default);
 
-        public Slider() { }
-        public Slider(double min, double max, double val) { Minimum = min; Maximum = max; Value = val; }
-
         public double Minimum { get => (double)GetValue(MinimumProperty); set => SetValue(MinimumProperty, value); }
         public double Maximum { get => (double)GetValue(MaximumProperty); set => SetValue(MaximumProperty, value); }
         public double Value { get => (double)GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
