@@ -9,7 +9,6 @@ using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Models;
 using jalvoVan.Core.Resources;
 using jalvoVan.Core.ViewModels;
-using jalvoVan.FoodAndEntertainment.Constants;
 using jalvoVan.FoodAndEntertainment.Models;
 using jalvoVan.FoodAndEntertainment.Popups;
 using jalvoVan.FoodAndEntertainment.Services;

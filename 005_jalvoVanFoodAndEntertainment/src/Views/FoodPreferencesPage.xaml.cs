@@ -12,15 +12,10 @@ using Device = Xamarin.Forms.Device;
 
 namespace jalvoVan.FoodAndEntertainment.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FoodPreferencesPage : ContentPage
     {
         private bool myTimeFromPickerSelected;
         private bool myNotificationTimePickerSelected;
-        public FoodPreferencesPage()
-        {
-            InitializeComponent();
-        }
 
         protected override void OnAppearing()
         {

@@ -6,7 +6,6 @@ using Xamarin.Forms.Skeleton.Animations;
 using jalvoVan.Core;
 using jalvoVan.Core.Resources;
 using jalvoVan.Core.Helpers;
-using jalvoVan.Core.Services.Interfaces;
 using Prism.Navigation;
 using jalvoVan.Core.Controls;
 using jalvoVan.FoodAndEntertainment.ViewModels;
@@ -14,7 +13,6 @@ using jalvoVan.Core.CustomRenderers;
 
 namespace jalvoVan.FoodAndEntertainment.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FoodPreferencesPage : ContentPage
 	{
         private static DataTemplate CreateGroupHeaderTemplate()

@@ -2,7 +2,6 @@ using System;
 using jalvoVan.Core;
 using jalvoVan.Core.CustomException;
 using jalvoVan.FoodAndEntertainment.Models;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -19,7 +18,7 @@ namespace jalvoVan.FoodAndEntertainment.Popups
 
             _reminderType = reminderType;
 
-            if(_reminderType == ReminderType.LunchOrderReminder)
+            if(_reminderType == ReminderType.LunchReminder)
             {
                 deleteBodyLabel.Text = Core.Resources.AppResources.DisableLunchReminderBody;
             }
@@ -35,7 +34,7 @@ namespace jalvoVan.FoodAndEntertainment.Popups
             {
                 if ((sender as Button).ClassId == "1")
                 {
-                    if (_reminderType == ReminderType.LunchOrderReminder)
+                    if (_reminderType == ReminderType.LunchReminder)
                     {
                         MessagingCenter.Send(this, "DisableLunchReminder");
                     }

@@ -436,7 +436,7 @@ namespace jalvoVan.FoodAndEntertainment.Services
         {
             var uriBuilder = new UriBuilder(GlobalSettings.Instance.BaseEndpoint);
 
-            if (reminderType == ReminderType.LunchOrderReminder)
+            if (reminderType == ReminderType.LunchReminder)
             {
                 uriBuilder.Path = InActiveLunchReminderAPI;
             }

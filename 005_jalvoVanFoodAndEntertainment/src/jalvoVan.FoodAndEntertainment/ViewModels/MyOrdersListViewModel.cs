@@ -146,6 +146,8 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 
                 PostFeedbackCommand = new Xamarin.Forms.Command(async (x) => await PostFeedbackAction(x));
                 LikeCommand = new Xamarin.Forms.Command(async (x) => await LikeAction(x));
+                RefreshCommandUpcomingAppointmentsList = new Xamarin.Forms.Command(async () => await OrderListUpcoming());
+                RefreshCommandPreviousAppointmentsList = new Xamarin.Forms.Command(async () => await OrderListPrevious());
                 IsBusy = true;
 
                 Task.WhenAll(OrderListUpcoming(), OrderListPrevious());

@@ -6,11 +6,6 @@ namespace jalvoVan.FoodAndEntertainment.Views
 {
     public partial class FoodAndEntertainmentHomePage : ContentPage
     {
-        public FoodAndEntertainmentHomePage()
-        {
-            InitializeComponent();
-        }
-
         #region Tab Customization View
         object LoadDataTemplate()
         {
@@ -19,7 +14,7 @@ namespace jalvoVan.FoodAndEntertainment.Views
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
                 FontSize = 14,
-                FontFamily = (OnPlatform<string>)Application.Current.Resources["IntelRegularFont"],
+                FontFamily = (string)Application.Current.Resources["IntelRegularFont"],
                 Padding = new Thickness (15,0),
                 HeightRequest =50,
                 StyleId = "TitleLabel"

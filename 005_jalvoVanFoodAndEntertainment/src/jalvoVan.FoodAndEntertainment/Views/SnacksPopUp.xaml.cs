@@ -12,7 +12,6 @@ using jalvoVan.Core.CustomException;
 using jalvoVan.Core.CustomRenderers;
 using jalvoVan.FoodAndEntertainment.Models;
 using System.Collections.ObjectModel;
-using jalvoVan.Core.APIAnalytics;
 
 namespace jalvoVan.FoodAndEntertainment.Views
 {

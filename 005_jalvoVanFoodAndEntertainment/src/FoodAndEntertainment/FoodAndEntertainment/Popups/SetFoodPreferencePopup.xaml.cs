@@ -1,4 +1,3 @@
-using Prism.Events;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Pages;
 using System;

@@ -12,7 +12,7 @@ namespace jalvoVan.FoodAndEntertainment.Views
     {
         private FoodAndEntertainmentHomePage foodHomePage;
         private CollectionView CustomTabsView;
-        private CarouselView Carousal;
+        private Xamarin.Forms.CarouselView Carousal;
         private StackLayout floatingStackLayout;
 
         public FoodAndEntertainmentHomePage()
@@ -62,7 +62,7 @@ namespace jalvoVan.FoodAndEntertainment.Views
             };
             Grid.SetRow(tabsFrame, 0);
 
-            Carousal = new CarouselView
+            Carousal = new Xamarin.Forms.CarouselView
             {
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
                 IsScrollAnimated = true,
@@ -72,7 +72,7 @@ namespace jalvoVan.FoodAndEntertainment.Views
                 ItemTemplate = new DataTemplate(new CategoryPageTemplate { root = this }.LoadDataTemplate)
             };
             Grid.SetRow(Carousal, 1);
-            Carousal.SetBinding(CarouselView.CurrentItemProperty, "CurrentTabVm", BindingMode.TwoWay);
+            Carousal.SetBinding(Xamarin.Forms.CarouselView.CurrentItemProperty, "CurrentTabVm", BindingMode.TwoWay);
             Carousal.CurrentItemChanged += CarouselView_CurrentItemChanged;
             Carousal.SetBinding(ItemsView.ItemsSourceProperty, "CategoriesPageList");
             Carousal.SetValue(Xamarin.Forms.Skeleton.Skeleton.IsParentProperty, true);

@@ -5,18 +5,11 @@ using jalvoVan.FoodAndEntertainment.Models;
 using Xamarin.Essentials;
 using jalvoVan.Core.Models;
 using jalvoVan.FoodAndEntertainment.ViewModels;
-using jalvoVan.Core.Settings;
 
 namespace jalvoVan.FoodAndEntertainment.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FoodAndEntertainmentHomePage : ContentPage
     {
-        public FoodAndEntertainmentHomePage()
-        {
-            InitializeComponent();
-        }
-
         public class DefaultNearbyMerchantTemplate : Xamarin.Forms.DataTemplate
         {
             public DefaultNearbyMerchantTemplate() : base(() =>

@@ -225,7 +225,7 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels.VoucherTabs
             GuestType g;
             Enum.TryParse(who.ToString(), out g);
             SelectedGuestType = g.ToString();
-            if (g == GuestType.Business)
+            if (g == GuestType.BusinessMeeting)
             {
                 SelectedGuestTypeLabel = FoodAndDiningAppData.BusinessGuestLabel;
             }

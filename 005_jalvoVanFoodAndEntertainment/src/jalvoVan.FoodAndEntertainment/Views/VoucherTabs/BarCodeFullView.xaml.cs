@@ -2,7 +2,6 @@ using System;
 using jalvoVan.Core;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Interfaces;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

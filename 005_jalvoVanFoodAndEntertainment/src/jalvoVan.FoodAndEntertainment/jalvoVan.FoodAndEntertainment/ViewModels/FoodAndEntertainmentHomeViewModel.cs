@@ -7,7 +7,6 @@ using System.Windows.Input;
 using Prism.Commands;
 using Prism.Navigation;
 using jalvoVan.Core;
-using jalvoVan.Core.Constants.ServiceConstants;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Models;
 using jalvoVan.Core.ViewModels;
@@ -20,7 +19,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using jalvoVan.Core.Resources;
-using Xamarin.Forms.Extended;
 using System.Globalization;
 
 namespace jalvoVan.FoodAndEntertainment.ViewModels

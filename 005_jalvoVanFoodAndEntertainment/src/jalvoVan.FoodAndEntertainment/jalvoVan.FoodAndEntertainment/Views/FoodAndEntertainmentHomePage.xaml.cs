@@ -1,7 +1,6 @@
 using jalvoVan.Core.Helpers;
 using jalvoVan.Core.Models;
 using jalvoVan.FoodAndEntertainment.ViewModels;
-using jalvoVan.FoodAndEntertainment.Models.Interfaces;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Skeleton;
@@ -11,14 +10,8 @@ using SkeletonView = Xamarin.Forms.Skeleton.Skeleton;
 
 namespace jalvoVan.FoodAndEntertainment.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FoodAndEntertainmentHomePage : ContentPage
     {
-        public FoodAndEntertainmentHomePage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateRestaurantInitialTemplate()
         {
             return new DataTemplate(() =>

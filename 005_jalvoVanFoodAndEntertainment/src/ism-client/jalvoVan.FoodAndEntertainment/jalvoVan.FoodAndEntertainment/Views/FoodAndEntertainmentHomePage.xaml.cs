@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.FoodAndEntertainment.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FoodAndEntertainmentHomePage : ContentPage
     {
         private ViewCell CreateGroupCell()
