@@ -37,6 +37,9 @@ namespace jalvoVan.Backend
             });
             Login.Map(app, store);
             Home.Map(app, store);
+            App.Map(app, store);
+            MapsAndFacility.Map(app, store);
+            FoodAndEntertainment.Map(app, store);
             return app;
         }
 

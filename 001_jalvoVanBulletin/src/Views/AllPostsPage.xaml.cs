@@ -5,20 +5,11 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Bulletin.Views
 {
-    [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AllPostsPage : ContentPage
     {
         async void DataTemplate_Tapped(System.Object sender, System.EventArgs e)
         {
             await Navigation.PopAsync();
-        }
-
-        void TitleTapped(System.Object sender, System.EventArgs e)
-        {
-            var tit = sender as Grid;
-            var it = tit.BindingContext as AllTab;
-            MessagingCenter.Send<ServiceSelected, AllTab>(new ServiceSelected(), "TabSelectedEvent", it);
         }
 
         DataTemplate CreateTabTemplate()

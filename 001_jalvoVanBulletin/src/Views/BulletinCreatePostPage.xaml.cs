@@ -1,7 +1,6 @@
 using jalvoVan.Core;
 using jalvoVan.Core.Controls;
 using jalvoVan.Core.Helpers;
-using jalvoVan.Core.Logger;
 using jalvoVan.Core.Resources;
 using jalvoVan.Core.ViewModels;
 using Newtonsoft.Json;
@@ -10,8 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Bulletin.Views
 {
-    [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BulletinCreatePostPage : CustomContentPage
     {
         private sealed partial class FloorButtonTemplate

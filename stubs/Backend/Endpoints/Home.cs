@@ -138,6 +138,7 @@ namespace jalvoVan.Backend
                 body["isActiveUser"] = user != null && !user.Blocked;
                 body["employeeStatus"] = user != null && !user.Blocked ? 1 : 0;
                 body["employeeType"] = user?.EmployeeType;
+                lock (store.Gate) body["isvalid"] = store.CanOrderFood(user, buildingId, DateTime.Now);
                 body["androidVersion"] = store.AppVersions.Android;
                 body["windowsVersion"] = store.AppVersions.Windows;
                 body["iosVersion"] = store.AppVersions.Ios;

@@ -12,6 +12,7 @@ using jalvoVan.Core.Resources;
 using jalvoVan.Bulletin.Services;
 using jalvoVan.Core.ViewModels;
 using jalvoVan.Core.Constants;
+using CustomException = jalvoVan.Core.CustomException;
 
 namespace jalvoVan.Bulletin.Lockers.ViewModels
 {

@@ -10,7 +10,6 @@ using jalvoVan.Bulletin.Models;
 using jalvoVan.Bulletin.Services;
 using jalvoVan.Bulletin.Views;
 using jalvoVan.Core;
-using jalvoVan.Core.Control;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Resources;
 using jalvoVan.Core.Services;
@@ -524,7 +523,7 @@ namespace jalvoVan.Bulletin.ViewModels
             {
                 SelectedActivePost = data;
                 var popup = new CancelPopUpForPosts(NavigationService);
-                _ = await PopupNavigation.Instance.PushAsync(popup);
+                await PopupNavigation.Instance.PushAsync(popup);
 
             }
         }
@@ -554,7 +553,7 @@ namespace jalvoVan.Bulletin.ViewModels
                         });
 
                         var popup = new Popups.DeletePostPopUp(true);
-                        _ = await PopupNavigation.Instance.PushAsync(popup);
+                        await PopupNavigation.Instance.PushAsync(popup);
 
                     }
 

@@ -1899,7 +1899,7 @@ namespace jalvoVan.Bulletin.ViewModels
             {
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    List<BulletinCategories> categoryTypeList = new List<BulletinCategories>((await _servicesListBulletin.GetBulletinCategoriesAsync()).CategoriesList);
+                    List<BulletinCategories> categoryTypeList = new List<BulletinCategories>((await _servicesListBulletin.GetBulletinCategoriesAsync(string.Empty, string.Empty)).CategoriesList);
 
                     Categories = new List<BulletinCategories>();
                     if (!BulletinAppData.GetInstance.IsPostEdit)
@@ -1935,7 +1935,7 @@ namespace jalvoVan.Bulletin.ViewModels
             {
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    FloorDetailsList floorTypeList = await _servicesListBulletin.GetFloorListasync();
+                    FloorDetailsList floorTypeList = await _servicesListBulletin.GetFloorListasync(string.Empty, string.Empty);
                     if (floorTypeList.FloorList != null)
                     {
                         if (floorTypeList.FloorList.Count > 0)
@@ -1975,7 +1975,7 @@ namespace jalvoVan.Bulletin.ViewModels
             {
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    PublicDisplayData displayTypeList = await _servicesListBulletin.GetPublicDisplays();
+                    PublicDisplayData displayTypeList = await _servicesListBulletin.GetPublicDisplays(string.Empty);
                     if (displayTypeList != null)
                     {
                         if (displayTypeList.PublicDisplays != null)
@@ -2201,7 +2201,7 @@ namespace jalvoVan.Bulletin.ViewModels
                 IsBusy = true;
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    post = await _servicesListBulletin.GetPostDetails(postId.ToString());
+                    post = await _servicesListBulletin.GetPostDetails(postId.ToString(), string.Empty);
                 }
                 else
                 {

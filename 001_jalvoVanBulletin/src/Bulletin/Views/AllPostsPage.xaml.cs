@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using jalvoVan.Bulletin.Converters;
 using jalvoVan.Bulletin.Helper;
-using jalvoVan.Core.Common;
 using jalvoVan.Core.Models;
 using jalvoVan.Core.Resources;
 using Prism.Mvvm;
@@ -130,7 +129,7 @@ namespace jalvoVan.Bulletin.Views
                 SelectionMode = SelectionMode.Single,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal),
-                ItemTemplate = new DataTemplate(LoadCategoryTabTemplate)
+                ItemTemplate = CreateTabTemplate()
             };
             CustomTabsView.SetBinding(ItemsView.ItemsSourceProperty, "CategoriesPageList");
             CustomTabsView.SetBinding(SelectableItemsView.SelectedItemProperty, new Binding("CurrentTabVm", BindingMode.TwoWay));
@@ -144,17 +143,17 @@ namespace jalvoVan.Bulletin.Views
             };
             Grid.SetRow(tabsFrame, 0);
 
-            var postsCarousel = new CarouselView
+            var postsCarousel = new Xamarin.Forms.CarouselView
             {
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
                 IsScrollAnimated = true,
                 IsSwipeEnabled = false,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 Margin = new Thickness(0, 10, 0, 0),
-                ItemTemplate = new DataTemplate(LoadCategoryPostsTemplate)
+                ItemTemplate = new DataTemplate(CreatePostsTemplate)
             };
             Grid.SetRow(postsCarousel, 1);
-            postsCarousel.SetBinding(CarouselView.CurrentItemProperty, new Binding("CurrentTabVm", BindingMode.TwoWay));
+            postsCarousel.SetBinding(Xamarin.Forms.CarouselView.CurrentItemProperty, new Binding("CurrentTabVm", BindingMode.TwoWay));
             postsCarousel.CurrentItemChanged += CarouselView_CurrentItemChanged;
             postsCarousel.SetBinding(ItemsView.ItemsSourceProperty, "CategoriesPageList");
             postsCarousel.SetValue(Skeleton.IsParentProperty, true);
@@ -274,94 +273,6 @@ namespace jalvoVan.Bulletin.Views
                 Margin = margin,
                 FontSize = fontSize
             };
-        }
-
-        private void HandleTabPositionStorage(PostByChannel tab)
-        {
-            if (tab.IsFirstLoad)
-            {
-                if (tab.Page.ListViewState.Any())
-                {
-                    ItemsListView.PositionedItem = tab.Page.ListViewState.FirstOrDefault();
-                    tab.Page.ListViewState.Clear();
-                }
-                tab.IsFirstLoad = false;
-
-            }
-            else
-            {
-                if (tab.Page != null && tab.Page.Posts != null
-                    && tab.Page.Posts.Any())
-                    tab.Page.ListViewState.Add(tab.Page.Posts[ItemsListView.FirstVisibleItemIndex]);
-            }
-        }
-
-        private void CarouselViewSelectedItemChanged()
-        {
-
-            if (ItemsListView.ItemsSource != null)
-            {
-                if (ItemsListView.ItemsSource is IList items)
-                {
-                    foreach (var item in items)
-                    {
-                        if (item is PostByChannel tab)
-                        {
-                            HandleTabPositionStorage(tab);
-
-                            tab.IsActive = tab.Id == ((PostByChannel)CarouselView.CurrentItem).Id;
-                            tab.TabTextColor = tab.IsActive ?
-                                (Application.Current.Resources["PurpleColor"] as Color? ??
-                                Color.Purple) :
-                                (Application.Current.Resources["DarkGreyColor"] as Color? ??
-                                Color.FromHex("37474f"));
-                            tab.TabBackgroundColor = tab.IsActive ?
-                               (Application.Current.Resources["LightGrayColor"] as Color? ??
-                               Color.LightGray) :
-                               (Application.Current.Resources["WhiteColor"] as Color? ??
-                               Color.White);
-
-
-                        }
-                    }
-                    ItemsListView.PositionedItemsSource =
-                        ((PostByChannel)CarouselView.CurrentItem).AllPostsPage.PostsPageList;
-
-                    if (ItemsListView.ItemsSource is IList sourceItems)
-                    {
-                        foreach (var tab in sourceItems)
-                        {
-                            ReInitializedGesturesAmplitudes(tab);
-                        }
-                    }
-                }
-            }
-        }
-
-        private void ReInitializedGesturesAmplitudes(object sender)
-        {
-            if (sender is PostByChannel postByChannel)
-            {
-                if (postByChannel.IsVisible)
-                {
-                    if (Device.RuntimePlatform == Device.UWP)
-                    {
-                        postByChannel.ShowShimmer = true;
-                    }
-
-                    int amplitudesListCount = postByChannel.Amplitudes.Count;
-                    Random rnd = new Random();
-                    int amplitudeIndex = rnd.Next(0, amplitudesListCount);
-                    _ = postByChannel.Amplitudes.Count == amplitudeIndex ? postByChannel.Amplitude = postByChannel.Amplitudes[0] : postByChannel.Amplitude = postByChannel.Amplitudes[amplitudeIndex];
-
-                    postByChannel.Clear = !postByChannel.Clear;
-                }
-            }
-        }
-
-        private void CarouselView_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
-        {
-            CarouselViewSelectedItemChanged();
         }
     }
 }

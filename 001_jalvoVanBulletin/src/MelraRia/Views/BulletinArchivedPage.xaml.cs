@@ -12,8 +12,6 @@ using jalvoVan.Core.Resources;
 
 namespace jalvoVan.Bulletin.Views
 {
-    [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BulletinArchivedPage : ContentPage
     {
         private BulletinArchivedPage ArchivePage;

@@ -4,7 +4,6 @@ using jalvoVan.Core.Constants;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Resources;
 using Xamarin.Forms;
-using jalvoVan.Core.UI;
 namespace jalvoVan.Bulletin.Converters
 {
     public class StringToTextColorConverter : IValueConverter

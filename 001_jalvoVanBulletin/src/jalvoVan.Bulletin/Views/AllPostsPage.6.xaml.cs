@@ -87,7 +87,7 @@ namespace jalvoVan.Bulletin.Views
             };
             floorList.SetBinding(RepeaterView.ItemsSourceProperty, new Binding("BindingContext.Floors", BindingMode.OneWay, source: this));
             floorList.SetBinding(RepeaterView.SelectedItemCommandProperty, new Binding("BindingContext.FloorSelected", source: this));
-            floorList.SetValue(RepeaterView.ItemTemplateProperty, new DataTemplate(CreateFloorItem));
+            floorList.SetValue(RepeaterView.ItemTemplateProperty, CreateFloorButtonTemplate());
             floorsScrollView.Content = floorList;
             floorFilterGrid.Children.Add(floorsScrollView);
 

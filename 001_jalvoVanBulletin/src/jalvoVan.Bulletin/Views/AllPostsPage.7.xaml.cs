@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Bulletin.Views
 {
-    [ExcludeFromCodeCoverage]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AllPostsPage : ContentPage
     {
         private DataTemplate CreateFloorButtonTemplate()

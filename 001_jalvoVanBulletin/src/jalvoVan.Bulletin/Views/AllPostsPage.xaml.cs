@@ -7,15 +7,9 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Bulletin.Views
 {
-    [ExcludeFromCodeCoverage]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AllPostsPage : ContentPage
     {
-        public AllPostsPage()
-        {
-            InitializeComponent();
-        }
-
         protected override void OnAppearing()
         {
             base.OnAppearing();

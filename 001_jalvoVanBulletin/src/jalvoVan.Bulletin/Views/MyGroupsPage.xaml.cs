@@ -13,6 +13,8 @@ namespace jalvoVan.Bulletin.Views
 {
     public partial class MyGroupsPage : ContentPage
     {
+        private MyGroupsPage myGroupss;
+
         public MyGroupsPage() {
             InitializeComponent();
         }
@@ -191,7 +193,7 @@ namespace jalvoVan.Bulletin.Views
                 Orientation = StackOrientation.Horizontal,
                 HeightRequest = 90
             };
-            groupsList.ItemTemplate = new DataTemplate(LoadGroupTemplate);
+            groupsList.ItemTemplate = new DataTemplate(LoadDataTemplate);
             groupsStack.Children.Add(groupsList);
 
             mainStack.Children.Add(groupsStack);

@@ -9,14 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Bulletin.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BulletinMyActivePage : ContentPage
     {
-		public BulletinMyActivePage ()
-		{
-			InitializeComponent ();
-		}
-
         private void InitializeComponent()
         {
             var converters = new ResourceDictionary

@@ -1,5 +1,4 @@
 using jalvoVan.Bulletin.Lockers.ViewModels;
-using jalvoVan.Core.Components;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

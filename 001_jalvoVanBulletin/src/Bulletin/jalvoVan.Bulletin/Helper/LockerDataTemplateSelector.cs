@@ -20,7 +20,7 @@ namespace jalvoVan.Bulletin.Helper
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             var lockerObject = item as LockerMeta;
-            if (lockerObject != null && (int)lockerObject.TypeOfLocker == (int)LockerType.MyLocker)
+            if (lockerObject != null && (int)lockerObject.TypeOfLocker == (int)LockerType.Mylocker)
             {
                 MyLockerTemplate.SetValue(BaseTemplateCell.ParentBindingContextProperty, container.BindingContext);
                 return MyLockerTemplate;

@@ -8,6 +8,8 @@ namespace jalvoVan.Bulletin.Lockers.Views.Cells
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyLockerViewCell : BaseTemplateCell
     {
+        private MyLockerViewCell myLockerCell;
+        private Button shareButton;
 
         public MyLockerViewCell()
         {

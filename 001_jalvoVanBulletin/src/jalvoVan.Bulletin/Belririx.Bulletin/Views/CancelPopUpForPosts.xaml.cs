@@ -3,7 +3,6 @@ using jalvoVan.Core.CustomException;
 using Rg.Plugins.Popup.Pages;
 using jalvoVan.Core;
 using Prism.Navigation;
-using jalvoVan.Core.Services.NavigationService;
 using jalvoVan.Core.Resources;
 using Xamarin.Forms.Xaml;
 

@@ -5,7 +5,6 @@ using System.Globalization;
 using jalvoVan.Core;
 using jalvoVan.Bulletin.ViewModels;
 using jalvoVan.Core.Controls;
-using jalvoVan.Core.CustomEvent;
 using jalvoVan.Core.CustomRenderers;
 using jalvoVan.Core.Resources;
 using Xamarin.Forms;

@@ -13,11 +13,6 @@ namespace jalvoVan.Bulletin.Views
 	{
 		private static readonly Color ShimmerColor = Color.FromHex("#BBBBBB");
 
-		public MyGroupsPage()
-		{
-			InitializeComponent();
-		}
-
 		private object LoadDataTemplate()
 		{
 			bool isUwp = Device.RuntimePlatform == Device.UWP;

@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Skeleton;
 using Xamarin.Forms.Skeleton.Animations;
+using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Bulletin.Views {
 

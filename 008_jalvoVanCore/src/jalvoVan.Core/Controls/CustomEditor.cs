@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace jalvoVan.Core.Controls
+{
+    public class CustomEditor : Editor
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace jalvoVan.Core.CustomRenderers
+{
+    public class PaddingEntry : Entry
+    {
+    }
+}
