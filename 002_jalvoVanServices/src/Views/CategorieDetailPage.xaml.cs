@@ -8,6 +8,7 @@ namespace jalvoVan.Services.Views
         public CategorieDetailPage()
         {
             InitializeComponent();
+            RegisterNames();
 
             Title = AppData.ServiceName;
         }

@@ -6,11 +6,6 @@ namespace jalvoVan.Services.Views
 {
     public partial class DateAndTimeSlotPage : ContentPage
     {
-        public DateAndTimeSlotPage()
-        {
-            InitializeComponent();
-        }
-
         private object CreateSlotDateCell()
         {
             var cell = new ExtendedViewCellCore();

@@ -1,5 +1,4 @@
 using jalvoVan.Core.CustomRenderers;
-using jalvoVan.Services.Helpers.BookAppointmentService;
 using Xamarin.Forms;
 
 namespace jalvoVan.Services.Views
@@ -7,12 +6,6 @@ namespace jalvoVan.Services.Views
     public partial class BookAppointmentPage : ContentPage
     {
         private const string SlotLabelStyleKey = "Font14_label_DarkBlack_regulr";
-
-        public BookAppointmentPage()
-        {
-            InitializeComponent();
-            eventTimeTable.ItemTemplate = CreateTimeSlotTemplate();
-        }
 
         private DataTemplate CreateTimeSlotTemplate()
         {

@@ -1,6 +1,6 @@
 namespace jalvoVan.Services.Views
 {
-    using Services.ViewModels;
+    using jalvoVan.Services.ViewModels;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CategorieDetailPage : ContentPage
     {
         void __InitComponentRuntime()

@@ -211,6 +211,12 @@ namespace jalvoVan.Services.Models
 		public string RequestId { get; set; }
 
         /// <summary>
+        /// Gets or sets the issue type (the service request option it was reported under).
+        /// </summary>
+        [JsonProperty(PropertyName = "issueType")]
+        public int IssueType { get; set; }
+
+        /// <summary>
         /// Gets or sets the height of the request of image.
         /// </summary>
         /// <value>The height of the request of image.</value>

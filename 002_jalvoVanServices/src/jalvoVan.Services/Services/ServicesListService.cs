@@ -2,7 +2,6 @@ using jalvoVan.Core;
 using jalvoVan.Core.Base.Services;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.DateConstants;
-using jalvoVan.Services.Interfaces;
 using jalvoVan.Services.Models;
 using System;
 using System.Threading.Tasks;

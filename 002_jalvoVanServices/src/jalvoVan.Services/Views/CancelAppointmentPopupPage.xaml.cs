@@ -1,9 +1,7 @@
 using System;
 using jalvoVan.Core;
-using jalvoVan.Core.CoolCharm;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Resources;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CategorieDetailPage : ContentPage
     {
         private DataTemplate LoadDataTemplate()
@@ -92,7 +91,7 @@ namespace jalvoVan.Services.Views
                          {
                              new Image
                              {
-                                 Source = new ImageSourceConverter().ConvertFromInvariantString("clock_circular_icon.png") as ImageSource,
+                                 Source = new Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("clock_circular_icon.png") as ImageSource,
                                  VerticalOptions = LayoutOptions.CenterAndExpand,
                                  WidthRequest = Device.RuntimePlatform == (Device.Android) ? 16 : Device.RuntimePlatform == (Device.iOS) ? 16 : (Device.RuntimePlatform == (Device.UWP)) ? 20 : -1,
                                  HeightRequest = Device.RuntimePlatform == (Device.Android) ? 16 : Device.RuntimePlatform == (Device.iOS) ? 16 : (Device.RuntimePlatform == (Device.UWP)) ? 20 : -1

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EventsServicePage : ContentPage
     {
-        public EventsServicePage ()
-        {
-            InitializeComponent ();
-        }
-
         private ExtendedViewCellCore CreateEventCell ()
         {
             var eventImage = new Image

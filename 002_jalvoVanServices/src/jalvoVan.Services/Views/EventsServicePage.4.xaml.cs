@@ -4,18 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EventsServicePage : ContentPage
     {
-        public EventsServicePage()
-        {
-            InitializeComponent();
-            BindingContext = new EventsServiceViewModel();
-
-            NavigationPage.SetHasBackButton(this, false);
-            NavigationPage.SetHasNavigationBar(this, false);
-        }
-
         private static DataTemplate CreateSpacerTemplate()
         {
             return new DataTemplate(() => new StackLayout

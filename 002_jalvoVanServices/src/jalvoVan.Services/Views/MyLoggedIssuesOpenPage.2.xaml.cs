@@ -1,11 +1,8 @@
-using jalvoVan.Services.InterfaceService;
-using jalvoVan.Services.Views.Popups;
 using jalvoVan.Services.ViewModels;
 using Prism.Navigation;
 using System.Net.NetworkInformation;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using jalvoVan.Services.ModelObjects;
 using jalvoVan.Core.Resources;
 using Xamarin.Forms.Skeleton;
 using jalvoVan.Services.Converters;

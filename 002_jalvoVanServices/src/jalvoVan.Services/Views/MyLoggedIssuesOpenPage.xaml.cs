@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyLoggedIssuesOpenPage : ContentPage
     {
         public MyLoggedIssuesOpenPage()

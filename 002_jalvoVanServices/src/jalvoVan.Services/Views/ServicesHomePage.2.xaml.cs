@@ -408,7 +408,7 @@ namespace jalvoVan.Services.Views
             servicesList.Behaviors.Add(itemTappedBehavior);
 
             var serviceTemplate = new DataTemplate();
-            ((IDataTemplate)serviceTemplate).LoadTemplate = new ah
+            ((IDataTemplate)serviceTemplate).LoadTemplate = new ServiceCellTemplate
             {
                 parentValues = new object[]
                 {

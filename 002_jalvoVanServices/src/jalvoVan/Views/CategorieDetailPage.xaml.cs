@@ -11,15 +11,9 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CategorieDetailPage : ContentPage
 	{
         static readonly Color ShimmerColor = Color.FromHex("#BBBBBB");
-
-		public CategorieDetailPage ()
-		{
-			InitializeComponent ();
-		}
 
         void OnTemplateSelected(object sender, SelectedItemChangedEventArgs e)
         {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Xamarin.Forms;
-using jalvoVan.MapsAndFacility.Controls;
 using Prism.Mvvm;
 
 namespace jalvoVan.MapsAndFacility.Models

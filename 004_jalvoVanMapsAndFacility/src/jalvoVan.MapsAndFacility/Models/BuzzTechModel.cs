@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using jalvoVan.MapsAndFacility.Controls;
 using Newtonsoft.Json;
 using Prism.Mvvm;
 using Xamarin.Forms;

@@ -134,7 +134,7 @@ namespace jalvoVan.MapsAndFacility.Services
             {
                 Path = GetFloorwiseFacilitylistApi ?? ""
             };
-            var uri = uriBuilder.ToString() + "?floorno=" + param + "&buildingId=" + CoreAppData.BuildingId;
+            var uri = uriBuilder.ToString() + "?floorno=" + param + "&buildingId=" + MapsAndFacilityAppData.MeetingsBuildingId;
             FacilityDetailsList FloorList;
             try
             {
@@ -175,7 +175,7 @@ namespace jalvoVan.MapsAndFacility.Services
             {
                 Path = GetPersonByFloorListApi ?? ""
             };
-            var uri = uriBuilder.ToString() + "?floorno=" + param + "&buildingId=" + CoreAppData.BuildingId;
+            var uri = uriBuilder.ToString() + "?floorno=" + param + "&buildingId=" + MapsAndFacilityAppData.MeetingsBuildingId;
             PeronDetailsList FloorList;
             try
             {

@@ -610,14 +610,14 @@ namespace jalvoVan.MapsAndFacility.ViewModels
             var assembly = typeof(MapsAndFacilityHomePage).GetTypeInfo().Assembly;
             var htmlSource = new HtmlWebViewSource();
             string htmlfilename;
-            if (CoreAppData.BuildingName == "IR4")
+            if (MapsAndFacilityAppData.MeetingsBuildingName == "IR4")
             {
                 htmlfilename = "jalvoVan.MapsAndFacility.HTML.ir4floor" + 0 + ".html";
             }
             else
             {
                 htmlfilename = "jalvoVan.MapsAndFacility.HTML.ptk1floor" + indexVal + ".html";
-                if (CoreAppData.BuildingName == "IDC9")
+                if (MapsAndFacilityAppData.MeetingsBuildingName == "IDC9")
                 {
                     htmlfilename = "jalvoVan.MapsAndFacility.HTML.idc9floor" + indexVal + ".html";
                 }

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.MapsAndFacility.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MapsAndFacilityHomePage : ContentPage
     {
-        public MapsAndFacilityHomePage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreatePersonCellTemplate()
         {
             return new DataTemplate(() =>

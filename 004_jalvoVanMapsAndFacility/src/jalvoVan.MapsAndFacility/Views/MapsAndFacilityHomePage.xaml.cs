@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.MapsAndFacility.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MapsAndFacilityHomePage : ContentPage
 	{
 	}

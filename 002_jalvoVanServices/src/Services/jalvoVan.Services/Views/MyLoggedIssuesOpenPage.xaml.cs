@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using jalvoVan.Core.CustomRenderers;
-using jalvoVan.Core.Helper;
-using jalvoVan.Services.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.Skeleton;
 using Xamarin.Forms.Skeleton.Animations;
@@ -13,19 +11,11 @@ using AppResources = jalvoVan.Core.Resources.AppResources;
 
 namespace jalvoVan.Services.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MyLoggedIssuesOpenPage : ContentPage
 	{
 		private const string CaptionStyleKey = "Font14_label_Grey";
 		private const string ValueStyleKey = "Font14_label_DarkBlack_regulr";
 		private static readonly Color ShimmerColor = Color.FromHex("#BBBBBB");
-
-		public MyLoggedIssuesOpenPage()
-		{
-			InitializeComponent();
-			if (!(ValidationHelper.CultureInfoHelper.CheckCurrentLanguageDirection()))
-				Content.FlowDirection = FlowDirection.RightToLeft;
-		}
 
 		private ViewCell CreateIssueCell()
 		{

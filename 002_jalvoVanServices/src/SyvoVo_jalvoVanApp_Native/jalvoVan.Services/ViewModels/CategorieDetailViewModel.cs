@@ -15,7 +15,6 @@ using jalvoVan.Services.Views;
 using jalvoVan.Services.Models;
 using jalvoVan.Core;
 using jalvoVan.Core.ViewModels;
-using jalvoVan.Core.ExtensionMethods;
 using jalvoVan.Core.Resources;
 using jalvoVan.Core.Models;
 using jalvoVan.Services.Services;

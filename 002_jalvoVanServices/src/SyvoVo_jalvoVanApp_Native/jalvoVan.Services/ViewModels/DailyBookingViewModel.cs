@@ -1,5 +1,4 @@
 using jalvoVan.Core;
-using jalvoVan.Core.CoreHelpers;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.DateConstants;
 using jalvoVan.Core.Models;

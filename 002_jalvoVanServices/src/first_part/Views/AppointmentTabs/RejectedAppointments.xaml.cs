@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views.AppointmentTabs
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RejectedAppointments : ContentPage
     {
-        public RejectedAppointments()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateInfiniteLoadTemplate()
         {
             return new DataTemplate(CreateInfiniteLoadView);

@@ -14,10 +14,8 @@ using jalvoVan.Services.Services;
 using jalvoVan.Services.Models;
 using jalvoVan.Services.ViewModels;
 using jalvoVan.Core.Resources;
-using Rg.Plugins.Popup.Extensions;
 using jalvoVan.Core;
 using jalvoVan.Core.CustomException;
-using jalvoVan.Core.CustomControl;
 
 namespace jalvoVan.Services.ViewModels
 {
@@ -208,7 +206,7 @@ namespace jalvoVan.Services.ViewModels
                 {
                     DeleteReportIssueModel deleteIssue = new DeleteReportIssueModel();
                     deleteIssue.IssueId = Convert.ToInt32(classId);
-                    var deletedResponse = await _servicesListService.PostDeleteReportIssueAsync(deleteIssue);
+                    var deletedResponse = await _servicesListService.PostDeleteReportIssueAsync(deleteIssue, string.Empty);
                     if (deletedResponse.Response.Message != null && deletedResponse.Response.Message == AppResources.Success)
                     {
                         CoreAppData.GetInstance.InvokeToast(AppResources.IssueDeleted);
@@ -250,7 +248,7 @@ namespace jalvoVan.Services.ViewModels
                         navigationParams.Add("Imagedata", item.IssueImage);
                         navigationParams.Add("IssueEditKey", true);
 
-                        AppData.ServiceOptionsID = int.Parse(tappedButton.ClassId);
+                        AppData.ServiceOptionsID = item.IssueType;
 
                         if (Device.RuntimePlatform == "UWP")
                         {
@@ -291,7 +289,7 @@ namespace jalvoVan.Services.ViewModels
                 LoadPlaceHolderData();
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    var reportissueList = await _servicesListService.GetReportIssueListModelAsync(AppData.UserID, true);
+                    var reportissueList = await _servicesListService.GetReportIssueListModelAsync(AppData.UserID, true, string.Empty);
 
                     if (reportissueList.Response.Message != null && reportissueList.Response.Message == AppResources.Success)
                     {

@@ -21,7 +21,7 @@ namespace jalvoVan.Services.Views
             }
             catch (Exception e)
             {
-                CustomException.AnalyticsSingleton.GetInstance.Analyze(e);
+                Core.CustomException.AnalyticsSingleton.GetInstance.Analyze(e);
             }
         }
         protected override bool OnBackButtonPressed()

@@ -3,21 +3,12 @@ using Xamarin.Essentials;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using jalvoVan.Core.Models.Inspections;
 
-using jalvoVan.Services.ViewModels.Appointments;
-using jalvoVan.Services.ViewModels.Appointments.ApointmentTabs;
 
 namespace jalvoVan.Services.Views.AppointmentTabs
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InCompleteAppointments : ContentPage
     {
-        public InCompleteAppointments()
-        {
-            InitializeComponent();
-        }
-
         // Footer shown while more appointments are being loaded.
         private DataTemplate CreateInfiniteLoadTemplate()
         {

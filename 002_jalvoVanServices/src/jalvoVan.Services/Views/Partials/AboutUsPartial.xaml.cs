@@ -36,7 +36,7 @@ namespace jalvoVan.Services.Views.Partials
                 HeightRequest = 150,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Margin = new Thickness(-16, 0, -16, 8),
-                ItemTemplate = new DataTemplate(new ServiceImageTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = ServiceImageTemplate
             };
             serviceCarousel.SetBinding(CarouselViewControl.ItemsSourceProperty, "ImagePath");
             serviceCarousel.SetBinding(VisualElement.IsVisibleProperty, "IsCarouselView");
@@ -134,7 +134,7 @@ namespace jalvoVan.Services.Views.Partials
                 RowHeight = 24,
                 BackgroundColor = Color.Transparent,
                 Footer = new StackLayout { Orientation = StackOrientation.Horizontal },
-                ItemTemplate = new DataTemplate(new ServiceHourTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = WorkingHoursTemplate
             };
             serviceHourstack.Children.Add(listView);
 
@@ -152,7 +152,7 @@ namespace jalvoVan.Services.Views.Partials
             {
                 IsEnabled = false,
                 SeparatorVisibility = SeparatorVisibility.None,
-                ItemTemplate = new DataTemplate(new EventTimeTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = EventTimeSlotTemplate
             };
             eventStack.Children.Add(eventTimeTable);
 

@@ -1,7 +1,7 @@
 using jalvoVan.Core;
 using jalvoVan.Core.Resources;
 using jalvoVan.Services.Models;
-using jalvoVan.Services.Models.Issues;
+using static jalvoVan.Services.Models.Issues;
 using jalvoVan.Services.Popups;
 using jalvoVan.Services.Services;
 using Prism.Navigation;

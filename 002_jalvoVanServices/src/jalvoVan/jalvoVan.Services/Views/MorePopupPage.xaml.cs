@@ -1,6 +1,5 @@
 using System;
 using Prism.Navigation;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,7 +9,6 @@ using jalvoVan.Core.Resources;
 using jalvoVan.Core;
 using jalvoVan.Core.CustomException;
 using Newtonsoft.Json;
-using jalvoVan.Services.Proxies;
 using jalvoVan.Services.Models;
 
 namespace jalvoVan.Services.Views

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views/MyLoggedIssuesOpenPage.xaml")]
     public partial class MyLoggedIssuesOpenPage : ContentPage {
         [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]

@@ -1,7 +1,5 @@
 using jalvoVan.Core;
 using jalvoVan.Core.CustomException;
-using jalvoVan.Core.Extensions;
-using jalvoVan.Core.IServices;
 using jalvoVan.Core.Resources;
 using jalvoVan.Core.ViewModels;
 using jalvoVan.Services.Models;
@@ -21,7 +19,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static jalvoVan.Core.DateConstants;
+using jalvoVan.Core.DateConstants;
 
 namespace jalvoVan.Services.ViewModels
 {

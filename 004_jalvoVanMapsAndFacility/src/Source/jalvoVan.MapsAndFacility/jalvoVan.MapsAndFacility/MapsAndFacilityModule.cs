@@ -1,3 +1,6 @@
+using jalvoVan.MapsAndFacility.Services;
+using jalvoVan.MapsAndFacility.ViewModels;
+using jalvoVan.MapsAndFacility.Views;
 using Prism.Ioc;
 using Prism.Modularity;
 
@@ -7,6 +10,13 @@ namespace jalvoVan.MapsAndFacility
     {
         public void OnInitialized(IContainerProvider containerProvider)
         {
+        }
+
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.Register<IMapsandFacilityServices, MapsandFacilityServiceList>();
+            containerRegistry.RegisterForNavigation<MapsAndFacilityHomePage, MapsAndFacilityHomeViewModel>();
+            containerRegistry.RegisterForNavigation<FilterPopupPage, FilterViewModel>(NavigationData.FilterPopupPage);
         }
     }
 }

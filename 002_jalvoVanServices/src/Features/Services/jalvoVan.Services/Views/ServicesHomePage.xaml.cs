@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ServicesHomePage : ContentPage
     {
-        public ServicesHomePage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateServiceItemTemplate()
         {
             return new DataTemplate(CreateServiceCell);
@@ -84,16 +78,6 @@ namespace jalvoVan.Services.Views
             cellLayout.Children.Add(cardFrame);
 
             return new ViewCell { View = cellLayout };
-        }
-
-        private object FindTemplateResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            return Application.Current.Resources[key];
         }
     }
 }

@@ -1,8 +1,5 @@
 using jalvoVan.Core;
-using jalvoVan.Core.Base.Contracts.Services;
-using jalvoVan.Core.Base.Contracts.Services.AppHeader;
 using jalvoVan.Core.Services;
-using jalvoVan.Services.Business;
 using jalvoVan.Services.Models;
 using jalvoVan.Services.Services;
 using System;
@@ -15,13 +12,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AppResource = jalvoVan.Core.Resources.AppResources;
 using jalvoVan.Core.Base.Services;
-using jalvoVan.Core.Base.Models.Request;
 using jalvoVan.Core.Models;
-using jalvoVan.Core.Base.Contracts.Services.ProductGroup;
 using Rg.Plugins.Popup.Services;
 using System.Collections.ObjectModel;
 using jalvoVan.Core.CustomException;
-using jalvoVan.Core.Services.PopUp;
 
 namespace jalvoVan.Services.Views.Partials
 {

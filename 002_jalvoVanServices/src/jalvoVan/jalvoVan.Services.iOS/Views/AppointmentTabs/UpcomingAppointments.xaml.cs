@@ -10,28 +10,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views.AppointmentTabs
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UpcomingAppointments : ContentPage
     {
-        public UpcomingAppointments()
-        {
-            try
-            {
-                InitializeComponent();
-            }
-            catch (Exception ex)
-            {
-                System.Diagnostics.Debug.WriteLine(ex.Message);
-            }
-        }
-
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
-
         private static T OnPlatformValue<T>(T android, T iOS, T uwp)
         {
             switch (Device.RuntimePlatform)

@@ -5,17 +5,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using jalvoVan.Services.Models;
 using jalvoVan.Services.Services;
-using jalvoVan.Core.Enums;
 
-using jalvoVan.Core.Services.IServices;
 using jalvoVan.Core.Models;
-using Rg.Plugins.Popup.Extensions;
 using jalvoVan.Services.ViewModels;
 using Prism.Ioc;
 using Prism.Common;
 using Prism.Navigation;
-using jalvoVan.Services.Views.Popups;
-using jalvoVan.Services.Behaviors;
 using Xamarin.Forms.Skeleton;
 using Xamarin.Forms.Skeleton.Animations;
 using jalvoVan.Core.Converters;
@@ -31,43 +26,6 @@ namespace jalvoVan.Services.Views
         #region Private Fields
         private CollectionView CustomTabsView;
         #endregion
-
-        #region Constructors
-        public CategorieDetailPage()
-        {
-            InitializeComponent();
-            this.Disappearing += CategorieDetailPage_Disappearing;
-            this.Appearing += CategorieDetailPage_Appearing;
-        }
-
-        private void CategorieDetailPage_Appearing(object sender, EventArgs e)
-        {
-            base.OnAppearing();
-            CategorieDetailPageModel.OnAppearing();
-        }
-
-        private void CategorieDetailPage_Disappearing(object sender, EventArgs e)
-        {
-            base.OnDisappearing();
-            CategorieDetailPageModel.OnDisappearing();
-        }
-        #endregion
-
-        #region Public Properties
-        public CategoriesDetailPagePageModel CategorieDetailPageModel => BindingContext as CategoriesDetailPagePageModel;
-        #endregion
-
-        private void CarouselView_CurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
-        {
-            if (CategorieDetailPageModel.CategoriesCollection != null && CategorieDetailPageModel.CategoriesCollection.Count > 0)
-            {
-                var x = (CategorieModel)e.CurrentItem;
-                if (x.TabIndex >= 1)
-                    CustomTabsView.SelectedItem = CategorieDetailPageModel.Tabs[x.TabIndex - 1];
-                else
-                    CustomTabsView.SelectedItem = CategorieDetailPageModel.Tabs[0];
-            }
-        }
 
         #region Layout
         private void InitializeComponent()
@@ -102,7 +60,7 @@ namespace jalvoVan.Services.Views
                 SelectionMode = SelectionMode.Single,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal),
-                ItemTemplate = new DataTemplate(LoadTabItem)
+                ItemTemplate = CreateTabItemTemplate()
             };
             CustomTabsView.SetBinding(ItemsView.ItemsSourceProperty, "CategoriesPageList");
             CustomTabsView.SetBinding(SelectableItemsView.SelectedItemProperty, "CurrentTabVm", BindingMode.TwoWay);
@@ -116,7 +74,7 @@ namespace jalvoVan.Services.Views
             };
             Grid.SetRow(tabsFrame, 0);
 
-            var categoriesCarousel = new CarouselView
+            var categoriesCarousel = new Xamarin.Forms.CarouselView
             {
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
                 IsScrollAnimated = true,
@@ -126,7 +84,7 @@ namespace jalvoVan.Services.Views
                 ItemTemplate = new DataTemplate(LoadCategorieItem)
             };
             Grid.SetRow(categoriesCarousel, 1);
-            categoriesCarousel.SetBinding(CarouselView.CurrentItemProperty, "CurrentTabVm", BindingMode.TwoWay);
+            categoriesCarousel.SetBinding(Xamarin.Forms.CarouselView.CurrentItemProperty, "CurrentTabVm", BindingMode.TwoWay);
             categoriesCarousel.CurrentItemChanged += CarouselView_CurrentItemChanged;
             categoriesCarousel.SetBinding(ItemsView.ItemsSourceProperty, "CategoriesPageList");
             categoriesCarousel.SetBinding(Skeleton.IsBusyProperty, "ShowShimmer");
@@ -202,7 +160,7 @@ namespace jalvoVan.Services.Views
                 SeparatorVisibility = SeparatorVisibility.None,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(LoadOfferingCell)
+                ItemTemplate = new DataTemplate(CreateOfferCell)
             };
             offeringsList.SetBinding(ListView.ItemsSourceProperty, "SpecialOfferss");
             var offeringTapped = new Prism.Behaviors.EventToCommandBehavior

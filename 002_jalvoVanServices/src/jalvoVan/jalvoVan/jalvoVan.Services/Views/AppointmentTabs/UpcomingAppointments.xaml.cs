@@ -6,11 +6,6 @@ namespace jalvoVan.Services.Views.AppointmentTabs
 {				
 	public partial class UpcomingAppointments : ContentPage
 	{
-		public UpcomingAppointments ()
-		{
-			InitializeComponent ();
-		}
-
 		private DataTemplate CreateLoadingTemplate ()
 		{
 			return new DataTemplate (() =>

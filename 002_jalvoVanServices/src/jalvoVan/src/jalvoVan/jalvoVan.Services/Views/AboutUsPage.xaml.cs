@@ -1,9 +1,6 @@
 using jalvoVan.Core.Constants;
 using jalvoVan.Services.Models;
-using jalvoVan.Services.Models.Events;
 using jalvoVan.Services.Services;
-using jalvoVan.Services.Services.Analytics;
-using Prism.Events;
 using Prism.Ioc;
 using Xamarin.Forms;
 using static jalvoVan.Services.AppData;

@@ -1,0 +1,13 @@
+namespace jalvoVan.Services.Views
+{
+    public partial class MyLoggedIssuesClosedPage
+    {
+        private MyLoggedIssuesClosedPage ClosedTABpage;
+
+        private sealed partial class aa
+        {
+            internal object[] parentValues;
+            internal MyLoggedIssuesClosedPage root;
+        }
+    }
+}
