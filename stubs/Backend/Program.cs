@@ -40,6 +40,10 @@ namespace jalvoVan.Backend
             App.Map(app, store);
             MapsAndFacility.Map(app, store);
             FoodAndEntertainment.Map(app, store);
+            ParkAndRide.Map(app, store);
+            Bulletin.Map(app, store);
+            Groups.Map(app, store);
+            Services.Map(app, store);
             return app;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the iBemsServices backend: part 007's profile picture and app feedback endpoints (uploadAvatar, saveAppfeedback, getFeedbackType, getAppFeature).
+// Stand-in for the iBemsServices backend: part 007's profile picture and app feedback endpoints (uploadAvatar, saveAppfeedback, getFeedbackType, getAppFeature) and the welcome card.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -20,7 +20,7 @@ namespace jalvoVan.Backend
         const string Api = "/iBemsServices/api/";
 
         // The app posts multipart form data: "data" (its JSON model) and, when a photo was taken or picked, "file".
-        static async Task<(JObject Data, byte[] File)> Multipart(HttpRequest request)
+        internal static async Task<(JObject Data, byte[] File)> Multipart(HttpRequest request)
         {
             var form = await request.ReadFormAsync();
             var data = string.IsNullOrWhiteSpace(form["data"]) ? new JObject() : JObject.Parse(form["data"]);
@@ -36,6 +36,11 @@ namespace jalvoVan.Backend
 
         public static void Map(WebApplication app, Store store)
         {
+            // Home card 14 (welcome): the user's building and campus.
+            store.CardContent[14] = (user, buildingId) => store.FindBuilding(buildingId) is Building b
+                ? JObject.FromObject(new { tData = new[] { new { text = $"Welcome to {b.BuildingName}, {user.FirstName}", text1 = b.TenantName } } })
+                : null;
+
             app.MapPost(Api + "uploadAvatar", async (HttpRequest request) =>
             {
                 var (body, file) = await Multipart(request);
