@@ -9,6 +9,7 @@ namespace jalvoVan.ParkAndRide.Views.Cells
 		
 		public AvailableCarpoolViewCell ()
 		{
+			InitializeComponent();
 		}
 
 		internal object LoadPickupTimeItem ()

@@ -25,6 +25,13 @@ namespace jalvoVan.ParkAndRide.ViewModels
     {
         public readonly IPageDialogService _pageDialogService;
 
+        public BaseCreateViewModel(INavigationService navigationService, Services.IParkAndRideServices parkAndRideServices, IPageDialogService pageDialogService) : base(navigationService)
+        {
+            _pageDialogService = pageDialogService;
+            DaysList = new ObservableCollection<DaysModel>();
+            Init();
+        }
+
         #region Private Varaible
         string _commutetitle;
         string _timeHomeLabel { get; set; }

@@ -4,13 +4,10 @@ using Newtonsoft.Json.Linq;
 
 namespace jalvoVan.Backend
 {
-    public class ChatRidePassenger { public int PassengerRideId; public string Wwid, Status = "Accepted"; }
-    public class ChatRide { public int DriverRideId; public string DriverWwid, Status = "Started"; public List<ChatRidePassenger> Passengers = new(); }
     public class ChatNotification { public int GroupId, RideId; public string GroupName, Message, From, To; public DateTime Sent; }
 
     public partial class Store
     {
-        public List<ChatRide> ChatRides = new();
         [JsonIgnore] public readonly List<ChatNotification> ChatNotifications = new();
         [JsonIgnore] public readonly Dictionary<string, byte[]> GroupImages = new(StringComparer.OrdinalIgnoreCase);
 
@@ -21,6 +18,9 @@ namespace jalvoVan.Backend
             groupName = g.GroupName, groupAdmin = g.GroupAdmin, groupId = g.GroupId, groupImage = g.GroupImage,
             memberList = g.Members.Select(m => store.FindUser(m)).Where(u => u != null).Select(u => new { wwid = u.Wwid, name = u.DisplayName, memberImg = u.UserImage ?? "" })
         });
+
+        // A carpool ride's chat: its driver and the passengers who haven't cancelled.
+        public List<string> RidersOf(CarpoolRide ride) => ride.Passengers.Where(p => p.Status != "Cancelled").Select(p => p.PassengerWwid).Prepend(ride.DriverWwid).ToList();
 
         // Who may be added to a chat group: active employees (no guests, no blocked users).
         public bool CanChat(User u) => u != null && !u.Blocked && !IsGuestUser(u);
@@ -51,8 +51,6 @@ namespace jalvoVan.Backend
 
         public static void Map(WebApplication app, Store store)
         {
-            JsonConvert.PopulateObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Groups.json")), store, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
-
             app.MapGet("/iBemsServices/groupImages/{name}", (string name) =>
             {
                 lock (store.Gate) return store.GroupImages.TryGetValue(name, out var bytes) ? Results.File(bytes, "image/png") : Results.NotFound();
@@ -191,15 +189,15 @@ namespace jalvoVan.Backend
                 var body = await Store.Body(request);
                 lock (store.Gate)
                 {
-                    var ride = store.ChatRides.FirstOrDefault(r => r.DriverRideId == body.Int("id"));
+                    var ride = store.CarpoolRides.FirstOrDefault(r => r.Id == body.Int("id"));
                     if (ride == null) return Store.Reply(new { code = 404, message = "Ride not found", data = new object[0], id = body.Int("id") });
-                    object Row(string wwid, bool driver, ChatRidePassenger p) => new
+                    object Row(string wwid, CarpoolPassengerRide p) => new
                     {
-                        rideAsDriver = driver ? 1 : 0, userImage = store.FindUser(wwid)?.UserImage ?? "", name = store.FindUser(wwid)?.DisplayName ?? wwid, wwid,
-                        driverRideId = ride.DriverRideId, driverRideStatus = ride.Status, PassengerRideId = p?.PassengerRideId ?? 0, passengerRideStatus = p?.Status ?? ""
+                        rideAsDriver = p == null ? 1 : 0, userImage = store.FindUser(wwid)?.UserImage ?? "", name = store.NameOf(wwid), wwid,
+                        driverRideId = ride.Id, driverRideStatus = ride.Status, PassengerRideId = p?.Id ?? 0, passengerRideStatus = p?.Status ?? ""
                     };
-                    var rows = ride.Passengers.Select(p => Row(p.Wwid, false, p)).Prepend(Row(ride.DriverWwid, true, null)).ToList();
-                    return Store.Reply(new { code = 200, message = "Success", data = rows, id = ride.DriverRideId });
+                    var rows = ride.Passengers.Where(p => p.Status != "Cancelled").Select(p => Row(p.PassengerWwid, p)).Prepend(Row(ride.DriverWwid, null)).ToList();
+                    return Store.Reply(new { code = 200, message = "Success", data = rows, id = ride.Id });
                 }
             });
 
@@ -209,12 +207,12 @@ namespace jalvoVan.Backend
                 var from = body.Str("wwid");
                 lock (store.Gate)
                 {
-                    var ride = store.ChatRides.FirstOrDefault(r => r.DriverRideId == body.Int("id"));
-                    var riders = ride == null ? new List<string>() : ride.Passengers.Select(p => p.Wwid).Prepend(ride.DriverWwid).ToList();
+                    var ride = store.CarpoolRides.FirstOrDefault(r => r.Id == body.Int("id"));
+                    var riders = ride == null ? new List<string>() : store.RidersOf(ride);
                     string error = ride == null ? "Ride not found" : !riders.Contains(from) ? "Not in the ride" : string.IsNullOrWhiteSpace(body.Str("message")) ? "Empty message" : null;
                     body["code"] = ride == null ? 404 : error == null ? 200 : 400;
                     if (error != null) body["message"] = error;
-                    else store.ChatNotifications.AddRange(riders.Where(w => w != from).Select(w => new ChatNotification { RideId = ride.DriverRideId, Message = body.Str("message"), From = from, To = w, Sent = DateTime.UtcNow }));
+                    else store.ChatNotifications.AddRange(riders.Where(w => w != from).Select(w => new ChatNotification { RideId = ride.Id, Message = body.Str("message"), From = from, To = w, Sent = DateTime.UtcNow }));
                     body["data"] = new JArray();
                     return Store.Reply(body);
                 }

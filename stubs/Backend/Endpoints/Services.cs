@@ -419,7 +419,7 @@ namespace jalvoVan.Backend
                 }
             });
 
-            // Free slots of a service (eventType empty) or sessions of an event, each day from fromDate to toDate. A held slot has isSlotAvailable 0.
+            // Free slots of a service (eventType empty) or sessions of an event, each day from fromDate to toDate. A held slot has isSlotAvailable 0, except an event session the user holds (shown as booked).
             app.MapGet(Api + "availableSlots", (string vendorServiceId = null, string wwid = null, string fromDate = null, string toDate = null, string eventType = null, string currentTime = null) =>
             {
                 var now = Now(currentTime);
@@ -434,8 +434,8 @@ namespace jalvoVan.Backend
                     {
                         var closed = store.ClosedDay(vendor.BuildingId, day);
                         var slots = store.SlotsOf(vendorServiceId, day).Select(s => (s.Number, s.Start, s.End, s.Session,
-                            Free: s.Start > now && store.Bookings(vendorServiceId, s.Start) < store.SlotCapacity(s.Session)
-                                && (s.Session == null || !store.SvcAppointments.Any(a => Store.Holds(a) && a.Wwid == wwid && a.VendorServiceId == vendorServiceId && a.Start == s.Start)))).ToList();
+                            Free: s.Start > now && (store.Bookings(vendorServiceId, s.Start) < store.SlotCapacity(s.Session)
+                                || s.Session != null && store.SvcAppointments.Any(a => Store.Holds(a) && a.Wwid == wwid && a.VendorServiceId == vendorServiceId && a.Start == s.Start)))).ToList();
                         var json = JObject.FromObject(new
                         {
                             weekDay = day.DayOfWeek.ToString(), slotDate = day.ToString("yyyy-MM-dd", Invariant),

@@ -1,7 +1,6 @@
 using jalvoVan.Core;
 using jalvoVan.Core.Controls;
 using jalvoVan.Core.CustomRenderers;
-using jalvoVan.ParkAndRide.CustomControls;
 using jalvoVan.ParkAndRide.ViewModels.Carpool;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.Carpool
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CreatePassenger : CustomContentPage
     {
         private DataTemplate CreateDayTemplate()

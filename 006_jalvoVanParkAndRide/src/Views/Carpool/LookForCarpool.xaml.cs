@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.Carpool
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LookForCarpool : ContentPage
     {
-        public LookForCarpool()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate ListFooterTemplate => new DataTemplate(() => new StackLayout
         {
             HeightRequest = (double)FindResource("ListViewFooterHeight")

@@ -5,7 +5,6 @@ using jalvoVan.ParkAndRide.ViewModels.Carpool;
 
 namespace jalvoVan.ParkAndRide.Views.Carpool
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RideOffersPage : ContentPage
     {
         private DataTemplate CreateListFooterTemplate()

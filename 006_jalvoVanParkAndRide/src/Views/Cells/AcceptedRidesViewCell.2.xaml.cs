@@ -299,8 +299,7 @@ namespace jalvoVan.ParkAndRide.Views.Cells
             rejectReasons.SetValue(FlexLayout.JustifyContentProperty, FlexJustify.Start);
             rejectReasons.SetValue(FlexLayout.AlignItemsProperty, FlexAlignItems.Start);
             rejectReasons.SetBinding(FlexRepeater.ItemsSourceProperty, new Binding("RejectReasonDetails", BindingMode.TwoWay));
-            var rejectReasonTemplateLoader = new RejectReasonTemplate { root = this };
-            rejectReasons.SetValue(FlexRepeater.ItemTemplateProperty, new DataTemplate(rejectReasonTemplateLoader.LoadDataTemplate));
+            rejectReasons.SetValue(FlexRepeater.ItemTemplateProperty, new DataTemplate(LoadDataTemplate));
             rejectPanel.Children.Add(rejectReasons);
 
             content.Children.Add(rejectPanel);

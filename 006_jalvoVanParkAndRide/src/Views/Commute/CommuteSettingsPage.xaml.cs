@@ -148,16 +148,13 @@ namespace jalvoVan.ParkAndRide.Views.Commute
                 ((IMarkupExtension<BaseAnimation>)new DefaultAnimationExtension { Source = AnimationTypes.Beat }).ProvideValue(null));
             CommuteListView.SetValue(Skeleton.BackgroundColorProperty, Color.White);
 
-            var itemTemplateLoader = new CommuteItemTemplateLoader();
+            var itemTemplateLoader = new CommuteItemTemplate();
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, CommuteListView, contentLayout, rootLayout, this };
             itemTemplateLoader.root = this;
             CommuteListView.ItemTemplate = itemTemplate;
 
-            var footerTemplateLoader = new CommuteFooterTemplateLoader();
-            var footerTemplate = new DataTemplate(footerTemplateLoader.LoadDataTemplate);
-            footerTemplateLoader.parentValues = new object[] { footerTemplate, CommuteListView, contentLayout, rootLayout, this };
-            footerTemplateLoader.root = this;
+            var footerTemplate = new DataTemplate(LoadDataTemplate);
             CommuteListView.FooterTemplate = footerTemplate;
 
             contentLayout.Children.Add(CommuteListView);

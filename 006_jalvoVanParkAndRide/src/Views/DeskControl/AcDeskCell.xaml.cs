@@ -41,7 +41,7 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl
             EnvironmentViewModel vm = ParentBindingContext as EnvironmentViewModel;
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await vm.DeleteFavDeskAction(desk, vm);
+                await vm.DeleteFavDeskAction(desk, vm, null);
             });
         }
 

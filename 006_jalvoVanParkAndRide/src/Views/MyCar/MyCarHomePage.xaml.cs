@@ -1,7 +1,6 @@
 using jalvoVan.Core.Resources;
 using jalvoVan.ParkAndRide.Converters;
 using jalvoVan.ParkAndRide.ViewModels.MyCar;
-using Prism.AppModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Skeleton;
 using Xamarin.Forms.Skeleton.Animations;
@@ -11,7 +10,7 @@ namespace jalvoVan.ParkAndRide.Views.MyCar
 {
     public partial class MyCarHomePage : ContentPage
     {
-        MyCarPageViewModel _viewModel;
+        MyCarHomePageViewModel _viewModel;
 
         MyCarHomePage MyCarPage;
         Frame CarMainView;
@@ -22,7 +21,7 @@ namespace jalvoVan.ParkAndRide.Views.MyCar
         public MyCarHomePage()
         {
             InitializeComponent();
-            _viewModel = (MyCarPageViewModel)BindingContext;
+            _viewModel = (MyCarHomePageViewModel)BindingContext;
         }
 
         protected override void OnDisappearing()
@@ -163,12 +162,7 @@ namespace jalvoVan.ParkAndRide.Views.MyCar
             var animation = ((IMarkupExtension<BaseAnimation>)new DefaultAnimationExtension { Source = AnimationTypes.Fade }).ProvideValue(null);
             list.SetValue(Skeleton.AnimationProperty, animation);
 
-            var carItemTemplate = new CarItemTemplate
-            {
-                parentValues = new object[] { list, stackLayoutForToast, carListGrid, mainGrid, rootLayout, this },
-                root = this
-            };
-            list.ItemTemplate = new DataTemplate(carItemTemplate.LoadDataTemplate);
+            list.ItemTemplate = new DataTemplate(CreateCarCell);
 
             list.Footer = new StackLayout
             {

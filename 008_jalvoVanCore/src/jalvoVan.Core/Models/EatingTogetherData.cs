@@ -267,7 +267,6 @@ namespace jalvoVan.Core.Models
                 {
                     _GroupNameWithCount = value;
                     OnPropertyChanged(nameof(GroupNameWithCount));
-                    RaisePropertyChanged("GroupMembersCount");
                 }
             }
         }

@@ -55,7 +55,7 @@ namespace jalvoVan.Core.Models
             }
         }
 
-        [JsonProperty(PropertyName = "displayName ")]
+        [JsonProperty(PropertyName = "displayName")]
         string _displayName
         {
             get => _displayNameValue;
@@ -95,7 +95,6 @@ namespace jalvoVan.Core.Models
                 if (!string.Equals(DisplayName, value, StringComparison.Ordinal))
                 {
                     _displayName = value;
-                    RaisePropertyChanged("DispName");
                     OnPropertyChanged(nameof(DisplayName));
                 }
             }

@@ -122,7 +122,7 @@ namespace jalvoVan.Core.ViewModels
 
         ~GroupChatViewModel()
         {
-            PubnubClient.Unsubscribe<string>()
+            PubnubClient?.Unsubscribe<string>()
                                 .Channels(new string[]{
                         MyChannel
                     })

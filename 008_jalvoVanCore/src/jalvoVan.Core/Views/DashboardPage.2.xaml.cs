@@ -126,7 +126,7 @@ namespace jalvoVan.Core.Views
             groupsListView.SetBinding(ListView.IsRefreshingProperty, "IsRefreshingUpcomingList", BindingMode.TwoWay);
             groupsListView.SetBinding(ListView.RefreshCommandProperty, "ListRefreshCommand");
             groupsListView.SetValue(Skeleton.IsParentProperty, true);
-            groupsListView.SetBinding(Skeleton.IsBusyProperty, "ShowShimmer");
+            groupsListView.SetBinding(Skeleton.IsBusyProperty, "IsBusy");
             groupsListView.SetValue(Skeleton.AnimationProperty,
                 ((IMarkupExtension<BaseAnimation>)new DefaultAnimationExtension { Source = AnimationTypes.Fade }).ProvideValue(null));
 

@@ -9,17 +9,13 @@ using jalvoVan.Core.DateConstants;
 using jalvoVan.Core.Models;
 using jalvoVan.Core.Popups;
 using jalvoVan.Core.Resources;
-using jalvoVan.Core.DependencyService;
 using jalvoVan.Core.Helpers;
 using jalvoVan.ParkAndRide.Models.Carpool;
-using jalvoVan.ParkAndRide.Models.ParkingSpot;
-using jalvoVan.ParkAndRide.ViewModels.ParkingSpot;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using jalvoVan.Core.Popups.EnumFile;
 using jalvoVan.ParkAndRide.Models;
 using jalvoVan.ParkAndRide.Services;
 

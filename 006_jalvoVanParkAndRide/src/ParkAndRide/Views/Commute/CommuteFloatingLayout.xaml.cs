@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core;
 using Xamarin.Forms.Internals;
-using jalvoVan.Core.Data;
 
 namespace jalvoVan.ParkAndRide.Views.Commute
 {

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.Cells
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OpenRidesViewCell : Helpers.BaseTemplate
 	{
 		private View CreateRejectReasonItem()

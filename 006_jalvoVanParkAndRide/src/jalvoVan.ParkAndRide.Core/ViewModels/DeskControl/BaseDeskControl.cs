@@ -4,10 +4,8 @@ namespace jalvoVan.ParkAndRide.ViewModels.DeskControl
     using jalvoVan.Core.Models;
     using jalvoVan.Core.Resources;
     using jalvoVan.Core.ViewModels;
-    using jalvoVan.ParkAndRide.Enums.Common;
     using jalvoVan.ParkAndRide.Models.DeskControl;
     using jalvoVan.ParkAndRide.Services;
-    using jalvoVan.ParkAndRide.Services.Common;
     using jalvoVan.ParkAndRide.Views;
     using jalvoVan.ParkAndRide.Views.DeskControl;
     using jalvoVan.Services;
@@ -20,6 +18,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.DeskControl
     using System.Threading.Tasks;
     using Xamarin.Essentials;
     using Xamarin.Forms;
+    using CustomException = jalvoVan.Core.CustomException;
     public class BaseDeskControl : ViewModelBase
     {
         /// <summary>

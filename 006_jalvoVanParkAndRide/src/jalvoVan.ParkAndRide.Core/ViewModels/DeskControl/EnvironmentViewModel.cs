@@ -1,7 +1,6 @@
 namespace jalvoVan.ParkAndRide.ViewModels.DeskControl
 {
     using jalvoVan.Core;
-    using jalvoVan.ParkAndRide.Enums.Common;
     using jalvoVan.ParkAndRide.Models.DeskControl;
     using jalvoVan.ParkAndRide.Services;
     using Prism.Commands;
@@ -9,6 +8,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.DeskControl
     using System;
     using System.Threading.Tasks;
     using Xamarin.Essentials;
+    using CustomException = jalvoVan.Core.CustomException;
 
     public class EnvironmentViewModel : BaseDeskControl
     {

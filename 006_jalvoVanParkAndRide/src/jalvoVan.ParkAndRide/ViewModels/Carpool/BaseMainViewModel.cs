@@ -2047,13 +2047,14 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
 
                 if (rideAsDriver == 0 && typeOfRide != AppResources.Open && typeOfRide != AppResources.Current)
                 {
-                    var UpdatePassengerStatus = this.UpdatePassengerStatus(string.Empty, id, rideStatus);
+                    var UpdatePassengerStatus = this.UpdatePassengerStatus(rideStatus, id, reason);
                     if (!UpdatePassengerStatus.Result)
                     {
                         //If cancel request didn't work
                         CoreAppData.GetInstance.InvokeToast(AppResources.Ridecannotbecancelled);
-                        return true;
+                        return false;
                     }
+                    return true;
                 }
                 else
                 {

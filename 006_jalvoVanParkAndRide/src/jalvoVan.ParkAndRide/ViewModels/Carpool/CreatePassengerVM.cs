@@ -11,7 +11,6 @@ using jalvoVan.Core.Resources;
 using jalvoVan.Core.Services;
 using jalvoVan.ParkAndRide.Models.Carpool;
 using jalvoVan.ParkAndRide.Models.Commute;
-using jalvoVan.ParkAndRide.Models.Recurring;
 using jalvoVan.ParkAndRide.Popups;
 using jalvoVan.ParkAndRide.Services;
 using jalvoVan.ParkAndRide.Views.Carpool;

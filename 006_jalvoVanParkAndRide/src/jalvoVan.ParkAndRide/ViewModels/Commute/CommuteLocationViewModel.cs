@@ -308,7 +308,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
             try
             {
                 var cancel = new CancellationTokenSource(TimeSpan.FromMinutes(2)).Token;
-                using (var request = new HttpRequestMessage(HttpMethod.Get, $"https://maps.googleapis.com/maps/api/place/details/json?key=YOUR_GOOGLE_MAPS_API_KEY&placeid={WebUtility.UrlEncode(SelectedLocation.PlaceID)}&components=country:il"))
+                using (var request = new HttpRequestMessage(HttpMethod.Get, $"{ParkAndRideAppData.GetInstance.GoogleMapsBaseAddress}maps/api/place/details/json?key={ParkAndRideAppData.GetInstance.GoogleMapsApiKey}&placeid={WebUtility.UrlEncode(SelectedLocation.PlaceID)}&components=country:il"))
                 {
                     using (var message = await HttpClientInstance.SendAsync(request, HttpCompletionOption.ResponseContentRead, cancel).ConfigureAwait(true))
                     {

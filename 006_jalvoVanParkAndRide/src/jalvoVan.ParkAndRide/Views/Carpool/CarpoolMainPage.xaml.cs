@@ -5,7 +5,6 @@ using jalvoVan.Core.Popups;
 using jalvoVan.Core.Resources;
 using jalvoVan.ParkAndRide.Models.Carpool;
 using jalvoVan.ParkAndRide.ViewModels.Carpool;
-using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;

@@ -1,19 +1,9 @@
 using jalvoVan.ParkAndRide.ViewModels.Commute;
-using jalvoVan.Core.ViewModels.Login;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
-using jalvoVan.ParkAndRide.Views.Vehicle;
-using jalvoVan.ParkAndRide.ViewModels.Base;
-using jalvoVan.ParkAndRide.ViewModels.Vehicle;
-using jalvoVan.ParkAndRide.Views.TNGServices;
-using jalvoVan.ParkAndRide.ViewModels.Services;
 
-using jalvoVan.ParkAndRide.ViewModels.Account;
 using jalvoVan.ParkAndRide.Models;
-using jalvoVan.Core.ViewModels.Shared;
-using jalvoVan.Core.DTOs.Common.UserAccount;
-using jalvoVan.Core.DTOs.Common.ParkAndRide.Parking.BarrierStatus;
 using Xamarin.Essentials;
 using jalvoVan.Core.Controls;
 using jalvoVan.Core.CustomRenderers;
@@ -22,15 +12,9 @@ using Xamarin.Forms.Skeleton.Animations;
 
 namespace jalvoVan.ParkAndRide.Views.Commute
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommuteMainPage : ContentPage
     {
         private static readonly Color ShimmerColor = Color.FromHex("#BBBBBB");
-
-        public CommuteMainPage()
-        {
-            InitializeComponent();
-        }
 
         private ViewCell CreateCommuteOptionCell()
         {
@@ -138,7 +122,7 @@ namespace jalvoVan.ParkAndRide.Views.Commute
             var travelDetailsRepeater = new RepeaterView
             {
                 Orientation = StackOrientation.Horizontal,
-                ItemTemplate = new DataTemplate(CreateTravelDetailItem)
+                ItemTemplate = new DataTemplate(LoadStepTemplate)
             };
             travelDetailsRepeater.SetBinding(RepeaterView.ItemsSourceProperty, "TravelDetailsData", BindingMode.TwoWay);
 
@@ -179,13 +163,6 @@ namespace jalvoVan.ParkAndRide.Views.Commute
         {
             IMarkupExtension<BaseAnimation> animation = new DefaultAnimationExtension { Source = AnimationTypes.Fade };
             return animation.ProvideValue(null);
-        }
-
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
     }
 }

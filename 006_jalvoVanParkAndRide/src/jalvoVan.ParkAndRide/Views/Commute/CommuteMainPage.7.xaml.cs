@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.Commute
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommuteMainPage : ContentPage
     {
-        public CommuteMainPage()
-        {
-            InitializeComponent();
-        }
-
         View LoadStepTemplate()
         {
             var stepImage = new Image

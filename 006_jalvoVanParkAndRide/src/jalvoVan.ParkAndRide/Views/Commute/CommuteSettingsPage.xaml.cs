@@ -5,13 +5,11 @@ using Xamarin.Forms.Skeleton;
 using Xamarin.Forms.Skeleton.Animations;
 using Xamarin.Forms.Xaml;
 
-using jalvoVan.Core.BindingModels;
 using jalvoVan.Core.CustomRenderers;
 using jalvoVan.Core.Resources;
 
 namespace jalvoVan.ParkAndRide.Views.Commute
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommuteSettingsPage : ContentPage
     {
         public CommuteSettingsPage()

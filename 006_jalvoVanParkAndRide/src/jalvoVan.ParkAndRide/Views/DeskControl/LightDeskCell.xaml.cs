@@ -19,7 +19,6 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl
 
         public event EventHandler<int> DeskDeleted;
         public event EventHandler<int> DeskEditted;
-        public LightDeskCell() => InitializeComponent();
 
         void InitializeComponent()
         {
@@ -30,7 +29,7 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl
             uwpLabelStyle.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = AppResource("DarkBlackColor") });
             uwpLabelStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = AppResource("IntelBoldFont") });
 
-            var buttonTemplate = new DataTemplate(LoadButtonTemplate);
+            var buttonTemplate = CreateLightButtonTemplate();
 
             var frame = new Frame
             {
@@ -279,40 +278,6 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl
                 Content = repeater
             });
             return section;
-        }
-
-        void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            if (ViewModel.IsExpanded)
-                ViewModel.Collapse();
-            else
-                ViewModel.Expand();
-        }
-
-        void del_Clicked(object sender, EventArgs e)
-        {
-            if (DeskDeleted != null)
-                DeskDeleted(ViewModel, ((Button)sender).TabIndex);
-        }
-
-        void edit_Clicked(object sender, EventArgs e)
-        {
-            if (DeskEditted != null)
-                DeskEditted(ViewModel, ((Button)sender).TabIndex);
-        }
-
-        void lightLevelSlider_DragCompleted(object sender, EventArgs e)
-        {
-            var slider = sender as Slider;
-            if (slider?.Value > -1)
-                ViewModel.UpdateLightLevelOrColor(ControlCommands.LightLevel, (int)slider?.Value);
-        }
-
-        void lightColorSlider_DragCompleted(object sender, EventArgs e)
-        {
-            var slider = sender as Slider;
-            if (slider?.Value > -1)
-                ViewModel.UpdateLightLevelOrColor(ControlCommands.LightColor, (int)slider?.Value);
         }
     }
 }

@@ -7,7 +7,6 @@ using Rg.Plugins.Popup.Pages;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Xamarin.Forms.Xaml.Internals;
 
 namespace jalvoVan.ParkAndRide.Views.DeskControl {
     [XamlFilePath("Views/DeskControl/DeskPicker.xaml")]

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.Commute {
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/Commute/CommuteSettingsPage.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class CommuteSettingsPage : global::Xamarin.Forms.ContentPage {
         object LoadDataTemplate() {
             var footer = new StackLayout();

@@ -108,8 +108,8 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
                 HasUnevenRows = true,
                 SeparatorVisibility = SeparatorVisibility.None,
                 BackgroundColor = Color.Transparent,
-                ItemTemplate = new DataTemplate(LoadRideTemplate),
-                FooterTemplate = new DataTemplate(LoadFooterTemplate)
+                ItemTemplate = new DataTemplate(new el { parentValues = new object[] { this } }.LoadDataTemplate),
+                FooterTemplate = CreateListViewFooterTemplate()
             };
             RideListView.SetBinding(ListView.ItemsSourceProperty, new Binding("RideOffers", BindingMode.TwoWay));
             RideListView.SetBinding(ListView.FooterProperty, new Binding("."));

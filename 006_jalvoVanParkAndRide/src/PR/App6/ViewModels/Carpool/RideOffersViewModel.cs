@@ -17,7 +17,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using jalvoVan.ParkAndRide.ViewModels.Booking;
 using static jalvoVan.ParkAndRide.Helper;
 using Connectivity = Xamarin.Essentials.Connectivity;
 using NetworkAccess = Xamarin.Essentials.NetworkAccess;

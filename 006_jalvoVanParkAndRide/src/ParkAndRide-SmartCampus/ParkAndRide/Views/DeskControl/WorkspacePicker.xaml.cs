@@ -2,7 +2,6 @@ using jalvoVan.Core;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.CustomRenderers;
 using jalvoVan.ParkAndRide.Models.DeskControl;
-using jalvoVan.Services.Api.DeskControl;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Collections.ObjectModel;

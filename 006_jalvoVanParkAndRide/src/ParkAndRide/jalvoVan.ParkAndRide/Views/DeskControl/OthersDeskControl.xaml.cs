@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.DeskControl
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OthersDeskControl : ContentPage
     {
-        public OthersDeskControl()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateLightButtonTemplate()
         {
             return new DataTemplate(() =>

@@ -1,10 +1,8 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using jalvoVan.Core;
-using jalvoVan.Core.Extensions;
 using jalvoVan.ParkAndRide.Helpers;
 using jalvoVan.Core.CustomRenderers;
-using jalvoVan.ParkAndRide.ViewModels.Cells;
 using jalvoVan.ParkAndRide.Models;
 using Point = Xamarin.Forms.Point;
 

@@ -42,6 +42,7 @@ namespace jalvoVan.ParkAndRide.Views.Cells {
                 outerLayout.Children.Add(btn);
                 return outerLayout;
             };
+            InitializeComponent();
 
         }
     }

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.Carpool
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RideRequestsPage : ContentPage
     {
         public RideRequestsPage()

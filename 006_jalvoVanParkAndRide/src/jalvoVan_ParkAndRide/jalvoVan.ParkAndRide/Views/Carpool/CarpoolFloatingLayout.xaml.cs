@@ -57,7 +57,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
                     await PopupNavigation.Instance.PopAsync();
                     var navParams = new NavigationParameters
                         {
-                            { "Add", "Request Ride - Passenger" },
+                            { Core.Resources.AppResources.AddLabel, "Request Ride - Passenger" },
                             { "NavParam" , _navParams }
                         };
                     await _navigationServiceobj.NavigateAsync(NavData.CreatePassenger, navParams);
@@ -79,7 +79,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
                     await PopupNavigation.Instance.PopAsync();
                     var navParams = new NavigationParameters
                         {
-                            { "Add", "Offer Ride - Driver" },
+                            { Core.Resources.AppResources.AddLabel, "Offer Ride - Driver" },
                             { "NavParam" , _navParams }
                         };
                     await _navigationServiceobj.NavigateAsync(NavData.CreateDriver, navParams);

@@ -3,14 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.DeskControl
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LightDeskCell : Helpers.BaseTemplate
     {
-        public LightDeskCell()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateLightButtonTemplate()
         {
             return new DataTemplate(() =>
@@ -30,7 +24,7 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl
 
         private Style FindStyle(string key)
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            if (View?.Resources != null && View.Resources.TryGetValue(key, out var value))
                 return value as Style;
             if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
                 return value as Style;

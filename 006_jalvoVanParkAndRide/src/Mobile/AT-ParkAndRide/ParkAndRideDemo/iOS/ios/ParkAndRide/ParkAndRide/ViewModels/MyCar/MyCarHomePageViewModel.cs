@@ -17,6 +17,7 @@ using jalvoVan.Core.Models;
 using jalvoVan.Core.Resources;
 using jalvoVan.Core.ViewModels;
 using jalvoVan.Services;
+using CustomException = jalvoVan.Core.CustomException;
 
 namespace jalvoVan.ParkAndRide.ViewModels.MyCar
 {

@@ -1,0 +1,6 @@
+namespace jalvoVan.ParkAndRide.Converters
+{
+    public class StringToBoolConverter : Core.Converters.StringToBoolConverter
+    {
+    }
+}

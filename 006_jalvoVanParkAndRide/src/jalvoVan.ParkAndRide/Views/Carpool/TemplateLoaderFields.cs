@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace jalvoVan.ParkAndRide.Views.Carpool
+{
+    public partial class RideRequestsPage
+    {
+        private ListView RideListView;
+
+        private sealed partial class el
+        {
+            internal object[] parentValues = new object[0];
+        }
+    }
+}
