@@ -1,7 +1,7 @@
 using jalvoVan.Core;
 using jalvoVan.Core.Controls;
 using jalvoVan.Core.CustomException;
-using jalvoVan.Core.Enums;
+using Prism.Navigation;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -9,17 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HamburgerMenuPage : MasterDetailPage
     {
-        public HamburgerMenuPage()
-        {
-            InitializeComponent();
-            NavigationPage.SetHasNavigationBar(this, false);
-            versionLbl.Text = "V-" + CoreAppData.BuildVersion;
-            IsPresentedChanged += HamburgerMenuPage_IsPresentedChanged;
-        }
-
         private void HamburgerMenuPage_IsPresentedChanged(object sender, EventArgs e)
         {
             if (SmartAppData.InFeedbackPage || SmartAppData.IsLogout)

@@ -1,7 +1,5 @@
 using System;
-using jalvoVan.Core.CustomAppSetting;
 using jalvoVan.Core.CustomException;
-using jalvoVan.Services.NavigationServices;
 using jalvoVan.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -71,7 +71,7 @@ namespace jalvoVan.Views
                 var label = new Label
                 {
                     Margin = new Thickness(8, 0, 8, 0),
-                    FontFamily = (OnPlatform<string>)Application.Current.Resources["IntelRegularFont"],
+                    FontFamily = (string)Application.Current.Resources["IntelRegularFont"],
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     HorizontalTextAlignment = TextAlignment.Start,
                     VerticalOptions = LayoutOptions.CenterAndExpand,

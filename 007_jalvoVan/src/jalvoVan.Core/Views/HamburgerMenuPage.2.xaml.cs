@@ -1,5 +1,4 @@
 using jalvoVan.FoodAndEntertainment.Views;
-using jalvoVan.Core.FacilityFeatures;
 using jalvoVan.Views;
 using jalvoVan.Services;
 using Prism.Navigation;
@@ -10,31 +9,11 @@ using Prism.Services;
 using jalvoVan.Core.Services;
 using jalvoVan.Core.Models;
 using jalvoVan.Core.CustomRenderers;
-using jalvoVan.Views.BinenytTransaction;
 
 namespace jalvoVan.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HamburgerMenuPage : MasterDetailPage
     {
-
-        public HamburgerMenuPage()
-        {
-            InitializeComponent();
-            try
-            {
-                versionLbl.Text = "v" + JalvovanCore.Instance.ThisAppInstalledVersion;
-
-                var hasUpdate = jalvoVanApplication.Instance.UpdateVersionDataShareCenter.UpdateStatus;
-                if (!hasUpdate)
-                {
-                    var updateViewModel = (this.BindingContext as HamburgerMenuPageViewModel);
-                    updateViewModel.IfhasUpdate = false;
-                }
-            }
-            catch (Exception ex) { }
-        }
-
         private DataTemplate CreateGroupHeaderTemplate()
         {
             return new DataTemplate(() =>

@@ -1,10 +1,12 @@
 using System;
 using System.Xml.Serialization;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using jalvoVan.Core;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
-using jalvoVan.Core.ViewModel;
+using jalvoVan.ViewModels;
 using jalvoVan.Core.ViewModels;
 using jalvoVan.Core.Models;
 using jalvoVan.Core.Resources;
@@ -16,12 +18,15 @@ namespace jalvoVan.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HamburgerMenuPage : MasterDetailPage, INavigationAware
     {
-        ProfileViewModel profileViewModel;
+        HamburgerMenuViewModel profileViewModel;
         public HamburgerMenuPage()
         {
             InitializeComponent();
             MasterBehavior = MasterBehavior.Popover;
-            profileViewModel = BindingContext as ProfileViewModel;
+            profileViewModel = BindingContext as HamburgerMenuViewModel;
+            NavigationPage.SetHasNavigationBar(this, false);
+            versionLbl.Text = "V-" + CoreAppData.BuildVersion;
+            IsPresentedChanged += HamburgerMenuPage_IsPresentedChanged;
              
         }
 
@@ -32,6 +37,8 @@ namespace jalvoVan.Views
             resources.MergedDictionaries.Add(new jalvoVan.Styles.Colors());
 
             groupPage = this;
+            NameScope.SetNameScope(this, new NameScope());
+            NameScope.GetNameScope(this).RegisterName(nameof(groupPage), groupPage);
             MasterBehavior = MasterBehavior.SplitOnPortrait;
             SetBinding(IsPresentedProperty, new Binding("IsPresented", BindingMode.TwoWay));
             SetBinding(IsGestureEnabledProperty, new Binding("IsHamburgerEnabled"));

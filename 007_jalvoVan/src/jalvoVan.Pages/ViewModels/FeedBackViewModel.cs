@@ -20,7 +20,6 @@ using jalvoVan.Core.Resources;
 using jalvoVan.Core.Models;
 
 using FFImageLoading.Forms;
-using static jalvoVan.Core.AppConstants;
 
 namespace jalvoVan.ViewModels
 {

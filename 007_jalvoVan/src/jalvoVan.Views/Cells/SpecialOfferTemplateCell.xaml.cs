@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using jalvoVan.Core.Common;
 using jalvoVan.Core.Resources;
 
 namespace jalvoVan.Views.Cells

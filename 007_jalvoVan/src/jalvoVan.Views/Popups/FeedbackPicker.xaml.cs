@@ -1,5 +1,4 @@
 using jalvoVan.Core;
-using jalvoVan.Core.Cache;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Helpers;
 using jalvoVan.Models;

@@ -4,9 +4,6 @@ using System.Threading.Tasks;
 using jalvoVan.Core;
 using jalvoVan.Core.Authentication;
 using jalvoVan.Core.Base.Services;
-using jalvoVan.Core.Commands;
-using jalvoVan.Core.Entities;
-using jalvoVan.Core.Extensions;
 using jalvoVan.Core.Services;
 using jalvoVan.Models;
 using Xamarin.Essentials;
@@ -79,11 +76,11 @@ namespace jalvoVan.Services
             string uri;
             if(!GlobalSettings.Instance.iSGlobal)
             {
-                uri = $"{"https://ptk1.westeurope.cloudapp.example/"}{FeaturedHomeScreenInfo}?currentTime={DateTime.Now.ToString(DateConstants.DateFormats.FullDateString)}&buildingId={CoreAppData.BuildingId}";
+                uri = $"{GlobalSettings.Instance.BaseEndpoint}{FeaturedHomeScreenInfo}?currentTime={DateTime.Now.ToString(DateConstants.DateFormats.FullDateString)}&buildingId={CoreAppData.BuildingId}";
             }
             else
             {
-                uri = $"{"https://ptk1.westeurope.cloudapp.example/"}{FeaturedHomeScreenInfo}?currentTime={DateTime.Now.ToString(DateConstants.DateFormats.FullDateString)}&buildingId={CoreAppData.BuildingId}&tenantId={CoreAppData.TenantId}";
+                uri = $"{GlobalSettings.Instance.BaseEndpoint}{FeaturedHomeScreenInfo}?currentTime={DateTime.Now.ToString(DateConstants.DateFormats.FullDateString)}&buildingId={CoreAppData.BuildingId}&tenantId={CoreAppData.TenantId}";
             }
 
             DashboardData dashboardData = await _requestProvider.PostAsync<DashboardData>(uri, postObject);

@@ -16,6 +16,13 @@ using jalvoVan.ParkAndRide;
 using jalvoVan.Services;
 using jalvoVan.Core.Interfaces;
 using jalvoVan.Core.CustomException;
+using jalvoVan.Core.Base.Services;
+using jalvoVan.Bulletin.Services;
+using jalvoVan.FoodAndEntertainment.Services;
+using jalvoVan.MapsAndFacility.Services;
+using jalvoVan.ViewModels;
+using jalvoVan.Views;
+using Prism.Mvvm;
 
 namespace jalvoVan
 {
@@ -158,6 +165,33 @@ namespace jalvoVan
                 CoreAppData.UWPLogList.Add(ex.StackTrace);
                 await NavigationService.NavigateAsync(NavigationData.NewLoginPagePath);
             }
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.Register<IRequestProvider, RequestProvider>();
+            containerRegistry.Register<IMainServices, MainServices>();
+            containerRegistry.Register<IFoodAndDiningServices, FoodAndDiningServices>();
+            containerRegistry.Register<IBulletinListServices, BulletinServiceList>();
+            containerRegistry.Register<IMapsandFacilityServices, MapsandFacilityServiceList>();
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<NewLoginPage, UserLoginViewModel>();
+            containerRegistry.RegisterForNavigation<HamburgerMenuPage, HamburgerMenuViewModel>();
+            containerRegistry.RegisterForNavigation<HomePage, HomeViewModel>();
+            containerRegistry.RegisterForNavigation<CountryListPage, CountryListViewModel>();
+            containerRegistry.RegisterForNavigation<BuildingLocationsPage, BuildingLocationViewModel>();
+            containerRegistry.RegisterForNavigation<DisclaimerPageForIR4, DisclaimerPageViewModel>();
+            containerRegistry.RegisterForNavigation<DisclaimerPage, DisclaimerPageViewModel>();
+            containerRegistry.RegisterForNavigation<TermsAndPrivacyPolicyPage, TermsAndPrivacyPolicyViewModel>();
+            containerRegistry.RegisterForNavigation<CampusNavigationPage>();
+            containerRegistry.RegisterForNavigation<VersionFeatureListPage>();
+            containerRegistry.RegisterForNavigation<HomeLayoutPage>();
+            containerRegistry.RegisterForNavigation<NotificationSettings, NotificationSettingsViewModel>();
+            containerRegistry.RegisterForNavigation<Feedback, FeedBackViewModel>();
+            containerRegistry.RegisterForNavigation<WebDataPage>();
+            ViewModelLocationProvider.Register<WidgetListPage, WidgetListViewmodel>();
+            ViewModelLocationProvider.Register<FeaturedCardPage, FeaturedCardViewModel>();
+            ViewModelLocationProvider.Register<PrivacyPage, PrivacyPageViewModel>();
         }
 
         public static bool IsHamburgerNavigated { get; set; } = false;

@@ -281,6 +281,13 @@ namespace jalvoVan.Services.ViewModels
         }
 
 
+        public override void OnNavigatedTo(NavigationParameters parameters)
+        {
+            base.OnNavigatedTo(parameters);
+            if (parameters.ContainsKey("IsIssueCreated"))
+                issueLogged = (bool)parameters["IsIssueCreated"];
+        }
+
         #region API
         public async Task CallReportIssueOPENList()
         {

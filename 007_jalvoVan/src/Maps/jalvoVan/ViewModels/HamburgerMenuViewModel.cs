@@ -1,9 +1,7 @@
 using jalvoVan.Bulletin.Services;
-using jalvoVan.Controls;
 using jalvoVan.FoodAndEntertainment.Services;
 using jalvoVan.Interfaces;
 using jalvoVan.Models;
-using jalvoVan.ParkAndRide.Services.Interface;
 using jalvoVan.Services;
 using jalvoVan.Views;
 using jalvoVan.Views.Popups;
@@ -24,13 +22,10 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using jalvoVan.FoodAndEntertainment.Constants;
 using jalvoVan.Core.Interfaces;
 using jalvoVan.Core.Authentication;
 using System.Collections;
-using jalvoVan.Models.Napthon;
 using CarouselView.FormsPlugin.Abstractions;
-using jalvoVan.Core.Model;
 using System.Timers;
 using jalvoVan.MapsAndFacility.Services;
 using Timer = System.Timers.Timer;
@@ -373,7 +368,6 @@ namespace jalvoVan.ViewModels
                     gropsListResult = await _MainServices.GetHamburgerMenu("user");
                     if (gropsListResult == null)
                     {
-                        await GroupsAction();
                         return;
                     }
                     Application.Current.Properties["HamburgerMenuCache"] = JsonConvert.SerializeObject(gropsListResult);

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using jalvoVan.Core.Helpers;
-using jalvoVan.Core.Models.Message;
 using jalvoVan.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using jalvoVan.Viewmodels;
 using Microcharts;
 using Microcharts.Forms;
 using jalvoVan.Helpers;

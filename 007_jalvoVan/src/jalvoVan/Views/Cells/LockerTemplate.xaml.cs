@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Device = Xamarin.Forms.Device;
 using jalvoVan.Core.Models;
-using jalvoVan.Core.Naavi.Speech;
 
 namespace jalvoVan.Views.Cells
 {

@@ -1,7 +1,6 @@
 using jalvoVan.Core;
 using jalvoVan.Core.CustomException;
 using jalvoVan.Core.Resources;
-using Prism.Events;
 using Rg.Plugins.Popup.Pages;
 using System;
 using Xamarin.Forms;

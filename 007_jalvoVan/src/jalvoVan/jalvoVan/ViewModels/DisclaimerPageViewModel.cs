@@ -142,14 +142,14 @@ namespace jalvoVan.ViewModels
         private async Task TermsOfServiceClickAction()
         {
             NavigationParameters navparam = new NavigationParameters();
-            navparam.Add(AppResources.TitleLabel, AppResources.TermsofService);
+            navparam.Add("Title", AppResources.TermsofService);
             await NavigationService.NavigateAsync(NavigationData.TermsAndPrivacyPolicyPage, navparam);
         }
 
         private async Task PrivacyPolicyClickAction()
         {
             NavigationParameters navparam = new NavigationParameters();
-            navparam.Add(AppResources.TitleLabel, AppResources.PrivacyPolicy);
+            navparam.Add("Title", AppResources.PrivacyPolicy);
             await NavigationService.NavigateAsync(NavigationData.TermsAndPrivacyPolicyPage, navparam);
         }
 

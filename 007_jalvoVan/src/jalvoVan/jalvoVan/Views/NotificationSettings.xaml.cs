@@ -1,4 +1,3 @@
-using jalvoVan.Core.Services.Setting;
 using jalvoVan.ViewModels;
 using System;
 using System.Linq;

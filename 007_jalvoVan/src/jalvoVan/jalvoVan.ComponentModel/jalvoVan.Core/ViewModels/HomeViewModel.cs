@@ -5,7 +5,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Microsoft.IdentityModel.Clients.ActiveDirectory;
-using Microsoft.IdentityModel.Clients.ActiveDirectory.Platform;
 using Prism.Navigation;
 using Prism.Services;
 using Rg.Plugins.Popup.Services;
@@ -17,25 +16,19 @@ using jalvoVan.Core.Models;
 using jalvoVan.Core.Popups;
 using jalvoVan.Core.Resources;
 using jalvoVan.Core.ViewModels;
-using jalvoVan.FoodAndEntertainment.Extensions;
 using jalvoVan.Services;
 using jalvoVan.Models;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
-using jalvoVan.Authentication;
 using Xamarin.Essentials;
 using jalvoVan.Bulletin.Constants;
 using jalvoVan.Bulletin;
 using jalvoVan.Bulletin.Lockers.Models;
-using jalvoVan.Core.Models.Validators;
 using SkiaSharp;
 using jalvoVan.FoodAndEntertainment.Services;
 using jalvoVan.Views;
-using jalvoVan.Models.Request;
 using UltimateXF;
 using UltimateXF.Widget.Charts.Models.BarChart;
-using UltimateXF.Widget.Charts.Views;
-using jalvoVan.MapsAndFacility.Extensions.Parser;
 using Microcharts;
 using jalvoVan.FoodAndEntertainment.Models;
 
@@ -644,10 +637,6 @@ namespace jalvoVan.ViewModels
                         CoreAppData.windowsVersion = response.windowsVersion;
                         CoreAppData.iOSVersion = response.iosVersion;
                         CheckEmployeestatusMethod(response, _liveentry);
-                    }
-                    else
-                    {
-                        await CallHomePageAPI(def, _liveentry);
                     }
 
                 }
@@ -1573,8 +1562,6 @@ namespace jalvoVan.ViewModels
                             }
                         });
                     }
-                    else
-                        await FetchWidgetPreferences();
                 }
                 else
                 {

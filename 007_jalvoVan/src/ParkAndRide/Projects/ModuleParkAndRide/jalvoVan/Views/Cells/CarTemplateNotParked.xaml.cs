@@ -1,5 +1,4 @@
 using jalvoVan.Core.Resources;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

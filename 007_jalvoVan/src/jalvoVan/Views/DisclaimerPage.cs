@@ -1,0 +1,6 @@
+namespace jalvoVan.Views
+{
+    public class DisclaimerPage : DisclaimerPageForIR4
+    {
+    }
+}

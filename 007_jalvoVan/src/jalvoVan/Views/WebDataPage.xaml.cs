@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace jalvoVan.Views
+{
+    public partial class WebDataPage : ContentPage
+    {
+        public WebDataPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

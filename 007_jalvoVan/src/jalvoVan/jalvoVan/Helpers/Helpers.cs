@@ -1,0 +1,7 @@
+namespace jalvoVan.Helpers
+{
+    public static class Helpers
+    {
+        public const string TitleViewBookmarks = "TitleViewBookmarks";
+    }
+}
