@@ -9,8 +9,7 @@ using Android.Media;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using Firebase.Messaging;
-using jalvoVan.CoreBase.Constants;
-using Android.Util;
+using Color = Android.Graphics.Color;
 
 
 namespace jalvoVan.Droid
