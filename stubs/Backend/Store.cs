@@ -79,7 +79,7 @@ namespace jalvoVan.Backend
         public JObject UserDetails(User u)
         {
             var b = FindBuilding(u.BuildingId);
-            var json = b == null ? new JObject() : BuildingJson(b);
+            var json = b == null ? new JObject { ["buildingName"] = "" } : BuildingJson(b);
             json.Merge(JObject.FromObject(new
             {
                 firstName = u.FirstName, lastName = u.LastName, fullName = u.DisplayName, userImage = u.UserImage,

@@ -194,8 +194,9 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                     ((TabbedPage)line.Tag).CurrentPage = (Page)line.Element;
                     return null;
             }
-            if (line.Element is VisualElement visual && !visual.IsEnabled) return "'" + arg + "' is disabled";
-            switch (line.Element)
+            // A disabled view takes no touch: it goes to the nearest view below it that has tap gestures, as on Android.
+            var disabled = line.Element is VisualElement visual && !visual.IsEnabled;
+            if (!disabled) switch (line.Element)
             {
                 case Button button:
                     ((IButtonController)button).SendClicked();
@@ -207,12 +208,13 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                     toggle.IsToggled = !toggle.IsToggled;
                     return null;
             }
-            for (var element = line.Element; element != null && element != line.Row?.List && element is not Page; element = element.Parent)
+            for (var element = disabled ? line.Element.Parent : line.Element; element != null && element != line.Row?.List && element is not Page; element = element.Parent)
                 if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() is var taps && taps.Count > 0)
                 {
                     foreach (var tap in taps) tap.SendTapped(view);
                     return null;
                 }
+            if (disabled) return "'" + arg + "' is disabled";
             return line.Row != null ? Select(line.Row) : "nothing happens: '" + arg + "' is not tappable";
         }
 
@@ -380,12 +382,15 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             return "there is no menu here";
         }
 
-        // Matching: exact shown text or x:Name (case-insensitive), else a unique substring; the popup is searched first.
+        // Matching: exact shown text or x:Name (case-insensitive; "<text> #N" picks the Nth of the same name), else a unique substring; the popup is searched first.
         Line Find(string query, Func<Line, bool> filter, out string error)
         {
             error = null;
             var candidates = lines.Where(l => filter(l) && (l.Label != null || l.Name != null)).OrderByDescending(l => l.Layer).ToList();
-            var exact = candidates.FirstOrDefault(l => string.Equals(l.Label, query, StringComparison.OrdinalIgnoreCase) || string.Equals(l.Name, query, StringComparison.OrdinalIgnoreCase));
+            var nth = System.Text.RegularExpressions.Regex.Match(query, @"^(.*) #(\d+)$");
+            if (nth.Success) query = nth.Groups[1].Value;
+            var exact = candidates.Where(l => string.Equals(l.Label, query, StringComparison.OrdinalIgnoreCase) || string.Equals(l.Name, query, StringComparison.OrdinalIgnoreCase))
+                .Skip(nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0).FirstOrDefault();
             if (exact != null) return exact;
             var partial = candidates.Where(l => query.Length > 0 && ((l.Label?.Contains(query, StringComparison.OrdinalIgnoreCase) ?? false) || (l.Name?.Contains(query, StringComparison.OrdinalIgnoreCase) ?? false)))
                 .GroupBy(l => (object)l.Element ?? l).Select(g => g.First()).ToList();

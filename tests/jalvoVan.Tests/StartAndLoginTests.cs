@@ -1,0 +1,63 @@
+// The start (the Android head), login and onboarding, run from the app's start on the console screen against the backend stand-in.
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class StartAndLoginTests
+    {
+        static readonly string[] LogInTestUser =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
+        };
+
+        [Fact]
+        public async Task OnboardingChoosesABuildingAndAcceptsTheTermsAndTheNextLoginGoesHome()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInTestUser.Concat(new[]
+            {
+                "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
+                "tap button", "tap button #2", "tap I agree", "wait",
+            }).ToArray());
+
+            Assert.StartsWith("=== NewLoginPage", output.Split('\n').First(l => l.StartsWith("===")));
+            Assert.Contains("Are you sure you want to set IR4 as your building location?", output);
+            Assert.Contains("=== DisclaimerPageForIR4", output);
+            Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(output));
+            var user = app.Store.FindUser("10000001");
+            Assert.Equal((4, "YES"), (user.BuildingId, user.TermsAccepted));
+
+            // A test user's session is not kept (the login removes "UserID" for test users): a restart asks again,
+            // and the next login goes straight Home, the server keeping the building and the terms.
+            Assert.Contains("=== NewLoginPage", AppRun.LastScreen(app.Run("wait")));
+            var again = app.Run(LogInTestUser.Append("wait").ToArray());
+            Assert.DoesNotContain("CountryListPage", again);
+            Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(again));
+        }
+
+        [Fact]
+        public async Task WrongPasswordShowsTheLoginErrorAndAnEmptyIdIsRefused()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run("type user test.user@jalvovan.example", "tap Login", "type Password nope", "tap Login", "wait");
+            Assert.Contains("--- popup LoginError ---", AppRun.LastScreen(output));
+
+            var empty = app.Run("type user   ", "tap Login", "wait");
+            var screen = AppRun.LastScreen(empty);
+            Assert.Contains("=== NewLoginPage", screen);
+            Assert.DoesNotContain("loginEntry", screen);
+        }
+
+        [Fact]
+        public async Task APushMessageShowsItsNotificationAndTappingItOpensTheApp()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run("push 7.1 | Feedback | Your ticket was answered", "notification tap 1");
+
+            Assert.Contains("[notification 1] Feedback: Your ticket was answered", output);
+            Assert.Contains("=== NewLoginPage", AppRun.LastScreen(output));
+            Assert.DoesNotContain("[error]", output);
+        }
+    }
+}
