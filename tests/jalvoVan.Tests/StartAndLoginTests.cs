@@ -8,7 +8,7 @@ namespace jalvoVan.Tests
     {
         static readonly string[] LogInTestUser =
         {
-            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
+            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
         };
 
         [Fact]
@@ -40,7 +40,7 @@ namespace jalvoVan.Tests
         public async Task WrongPasswordShowsTheLoginErrorAndAnEmptyIdIsRefused()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run("type user test.user@jalvovan.example", "tap Login", "type Password nope", "tap Login", "wait");
+            var output = app.Run("type user test.user@jalvovan.example", "tap Login", "wait", "type Password nope", "tap Login", "wait");
             Assert.Contains("--- popup LoginError ---", AppRun.LastScreen(output));
 
             var empty = app.Run("type user   ", "tap Login", "wait");
