@@ -134,6 +134,8 @@ namespace jalvoVan.Backend
                             content["title"] ??= card.TemplateName;
                             cards.Add(content);
                         }
+                // The app reads the user's bulletin status (blocked "true"/"false", active and maximum post counts) from the last card.
+                if (cards.Count > 0) lock (store.Gate) { cards[^1]["blockedStatus"] = store.IsBulletinBlocked(user) ? "true" : "false"; cards[^1]["activePostCount"] = store.ActivePostCount(user, DateTime.Now).ToString(); cards[^1]["maxPostCount"] = store.BulletinMaxPostCount; }
                 body["data"] = JArray.FromObject(cards);
                 body["isActiveUser"] = user != null && !user.Blocked;
                 body["employeeStatus"] = user != null && !user.Blocked ? 1 : 0;

@@ -342,7 +342,7 @@ namespace jalvoVan.Bulletin.ViewModels
         {
             IsNoPostsVisible = false;
             IsNoPostsVisibleWithFilter = false;
-            LoadPlaceHolderData();
+            if (obj.SelectedTabColor == StringConstants.CategoriesSelectedTabColor) LoadPlaceHolderData();
             if (obj.SelectedTabColor == StringConstants.CategoriesSelectedTabColor)
             {
                 if (BulletinAppData.GetInstance.Categories != null)
@@ -522,7 +522,7 @@ namespace jalvoVan.Bulletin.ViewModels
                     IAmBlocked = data.BlockStatus;
 
                     if (AllPostListOffset == 0)
-                        PostList.Clear();
+                        PostList?.Clear();
 
 
                     BulletinAppData.GetInstance.MyActivePostsCount = data.MyActivePostsCount;

@@ -104,7 +104,7 @@ namespace jalvoVan.Bulletin.Views
             postsListView.SetBinding(IsVisibleProperty, new Binding("IsNoPostsVisibleWithFilter", converter: (IValueConverter)GetStaticResource("inverseBoolConverter")));
             postsListView.SetBinding(ListView.FooterProperty, new Binding("."));
             postsListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, new Binding("BindingContext.PostList", BindingMode.OneWay, source: this));
-            postsListView.SetBinding(ListView.SelectedItemProperty, new Binding("BindingContext.SelectedPost", BindingMode.OneWay, source: this));
+            postsListView.SetBinding(ListView.SelectedItemProperty, new Binding("BindingContext.SelectedPost", BindingMode.TwoWay, source: this));
             postsListView.SetValue(Xamarin.Forms.Skeleton.Skeleton.IsParentProperty, true);
             postsListView.SetBinding(Xamarin.Forms.Skeleton.Skeleton.IsBusyProperty, new Binding("ShowShimmer"));
             postsListView.SetValue(Xamarin.Forms.Skeleton.Skeleton.AnimationProperty,

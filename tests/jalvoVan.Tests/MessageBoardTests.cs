@@ -1,0 +1,41 @@
+// The message board (001), run from the app's start on the console screen against the backend stand-in.
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class MessageBoardTests
+    {
+        static readonly string[] LogInAsNewTestUser =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
+            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
+            "tap button", "tap button #2", "tap I agree", "wait",
+        };
+
+        [Fact]
+        public async Task TheMenuOpensAllPostsByCategoryAndOpeningAPostMarksItRead()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInAsNewTestUser.Concat(new[]
+            {
+                "menu", "tap Bulletin", "wait", "show", "tap row General", "wait", "tap row Lunch moves to 12:30", "wait",
+            }).ToArray());
+
+            var all = output.Substring(output.IndexOf("\n> show", StringComparison.Ordinal));
+            all = all.Substring(0, all.IndexOf("\n> tap row General", StringComparison.Ordinal));
+            Assert.Contains("=== AllPostsPage: Message board ===", all);
+            Assert.Contains("Blood drive", all);                 // an event, on the "all" tab
+            Assert.DoesNotContain("Bike for sale", all);         // the 11th post: the list pages by 10
+
+            var general = AppRun.LastScreen(output);
+            Assert.Contains("Lunch moves to 12:30", general);
+            Assert.DoesNotContain("Blood drive", general);       // the General tab shows General posts only
+            Assert.Contains("Starting this week we meet at 12:30.", general);
+
+            var post = app.Store.BulletinPosts.Single(p => p.Title == "Lunch moves to 12:30");
+            Assert.Contains("10000001", post.ReadBy);
+            Assert.DoesNotContain("10000001", app.Store.BulletinPosts.Single(p => p.Title == "Blood drive").ReadBy);
+        }
+    }
+}
