@@ -128,7 +128,7 @@ namespace jalvoVan.Backend
                     lock (store.Gate)
                         foreach (var card in store.Cards.Where(c => store.Pref(store.CardPrefs, user.Wwid, c.TemplateMapId, c.IsEnable) == 1))
                         {
-                            var content = store.CardContent.TryGetValue(card.TemplateId, out var make) ? make(user, buildingId) : new JObject();
+                            var content = store.CardContent.TryGetValue(card.TemplateId, out var make) ? make(user, buildingId) : new JObject { ["tData"] = new JArray() };
                             if (content == null) continue;
                             content["template"] ??= card.TemplateId.ToString();
                             content["title"] ??= card.TemplateName;
