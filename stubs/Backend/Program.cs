@@ -41,6 +41,7 @@ namespace jalvoVan.Backend
             MapsAndFacility.Map(app, store);
             FoodAndEntertainment.Map(app, store);
             ParkAndRide.Map(app, store);
+            ParkAndRide2.Map(app, store);
             Bulletin.Map(app, store);
             Groups.Map(app, store);
             Services.Map(app, store);

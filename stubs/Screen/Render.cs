@@ -151,7 +151,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                     Add(Kind.Button, "(" + (name ?? FileOf(imageButton.Source) ?? "image button") + ")", name ?? FileOf(imageButton.Source), element, pad);
                     break;
                 case Switch toggle:
-                    Add(Kind.Switch, (toggle.IsToggled ? "[x] " : "[ ] ") + (name ?? "switch"), name, element, pad);
+                    Add(Kind.Switch, (toggle.IsToggled ? "[x] " : "[ ] ") + (name ?? "switch"), name ?? "switch", element, pad);
                     break;
                 case DatePicker date:
                     Add(Kind.Date, "[" + (name ?? "date") + ": " + date.Date.ToString("yyyy-MM-dd") + "]", name, element, pad);
@@ -185,7 +185,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             if (element is View tappable && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
             {
                 if (lines.Count == count || lines.Skip(count).All(l => l.Hidden))
-                    Add(Kind.Tap, "* (" + (name ?? (element is Image image ? FileOf(image.Source) : null) ?? "tap") + ")", name ?? (element is Image i ? FileOf(i.Source) : null), element, pad);
+                    Add(Kind.Tap, "* (" + (name ?? (element is Image image ? FileOf(image.Source) : null) ?? "tap") + ")", name ?? (element is Image i ? FileOf(i.Source) : null) ?? "tap", element, pad);
                 else
                 {
                     var first = lines.Skip(count).First(l => !l.Hidden);
