@@ -33,6 +33,10 @@ namespace jalvoVan.Launcher
             }
             backend = string.IsNullOrWhiteSpace(backend) ? DefaultBackend : backend.Trim();
             Core.GlobalSettings.Instance.BaseEndpoint = backend.EndsWith("/") ? backend : backend + "/";
+            // The third-party web APIs (weather, Google places) are answered by the same backend stand-in.
+            var weather = new Uri(Core.GlobalSettings.Instance.OpenWeatherForecastAPI);
+            Core.GlobalSettings.Instance.OpenWeatherForecastAPI = Core.GlobalSettings.Instance.BaseEndpoint + weather.PathAndQuery.TrimStart('/');
+            ParkAndRide.ParkAndRideAppData.GetInstance.GoogleMapsBaseAddress = Core.GlobalSettings.Instance.BaseEndpoint;
 
             var head = Assembly.Load("jalvoVan.Android");
             var launchers = head.GetTypes()

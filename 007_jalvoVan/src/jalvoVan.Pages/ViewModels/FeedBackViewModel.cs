@@ -316,7 +316,7 @@ namespace jalvoVan.ViewModels
             finally
             {
                 IsBusy = false;
-                CoreAppData.CanRun = false;
+                CoreAppData.CanRun = true;
             }
         }
 

@@ -1,0 +1,83 @@
+// Maps & Facility home (issue 15, jobs 1 and 2): floor map, facilities, people, rooms with their availability, and the filter.
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class MapsTests
+    {
+        static readonly string[] LogInAndOnboard =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
+            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed", "tap button", "tap button #2", "tap I agree", "wait",
+        };
+
+        // The screen printed by the first run of a command (up to the next command).
+        static string After(string output, string command)
+        {
+            int start = output.IndexOf("\n> " + command + "\n", StringComparison.Ordinal);
+            int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
+            return output.Substring(start, end - start);
+        }
+
+        [Fact]
+        public async Task TheMapsHomeShowsTheUsersFloorAndTheFilterNarrowsTheRooms()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInAndOnboard.Concat(new[]
+            {
+                "menu", "tap Maps and facilities", "wait", "tap Floor map", "wait", "tap Facilities", "wait", "tap People", "wait", "tap All rooms", "wait",
+                "tap Filter", "tap floorDropdown", "wait", "tap row 3", "tap typeDropdown", "wait", "tap row Conference",
+                "tap capacityDropdown", "wait", "tap row 3", "tap filterDone", "wait", "tap Meetings now", "wait",
+            }).ToArray());
+
+            // The user's floor (IR4, floor 4) by default: its room with its availability, its facility, its people.
+            var home = After(output, "tap Maps and facilities");
+            Assert.Contains("=== MapsAndFacilityHomePage", home);
+            foreach (var category in app.Store.MapCategories)
+                Assert.Contains("(" + category.CategoryName + ")", home);
+            Assert.Contains("Carmel\n     IR4 / Floor 4\n     Capacity\n     10\n     Availability\n     Available\n     All day", home);
+            Assert.Contains("[web: html]", After(output, "tap Floor map"));
+            var facilities = After(output, "tap Facilities");
+            Assert.Contains("Mother's room", facilities);
+            Assert.DoesNotContain("Cafeteria", facilities);
+            var people = After(output, "tap People");
+            Assert.Contains("Friedman Yael", people);
+            Assert.Contains("Tester Tal", people);
+            Assert.DoesNotContain("Cohen Noa", people);
+
+            // The filter's lists come from the server's rooms on the chosen floor; choosing floor 3, Conference, 8 leaves only Jordan.
+            Assert.Contains("  4) PhoneBooth", After(output, "tap typeDropdown"));
+            Assert.Contains("  3) 8\n  4) 12", After(output, "tap capacityDropdown"));
+            var filtered = After(output, "tap filterDone");
+            Assert.Contains("IR4\nFloor\n3\nType\nConference\nCapacity\n8", filtered);
+            Assert.Contains("Jordan\n     IR4 / Floor 3\n     Capacity\n     8\n     Booked by\n     Cohen Noa", filtered);
+            foreach (var other in new[] { "Yarkon", "Kinneret", "Booth 3A", "Focus 3", "Carmel", "--- popup" })
+                Assert.DoesNotContain(other, filtered);
+            var now = AppRun.LastScreen(output);
+            Assert.Contains("Jordan\n     Booked by\n     Cohen Noa", now);
+            Assert.DoesNotContain("Yarkon", now);
+            Assert.DoesNotContain("[error]", output);
+
+            // What the server holds: Jordan is the one such room on IR4's floor 3, booked now by Noa Cohen.
+            var matching = app.Store.MapRooms.Where(r => r.BuildingId == 4 && r.FloorNo == 3 && r.RoomType == "Conference" && r.Capacity == 8).ToList();
+            Assert.Equal("Jordan", Assert.Single(matching).RoomName);
+            var booking = app.Store.MapRoomBookings.Single(b => b.RoomId == matching[0].RoomId && b.Start <= DateTime.Now && b.End > DateTime.Now);
+            Assert.Equal("Cohen Noa", app.Store.FindUser(booking.Wwid).DisplayName);
+        }
+
+        [Fact]
+        public async Task WithNoMeetingGoingOnTheFloorMeetingsNowSaysSo()
+        {
+            await using var app = await AppRun.StartAsync();
+            var screen = AppRun.LastScreen(app.Run(LogInAndOnboard.Concat(new[] { "menu", "tap Maps and facilities", "wait", "tap Meetings now", "wait" }).ToArray()));
+
+            Assert.Contains("IR4\nFloor\n4", screen);
+            Assert.Contains("No meetings info", screen);
+            Assert.DoesNotContain("Booked by", screen);
+            var floor4 = app.Store.MapRooms.Where(r => r.BuildingId == 4 && r.FloorNo == 4).Select(r => r.RoomId).ToList();
+            Assert.NotEmpty(floor4);
+            Assert.DoesNotContain(app.Store.MapRoomBookings, b => floor4.Contains(b.RoomId) && b.Start <= DateTime.Now && b.End > DateTime.Now);
+        }
+    }
+}
