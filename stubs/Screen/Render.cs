@@ -196,7 +196,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
         }
 
         void Input(Element element, string name, string placeholder, string text, string pad) =>
-            Add(Kind.Input, "[" + (name ?? placeholder ?? "entry") + ": " + Short(text ?? "") + "]", placeholder, element, pad);
+            Add(Kind.Input, "[" + (name ?? placeholder ?? "entry") + ": " + Short(text ?? "") + "]", placeholder ?? (name == null ? "entry" : null), element, pad);
 
         // Date and time pickers opened by code (Focus on a hidden picker) show as an open dialog.
         void FocusedPickers(Element element)
