@@ -180,6 +180,8 @@ namespace jalvoVan.Backend
                 lock (store.Gate)
                 {
                     if (homeId == 0) store.CarpoolHomes.TryGetValue(wwid ?? "", out homeId);
+                    // The app sends its home as the location's master id (CarpoolFAVLocationID), a chosen pick-up point as its id.
+                    else if (store.CarpoolLocationOf(homeId) == null) homeId = store.CarpoolLocations.FirstOrDefault(l => l.LocationMasterId == homeId)?.Id ?? homeId;
                     var own = store.PassengerSettings.FirstOrDefault(s => s.Str("wwid") == wwid && Covers(s, date, fromOffice));
                     var items = store.DriverSettings.Where(d => d.Str("wwid") != wwid && !store.Blocked(wwid, d.Str("wwid")) && Covers(d, date, fromOffice)
                             && (officeId == 0 || d.Int("officeLocationId") == officeId) && (homeId == 0 || Stops(d).Contains(homeId)) && SeatsLeft(store, d, Date(date), fromOffice) > 0 && !Pending(store, d.Str("wwid"), wwid, Date(date), fromOffice))

@@ -667,6 +667,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                     EndRideDate = date = DateTime.Now;
                     EndRideMinimumDate = date;
                     IsEdit = false;
+                    FromLocationString = AppResources.HomeTitle; ToLocationString = CoreAppData.BuildingName + AppResources.OfficeText;
                     AdditionalTimeLabel = "15 min";
                     AdditionalDistanceLabel = "5 km";
                     AvailableSeatsLabel = "2";

@@ -370,6 +370,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 if (parameters.ContainsKey(AppResources.AddLabel))
                 {
                     IsEdit = false;
+                    FromLocationString = AppResources.HomeTitle; ToLocationString = CoreAppData.BuildingName + AppResources.OfficeText;
                     StartRideMinimumDate = StartRideDate = DateTime.Now;
                     EndRideMinimumDate = EndRideDate = DateTime.Now;
                     BuildingDetails = string.Empty;
