@@ -30,6 +30,8 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
         TimeSpan clock;
         long order;
         int httpInFlight;
+        long lastResponse; // the reply's body is still read and handled after its headers arrive: give that a second
+
 
         public MainLoop(Action<Exception> report)
         {
@@ -40,7 +42,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                     listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
                     {
                         if (e.Key == "System.Net.Http.Request") Interlocked.Increment(ref httpInFlight);
-                        else if (e.Key == "System.Net.Http.Response") { Interlocked.Decrement(ref httpInFlight); Post(_ => { }, null); }
+                        else if (e.Key == "System.Net.Http.Response") { Interlocked.Decrement(ref httpInFlight); Volatile.Write(ref lastResponse, Environment.TickCount64); Post(_ => { }, null); }
                     }), name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
             }));
         }
@@ -64,6 +66,8 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
 
         // Runs queued work and due timers until nothing has happened for `quiet` (and no HTTP request is in flight);
         // the timer clock advances by `advance`, following real time while it pumps.
+        const long AfterResponse = 1000;
+
         public void Pump(TimeSpan quiet, TimeSpan advance)
         {
             var watch = Stopwatch.StartNew();
@@ -74,7 +78,8 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                 var now = start + (watch.Elapsed < advance ? watch.Elapsed : advance);
                 if (RunOne() || RunTimer(now)) { lastBusy = watch.Elapsed; continue; }
                 clock = now;
-                if (watch.Elapsed >= advance && watch.Elapsed - lastBusy >= quiet && Volatile.Read(ref httpInFlight) <= 0) break;
+                if (watch.Elapsed >= advance && watch.Elapsed - lastBusy >= quiet && Volatile.Read(ref httpInFlight) <= 0
+                    && Environment.TickCount64 - Volatile.Read(ref lastResponse) >= AfterResponse) break;
                 lock (work) if (work.Count == 0) Monitor.Wait(work, 10);
             }
             clock = start + advance;
