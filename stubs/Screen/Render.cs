@@ -263,8 +263,8 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             if (found == null)
             {
                 found = (Element)template.CreateContent();
-                found.Parent = list;
                 found.BindingContext = item;
+                found.Parent = list;
             }
             else previous.RemoveAll(r => r.content == found);
             cache.Rows.Add((item, template, found));

@@ -55,6 +55,7 @@ namespace Prism.Navigation
                 {
                     var stack = nav.Navigation.NavigationStack;
                     previous = stack[stack.Count - 2];
+                    PageUtilities.OnNavigatingTo(PageUtilities.GetOnNavigatedToTarget(previous), navigationParameters);
                     popped = await nav.PopAsync();
                 }
                 else
@@ -62,6 +63,7 @@ namespace Prism.Navigation
                     var modals = Application.Current.MainPage.Navigation.ModalStack;
                     if (modals.Count == 0) return new NavigationResult { Exception = new InvalidOperationException("There is no page to go back to.") };
                     previous = modals.Count > 1 ? modals[modals.Count - 2] : Application.Current.MainPage;
+                    PageUtilities.OnNavigatingTo(PageUtilities.GetOnNavigatedToTarget(previous), navigationParameters);
                     popped = await Application.Current.MainPage.Navigation.PopModalAsync();
                 }
                 if (popped == null) return new NavigationResult();

@@ -87,6 +87,7 @@ namespace jalvoVan.Core.Models
                 }
             }
         }
+        [JsonIgnore]
         public string DisplayName
         {
             get => _displayName;

@@ -335,9 +335,10 @@ namespace Xamarin.Forms
             OnPropertyChanging(property.PropertyName);
             slot.Value = value;
             slot.IsSet = true;
+            // As Xamarin.Forms does, a TwoWay binding writes the source before the change events run.
+            if ((flags & SetFlags.Binding) == 0 && slot.Binding != null) slot.Binding.TargetChanged(value);
             property.PropertyChanged?.Invoke(this, old, value);
             OnPropertyChanged(property.PropertyName);
-            if ((flags & SetFlags.Binding) == 0 && slot.Binding != null) slot.Binding.TargetChanged(value);
         }
 
         Slot GetSlot(BindableProperty property)

@@ -40,7 +40,7 @@ namespace jalvoVan.FoodAndEntertainment.Views.VoucherTabs
 
             var navigationParams = new NavigationParameters();
             navigationParams.Add("DeleteVoucher", "Proceed");
-            await _navigationServiceobj.GoBackAsync(navigationParams);
+            (((Prism.Common.IPageAware)_navigationServiceobj).Page.BindingContext as INavigatingAware)?.OnNavigatingTo(navigationParams);
         }
 
     }

@@ -1,0 +1,89 @@
+// Create a group (Core 008): a name and a photo on CreateGroupPage, a colleague found on AddMembersPage, run from the app's start on the console screen against the backend stand-in.
+using SkiaSharp;
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class CreateGroupTests
+    {
+        // The name is typed in two keystrokes: the page counts the name on TextChanged and shows "Add members" once it has one.
+        static readonly string[] OnboardTestUserAndNameAGroup =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
+            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
+            "tap button", "tap button #2", "tap I agree", "wait",
+            "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Lunch groups title", "tap My groups", "wait",
+            "tap button #3", "type groupEntry Team lunc", "type groupEntry Team lunch", "tap Add members", "wait",
+        };
+
+        [Fact]
+        public async Task AGroupWithAPhotoAndAColleagueFoundBySearchAppearsInMyGroupsAndOnTheServer()
+        {
+            await using var app = await AppRun.StartAsync();
+            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-photo-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new SKBitmap(300, 300))
+            {
+                bitmap.Erase(SKColors.Orange);
+                using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
+                File.WriteAllBytes(photo, png.ToArray());
+            }
+            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
+            string output;
+            try
+            {
+                var commands = OnboardTestUserAndNameAGroup.ToList();
+                commands.InsertRange(commands.IndexOf("type groupEntry Team lunc"), new[] { "tap button", "answer From my camera", "wait" });
+                output = app.Run(commands.Concat(new[]
+                {
+                    "tap Search", "type discovery Dana", "enter discovery", "wait", "tap row Dana Levi", "tap button", "wait",
+                    "tap row Lunch groups title", "tap My groups", "wait", "show",
+                }).ToArray());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
+                File.Delete(photo);
+            }
+
+            Assert.Contains("=== CreateGroupPage: Create group title ===", output);
+            Assert.Contains("[camera] took", output);
+            int searched = output.LastIndexOf("\n> enter discovery", StringComparison.Ordinal);
+            var found = output.Substring(searched, output.IndexOf("\n> wait", searched, StringComparison.Ordinal) - searched);
+            Assert.Contains("=== AddMembersPage: List of members ===", found);
+            Assert.Contains("Dana Levi", found);
+            Assert.DoesNotContain("Yael Friedman", found);
+            Assert.Contains("[toast] Team lunch created", output);
+            var screen = AppRun.LastScreen(output);
+            Assert.Contains("=== DashboardPage: My groups ===", screen);
+            Assert.Contains("* Team lunch", screen);
+            Assert.Contains("Levi Dana, Tester Tal", screen);
+            Assert.DoesNotContain("[error]", output);
+
+            lock (app.Store.Gate)
+            {
+                var group = Assert.Single(app.Store.EatingGroups, g => g.GroupName == "Team lunch");
+                Assert.Equal("10000001", group.GroupAdmin);
+                Assert.Equal(new[] { "10000001", "10000003" }, group.Members.OrderBy(m => m));
+                Assert.Contains(group.GroupImage.Split('/').Last(), app.Store.GroupImages.Keys);
+            }
+        }
+
+        [Fact]
+        public async Task AGroupWithNoColleagueIsRefusedAndNotStored()
+        {
+            await using var app = await AppRun.StartAsync();
+            int before;
+            lock (app.Store.Gate) before = app.Store.EatingGroups.Count;
+            var output = app.Run(OnboardTestUserAndNameAGroup.Concat(new[] { "tap button", "wait" }).ToArray());
+
+            Assert.Contains("[toast] Add one colleague", output);
+            Assert.Contains("=== AddMembersPage: List of members ===", AppRun.LastScreen(output));
+            lock (app.Store.Gate)
+            {
+                Assert.Equal(before, app.Store.EatingGroups.Count);
+                Assert.DoesNotContain(app.Store.EatingGroups, g => g.GroupName == "Team lunch");
+            }
+        }
+    }
+}

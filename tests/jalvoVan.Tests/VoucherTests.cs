@@ -1,0 +1,68 @@
+// Guest meal vouchers (issue 16, job 6): the guest form makes a voucher on the server, today's shows with its barcode, an upcoming one is deleted.
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class VoucherTests
+    {
+        static readonly string[] LogInTestUser =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
+        };
+
+        static readonly string[] Onboard =
+        {
+            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
+            "tap button", "tap button #2", "tap I agree", "wait",
+        };
+
+        static string[] MakeVoucher(string name, string email) => new[]
+        {
+            "menu", "tap Guest meal voucher", "wait", "tap button", "wait",
+            "type guestName " + name, "type guestEmail " + email, "tap guestType", "tap row 1", "tap Create voucher", "wait",
+        };
+
+        static string ScreenAfter(string output, string command)
+        {
+            int start = output.IndexOf("\n> " + command + "\n", StringComparison.Ordinal) + 1;
+            int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
+            return output.Substring(start, end - start);
+        }
+
+        [Fact]
+        public async Task AGuestVoucherIsMadeForTodayWithItsBarcodeAndOneForTomorrowIsDeleted()
+        {
+            await using var app = await AppRun.StartAsync();
+            // Before the cutoff the form offers today; the voucher shows under Today with its barcode.
+            app.Store.GuestVoucherCutoff = "23:59:59";
+            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(MakeVoucher("Ayala Cohen", "ayala@guest.example")).Append("tap Ayala Cohen").ToArray());
+
+            Assert.Contains("(" + DateTime.Today.ToString("dd/MM/yyyy") + ")", ScreenAfter(output, "tap guestType"));
+            var today = ScreenAfter(output, "tap Create voucher");
+            Assert.Contains("[toast] Voucher created", today);
+            Assert.Contains("=== MyTodayVouchersPage", today);
+            Assert.Contains("Ayala Cohen", today);
+            var ayala = Assert.Single(app.Store.GuestVouchers, v => v.GuestName == "Ayala Cohen");
+            Assert.Equal(("test.user@jalvovan.example", "ayala@guest.example", "BusinessMeeting", DateTime.Today),
+                (ayala.HostEmailId, ayala.GuestEmailId, ayala.GuestType, ayala.Date.Date));
+            Assert.Contains("--- popup BarCodeFullView ---\nYour guest Ayala Cohen's barcode:", AppRun.LastScreen(output));
+            Assert.False(string.IsNullOrEmpty(ayala.Barcode));
+
+            // After the cutoff the form starts on tomorrow: the voucher is upcoming, without a barcode yet, and can be deleted.
+            app.Store.GuestVoucherCutoff = "00:00";
+            output = app.Run(LogInTestUser.Concat(MakeVoucher("Boaz Levi", "boaz@guest.example")).Concat(new[] { "tap button in row 1", "tap Delete", "wait" }).ToArray());
+
+            Assert.Contains("(" + DateTime.Today.AddDays(1).ToString("dd/MM/yyyy") + ")", ScreenAfter(output, "tap guestType"));
+            var upcoming = ScreenAfter(output, "tap Create voucher");
+            Assert.Contains("=== MyUpcomingVouchersPage", upcoming);
+            Assert.Contains("Boaz Levi", upcoming);
+            Assert.Contains("--- popup DeleteVoucherPopUp ---", ScreenAfter(output, "tap button in row 1"));
+            var after = AppRun.LastScreen(output);
+            Assert.Contains("Voucher deleted", output);
+            Assert.DoesNotContain("Boaz Levi", after);
+            Assert.DoesNotContain(app.Store.GuestVouchers, v => v.GuestName == "Boaz Levi");
+            Assert.Contains(app.Store.GuestVouchers, v => v.Id == ayala.Id);
+        }
+    }
+}
