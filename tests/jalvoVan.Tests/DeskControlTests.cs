@@ -1,0 +1,80 @@
+// Desk control (issue 18, job 4), run from the app's start on the console screen: the menu's desk-control item, the A/C and light levels
+// of the user's desk (kept by the server), another desk chosen by floor, workspace and desk, its A/C set and made a favourite, the default desk, removing it.
+using jalvoVan.Backend;
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class DeskControlTests
+    {
+        static readonly string[] LogIn =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow", "wait",
+        };
+
+        static readonly string[] Onboard =
+        {
+            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed", "tap button", "tap button #2", "tap I agree", "wait",
+        };
+
+        static readonly string[] OpenDeskControl = { "menu", "tap Desk control", "wait 3" };
+
+        static readonly string[] FavouriteDesk3222 =
+        {
+            "tap button", "wait 2", "tap Floor", "tap row Floor 3", "wait 1", "tap Workspace", "tap row Open space 3", "wait 1",
+            "tap Desk", "tap row 3-222", "wait 1", "tap Favourite", "wait 2",
+        };
+
+        [Fact]
+        public async Task LevelsAreKeptAndAnotherDeskBecomesTheDefaultFavouriteAndIsRemoved()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenDeskControl).Concat(new[]
+            {
+                "tap 4-101", "slide acSlider 24", "wait 2",
+                "tap Lighting", "wait 3", "tap 4-101", "slide lightLevelSlider 80", "wait 2", "tap Air conditioning", "wait 3",
+            }).Concat(FavouriteDesk3222).Concat(new[]
+            {
+                "tap Okay", "slide acSlider 25", "tap Save", "wait 4", "tap Change default", "toggle switch #2", "back", "wait 4",
+            }).ToArray());
+
+            Assert.Contains("=== MyDeskControl", output);
+            Assert.Contains("[toast] The A/C temperature of 4-101 is set to 24°C", output);
+            Assert.Contains("[toast] The light level of 4-101 is set to 80%", output);
+            Assert.Contains("3-222 Added as fav desk", output);
+            Assert.Contains("[toast] The A/C temperature of 3-222 is set to 25°C", output);
+            Assert.Contains("[toast] Default desk changed", output);
+            var screen = AppRun.LastScreen(output);
+            Assert.Matches(@"1\) \* 3-222\s+Default\s+2\) \* 4-101", screen);
+            var desk = app.Store.DeskEntities.Single(d => d.EntityName == "4-101");
+            Assert.Equal(("24", "80"), (desk.AcLevel, desk.LightLevel));
+            Assert.Equal("25", app.Store.DeskEntities.Single(d => d.EntityName == "3-222").AcLevel);
+            var favourite = app.Store.DeskFavourites.Single(f => f.Wwid == "10000001");
+            Assert.Equal((40313, true), (favourite.DeskEntityId, favourite.IsDefault));
+
+            var removed = app.Run(LogIn.Concat(OpenDeskControl).Concat(new[] { "tap 3-222", "tap del", "tap Yes", "wait 4" }).ToArray());
+            Assert.Contains("[toast] Removed desk from favorites", removed);
+            screen = AppRun.LastScreen(removed);
+            Assert.Matches(@"1\) \* 4-101\s+Default", screen);
+            Assert.DoesNotContain("3-222", screen);
+            Assert.DoesNotContain(app.Store.DeskFavourites, f => f.Wwid == "10000001");
+        }
+
+        [Fact]
+        public async Task AFourthFavouriteIsRefusedByTheServer()
+        {
+            await using var app = await AppRun.StartAsync();
+            var user = app.Store.FindUser("10000001");
+            (user.BuildingId, user.TermsAccepted) = (4, "YES");
+            foreach (var entityId in new[] { 40311, 40312, 40321 })
+                app.Store.DeskFavourites.Add(new DeskFavourite { DeskLocationMapId = app.Store.ParkAndRide2NextId(), BuildingId = 4, DeskEntityId = entityId, EmailId = user.EmailId, Wwid = user.Wwid });
+
+            var output = app.Run(LogIn.Concat(OpenDeskControl).Concat(FavouriteDesk3222).ToArray());
+
+            Assert.Contains("[toast] Already three fav added", output);
+            Assert.DoesNotContain("Added as fav desk", output);
+            Assert.Equal(3, app.Store.DeskFavourites.Count(f => f.Wwid == "10000001"));
+        }
+    }
+}

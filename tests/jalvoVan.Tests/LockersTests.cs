@@ -1,0 +1,68 @@
+// Lockers and room control (issue 13, jobs 5, 6 and 8), run from the app's start on the console screen against the backend stand-in.
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class LockersTests
+    {
+        static readonly string[] LogInAsNewTestUser =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
+            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
+            "tap button", "tap button #2", "tap I agree", "wait",
+        };
+
+        [Fact]
+        public async Task RoomControlPicksFloorAndRoomAndTheServerKeepsTheAcAndLighting()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInAsNewTestUser.Concat(new[]
+            {
+                // the floor rows are the floor numbers 2, 3, 4: row 2 is floor 3
+                "menu", "tap Room control", "wait", "tap floorlbl", "tap row 2", "wait", "tap roomlbl", "wait", "tap row Jordan", "wait",
+                "toggle switch", "wait", "slide thermoSlider 25", "wait", "tap Lighting", "wait", "slide lightColorSlider 95", "wait",
+            }).ToArray());
+
+            Assert.Contains("--- popup FloorAndRoomPicker ---", output);
+            Assert.Contains("[thermoSlider: 25]", output);
+            var screen = AppRun.LastScreen(output);
+            Assert.Contains("=== LightingRoomControlPage: Lighting ===", screen);
+            Assert.Contains("* Jordan", screen);
+            Assert.Contains("[lightColorSlider: 95]", screen);
+            Assert.DoesNotContain("[error]", output);
+            lock (app.Store.Gate)
+            {
+                var room = app.Store.RoomSettings.Single(s => s.BuildingId == 4 && s.RoomName == "Jordan");
+                Assert.Equal((1, 25, "95"), (room.AcOn, room.SetPoint, room.Lighting));
+            }
+        }
+
+        [Fact]
+        public async Task TheDashboardShowsMyAndSharedLockersAndFindShowsTheFreeOnesByFloorAndZone()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInAsNewTestUser.Concat(new[]
+            {
+                "menu", "tap Lockers", "wait", "show", "tap button", "wait", "tap Desk control floor", "tap row Floor 3", "wait",
+                "tap Zone", "wait", "tap row Zone B", "wait",
+            }).ToArray());
+
+            var dashboard = output.Substring(output.IndexOf("\n> show", StringComparison.Ordinal));
+            dashboard = dashboard.Substring(0, dashboard.IndexOf("\n> tap button", StringComparison.Ordinal));
+            Assert.Contains("=== LockerDashboardPage", dashboard);
+            Assert.Contains("My locker", dashboard);          // 4A-01, the user's own
+            Assert.Contains("4A-01", dashboard);
+            Assert.Contains("Team supplies", dashboard);      // 3A-01, shared with the user by its owner
+            Assert.DoesNotContain("Noa's locker", dashboard); // someone else's, not shared
+            Assert.Contains("3 / 5", output);                 // floor 3: 3A-01 and 3A-02 are taken
+            var zone = AppRun.LastScreen(output);
+            Assert.Contains("=== FindLockersPage", zone);
+            Assert.Contains("Zone B", zone);
+            Assert.Contains("2 / 2", zone);
+            Assert.DoesNotContain("[error]", output);
+            lock (app.Store.Gate)
+                Assert.Equal(2, app.Store.Lockers.Count(l => l.BuildingId == 4 && l.FloorNo == 3 && l.Zone == "B" && !app.Store.IsLockerTaken(l, DateTime.Now)));
+        }
+    }
+}
