@@ -1,45 +1,23 @@
 // Tests of the backend stand-in (iBemsServices): part 001's post lifecycle (create, archive, repost) under the post-count limit.
-using System.Net.Http.Headers;
-using System.Text;
-using jalvoVan.Backend;
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace jalvoVan.Tests
 {
-    public class BulletinBackendTests : IAsyncLifetime
+    public class BulletinBackendTests : BackendTest
     {
-        WebApplication app;
-        HttpClient client;
-
-        public async Task InitializeAsync()
-        {
-            app = Program.Create(new[] { "--port", "0" });
-            await app.StartAsync();
-            client = new HttpClient { BaseAddress = new Uri(Program.BaseAddress(app)) };
-            client.DefaultRequestHeaders.Add("wwid", "10000001");
-            var token = JObject.Parse(await client.GetStringAsync("iBemsServices/OpenAPIs/getNewAccessToken"));
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)token["access_token"]);
-        }
-
-        public async Task DisposeAsync() { client.Dispose(); await app.DisposeAsync(); }
+        public BulletinBackendTests() : base("10000001") { }
 
         static readonly string Now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), Tomorrow = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
 
-        async Task<JToken> Post(string path, HttpContent content) =>
-            JToken.Parse(await (await client.PostAsync("iBemsServices/api/" + path, content)).EnsureSuccessStatusCode().Content.ReadAsStringAsync());
-
-        Task<JToken> Json(string path, object body) => Post(path, new StringContent(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json"));
-
         // As the create page sends it: multipart with the CreatePostBody JSON in "data".
-        Task<JToken> Save(int postId, string title) => Post("createOrEditPost", new MultipartFormDataContent
+        Task<JToken> Save(int postId, string title) => Send("iBemsServices/api/createOrEditPost", new MultipartFormDataContent
         {
             { new StringContent(JObject.FromObject(new { postId, postedBy = "10000001", title, description = "", buildingId = 4, isDisplay = 1, category = 1, isMobile = 1, floorId = "Floor 4",
                 PostStartDateTime = Now, PostEndDateTime = Tomorrow, currentTime = Now }).ToString()), "data" }
         });
 
-        async Task<JObject> Mine(int type) => (JObject)await Json("getMobilePost?buildingId=4", new { wwid = "10000001", type, category = 0, floor = "", offset = 0, limit = 10, currentTime = Now });
+        async Task<JObject> Mine(int type) => (JObject)await Post("getMobilePost?buildingId=4", new { wwid = "10000001", type, category = 0, floor = "", offset = 0, limit = 10, currentTime = Now });
 
         [Fact]
         public async Task PostIsCreatedArchivedAndRepostedWithinTheLimit()
@@ -53,7 +31,7 @@ namespace jalvoVan.Tests
             while ((int)(await Mine(1))["count"] < max) Assert.NotEqual(JTokenType.Null, (await Save(0, "Filler")).Type);
             Assert.Equal(JTokenType.Null, (await Save(0, "Over the limit")).Type);
 
-            var archived = await Json("userPostAction", new { wwid = "10000001", type = 2, postId = new[] { created } });
+            var archived = await Post("userPostAction", new { wwid = "10000001", type = 2, postId = new[] { created } });
             Assert.Equal("Success", (string)archived["data"]["message"]);
             Assert.Contains((await Mine(2))["data"], p => (int)p["postId"] == created);
             Assert.DoesNotContain((await Mine(1))["data"], p => (int)p["postId"] == created);

@@ -1,41 +1,18 @@
 // Tests of the backend stand-in (iBemsServices): part 006's desk control rule (the server keeps a desk's A/C and light levels, an out-of-range
 // level is refused, a light change reaches the extended-workspace desks; at most three favourite desks, a removed one leaves the list).
-using System.Net.Http.Headers;
-using System.Text;
-using jalvoVan.Backend;
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace jalvoVan.Tests
 {
-    public class DeskControlBackendTests : IAsyncLifetime
+    public class DeskControlBackendTests : BackendTest
     {
+        public DeskControlBackendTests() : base("10000003") { }
+
         const string Email = "dana.levi@intel.com";
-        WebApplication app;
-        HttpClient client;
-
-        public async Task InitializeAsync()
-        {
-            app = Program.Create(new[] { "--port", "0" });
-            await app.StartAsync();
-            client = new HttpClient { BaseAddress = new Uri(Program.BaseAddress(app)) };
-            client.DefaultRequestHeaders.Add("wwid", "10000003");
-            var token = JObject.Parse(await client.GetStringAsync("iBemsServices/OpenAPIs/getNewAccessToken"));
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)token["access_token"]);
-        }
-
-        public async Task DisposeAsync() { client.Dispose(); await app.DisposeAsync(); }
-
-        async Task<JObject> Post(string path, object body)
-        {
-            var response = await client.PostAsync("iBemsServices/api/" + path, new StringContent(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json"));
-            response.EnsureSuccessStatusCode();
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
-        }
 
         async Task<Dictionary<string, JObject>> Desks() =>
-            ((JArray)JObject.Parse(await client.GetStringAsync($"iBemsServices/api/getExtendedDeskLocationDetailsForEWC?emailId={Email}&buildingId=4"))["data"])
+            ((JArray)(await Send($"iBemsServices/api/getExtendedDeskLocationDetailsForEWC?emailId={Email}&buildingId=4"))["data"])
                 .Cast<JObject>().ToDictionary(d => (string)d["cubicNumber"]);
 
         [Fact]

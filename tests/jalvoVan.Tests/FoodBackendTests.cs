@@ -1,43 +1,19 @@
 // Tests of the backend stand-in (iBemsServices): part 005's guest meal voucher rules (today's cutoff, barcode on the day, delete only ahead of the day).
-using System.Net.Http.Headers;
-using System.Text;
-using jalvoVan.Backend;
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace jalvoVan.Tests
 {
-    public class FoodBackendTests : IAsyncLifetime
+    public class FoodBackendTests : BackendTest
     {
-        WebApplication app;
-        HttpClient client;
-
-        public async Task InitializeAsync()
-        {
-            app = Program.Create(new[] { "--port", "0" });
-            await app.StartAsync();
-            client = new HttpClient { BaseAddress = new Uri(Program.BaseAddress(app)) };
-            client.DefaultRequestHeaders.Add("wwid", "10000003");
-            var token = JObject.Parse(await client.GetStringAsync("iBemsServices/OpenAPIs/getNewAccessToken"));
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)token["access_token"]);
-        }
-
-        public async Task DisposeAsync() { client.Dispose(); await app.DisposeAsync(); }
-
-        async Task<JObject> Post(string path, object body)
-        {
-            var response = await client.PostAsync("iBemsServices/api/" + path, new StringContent(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json"));
-            response.EnsureSuccessStatusCode();
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
-        }
+        public FoodBackendTests() : base("10000003") { }
 
         static string At(DateTime day, int hour) => day.AddHours(hour).ToString("yyyy-MM-dd HH:mm:ss");
 
-        Task<JObject> Create(string guest, DateTime day, string now) => Post("saveGuestFoodCoupon",
+        Task<JToken> Create(string guest, DateTime day, string now) => Post("saveGuestFoodCoupon",
             new { date = At(day, 12), typeOfGuest = "Personal", guestName = guest, guestEmailId = guest.ToLower() + "@guest.example", emailId = "dana.levi@intel.com", currentTime = now });
 
-        Task<JObject> List(string type, string now) => Post("getGuestFoodCoupon", new { couponType = type, emailId = "dana.levi@intel.com", currentTime = now });
+        Task<JToken> List(string type, string now) => Post("getGuestFoodCoupon", new { couponType = type, emailId = "dana.levi@intel.com", currentTime = now });
 
         [Fact]
         public async Task VoucherIsMadeListedWithItsBarcodeOnItsDayAndDeletedOnlyAhead()
@@ -62,9 +38,9 @@ namespace jalvoVan.Tests
             var upcoming = (JArray)(await List("upcoming", afternoon))["data"];
             Assert.Equal("", (string)Assert.Single(upcoming, v => (int)v["id"] == aheadId)["guestBarcode"]);
 
-            var refused = JObject.Parse(await client.GetStringAsync($"iBemsServices/api/deleteGuest?guestId={(int)ayala["id"]}"));
+            var refused = await Send($"iBemsServices/api/deleteGuest?guestId={(int)ayala["id"]}");
             Assert.Equal(400, (int)refused["code"]);
-            var deleted = JObject.Parse(await client.GetStringAsync($"iBemsServices/api/deleteGuest?guestId={aheadId}"));
+            var deleted = await Send($"iBemsServices/api/deleteGuest?guestId={aheadId}");
             Assert.Equal(200, (int)deleted["code"]);
             Assert.DoesNotContain((JArray)(await List("upcoming", afternoon))["data"], v => (int)v["id"] == aheadId);
         }

@@ -1,41 +1,22 @@
 // Tests of the backend stand-in (iBemsServices): part 008's group rules (only the admin edits, removes and deletes; a member leaves, the admin can't), each change visible in the next list.
-using System.Net.Http.Headers;
-using System.Text;
-using jalvoVan.Backend;
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace jalvoVan.Tests
 {
-    public class GroupsBackendTests : IAsyncLifetime
+    public class GroupsBackendTests : BackendTest
     {
+        public GroupsBackendTests() : base(Tal) { }
+
         const string Tal = "10000001", Noa = "10000011", Yael = "10000013";
-        WebApplication app;
-        HttpClient client;
-        string token;
 
-        public async Task InitializeAsync()
+        // A request of the given user's (the client's own wwid header gives way to the request's).
+        Task<JToken> Send(string wwid, string path, HttpContent content = null)
         {
-            app = Program.Create(new[] { "--port", "0" });
-            await app.StartAsync();
-            client = new HttpClient { BaseAddress = new Uri(Program.BaseAddress(app) + "iBemsServices/api/") };
-            token = (string)JObject.Parse(await client.GetStringAsync("../OpenAPIs/getNewAccessToken"))["access_token"];
-        }
-
-        public async Task DisposeAsync() { client.Dispose(); await app.DisposeAsync(); }
-
-        async Task<JObject> Send(string wwid, string path, HttpContent content = null)
-        {
-            var request = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, path) { Content = content };
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            var request = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, "iBemsServices/api/" + path) { Content = content };
             request.Headers.Add("wwid", wwid);
-            var response = await client.SendAsync(request);
-            response.EnsureSuccessStatusCode();
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
+            return Send(request);
         }
-
-        static StringContent Json(object body) => new(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json");
 
         async Task<int> Code(string wwid, string path, object body) => (int)(await Send(wwid, path, Json(body)))["response"]["code"];
 

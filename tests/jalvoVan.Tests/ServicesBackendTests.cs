@@ -1,44 +1,23 @@
 // Tests of the backend stand-in (iBemsServices): part 002's time-slot rule (a booked slot is no longer offered nor bookable, a guest is refused, cancelling frees it).
-using System.Net.Http.Headers;
-using System.Text;
-using jalvoVan.Backend;
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace jalvoVan.Tests
 {
-    public class ServicesBackendTests : IAsyncLifetime
+    public class ServicesBackendTests : BackendTest
     {
-        WebApplication app;
-        HttpClient client;
+        public ServicesBackendTests() : base("10000003") { }
+
         readonly string now = DateTime.Today.AddHours(8).ToString("yyyy-MM-dd HH:mm:ss");
 
-        public async Task InitializeAsync()
-        {
-            app = Program.Create(new[] { "--port", "0" });
-            await app.StartAsync();
-            client = new HttpClient { BaseAddress = new Uri(Program.BaseAddress(app)) };
-            client.DefaultRequestHeaders.Add("wwid", "10000003");
-            var token = JObject.Parse(await client.GetStringAsync("iBemsServices/OpenAPIs/getNewAccessToken"));
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)token["access_token"]);
-        }
-
-        public async Task DisposeAsync() { client.Dispose(); await app.DisposeAsync(); }
-
-        async Task<JObject> Post(string path, object body)
-        {
-            var response = await client.PostAsync($"iBemsServices/api/{path}?currentTime={now}", new StringContent(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json"));
-            response.EnsureSuccessStatusCode();
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
-        }
+        new Task<JToken> Post(string path, object body) => base.Post($"{path}?currentTime={now}", body);
 
         // The barber's offered slot numbers on each day of the coming two weeks.
         async Task<Dictionary<string, List<int>>> FreeSlots()
         {
             var from = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd");
             var to = DateTime.Today.AddDays(14).ToString("yyyy-MM-dd");
-            var json = JObject.Parse(await client.GetStringAsync($"iBemsServices/api/availableSlots?vendorServiceId=11_1&day=x&currentTime={now}&wwid=10000003&fromDate={from}&toDate={to}&eventType="));
+            var json = await Send($"iBemsServices/api/availableSlots?vendorServiceId=11_1&day=x&currentTime={now}&wwid=10000003&fromDate={from}&toDate={to}&eventType=");
             return json["data"].ToDictionary(d => (string)d["slotDate"], d => d["timeSlotsList"].Where(s => (int)s["isSlotAvailable"] == 1).Select(s => (int)s["slotNumber"]).ToList());
         }
 
@@ -60,7 +39,7 @@ namespace jalvoVan.Tests
             var again = await Post("saveAppointment", Booking("10000001", date, slot));
             Assert.Equal("The slot is no longer available", (string)again["data"]["message"]);
 
-            var upcoming = JObject.Parse(await client.GetStringAsync($"iBemsServices/api/getAppointments?wwid=10000003&appointType=upcoming&limit=20&offset=0&currentTime={now}"));
+            var upcoming = await Send($"iBemsServices/api/getAppointments?wwid=10000003&appointType=upcoming&limit=20&offset=0&currentTime={now}");
             var mine = upcoming["upcoming"].Single(a => ((string)a["appointmentDate"]).StartsWith(date) && (string)a["slotNumber"] == slot.ToString() && (string)a["serviceId"] == "1");
             var cancelled = await Post("cancelAppointment", new { wwid = "10000003", appointmentId = (int)mine["appointmentId"] });
             Assert.Equal("Success", (string)cancelled["message"]);
