@@ -70,13 +70,52 @@ namespace Xamarin.Forms
         }
     }
 
-    public class Button : View, IButtonController
+    // What Button and ImageButton share: the command kept in step with IsEnabled, and what a tap on the native button does.
+    public abstract class ButtonElement : View, IButtonController
+    {
+        CommandState commandState;
+
+        protected void TrackCommand(BindableProperty commandProperty, BindableProperty parameterProperty) =>
+            commandState = new CommandState(this, IsEnabledProperty, commandProperty, parameterProperty);
+
+        internal void UpdateCommand() => commandState.Update();
+
+        protected abstract void SetPressed(bool pressed);
+
+        public event EventHandler Clicked;
+        public event EventHandler Pressed;
+        public event EventHandler Released;
+
+        // Runs the command (when it can execute) and raises Clicked, if the button is enabled.
+        public void SendClicked()
+        {
+            if (!IsEnabled) return;
+            commandState.Execute();
+            Clicked?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void SendPressed()
+        {
+            if (!IsEnabled) return;
+            SetPressed(true);
+            Pressed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void SendReleased()
+        {
+            if (!IsEnabled) return;
+            SetPressed(false);
+            Released?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class Button : ButtonElement
     {
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(Button), null);
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(Button), null,
-            propertyChanged: (b, o, n) => ((Button)b).commandState.Update());
+            propertyChanged: (b, o, n) => ((ButtonElement)b).UpdateCommand());
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(Button), null,
-            propertyChanged: (b, o, n) => ((Button)b).commandState.Update());
+            propertyChanged: (b, o, n) => ((ButtonElement)b).UpdateCommand());
         public static readonly BindableProperty TextColorProperty = TextElement.TextColorProperty;
         public static readonly BindableProperty TextTransformProperty = TextElement.TextTransformProperty;
         public static readonly BindableProperty FontProperty = FontElement.FontProperty;
@@ -92,9 +131,7 @@ namespace Xamarin.Forms
         static readonly BindablePropertyKey IsPressedPropertyKey = BindableProperty.CreateReadOnly(nameof(IsPressed), typeof(bool), typeof(Button), false);
         public static readonly BindableProperty IsPressedProperty = IsPressedPropertyKey.BindableProperty;
 
-        readonly CommandState commandState;
-
-        public Button() { commandState = new CommandState(this, IsEnabledProperty, CommandProperty, CommandParameterProperty); }
+        public Button() { TrackCommand(CommandProperty, CommandParameterProperty); }
 
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
@@ -114,49 +151,23 @@ namespace Xamarin.Forms
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public bool IsPressed => (bool)GetValue(IsPressedProperty);
 
-        public event EventHandler Clicked;
-        public event EventHandler Pressed;
-        public event EventHandler Released;
-
-        // What a tap on the native button does: runs the command (when it can execute) and raises Clicked, if the button is enabled.
-        public void SendClicked()
-        {
-            if (!IsEnabled) return;
-            commandState.Execute();
-            Clicked?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void SendPressed()
-        {
-            if (!IsEnabled) return;
-            SetValue(IsPressedPropertyKey, true);
-            Pressed?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void SendReleased()
-        {
-            if (!IsEnabled) return;
-            SetValue(IsPressedPropertyKey, false);
-            Released?.Invoke(this, EventArgs.Empty);
-        }
+        protected override void SetPressed(bool pressed) => SetValue(IsPressedPropertyKey, pressed);
     }
 
-    public class ImageButton : View, IButtonController
+    public class ImageButton : ButtonElement
     {
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(ImageButton), null);
         public static readonly BindableProperty AspectProperty = BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(ImageButton), Aspect.AspectFit);
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(ImageButton), null,
-            propertyChanged: (b, o, n) => ((ImageButton)b).commandState.Update());
+            propertyChanged: (b, o, n) => ((ButtonElement)b).UpdateCommand());
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(ImageButton), null,
-            propertyChanged: (b, o, n) => ((ImageButton)b).commandState.Update());
+            propertyChanged: (b, o, n) => ((ButtonElement)b).UpdateCommand());
         public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(ImageButton), 0);
         public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(ImageButton), Color.Default);
         public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(double), typeof(ImageButton), -1d);
         public static readonly BindableProperty PaddingProperty = PaddingElement.PaddingProperty;
 
-        readonly CommandState commandState;
-
-        public ImageButton() { commandState = new CommandState(this, IsEnabledProperty, CommandProperty, CommandParameterProperty); }
+        public ImageButton() { TrackCommand(CommandProperty, CommandParameterProperty); }
 
         public ImageSource Source { get => (ImageSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
         public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
@@ -168,29 +179,6 @@ namespace Xamarin.Forms
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public bool IsPressed { get; private set; }
 
-        public event EventHandler Clicked;
-        public event EventHandler Pressed;
-        public event EventHandler Released;
-
-        public void SendClicked()
-        {
-            if (!IsEnabled) return;
-            commandState.Execute();
-            Clicked?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void SendPressed()
-        {
-            if (!IsEnabled) return;
-            IsPressed = true;
-            Pressed?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void SendReleased()
-        {
-            if (!IsEnabled) return;
-            IsPressed = false;
-            Released?.Invoke(this, EventArgs.Empty);
-        }
+        protected override void SetPressed(bool pressed) => IsPressed = pressed;
     }
 }
