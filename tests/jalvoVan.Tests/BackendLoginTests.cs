@@ -2,44 +2,27 @@
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
-using jalvoVan.Backend;
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace jalvoVan.Tests
 {
-    public class BackendLoginTests : IAsyncLifetime
+    public class BackendLoginTests : BackendTest
     {
-        WebApplication app;
-        HttpClient client;
+        public BackendLoginTests() : base(null) { }
 
-        public async Task InitializeAsync()
-        {
-            app = Program.Create(new[] { "--port", "0" });
-            await app.StartAsync();
-            client = new HttpClient { BaseAddress = new Uri(Program.BaseAddress(app)) };
-        }
-
-        public async Task DisposeAsync() { client.Dispose(); await app.DisposeAsync(); }
-
-        async Task<JObject> Post(string path, object body)
-        {
-            var response = await client.PostAsync(path, new StringContent(JObject.FromObject(body).ToString(), Encoding.UTF8, "application/json"));
-            response.EnsureSuccessStatusCode();
-            return JObject.Parse(await response.Content.ReadAsStringAsync());
-        }
+        new Task<JToken> Post(string path, object body) => Send("iBemsServices/OpenAPIs/" + path, Json(body));
 
         static string Base64(string text) => Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
 
         [Fact]
         public async Task TestUserLogsInAndTheTokenOpensTheApi()
         {
-            var exists = await Post("iBemsServices/OpenAPIs/isUserExist", new { emailId = "test.user@jalvovan.example" });
+            var exists = await Post("isUserExist", new { emailId = "test.user@jalvovan.example" });
             Assert.Equal("true", (string)exists["userExist"]);
             Assert.Equal(1, (int)exists["isTestUser"]);
 
-            var user = await Post("iBemsServices/OpenAPIs/authenticateTestUser", new { emailId = "test.user@jalvovan.example", password = Base64("Test@123") });
+            var user = await Post("authenticateTestUser", new { emailId = "test.user@jalvovan.example", password = Base64("Test@123") });
             Assert.True((bool)user["isValidUser"]);
             Assert.Equal("10000001", (string)user["wwid"]);
 
@@ -61,9 +44,9 @@ namespace jalvoVan.Tests
         [Fact]
         public async Task WrongPasswordUnknownUserAndForeignTokenAreRefused()
         {
-            var wrong = await Post("iBemsServices/OpenAPIs/authenticateTestUser", new { emailId = "test.user@jalvovan.example", password = Base64("test@123") });
+            var wrong = await Post("authenticateTestUser", new { emailId = "test.user@jalvovan.example", password = Base64("test@123") });
             Assert.False((bool)wrong["isValidUser"]);
-            var unknown = await Post("iBemsServices/OpenAPIs/isUserExist", new { emailId = "nobody@jalvovan.example" });
+            var unknown = await Post("isUserExist", new { emailId = "nobody@jalvovan.example" });
             Assert.Equal("false", (string)unknown["userExist"]);
 
             var request = new HttpRequestMessage(HttpMethod.Get, "iBemsServices/dispApi/anything");
