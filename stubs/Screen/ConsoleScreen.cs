@@ -207,6 +207,10 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                 case Switch toggle:
                     toggle.IsToggled = !toggle.IsToggled;
                     return null;
+                // A label's spans with tap gestures (a link in the text) take the tap.
+                case Label label when label.FormattedText?.Spans.SelectMany(s => s.GestureRecognizers).OfType<TapGestureRecognizer>().ToList() is { Count: > 0 } spanTaps:
+                    foreach (var tap in spanTaps) tap.SendTapped(label);
+                    return null;
             }
             for (var element = disabled ? line.Element.Parent : line.Element; element != null && element != line.Row?.List && element is not Page; element = element.Parent)
                 if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() is var taps && taps.Count > 0)

@@ -276,7 +276,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
         static object Property(object target, string name) =>
             target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(target);
 
-        static string FileOf(ImageSource source) => source is FileImageSource file ? file.File : null;
+        static string FileOf(ImageSource source) => source is FileImageSource file ? file.File : (source as UriImageSource)?.Uri?.Segments.Last();
 
         void Add(Kind kind, string text, string label, Element element, string pad) =>
             lines.Add(new Line { Kind = kind, Text = text, Label = label, Name = element == null ? null : NameOf(element), Element = element, Pad = pad, Layer = layer });

@@ -1,4 +1,4 @@
-// Home (issue 12, jobs 6 and 7): widgets and cards from the server, a card tap, and the Home settings saved on the server.
+// Home (issue 12, jobs 6 and 7): widgets and cards from the server, a card tap, and the Home settings (widgets, featured cards) saved on the server.
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -42,6 +42,23 @@ namespace jalvoVan.Tests
             var again = AppRun.LastScreen(app.Run(LogInTestUser));
             Assert.Contains("* Carpool", again);
             Assert.DoesNotContain("* Commute", again);
+        }
+
+        [Fact]
+        public async Task HomeSettingsSwitchAFeaturedCardOffAndHomeNoLongerShowsIt()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInTestUser.Concat(new[]
+            {
+                "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
+                "tap button", "tap button #2", "tap I agree", "wait", "tap Home settings", "wait", "tap Featured info", "wait", "toggle switch #2", "tap Check_Icon.png", "wait",
+            }).ToArray());
+
+            Assert.Contains("=== FeaturedCardPage: Featured info ===", output);
+            var screen = AppRun.LastScreen(output);
+            Assert.Contains("Welcome to IR4, Tal", screen);
+            Assert.DoesNotContain("Message board", screen);
+            lock (app.Store.Gate) Assert.Equal(0, app.Store.CardPrefs["10000001"][202]);
         }
     }
 }

@@ -1,5 +1,6 @@
-// The hamburger menu (issue 12, job 5): its groups from the server, an item opening its part's page, logout; the blocked employee.
+// The hamburger menu (issue 12, jobs 5 and 10): its groups from the server, an item opening its part's page, change building, logout; the blocked employee; the profile picture.
 using jalvoVan.Backend;
+using SkiaSharp;
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -57,6 +58,44 @@ namespace jalvoVan.Tests
                 var device = app.Store.Devices["10000001"];
                 Assert.Equal("", device.Str("deviceId"));
             }
+        }
+
+        [Fact]
+        public async Task TheMenuChangesTheBuildingAndHomeShowsTheNewOne()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogIn("test.user@jalvovan.example", "Test@123").Concat(Onboard)
+                .Concat(new[] { "menu", "tap Change building", "wait", "tap row IDC9", "tap Check_Icon.png", "tap Proceed", "wait", "menu" }).ToArray());
+
+            Assert.Contains("Are you sure you want to set IDC9 as your building location?", output);
+            var screen = AppRun.LastScreen(output);
+            Assert.Contains("Currently in\nIDC9", screen);
+            Assert.Contains("=== HomePage: IDC9 Home ===", screen);
+            Assert.Equal(7, app.Store.FindUser("10000001").BuildingId);
+        }
+
+        [Fact]
+        public async Task AProfilePictureFromTheGalleryIsUploadedAndShownInTheMenu()
+        {
+            await using var app = await AppRun.StartAsync();
+            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-avatar-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new SKBitmap(600, 800)) File.WriteAllBytes(photo, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
+            string output;
+            try
+            {
+                output = app.Run(LogIn("test.user@jalvovan.example", "Test@123").Concat(Onboard).Concat(new[]
+                {
+                    "menu", "tap Hamburgur_Profile.png", "tap button #2", "answer From my gallery", "wait", "back", "menu",
+                }).ToArray());
+            }
+            finally { Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null); File.Delete(photo); }
+
+            Assert.Contains("[toast] Profile pic updated", output);
+            var image = app.Store.FindUser("10000001").UserImage;
+            Assert.EndsWith("/iBemsServices/avatars/10000001-1.png", image);
+            Assert.Contains("* (10000001-1.png)\nTester Tal", AppRun.LastScreen(output));
+            lock (app.Store.Gate) Assert.NotEmpty(app.Store.Avatars["10000001-1.png"]);
         }
 
         [Fact]

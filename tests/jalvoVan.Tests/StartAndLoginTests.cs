@@ -1,4 +1,4 @@
-// The start (the Android head), login and onboarding, run from the app's start on the console screen against the backend stand-in.
+// The start (the Android head), login and onboarding (issue 12, jobs 1, 2 and 4), run from the app's start on the console screen against the backend stand-in.
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -34,6 +34,22 @@ namespace jalvoVan.Tests
             var again = app.Run(LogInTestUser.Append("wait").ToArray());
             Assert.DoesNotContain("CountryListPage", again);
             Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(again));
+        }
+
+        [Fact]
+        public async Task TheTermsAndThePrivacyPagesOpenFromTheDisclaimer()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInTestUser.Concat(new[]
+            {
+                "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
+                "tap Terms of Service", "wait", "tap Back", "tap Privacy Policy", "wait", "tap Back", "tap button", "tap button #2", "tap I agree", "wait",
+            }).ToArray());
+
+            Assert.Contains("=== TermsAndPrivacyPolicyPage: Terms of Service ===\n[web: https://terms.campus.example/SmartCampusTermsAndConditions_IR4_1]", output);
+            Assert.Contains("=== TermsAndPrivacyPolicyPage: Privacy Policy ===\n[web: https://terms.campus.example/SmartCampusPrivacyNotes_IR4_1]", output);
+            Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(output));
+            Assert.Equal("YES", app.Store.FindUser("10000001").TermsAccepted);
         }
 
         [Fact]
