@@ -1,4 +1,4 @@
-// Food & dining home (issue 16, jobs 1 and 2): today's specials and popular food by restaurant from the server, a restaurant's menu of the day, a dish's nutrition and comments.
+// Food & dining (issue 16, jobs 1 to 5): today's specials and popular food by restaurant from the server, a restaurant's menu of the day, a dish's nutrition and comments; preferences and reminders kept by the server, my orders with a like and feedback, the automatic snack order made and changed.
 using jalvoVan.Backend;
 using Xunit;
 
@@ -101,6 +101,79 @@ namespace jalvoVan.Tests
             Assert.Contains("=== FoodAndEntertainmentHomePage", home);
             Assert.Contains("Today's specials", home);
             Assert.DoesNotContain("SetFoodPreferencePopup", output);
+        }
+
+        [Fact]
+        public async Task PreferencesAndTheRestaurantReminderAreKeptAndTheLunchReminderIsSetAndDisabled()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(new[]
+            {
+                "menu", "tap Food and dining", "wait", "tap Set now", "wait", "toggle switch", "wait", "toggle switch #5", "wait",
+                "toggle reminderSwitch", "tap 12:00:00 PM", "time TimePickerPicker 12:30", "wait", "tap 12:30:00 PM", "time TimePickerPicker 15:00", "wait",
+                "toggle notificationSwitch", "tap 12:00:00 PM", "time notificationTimePicker 09:00", "wait",
+                "toggle reminderSwitch", "tap Proceed", "wait",
+            }).ToArray());
+
+            Assert.Contains("[toast] Lunch time reminder set", ScreenAfter(output, "time TimePickerPicker 12:30"));
+            var late = ScreenAfter(output, "time TimePickerPicker 15:00");
+            Assert.Contains("[toast] " + jalvoVan.Core.Resources.AppResources.LunchReminderTimeFrame, late);
+            Assert.Contains("* 12:30:00 PM", late);
+            Assert.Contains("* 9:00:00 AM", ScreenAfter(output, "time notificationTimePicker 09:00"));
+            Assert.Contains("--- popup DisableReminderPopUp ---", output);
+            var screen = AppRun.LastScreen(output);
+            Assert.Contains("[ ] reminderSwitch", screen);
+            Assert.Contains("[x] notificationSwitch", screen);
+
+            lock (app.Store.Gate)
+            {
+                var chosen = app.Store.FoodPreferences.Where(p => p.Wwid == "10000001" && p.Status).Select(p => (p.Kind, p.OptionId)).ToList();
+                Assert.Equal(new[] { ("dietary", app.Store.FoodDietaryOptions[0].Id), ("kitchen", app.Store.FoodKitchenOptions[1].Id) }, chosen.OrderBy(p => p.Kind));
+                Assert.False(app.Store.LunchReminders.ContainsKey("10000001"));
+                Assert.Equal(new TimeSpan(9, 0, 0), app.Store.RestaurantReminders["10000001"]);
+            }
+        }
+
+        [Fact]
+        public async Task APreviousOrderIsLikedAndGetsFeedback()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(new[]
+            {
+                "menu", "tap My orders", "wait", "tap Previous", "wait", "tap Like", "wait", "tap Feedback", "wait", "type editor Great noodles", "tap Done", "wait",
+            }).ToArray());
+
+            var order = app.Store.FoodOrders.Single(o => o.Wwid == "10000001");
+            Assert.Contains("=== ContentPage: Previous ===\n  1) " + order.Date.ToString("yyyy-MM-dd") + "\n     Delivered", ScreenAfter(output, "tap Previous"));
+            Assert.Contains("=== PostFeedbackFoodAndDiningPage", ScreenAfter(output, "tap Feedback"));
+            Assert.Contains("Delivered\n     ₪39.00\n     Great noodles", AppRun.LastScreen(output));
+            Assert.Equal((1, "Great noodles"), (order.LikeStatus, order.Comments));
+            Assert.Contains(app.Store.FoodComments, c => c.OrderId == order.OrderId && c.Text == "Great noodles");
+        }
+
+        [Fact]
+        public async Task TheAutomaticSnackOrderIsSavedAndChanged()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(new[]
+            {
+                "menu", "tap Automatic snack order", "wait", "toggle reminderSwitch", "tap Select snack", "wait", "tap row Cappuccino",
+                "tap End", "time orderTimePicker 10:30", "tap Set order", "wait",
+            }).ToArray());
+            Assert.Contains("[toast] Automatic order set", ScreenAfter(output, "tap Set order"));
+            var order = Assert.Single(app.Store.SnackOrders, o => o.Wwid == "10000001");
+            Assert.Equal((4, new TimeSpan(10, 30, 0), 1), (order.SnackId, order.Time, order.AutoOrderEnable));
+
+            output = app.Run(LogInTestUser.Concat(new[]
+            {
+                "wait", "menu", "tap Automatic snack order", "wait", "tap Cappuccino", "wait", "tap row Fruit salad", "tap Set order", "wait",
+            }).ToArray());
+            var kept = ScreenAfter(output, "tap Automatic snack order");
+            Assert.Contains("[x] reminderSwitch", kept);
+            Assert.Contains("* Cappuccino", kept);
+            Assert.Contains("* 10:30:00 AM", kept);
+            order = Assert.Single(app.Store.SnackOrders, o => o.Wwid == "10000001");
+            Assert.Equal((1, new TimeSpan(10, 30, 0)), (order.SnackId, order.Time));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Maps & Facility home (issue 15, jobs 1 and 2): floor map, facilities, people, rooms with their availability, and the filter.
+// Maps & Facility home (issue 15, jobs 1 and 2): floor map, facilities, people and a colleague found on another floor, rooms with their availability, and the filter with another building.
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -78,6 +78,47 @@ namespace jalvoVan.Tests
             var floor4 = app.Store.MapRooms.Where(r => r.BuildingId == 4 && r.FloorNo == 4).Select(r => r.RoomId).ToList();
             Assert.NotEmpty(floor4);
             Assert.DoesNotContain(app.Store.MapRoomBookings, b => floor4.Contains(b.RoomId) && b.Start <= DateTime.Now && b.End > DateTime.Now);
+        }
+
+        [Fact]
+        public async Task PeopleOnAnotherFloorShowWithTheirDesk()
+        {
+            await using var app = await AppRun.StartAsync();
+            var screen = AppRun.LastScreen(app.Run(LogInAndOnboard.Concat(new[]
+            {
+                "menu", "tap Maps and facilities", "wait", "tap People", "wait", "tap Filter", "tap floorDropdown", "wait", "tap row 3", "tap filterDone", "wait",
+            }).ToArray()));
+
+            var noa = app.Store.FindUser("10000011");
+            Assert.Equal((4, 3), (noa.BuildingId, noa.FloorNo));
+            Assert.Contains("IR4\nFloor\n3", screen);
+            Assert.Contains(noa.DisplayName + "\n     " + noa.WorkSpaceName, screen);
+            Assert.DoesNotContain("Friedman Yael", screen);
+        }
+
+        [Fact]
+        public async Task AnotherBuildingChosenInTheFilterShowsItsPeopleFacilitiesAndRooms()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInAndOnboard.Concat(new[]
+            {
+                "menu", "tap Maps and facilities", "wait", "tap People", "wait", "tap Filter", "tap buildingDropdown", "wait", "tap row IR2", "tap filterDone", "wait",
+                "tap Facilities", "wait", "tap All rooms", "wait",
+            }).ToArray());
+
+            Assert.Contains("  2) IR2", After(output, "tap buildingDropdown"));
+            var people = After(output, "tap filterDone");
+            Assert.Contains("IR2\nFloor\nAll", people);
+            Assert.Contains("Katz Omer", people);
+            Assert.DoesNotContain("Tester Tal", people);
+            var facilities = After(output, "tap Facilities");
+            foreach (var facility in app.Store.MapFacilities)
+                Assert.Equal(facility.BuildingId == 5, facilities.Contains(facility.FacilityName));
+            var rooms = AppRun.LastScreen(output);
+            foreach (var room in app.Store.MapRooms)
+                Assert.Equal(room.BuildingId == 5, rooms.Contains(room.RoomName + "\n"));
+            Assert.Contains("Negev\n     IR2 / Floor 1\n     Capacity\n     8\n     Booked by\n     Katz Omer", rooms);
+            Assert.DoesNotContain("[error]", output);
         }
     }
 }
