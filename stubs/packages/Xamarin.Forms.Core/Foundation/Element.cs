@@ -163,7 +163,7 @@ namespace Xamarin.Forms
         public static T FindByName<T>(this Element element, string name) => (T)element.FindByName(name);
     }
 
-    public abstract class Effect
+    public abstract partial class Effect
     {
         internal Effect() { }
         public Element Element { get; private set; }
@@ -189,12 +189,13 @@ namespace Xamarin.Forms
         protected abstract void OnDetached();
     }
 
-    // No platform effect is registered here, so a routing effect resolves to nothing and does nothing, as an unregistered effect does in XF.
+    // A routing effect attaches the platform effect exported under its name; with none it does nothing, as an unregistered effect does in XF.
     public class RoutingEffect : Effect
     {
-        protected RoutingEffect(string effectId) { ResolveId = effectId; }
-        protected override void OnAttached() { }
-        protected override void OnDetached() { }
+        readonly Effect inner;
+        protected RoutingEffect(string effectId) { ResolveId = effectId; inner = Resolve(effectId); }
+        protected override void OnAttached() => inner?.Attach(Element);
+        protected override void OnDetached() => inner?.Detach();
     }
 }
 

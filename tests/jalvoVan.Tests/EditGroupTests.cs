@@ -1,0 +1,93 @@
+// Issue 10, groups (Core 008), jobs 3 and 4: edit a group (rename, photo, remove and add members), delete a group and exit a group; view a group's members; run from the app's start on the console screen against the backend stand-in.
+using jalvoVan.Backend;
+using SkiaSharp;
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class EditGroupTests
+    {
+        internal static readonly string[] OnboardTestUser =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
+            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
+            "tap button", "tap button #2", "tap I agree", "wait",
+        };
+
+        [Fact]
+        public async Task AGroupRenamedWithAPhotoAndOtherMembersAnotherDeletedAndOneLeftShowInTheListsAndOnTheServer()
+        {
+            await using var app = await AppRun.StartAsync();
+            lock (app.Store.Gate)
+                app.Store.EatingGroups.Add(new EatingGroup { GroupId = 90, GroupName = "Old team", GroupAdmin = "10000001", Members = { "10000001", "10000011" } });
+            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-edit-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new SKBitmap(300, 300))
+                File.WriteAllBytes(photo, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
+            string output;
+            try
+            {
+                output = app.Run(OnboardTestUser.Concat(new[]
+                {
+                    "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Lunch groups title", "tap My groups", "wait",
+                    "tap button #2", "wait", "type groupEntry Coffee club", "tap button", "wait",
+                    "tap selectedImage", "answer From my camera", "wait",
+                    "tap row Friedman Yael", "tap button in row 1", "tap Proceed", "wait",
+                    "tap Add members", "wait", "tap row Dana Levi", "tap button", "wait",
+                    "tap row Lunch groups title", "tap My groups", "wait", "show",
+                    "tap button #3", "tap Delete", "wait", "show",
+                    "tap Joined groups", "wait", "tap button #1", "tap Exit", "wait", "show",
+                }).ToArray());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
+                File.Delete(photo);
+            }
+
+            foreach (var toast in new[] { "Group name updated", "Image uploaded", "Friedman Yael, removed", "Members updated", "Old team deleted", "Exited Floor 3 lunch" })
+                Assert.Contains("[toast] " + toast, output);
+            int shown = output.IndexOf("\n> show", StringComparison.Ordinal);
+            var edited = output.Substring(shown, output.IndexOf("\n> tap button #3", shown, StringComparison.Ordinal) - shown);
+            Assert.Contains("* Coffee club", edited);
+            Assert.Contains("Tester Tal, Levi Dana", edited);
+            Assert.Contains("* Old team", edited);
+            int shownAgain = output.IndexOf("\n> show", shown + 1, StringComparison.Ordinal);
+            var deleted = output.Substring(shownAgain, output.IndexOf("\n> tap Joined groups", shownAgain, StringComparison.Ordinal) - shownAgain);
+            Assert.Contains("* Coffee club", deleted);
+            Assert.DoesNotContain("Old team", deleted);
+            var joined = AppRun.LastScreen(output);
+            Assert.Contains("=== JoinedGroups: Joined groups ===", joined);
+            Assert.DoesNotContain("Floor 3 lunch", joined);
+            Assert.DoesNotContain("[error]", output);
+
+            lock (app.Store.Gate)
+            {
+                var group = app.Store.FindGroup(3);
+                Assert.Equal("Coffee club", group.GroupName);
+                Assert.Equal(new[] { "10000001", "10000003" }, group.Members.OrderBy(m => m));
+                Assert.Contains(group.GroupImage.Split('/').Last(), app.Store.GroupImages.Keys);
+                Assert.Null(app.Store.FindGroup(90));
+                Assert.DoesNotContain(app.Store.EatingGroups, g => g.GroupName == "Floor 3 lunch" && g.Members.Contains("10000001"));
+            }
+        }
+
+        // The card's tap reaches TapCommand through Core's GestureEffect, resolved to the Android head's platform effect.
+        [Fact]
+        public async Task AGroupCardTappedAmongThePostsShareGroupsShowsTheMembersTheServerHolds()
+        {
+            await using var app = await AppRun.StartAsync();
+            var screen = AppRun.LastScreen(app.Run(OnboardTestUser.Concat(new[] { "tap Create post", "wait", "tap groupsButton", "wait", "tap Floor 3 lunch", "wait", "show" }).ToArray()));
+
+            Assert.Contains("=== ViewGroupMembersPage: Floor 3 lunch ===", screen);
+            Assert.Contains("1) Levi Dana\n     Admin flag\n  2) Tester Tal\n  3) Cohen Noa", screen);
+            lock (app.Store.Gate)
+            {
+                var group = Assert.Single(app.Store.EatingGroups, g => g.GroupName == "Floor 3 lunch");
+                Assert.Equal("10000003", group.GroupAdmin);
+                Assert.Equal(new[] { "10000001", "10000003", "10000011" }, group.Members.OrderBy(m => m));
+            }
+        }
+    }
+}
