@@ -92,6 +92,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                         "enter" => Enter(arg),
                         "toggle" => Toggle(arg),
                         "pick" => Pick(arg),
+                        "scroll" => Scroll(arg),
                         "date" => PickDate(arg),
                         "time" => PickTime(arg),
                         "slide" => Slide(arg),
@@ -288,6 +289,16 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             return row == null ? error : Select(row);
         }
 
+        // The row comes into view, as when the list is scrolled to it: its cell appears (and the list raises ItemAppearing).
+        string Scroll(string arg)
+        {
+            var row = FindRow(null, arg.StartsWith("row ", StringComparison.OrdinalIgnoreCase) ? arg.Substring(4).Trim() : arg, out var error);
+            if (row == null) return error;
+            if (row.Content is not Cell cell) return "nothing happens: the row has no cell";
+            cell.SendAppearing();
+            return null;
+        }
+
         string PickDate(string arg)
         {
             var (line, value, error) = Split(arg, Kind.Date);
@@ -393,7 +404,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             var candidates = lines.Where(l => filter(l) && (l.Label != null || l.Name != null)).OrderByDescending(l => l.Layer).ToList();
             var nth = System.Text.RegularExpressions.Regex.Match(query, @"^(.*) #(\d+)$");
             if (nth.Success) query = nth.Groups[1].Value;
-            var exact = candidates.Where(l => string.Equals(l.Label, query, StringComparison.OrdinalIgnoreCase) || string.Equals(l.Name, query, StringComparison.OrdinalIgnoreCase))
+            var exact = candidates.Where(l => string.Equals(l.Label?.Trim(), query, StringComparison.OrdinalIgnoreCase) || string.Equals(l.Name, query, StringComparison.OrdinalIgnoreCase))
                 .Skip(nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0).FirstOrDefault();
             if (exact != null) return exact;
             var partial = candidates.Where(l => query.Length > 0 && ((l.Label?.Contains(query, StringComparison.OrdinalIgnoreCase) ?? false) || (l.Name?.Contains(query, StringComparison.OrdinalIgnoreCase) ?? false)))

@@ -8,20 +8,20 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class CarpoolTests
     {
-        static readonly string[] LogIn =
+        internal static readonly string[] LogIn =
         {
             "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow", "wait",
         };
 
-        static readonly string[] Onboard =
+        internal static readonly string[] Onboard =
         {
             "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
             "tap button", "tap button #2", "tap I agree", "wait",
         };
 
-        static readonly string[] OpenCarpool = { "menu", "tap Carpool", "wait" };
+        internal static readonly string[] OpenCarpool = { "menu", "tap Carpool", "wait" };
 
-        static string[] Offer(string title) => new[] { "tap Create ride", "tap button #2", "wait", "type Give " + title, "tap Done", "wait" };
+        internal static string[] Offer(string title) => new[] { "tap Create ride", "tap button #2", "wait", "type Give " + title, "tap Done", "wait" };
 
         [Fact]
         public async Task TheCarpoolHomeShowsMyLocationAndTheRidesAroundItAndAnOfferAndARequestAreStored()

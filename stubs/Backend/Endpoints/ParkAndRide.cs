@@ -50,6 +50,8 @@ namespace jalvoVan.Backend
 
         public int CarpoolNextId() => carpoolNextId++;
         public CarpoolLocation CarpoolLocationOf(int id) => CarpoolLocations.FirstOrDefault(l => l.Id == id);
+        // The app sends a location either by its id or by its master id (CarpoolLocationMasterId, CarpoolFAVLocationID).
+        public int CarpoolLocationIdOf(int id) => CarpoolLocationOf(id) == null ? CarpoolLocations.FirstOrDefault(l => l.LocationMasterId == id)?.Id ?? id : id;
 
         // The office pick-up/drop point: the building's carpool office location.
         public string CarpoolPlaceName(int id) => CarpoolLocationOf(id)?.Name ?? Buildings.FirstOrDefault(b => b.CarpoolOfficeLocationId == id)?.CarpoolOfficeLocationName ?? "";
@@ -90,9 +92,9 @@ namespace jalvoVan.Backend
 
         static string TimeOf(JObject setting, bool fromOffice) => setting.Str(fromOffice ? "fromOfficeCommuteTime" : "fromHomeCommuteTime") ?? "";
 
-        static int[] Stops(JObject driver)
+        static int[] Stops(Store store, JObject driver)
         {
-            var stops = (driver.Field("stopLocations") as JArray ?? driver.Field("stopLocationId") as JArray)?.Select(t => (int)t).Where(id => id > 0).ToArray() ?? new int[0];
+            var stops = (driver.Field("stopLocations") as JArray ?? driver.Field("stopLocationId") as JArray)?.Select(t => store.CarpoolLocationIdOf((int)t)).Where(id => id > 0).Distinct().ToArray() ?? new int[0];
             return stops.Length > 0 ? stops : new[] { driver.Int("homeLocationId") };
         }
 
@@ -114,8 +116,8 @@ namespace jalvoVan.Backend
             copy["officeLocationName"] = store.CarpoolPlaceName(setting.Int("officeLocationId"));
             if (driver)
             {
-                copy["stopLocationNames"] = string.Join(", ", Stops(setting).Select(store.CarpoolPlaceName));
-                copy["stopLocationId"] = new JArray(Stops(setting));
+                copy["stopLocationNames"] = string.Join(", ", Stops(store, setting).Select(store.CarpoolPlaceName));
+                copy["stopLocationId"] = new JArray(Stops(store, setting));
             }
             return copy;
         }
@@ -180,12 +182,11 @@ namespace jalvoVan.Backend
                 lock (store.Gate)
                 {
                     if (homeId == 0) store.CarpoolHomes.TryGetValue(wwid ?? "", out homeId);
-                    // The app sends its home as the location's master id (CarpoolFAVLocationID), a chosen pick-up point as its id.
-                    else if (store.CarpoolLocationOf(homeId) == null) homeId = store.CarpoolLocations.FirstOrDefault(l => l.LocationMasterId == homeId)?.Id ?? homeId;
+                    else homeId = store.CarpoolLocationIdOf(homeId);
                     var own = store.PassengerSettings.FirstOrDefault(s => s.Str("wwid") == wwid && Covers(s, date, fromOffice));
                     var items = store.DriverSettings.Where(d => d.Str("wwid") != wwid && !store.Blocked(wwid, d.Str("wwid")) && Covers(d, date, fromOffice)
-                            && (officeId == 0 || d.Int("officeLocationId") == officeId) && (homeId == 0 || Stops(d).Contains(homeId)) && SeatsLeft(store, d, Date(date), fromOffice) > 0 && !Pending(store, d.Str("wwid"), wwid, Date(date), fromOffice))
-                        .Select(d => Suggestion(store, d, true, own, homeId == 0 ? Stops(d)[0] : homeId, d.Int("officeLocationId"), date, fromOffice));
+                            && (officeId == 0 || d.Int("officeLocationId") == officeId) && (homeId == 0 || Stops(store, d).Contains(homeId)) && SeatsLeft(store, d, Date(date), fromOffice) > 0 && !Pending(store, d.Str("wwid"), wwid, Date(date), fromOffice))
+                        .Select(d => Suggestion(store, d, true, own, homeId == 0 ? Stops(store, d)[0] : homeId, d.Int("officeLocationId"), date, fromOffice));
                     return Store.Reply(new { code = 200, message = "Success", data = Limit(items, body.Int("limit")) });
                 }
             });
@@ -200,8 +201,8 @@ namespace jalvoVan.Backend
                 lock (store.Gate)
                 {
                     var own = store.DriverSettings.FirstOrDefault(s => s.Str("wwid") == wwid && Covers(s, date, fromOffice));
-                    var stops = own != null ? Stops(own) : store.CarpoolHomes.TryGetValue(wwid ?? "", out var h) ? new[] { h } : new int[0];
-                    var customHome = body.Int("customHomeLocId");
+                    var stops = own != null ? Stops(store, own) : store.CarpoolHomes.TryGetValue(wwid ?? "", out var h) ? new[] { h } : new int[0];
+                    var customHome = store.CarpoolLocationIdOf(body.Int("customHomeLocId"));
                     var officeId = body.Int("officeLocationId");
                     var items = store.PassengerSettings.Where(p => p.Str("wwid") != wwid && !store.Blocked(wwid, p.Str("wwid")) && Covers(p, date, fromOffice)
                             && (officeId == 0 || p.Int("officeLocationId") == officeId) && (stops.Contains(p.Int("homeLocationId")) || p.Int("homeLocationId") == customHome) && !Pending(store, wwid, p.Str("wwid"), Date(date), fromOffice))
@@ -457,7 +458,7 @@ namespace jalvoVan.Backend
         static object OpenRequest(Store store, CarpoolRequest r, string wwid)
         {
             var driver = store.DriverSettings.FirstOrDefault(s => s.Int("id") == r.DriverSettingId);
-            var stops = driver != null ? Stops(driver) : new[] { FromOffice(r.CommuteFromLabel) ? r.DropLocationId : r.PickupLocationId };
+            var stops = driver != null ? Stops(store, driver) : new[] { FromOffice(r.CommuteFromLabel) ? r.DropLocationId : r.PickupLocationId };
             var asDriver = r.DriverWwid == wwid;
             return new
             {

@@ -9,6 +9,7 @@ namespace jalvoVan.ParkAndRide.Views.Cells
         public OpenRidesViewCell()
         {
             InitializeComponent();
+            rejectReasons.ItemTemplate = new DataTemplate(CreateRejectReasonItem);
         }
     }
 }

@@ -1,0 +1,89 @@
+// Carpool rides (issue 17, jobs 3 to 6): looking for a carpool and sending a request, accepting and rejecting requests,
+// starting a ride, picking up, finishing and cancelling rides, and the manage-rides list of my offers.
+using jalvoVan.Backend;
+using Xunit;
+using static jalvoVan.Tests.CarpoolTests;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class CarpoolRidesTests
+    {
+        static readonly string Today = DateTime.Today.ToString("yyyy-MM-dd");
+
+        // The test user lives at Kfar Saba Center and drives home from the office today, with Guest Gil and Levi Dana.
+        static void SeedDriver(AppRun app, Action<Store, string> seed)
+        {
+            lock (app.Store.Gate)
+            {
+                app.Store.CarpoolHomes["10000001"] = 102;
+                foreach (var passenger in new[] { "10000004", "10000003" })
+                    seed(app.Store, passenger);
+            }
+        }
+
+        [Fact]
+        public async Task MyOfferFindsThePassengersAtMyStopsAndSendsOneARequest()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[] { "tap Proceed", "wait", "tap Kfar Saba Center", "tap Save", "wait" })
+                .Concat(Offer("Daily ride")).Concat(OpenCarpool).Concat(new[] { "tap Show more passengers", "wait", "tap Send request", "tap Request ride", "wait" }).ToArray());
+
+            Assert.Contains("=== LookForCarpool: Passenger ride offers", output);
+            Assert.Contains("Guest Gil", output);
+            Assert.Contains("[toast] Request sent successfully", output);
+            Assert.Contains("No rides yet", AppRun.LastScreen(output));
+            lock (app.Store.Gate)
+            {
+                var request = Assert.Single(app.Store.CarpoolRequests);
+                Assert.Equal(("10000001", "10000004", "Open"), (request.DriverWwid, request.PassengerWwid, request.Status));
+            }
+        }
+
+        [Fact]
+        public async Task ADriverAcceptsOneRequestAndRejectsAnother()
+        {
+            await using var app = await AppRun.StartAsync();
+            SeedDriver(app, (store, passenger) => store.CarpoolRequests.Add(new CarpoolRequest
+            {
+                Id = store.CarpoolNextId(), RequesterWwid = passenger, DriverWwid = "10000001", PassengerWwid = passenger, PickupLocationId = 11, DropLocationId = 102,
+                PickupTime = "05:30:00 PM", CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center", TravelDate = Today
+            }));
+            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[]
+            {
+                "tap Accept in row 1", "tap Accept ride", "wait", "tap Reject", "tap No car for today", "tap Submit", "tap Proceed", "wait",
+            }).ToArray());
+
+            Assert.Contains("Levi Dana", output);
+            Assert.Contains("[toast] Rideaccepted", output);
+            Assert.DoesNotContain("Reject", AppRun.LastScreen(output));
+            lock (app.Store.Gate)
+            {
+                Assert.Equal(new[] { "Accepted", "Rejected" }, app.Store.CarpoolRequests.Select(r => r.Status));
+                Assert.Equal("10000004", Assert.Single(Assert.Single(app.Store.CarpoolRides).Passengers).PassengerWwid);
+            }
+        }
+
+        [Fact]
+        public async Task ADriverStartsAndFinishesOneRideCancelsAnotherAndManagesTheOffers()
+        {
+            await using var app = await AppRun.StartAsync();
+            SeedDriver(app, (store, passenger) => store.CarpoolRides.Add(new CarpoolRide
+            {
+                Id = store.CarpoolNextId(), DriverWwid = "10000001", TravelDate = Today, CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center",
+                StartTime = "12:00:00 AM", Passengers = { new CarpoolPassengerRide { Id = store.CarpoolNextId(), PassengerWwid = passenger, LocationId = 102, PickupTime = "12:00:00 AM" } }
+            }));
+            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[]
+            {
+                "tap Start in row 1", "wait", "tap Pickup", "wait", "tap Stop", "wait", "tap Cancel", "tap Submit", "tap Proceed", "wait",
+            }).Concat(Offer("Weekday mornings")).Concat(OpenCarpool).Concat(new[] { "tap CarpoolMenuPopUp #2", "tap Manage rides", "wait" }).ToArray());
+
+            Assert.Contains("Weekday mornings", AppRun.LastScreen(output));
+            lock (app.Store.Gate)
+            {
+                Assert.Equal(new[] { "Finished", "Cancelled" }, app.Store.CarpoolRides.Select(r => r.Status));
+                Assert.Equal("Dropped", app.Store.CarpoolRides[0].Passengers[0].Status);
+            }
+        }
+    }
+}
