@@ -1,5 +1,5 @@
 // Desk control (issue 18, job 4), run from the app's start on the console screen: the menu's desk-control item, the A/C and light levels
-// of the user's desk (kept by the server), another desk chosen by floor, workspace and desk, its A/C set and made a favourite, the default desk, removing it.
+// of the user's desk (kept by the server), another desk chosen by floor, workspace and desk, its light and A/C set and made a favourite, the default desk, removing it.
 using jalvoVan.Backend;
 using Xunit;
 
@@ -33,7 +33,9 @@ namespace jalvoVan.Tests
             var output = app.Run(LogIn.Concat(Onboard).Concat(OpenDeskControl).Concat(new[]
             {
                 "tap 4-101", "slide acSlider 24", "wait 2",
-                "tap Lighting", "wait 3", "tap 4-101", "slide lightLevelSlider 80", "wait 2", "tap Air conditioning", "wait 3",
+                "tap Lighting", "wait 3", "tap button", "wait 2", "tap Floor", "tap row Floor 3", "wait 1", "tap Workspace", "tap row Open space 3", "wait 1",
+                "tap Desk", "tap row 3-222", "wait 1", "slide lightLevelSlider 40", "tap Save", "wait 4",
+                "tap 4-101", "slide lightLevelSlider 80", "wait 2", "tap Air conditioning", "wait 3",
             }).Concat(FavouriteDesk3222).Concat(new[]
             {
                 "tap Okay", "slide acSlider 25", "tap Save", "wait 4", "tap Change default", "toggle switch #2", "back", "wait 4",
@@ -42,6 +44,7 @@ namespace jalvoVan.Tests
             Assert.Contains("=== MyDeskControl", output);
             Assert.Contains("[toast] The A/C temperature of 4-101 is set to 24°C", output);
             Assert.Contains("[toast] The light level of 4-101 is set to 80%", output);
+            Assert.Contains("[toast] The light level of 3-222 is set to 40%", output);
             Assert.Contains("3-222 Added as fav desk", output);
             Assert.Contains("[toast] The A/C temperature of 3-222 is set to 25°C", output);
             Assert.Contains("[toast] Default desk changed", output);
@@ -49,7 +52,8 @@ namespace jalvoVan.Tests
             Assert.Matches(@"1\) \* 3-222\s+Default\s+2\) \* 4-101", screen);
             var desk = app.Store.DeskEntities.Single(d => d.EntityName == "4-101");
             Assert.Equal(("24", "80"), (desk.AcLevel, desk.LightLevel));
-            Assert.Equal("25", app.Store.DeskEntities.Single(d => d.EntityName == "3-222").AcLevel);
+            var other = app.Store.DeskEntities.Single(d => d.EntityName == "3-222");
+            Assert.Equal(("25", "40"), (other.AcLevel, other.LightLevel));
             var favourite = app.Store.DeskFavourites.Single(f => f.Wwid == "10000001");
             Assert.Equal((40313, true), (favourite.DeskEntityId, favourite.IsDefault));
 

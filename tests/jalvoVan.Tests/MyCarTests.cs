@@ -1,4 +1,4 @@
-// My car (issue 18, job 5): my cars with their parking, registering a car with a photo from the gallery; a plate already registered is refused.
+// My car (issue 18, job 5): my cars with their parking, registering a car with a photo from the gallery, deleting a car; a plate already registered is refused.
 using SkiaSharp;
 using Xunit;
 
@@ -7,7 +7,7 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class MyCarTests
     {
-        static readonly string[] LogInDana =
+        internal static readonly string[] LogInDana =
         {
             "type user dana.levi@intel.com", "tap Login", "wait", "type account dana.levi@intel.com", "tap Sign in", "wait", "answer Allow", "wait",
         };
@@ -59,6 +59,16 @@ namespace jalvoVan.Tests
                 using var stored = SKBitmap.Decode(app.Store.CarPhotos[car.Photo]);
                 Assert.True(stored.Width > 0 && stored.Height > 0);
             }
+        }
+
+        [Fact]
+        public async Task ADeletedCarLeavesTheList()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(LogInDana.Concat(OpenMyCar).Concat(new[] { "tap RemoveButtonControl", "tap Delete", "wait" }).ToArray());
+            Assert.Contains("[toast] Car information removed", output);
+            Assert.DoesNotContain("12-345-67", AppRun.LastScreen(output));
+            lock (app.Store.Gate) Assert.DoesNotContain(app.Store.Cars, c => c.Wwid == "10000003");
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Skeleton;
@@ -20,6 +21,7 @@ namespace jalvoVan.ParkAndRide.Views.Commute
         {
             CommuteSettingsView = this;
             StyleId = "CommuteSettingsView";
+            NameScope.SetNameScope(this, new NameScope());
 
             Resources = new ResourceDictionary
             {
@@ -148,6 +150,7 @@ namespace jalvoVan.ParkAndRide.Views.Commute
                 ((IMarkupExtension<BaseAnimation>)new DefaultAnimationExtension { Source = AnimationTypes.Beat }).ProvideValue(null));
             CommuteListView.SetValue(Skeleton.BackgroundColorProperty, Color.White);
 
+            NameScope.GetNameScope(this).RegisterName("CommuteListView", CommuteListView);
             var itemTemplateLoader = new CommuteItemTemplate();
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, CommuteListView, contentLayout, rootLayout, this };

@@ -2,6 +2,7 @@ using jalvoVan.Core.Resources;
 using jalvoVan.ParkAndRide.Converters;
 using jalvoVan.ParkAndRide.ViewModels.MyCar;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Skeleton;
 using Xamarin.Forms.Skeleton.Animations;
 using Xamarin.Forms.Xaml;
@@ -39,6 +40,8 @@ namespace jalvoVan.ParkAndRide.Views.MyCar
             bool isUwp = Device.RuntimePlatform == Device.UWP;
 
             MyCarPage = this;
+            NameScope.SetNameScope(this, new NameScope());
+            NameScope.GetNameScope(this).RegisterName("MyCarPage", this);
 
             var resources = new ResourceDictionary();
             resources.Add("floorToColor", new FloorToColorConverter());

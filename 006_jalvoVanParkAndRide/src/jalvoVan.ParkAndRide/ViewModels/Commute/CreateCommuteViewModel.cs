@@ -352,6 +352,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
                     IsEdit = false;
                     CommuteSlot = (string)parameters["Add"];
                     NotificationTitle = AppResources.SaveRoute;
+                    FromLocationString = AppResources.HomeTitle; ToLocationString = CoreAppData.BuildingName + AppResources.OfficeText;
                 }
                 else if (parameters.ContainsKey("Edit"))
                 {
