@@ -1,4 +1,4 @@
-// The message board (001), run from the app's start on the console screen against the backend stand-in.
+// The message board (001; issue 13, job 1: posts by category, a post marked read, load more), run from the app's start on the console screen against the backend stand-in.
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -6,9 +6,9 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class MessageBoardTests
     {
-        static readonly string[] LogInAsNewTestUser =
+        internal static readonly string[] LogInAsNewTestUser =
         {
-            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
+            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
             "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
             "tap button", "tap button #2", "tap I agree", "wait",
         };
@@ -36,6 +36,23 @@ namespace jalvoVan.Tests
             var post = app.Store.BulletinPosts.Single(p => p.Title == "Lunch moves to 12:30");
             Assert.Contains("10000001", post.ReadBy);
             Assert.DoesNotContain("10000001", app.Store.BulletinPosts.Single(p => p.Title == "Blood drive").ReadBy);
+        }
+
+        [Fact]
+        public async Task ScrollingToTheLastPostLoadsTheNextPage()
+        {
+            await using var app = await AppRun.StartAsync();
+            // rows 7 to 16 are the first 10 posts of the "all" tab
+            var output = app.Run(LogInAsNewTestUser.Concat(new[] { "menu", "tap Bulletin", "wait", "scroll row 16", "wait" }).ToArray());
+
+            var screen = AppRun.LastScreen(output);
+            Assert.Contains("Bike for sale", screen);
+            Assert.Contains("Quiet hours on Thursdays", screen); // the 13th and last post the user may see
+            lock (app.Store.Gate)
+            {
+                var user = app.Store.FindUser("10000001");
+                Assert.Equal(13, app.Store.BulletinPosts.Count(p => p.BuildingId == 4 && Backend.Store.IsLive(p, DateTime.Now) && app.Store.CanSee(user, p)));
+            }
         }
     }
 }

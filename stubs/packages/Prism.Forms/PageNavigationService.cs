@@ -61,9 +61,10 @@ namespace Prism.Navigation
                 else
                 {
                     var modals = Application.Current.MainPage.Navigation.ModalStack;
-                    if (modals.Count == 0) return new NavigationResult { Exception = new InvalidOperationException("There is no page to go back to.") };
                     previous = modals.Count > 1 ? modals[modals.Count - 2] : Application.Current.MainPage;
+                    // As Prism does, the target hears OnNavigatingTo before the pop is tried (from a root page that is the shown page itself).
                     PageUtilities.OnNavigatingTo(PageUtilities.GetOnNavigatedToTarget(previous), navigationParameters);
+                    if (modals.Count == 0) return new NavigationResult { Exception = new InvalidOperationException("There is no page to go back to.") };
                     popped = await Application.Current.MainPage.Navigation.PopModalAsync();
                 }
                 if (popped == null) return new NavigationResult();

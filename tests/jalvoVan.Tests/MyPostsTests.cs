@@ -1,0 +1,38 @@
+// Issue 13, job 2 (and the repost of job 3): my posts' active and archived tabs, archive and delete from their popups, repost from the archive.
+using Xunit;
+
+namespace jalvoVan.Tests
+{
+    [Collection("app")]
+    public class MyPostsTests
+    {
+        [Fact]
+        public async Task APostIsArchivedAnotherDeletedAndAnArchivedOneReposted()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(MessageBoardTests.LogInAsNewTestUser.Concat(new[]
+            {
+                // My posts opens after a post is made
+                "menu", "tap Bulletin", "wait", "tap button", "wait", "tap Category check", "wait", "tap row General", "wait",
+                "type TitleEntry Team lunch", "tap button #2", "wait",
+                "tap Archive post in row 1", "wait", "tap Move to archive", "wait", "tap Delete in row 1", "wait", "tap Delete", "wait",
+                "tap Archive", "wait", "show", "tap Repost in row 2", "wait", "tap button #2", "wait",
+            }).ToArray());
+
+            var archive = output.Substring(output.IndexOf("\n> show", StringComparison.Ordinal));
+            archive = archive.Substring(0, archive.IndexOf("\n> tap Repost", StringComparison.Ordinal));
+            Assert.Contains("=== BulletinArchivedPage: Archive ===", archive);
+            Assert.Contains("Team lunch", archive);
+            Assert.Contains("Board games evening", archive);
+            var active = AppRun.LastScreen(output);
+            Assert.Contains("Board games evening", active);
+            Assert.DoesNotContain("Team lunch", active);
+            Assert.DoesNotContain("Who is in on Thursday?", active);
+            lock (app.Store.Gate)
+            {
+                string Status(string title) => app.Store.BulletinPosts.Single(p => p.Title == title).Status;
+                Assert.Equal(("archived", "deleted", "active"), (Status("Team lunch"), Status("Who is in on Thursday?"), Status("Board games evening")));
+            }
+        }
+    }
+}
