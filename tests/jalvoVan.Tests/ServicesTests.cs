@@ -1,4 +1,4 @@
-// Services (issue 14, jobs 1 to 3): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form.
+// Services (issue 14, jobs 1 to 7): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (cancel, a new time accepted, previous), a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones.
 using jalvoVan.Backend;
 using Xunit;
 
@@ -78,6 +78,120 @@ namespace jalvoVan.Tests
             // Confirming without a mobile number is refused on the phone; nothing reaches the server.
             Assert.Contains("[toast] Please enter valid mobile number", Screen(output, "tap Check_Icon.png"));
             lock (app.Store.Gate) Assert.Equal(stored, app.Store.SvcAppointments.Count);
+            Assert.DoesNotContain("[error]", output);
+        }
+
+        [Fact]
+        public async Task ABookingIsStoredAndMyAppointmentsCancelItAndAcceptANewTime()
+        {
+            await using var app = await AppRun.StartAsync();
+            // Three free barber slots on one day: the first is booked on the screen, the second holds an appointment the barber moved to the third.
+            DateTime day;
+            List<(int Number, DateTime Start, DateTime End, SvcSession Session)> slots;
+            SvcAppointment moved, past;
+            lock (app.Store.Gate)
+            {
+                day = Enumerable.Range(1, 6).Select(d => DateTime.Today.AddDays(d)).First(d => app.Store.SlotsOf("11_1", d).Count(s => app.Store.Bookings("11_1", s.Start) == 0) >= 3);
+                slots = app.Store.SlotsOf("11_1", day).Where(s => app.Store.Bookings("11_1", s.Start) == 0).ToList();
+                moved = new SvcAppointment { AppointmentId = 9002, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1001, Status = "A", SlotNumber = slots[1].Number, Start = slots[1].Start, End = slots[1].End, Rescheduled = true, RescheduledStart = slots[2].Start };
+                past = new SvcAppointment { AppointmentId = 9003, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1003, Status = "A", SlotNumber = 2, Start = DateTime.Today.AddDays(-2).AddHours(9), End = DateTime.Today.AddDays(-2).AddHours(10) };
+                app.Store.SvcAppointments.AddRange(new[] { moved, past });
+            }
+            string stamp(DateTime t) => t.ToString("yyyy-MM-dd HH:mm:ss");
+
+            var output = app.Run(LogInAndOpenServices.Concat(new[]
+            {
+                "tap Men's haircut", "wait", "tap Show times", "wait", $"tap {slots[0].Start.ToString("hh:mm tt", System.Globalization.CultureInfo.InvariantCulture)} in row {(day - DateTime.Today).Days + 1}", "wait",
+                "type entry 0501234567", "tap Check_Icon.png", "wait", "tap Accept", "wait", "tap Cancel in row 1", "tap Cancel it", "wait", "tap Previous", "wait",
+            }).ToArray());
+
+            var upcoming = Screen(output, "tap Check_Icon.png");
+            Assert.Contains("[toast] Request sent successfully", upcoming);
+            Assert.Contains("=== UpcomingAppointments: Upcoming ===", upcoming);
+            Assert.Contains(stamp(slots[0].Start), upcoming);
+            Assert.Contains("Rescheduled time: " + slots[2].Start.ToString("dd/MM/yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture), upcoming);
+            Assert.Contains("[toast] Appointment cancelled", Screen(output, "tap Cancel it"));
+            var previous = Screen(output, "tap Previous");
+            Assert.Contains("=== PreviousAppointments: Previous ===", previous);
+            Assert.Contains(stamp(past.Start), previous);
+            lock (app.Store.Gate)
+            {
+                var booked = app.Store.SvcAppointments.Single(a => a.Wwid == "10000001" && a.Start == slots[0].Start);
+                Assert.Equal(("C", "0501234567"), (booked.Status, booked.ContactNumber));
+                Assert.Equal((slots[2].Start, false), (moved.Start, moved.Rescheduled));
+            }
+            Assert.DoesNotContain("[error]", output);
+        }
+
+        [Fact]
+        public async Task AServicesFeedbackAndAboutComeFromTheServer()
+        {
+            await using var app = await AppRun.StartAsync();
+            SvcVendor barber;
+            lock (app.Store.Gate)
+            {
+                barber = app.Store.FindVendor("11_1");
+                app.Store.SvcAppointments.Add(new SvcAppointment { AppointmentId = 9004, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1001, Status = "A", Start = DateTime.Today.AddDays(-1).AddHours(9), Feedback = "Best shave in town", FeedbackDate = DateTime.Today });
+            }
+
+            var output = app.Run(LogInAndOpenServices.Concat(new[] { "tap row Barber shop", "wait", "tap more_icon.png", "tap activePosts", "wait", "back", "tap more_icon.png", "tap inactiveposts", "wait" }).ToArray());
+
+            var feedback = Screen(output, "tap activePosts");
+            Assert.Contains("=== FeedBackPage: Feedback ===", feedback);
+            Assert.Contains("Tester Tal\n     Best shave in town", feedback);
+            Assert.Contains("Great cut, thanks", feedback);
+            var about = Screen(output, "tap inactiveposts");
+            Assert.Contains("=== AboutUsPage: About us ===", about);
+            foreach (var shown in new[] { barber.AboutUs, barber.ShopLocation, barber.OwnerName, barber.ContactNum })
+                Assert.Contains(shown, about);
+            Assert.DoesNotContain("[error]", output);
+        }
+
+        [Fact]
+        public async Task AnEventSessionIsBookedAndCancelled()
+        {
+            await using var app = await AppRun.StartAsync();
+
+            var output = app.Run(LogInAndOpenServices.Concat(new[]
+            {
+                "tap View all #2", "wait", "tap See available time slots in row 1", "wait", "tap 10:00 AM - 11:00 AM #1", "wait",
+                "tap Check_Icon.png", "wait", "tap Check_Icon.png", "wait", "tap Cancel", "tap Cancel it", "wait",
+            }).ToArray());
+
+            Assert.Contains("  1) Wellness week\n     IR4 auditorium\n     (See available time slots)\n  2) Family day", Screen(output, "tap View all #2"));
+            var booked = Screen(output, "tap Check_Icon.png");
+            Assert.Contains("[toast] Request sent successfully", booked);
+            Assert.Contains("  1) Wellness week\n     Morning yoga", booked);
+            Assert.Contains("[toast] Event cancelled", Screen(output, "tap Cancel it"));
+            lock (app.Store.Gate)
+            {
+                var session = app.Store.SvcAppointments.Single(a => a.Wwid == "10000001" && app.Store.FindEvent(a.VendorServiceId) != null);
+                Assert.Equal(("Wellness week", "C"), (app.Store.FindEvent(session.VendorServiceId).Name, session.Status));
+            }
+            Assert.DoesNotContain("[error]", output);
+        }
+
+        [Fact]
+        public async Task AServiceRequestIsReportedAndShownUnderOpenOnes()
+        {
+            await using var app = await AppRun.StartAsync();
+
+            var output = app.Run(LogInAndOpenServices.Take(LogInAndOpenServices.Length - 3).Concat(new[]
+            {
+                "tap Service requests", "wait", "tap Facilities", "wait", "type titleEntry Flickering lights", "type IssueLocationLabel Floor 2 east",
+                "type descriptionEntry The lights flicker all day", "tap row Lighting", "wait", "tap Check_Icon", "wait",
+            }).ToArray());
+
+            var open = Screen(output, "tap Check_Icon");
+            Assert.Contains("[toast] Service request created successfully", open);
+            Assert.Contains("=== MyLoggedIssuesOpenPage: Open ===", open);
+            Assert.Contains("  1) The lights flicker all day", open);
+            lock (app.Store.Gate)
+            {
+                var issue = app.Store.Issues.Single(i => i.Wwid == "10000001" && i.Description == "The lights flicker all day");
+                Assert.Equal(("Floor 2 east", "N"), (issue.Location, issue.Status));
+                Assert.Contains($"#SR{issue.IssueId:00000}", open);
+            }
             Assert.DoesNotContain("[error]", output);
         }
     }
