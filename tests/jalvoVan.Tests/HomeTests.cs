@@ -1,4 +1,5 @@
-// Home (issue 12, jobs 6 and 7): widgets and cards from the server, a card tap, and the Home settings (widgets, featured cards) saved on the server.
+// Home (issue 12, jobs 6 and 7; issues 12/13/14, cards): widgets and cards from the server with their items (posts, appointments), a card tap, and the Home settings (widgets, featured cards) saved on the server.
+using jalvoVan.Backend;
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -18,15 +19,15 @@ namespace jalvoVan.Tests
             var first = app.Run(LogInTestUser.Concat(new[]
             {
                 "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-                "tap button", "tap button #2", "tap I agree", "wait", "tap Message board", "wait",
+                "tap button", "tap button #2", "tap I agree", "wait", "tap Parking level -2 closed", "wait",
             }).ToArray());
 
-            // The seed's enabled widgets (Carpool is off) and the IR4 cards; the empty message board's card opens the new post page.
+            // The seed's enabled widgets (Carpool is off) and the IR4 cards; a post on the message board's card opens the message board.
             var home = first.Substring(first.LastIndexOf("=== HomePage: IR4 Home ===", StringComparison.Ordinal));
             foreach (var shown in new[] { "* Service requests", "* Commute", "* Create post", "* Services", "* Food", "* Maps", "Welcome to IR4, Tal", "Message board", "Special food for today" })
                 Assert.Contains(shown, home);
             Assert.DoesNotContain("* Carpool", home);
-            Assert.Contains("=== BulletinCreatePostPage", AppRun.LastScreen(first));
+            Assert.Contains("=== AllPostsPage", AppRun.LastScreen(first));
 
             // Home settings: Commute off, Carpool on, ✓ saves on the server and goes back Home, which shows the change.
             var saved = app.Run(LogInTestUser.Concat(new[] { "tap Home settings", "wait", "tap Commute", "tap Carpool", "tap Check_Icon.png", "wait" }).ToArray());
@@ -59,6 +60,24 @@ namespace jalvoVan.Tests
             Assert.Contains("Welcome to IR4, Tal", screen);
             Assert.DoesNotContain("Message board", screen);
             lock (app.Store.Gate) Assert.Equal(0, app.Store.CardPrefs["10000001"][202]);
+        }
+
+        [Fact]
+        public async Task HomeCardsShowTheLatestPostsAndMyUpcomingAppointmentsAndTheAppointmentsCardOpensThem()
+        {
+            await using var app = await AppRun.StartAsync();
+            var output = app.Run(MyCarTests.LogInDana.Concat(new[] { "tap My appointments", "wait" }).ToArray());
+
+            // The message board card: live posts Dana may see (her group's included, not one starting tomorrow); the appointments card: her upcoming ones with their place.
+            var home = output.Substring(output.LastIndexOf("=== HomePage: IR4 Home ===", StringComparison.Ordinal));
+            home = home.Substring(0, home.IndexOf("> tap My appointments", StringComparison.Ordinal));
+            foreach (var shown in new[] { "Parking level -2 closed", "Who is in on Thursday?", "Location - IR4, ground floor, next to the gym" })
+                Assert.Contains(shown, home);
+            Assert.DoesNotContain("Floor 3 fire drill", home);
+            lock (app.Store.Gate)
+                foreach (var appointment in app.Store.SvcAppointments.Where(a => a.Wwid == "10000003" && Store.ListOf(a, DateTime.Now) == "upcoming"))
+                    Assert.Contains(app.Store.FindVendor(appointment.VendorServiceId).Name + ", ", home);
+            Assert.Contains("=== MyAppointmentsListPage: My appointments ===", AppRun.LastScreen(output));
         }
     }
 }

@@ -36,6 +36,25 @@ namespace jalvoVan.Backend
 
         public static void Map(WebApplication app, Store store)
         {
+            // Home card 2 (message board): the latest live posts of the building the user may see.
+            store.CardContent[2] = (user, buildingId) =>
+            {
+                var posts = store.BulletinPosts.Where(p => p.BuildingId == buildingId && Store.IsLive(p, DateTime.Now) && store.CanSee(user, p)).OrderByDescending(p => p.Created).Take(5).ToList();
+                return JObject.FromObject(new
+                {
+                    isPostsAvailabale = posts.Count > 0 ? 1 : 0,
+                    tData = posts.Select(p => (Post: p, Author: store.FindUser(p.Wwid)))
+                        .Select(x => new { text1 = x.Post.Title, text2 = x.Post.Areas, createdBy = x.Author?.DisplayName ?? x.Post.Wwid, creatorImage = x.Author?.UserImage ?? "", CreatorInitial = Store.Initials(x.Author) })
+                });
+            };
+            // Home card 12 (my appointments): the user's upcoming appointments, soonest first.
+            store.CardContent[12] = (user, buildingId) => JObject.FromObject(new
+            {
+                tData = store.SvcAppointments.Where(a => a.Wwid == user.Wwid && Store.ListOf(a, DateTime.Now) == "upcoming").OrderBy(a => a.Start)
+                    .Select(a => (Vendor: store.FindVendor(a.VendorServiceId), Event: store.FindEvent(a.VendorServiceId), a.Start))
+                    .Select(x => new { text1 = $"{x.Event?.Name ?? x.Vendor?.Name}, {x.Start:dd/MM HH:mm}", text2 = x.Event?.Location ?? x.Vendor?.ShopLocation })
+            });
+
             app.MapGet(Api + "getCountryList", () => Store.Reply(new { response = new { code = 200, data = store.Countries, message = "Success" } }));
 
             app.MapGet(Api + "getBuildingListByCountry", (int tenantId = 0, int countryId = 0) => Store.Reply(new
