@@ -1,5 +1,6 @@
-// Services (issue 14, jobs 1 to 7): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (cancel, a new time accepted, previous), a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones.
+// Services (issue 14, jobs 1 to 7): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (cancel, a new time accepted, previous), a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones, an open one edited with a photo and the closed ones listed.
 using jalvoVan.Backend;
+using SkiaSharp;
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -192,6 +193,42 @@ namespace jalvoVan.Tests
                 Assert.Equal(("Floor 2 east", "N"), (issue.Location, issue.Status));
                 Assert.Contains($"#SR{issue.IssueId:00000}", open);
             }
+            Assert.DoesNotContain("[error]", output);
+        }
+
+        [Fact]
+        public async Task AnOpenRequestIsEditedWithAPhotoAndTheClosedOnesAreListed()
+        {
+            await using var app = await AppRun.StartAsync();
+            var chair = new Issue { IssueId = 9101, Wwid = "10000001", IssueType = 1, TaskId = "T-103", AssetId = "A-13", Title = "Wobbly chair", Description = "My chair wobbles", Location = "IR4 2.05", Created = DateTime.Now.AddDays(-1) };
+            lock (app.Store.Gate) app.Store.Issues.Add(chair);
+            // The camera hands over the file named by JALVOVAN_PHOTO (the app's process inherits it); a new photo is what enables the edit's send tick.
+            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-issue-" + Guid.NewGuid().ToString("N") + ".png"), output;
+            using (var bitmap = new SKBitmap(600, 800)) File.WriteAllBytes(photo, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
+            try
+            {
+                output = app.Run(LogInAndOpenServices.Take(LogInAndOpenServices.Length - 3).Concat(new[]
+                {
+                    "tap Service requests", "wait", "tap Open", "wait", "tap EditBtn", "wait", "type descriptionEntry My chair wobbles and squeaks",
+                    "tap Take photo", "wait", "tap Check_Icon", "wait", "tap Closed", "wait",
+                }).ToArray());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
+                File.Delete(photo);
+            }
+
+            var edited = Screen(output, "tap Check_Icon");
+            Assert.Contains("[toast] Service request successful", edited);
+            Assert.Contains("  1) My chair wobbles and squeaks\n     Status\n     N\n     Request id\n     #SR09101", edited);
+            lock (app.Store.Gate)
+            {
+                Assert.Equal(("My chair wobbles and squeaks", "T-103"), (chair.Description, chair.TaskId));
+                Assert.NotNull(SKBitmap.Decode(app.Store.ServiceImages[chair.ImageName]));
+            }
+            Assert.Contains("  1) Wi-Fi drops on floor 4\n     Status\n     C", Screen(output, "tap Closed"));
             Assert.DoesNotContain("[error]", output);
         }
     }
