@@ -14,6 +14,17 @@ namespace jalvoVan.Tests
 
         AppRun(WebApplication backend) { this.backend = backend; }
 
+        // The test user's login (user id, then password, then the notification permission), and a first login's onboarding to IR4's Home.
+        public static readonly string[] LogInTestUser =
+        {
+            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
+        };
+
+        public static readonly string[] Onboard =
+        {
+            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed", "tap button", "tap button #2", "tap I agree", "wait",
+        };
+
         public Store Store => backend.Services.GetRequiredService<Store>();
 
         public static async Task<AppRun> StartAsync()

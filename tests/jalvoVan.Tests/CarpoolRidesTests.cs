@@ -2,6 +2,7 @@
 // starting a ride, picking up, finishing and cancelling rides, and the manage-rides list of my offers.
 using jalvoVan.Backend;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 using static jalvoVan.Tests.CarpoolTests;
 
 namespace jalvoVan.Tests

@@ -2,22 +2,15 @@
 // around it; offering a ride (create driver) and requesting one (create passenger).
 using jalvoVan.Backend;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class CarpoolTests
     {
-        internal static readonly string[] LogIn =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow", "wait",
-        };
+        internal static readonly string[] LogIn = LogInTestUser.Append("wait").ToArray();
 
-        internal static readonly string[] Onboard =
-        {
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
-        };
 
         internal static readonly string[] OpenCarpool = { "menu", "tap Carpool", "wait" };
 

@@ -1,6 +1,7 @@
 // Create a group (Core 008): a name and a photo on CreateGroupPage, a colleague found on AddMembersPage, run from the app's start on the console screen against the backend stand-in.
 using SkiaSharp;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
@@ -8,14 +9,11 @@ namespace jalvoVan.Tests
     public class CreateGroupTests
     {
         // The name is typed in two keystrokes: the page counts the name on TextChanged and shows "Add members" once it has one.
-        static readonly string[] OnboardTestUserAndNameAGroup =
+        static readonly string[] OnboardTestUserAndNameAGroup = LogInTestUser.Concat(Onboard).Concat(new[]
         {
-            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
             "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Lunch groups title", "tap My groups", "wait",
             "tap button #3", "type groupEntry Team lunc", "type groupEntry Team lunch", "tap Add members", "wait",
-        };
+        }).ToArray();
 
         [Fact]
         public async Task AGroupWithAPhotoAndAColleagueFoundBySearchAppearsInMyGroupsAndOnTheServer()

@@ -2,21 +2,15 @@
 // of the user's desk (kept by the server), another desk chosen by floor, workspace and desk, its light and A/C set and made a favourite, the default desk, removing it.
 using jalvoVan.Backend;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class DeskControlTests
     {
-        static readonly string[] LogIn =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow", "wait",
-        };
+        static readonly string[] LogIn = LogInTestUser.Append("wait").ToArray();
 
-        static readonly string[] Onboard =
-        {
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed", "tap button", "tap button #2", "tap I agree", "wait",
-        };
 
         static readonly string[] OpenDeskControl = { "menu", "tap Desk control", "wait 3" };
 

@@ -2,18 +2,14 @@
 using jalvoVan.Backend;
 using SkiaSharp;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class EditGroupTests
     {
-        internal static readonly string[] OnboardTestUser =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
-        };
+        internal static readonly string[] OnboardTestUser = LogInTestUser.Concat(Onboard).ToArray();
 
         [Fact]
         public async Task AGroupRenamedWithAPhotoAndOtherMembersAnotherDeletedAndOneLeftShowInTheListsAndOnTheServer()

@@ -1,22 +1,14 @@
 // Food & dining (issue 16, jobs 1 to 5): today's specials and popular food by restaurant from the server, a restaurant's menu of the day, a dish's nutrition and comments; preferences and reminders kept by the server, my orders with a like and feedback, the automatic snack order made and changed.
 using jalvoVan.Backend;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class FoodTests
     {
-        static readonly string[] LogInTestUser =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
-        };
 
-        static readonly string[] Onboard =
-        {
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
-        };
 
         static string ScreenAfter(string output, string command)
         {

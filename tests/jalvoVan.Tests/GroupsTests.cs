@@ -1,18 +1,16 @@
 // Groups (Core 008): My groups and Joined groups, run from the app's start on the console screen against the backend stand-in.
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class GroupsTests
     {
-        static readonly string[] OnboardTestUserAndOpenMyGroups =
+        static readonly string[] OnboardTestUserAndOpenMyGroups = LogInTestUser.Concat(Onboard).Concat(new[]
         {
-            "type user test.user@jalvovan.example", "tap Login", "type Password Test@123", "tap Login", "answer Allow",
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
             "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Lunch groups title", "tap My groups", "wait",
-        };
+        }).ToArray();
 
         [Fact]
         public async Task MyGroupsListsTheGroupsTheUserRunsAndJoinedGroupsTheOthers()

@@ -1,16 +1,13 @@
 // Maps & Facility home (issue 15, jobs 1 and 2): floor map, facilities, people and a colleague found on another floor, rooms with their availability, and the filter with another building.
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class MapsTests
     {
-        static readonly string[] LogInAndOnboard =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed", "tap button", "tap button #2", "tap I agree", "wait",
-        };
+        static readonly string[] LogInAndOnboard = LogInTestUser.Concat(Onboard).ToArray();
 
         // The screen printed by the first run of a command (up to the next command).
         static string After(string output, string command)

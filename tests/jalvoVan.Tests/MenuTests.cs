@@ -2,6 +2,7 @@
 using jalvoVan.Backend;
 using SkiaSharp;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
@@ -11,11 +12,6 @@ namespace jalvoVan.Tests
         static string[] LogIn(string user, string password) =>
             new[] { $"type user {user}", "tap Login", "wait", $"type Password {password}", "tap Login", "answer Allow" };
 
-        static readonly string[] Onboard =
-        {
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
-        };
 
         [Fact]
         public async Task TheMenuShowsTheServersGroupsOpensAPartAndLogsOut()

@@ -1,17 +1,13 @@
 // The message board (001; issue 13, job 1: posts by category, a post marked read, load more), run from the app's start on the console screen against the backend stand-in.
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class MessageBoardTests
     {
-        internal static readonly string[] LogInAsNewTestUser =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
-        };
+        internal static readonly string[] LogInAsNewTestUser = LogInTestUser.Concat(Onboard).ToArray();
 
         [Fact]
         public async Task TheMenuOpensAllPostsByCategoryAndOpeningAPostMarksItRead()

@@ -2,18 +2,14 @@
 using jalvoVan.Backend;
 using SkiaSharp;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class ServicesTests
     {
-        static readonly string[] LogInAndOpenServices =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait", "menu", "tap Services", "wait",
-        };
+        static readonly string[] LogInAndOpenServices = LogInTestUser.Concat(Onboard).Concat(new[] { "menu", "tap Services", "wait" }).ToArray();
 
         static string Screen(string output, string command)
         {

@@ -1,22 +1,15 @@
 // Notification settings and app feedback from the menu (issue 12, jobs 8 and 9), run from the app's start on the console screen against the backend stand-in.
 using SkiaSharp;
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class SettingsTests
     {
-        static readonly string[] LogIn =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow", "wait",
-        };
+        static readonly string[] LogIn = LogInTestUser.Append("wait").ToArray();
 
-        static readonly string[] Onboard =
-        {
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
-        };
 
         [Fact]
         public async Task NotificationsAreSwitchedOffAndOnAndFeedbackWithAPhotoIsSent()

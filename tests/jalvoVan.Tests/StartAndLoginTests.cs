@@ -1,15 +1,12 @@
 // The start (the Android head), login and onboarding (issue 12, jobs 1, 2 and 4), run from the app's start on the console screen against the backend stand-in.
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class StartAndLoginTests
     {
-        static readonly string[] LogInTestUser =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
-        };
 
         [Fact]
         public async Task OnboardingChoosesABuildingAndAcceptsTheTermsAndTheNextLoginGoesHome()

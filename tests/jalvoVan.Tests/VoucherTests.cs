@@ -1,21 +1,13 @@
 // Guest meal vouchers (issue 16, job 6): the guest form makes a voucher on the server, today's shows with its barcode, an upcoming one is deleted.
 using Xunit;
+using static jalvoVan.Tests.AppRun;
 
 namespace jalvoVan.Tests
 {
     [Collection("app")]
     public class VoucherTests
     {
-        static readonly string[] LogInTestUser =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
-        };
 
-        static readonly string[] Onboard =
-        {
-            "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-            "tap button", "tap button #2", "tap I agree", "wait",
-        };
 
         static string[] MakeVoucher(string name, string email) => new[]
         {
