@@ -34,8 +34,10 @@ namespace jalvoVan.Backend
             Buildings.AddRange(MapBuildings.Where(b => FindBuilding(b.BuildingId) == null));
             Users.AddRange(MapColleagues.Where(u => FindUser(u.Wwid) == null));
             var now = DateTime.Now.AddSeconds(-DateTime.Now.Second);
+            // Seeded bookings stay within today: the app compares a meeting's times of day with the time now.
+            DateTime InToday(DateTime time) => time < now.Date ? now.Date : time >= now.Date.AddDays(1) ? now.Date.AddDays(1).AddSeconds(-1) : time;
             foreach (var b in MapRoomBookings.Where(b => b.Start == default))
-                (b.Start, b.End) = (now.AddMinutes(b.StartOffsetMinutes), now.AddMinutes(b.StartOffsetMinutes + b.DurationMinutes));
+                (b.Start, b.End) = (InToday(now.AddMinutes(b.StartOffsetMinutes)), InToday(now.AddMinutes(b.StartOffsetMinutes + b.DurationMinutes)));
         }
 
         public string FloorLabel(int buildingId, int floorNo) => $"{FindBuilding(buildingId)?.BuildingName} / {MapFloors.FirstOrDefault(f => f.BuildingId == buildingId && f.FloorNo == floorNo)?.FloorName ?? "Floor " + floorNo}";
