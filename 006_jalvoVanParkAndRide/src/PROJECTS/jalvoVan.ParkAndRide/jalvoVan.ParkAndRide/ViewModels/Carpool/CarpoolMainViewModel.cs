@@ -342,7 +342,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
             TimeSpan timeLimit = new TimeSpan(14, 0, 0);
             if (currentTime < timeLimit)
             {
-                FromLocationString = ParkAndRideAppData.GetInstance.CarpoolLocation;
+                FromLocationString = ParkAndRideAppData.GetInstance.CarpoolLocation ?? string.Empty;
                 ToLocationString = CoreAppData.BuildingName + AppResources.OfficeText;
             }
             else
