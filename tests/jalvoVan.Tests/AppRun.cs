@@ -14,16 +14,19 @@ namespace jalvoVan.Tests
 
         AppRun(WebApplication backend) { this.backend = backend; }
 
-        // The test user's login (user id, then password, then the notification permission), and a first login's onboarding to IR4's Home.
-        public static readonly string[] LogInTestUser =
-        {
-            "type user test.user@jalvovan.example", "tap Login", "wait", "type Password Test@123", "tap Login", "wait", "answer Allow",
-        };
+        // A login (user id, then password, then the notification permission), waiting for the replies.
+        public static string[] LogInAs(string user, string password) =>
+            new[] { $"type user {user}", "tap Login", "wait", $"type Password {password}", "tap Login", "wait", "answer Allow", "wait" };
+
+        // The test user's login, and a first login's onboarding to IR4's Home.
+        public static readonly string[] LogInTestUser = LogInAs("test.user@jalvovan.example", "Test@123");
 
         public static readonly string[] Onboard =
         {
             "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed", "tap button", "tap button #2", "tap I agree", "wait",
         };
+
+        public static readonly string[] LogInAndOnboardTestUser = LogInTestUser.Concat(Onboard).ToArray();
 
         public Store Store => backend.Services.GetRequiredService<Store>();
 

@@ -22,7 +22,7 @@ namespace jalvoVan.Tests
                         CommuteToLabel = "Kfar Saba Center", StartTime = "05:30:00 PM", Status = "Finished",
                         Passengers = { new CarpoolPassengerRide { Id = app.Store.CarpoolNextId(), PassengerWwid = passenger, LocationId = 102, PickupTime = "05:30:00 PM", Status = "Dropped" } }
                     });
-            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[]
             {
                 "tap Previous", "wait", "tap like.png", "wait", "tap comment.png", "type entry Smooth ride", "tap Proceed", "wait",
                 "tap Block driver", "wait", "tap Okay", "tap Block passenger", "wait", "tap Okay",

@@ -27,7 +27,7 @@ namespace jalvoVan.Tests
         public async Task MyOfferFindsThePassengersAtMyStopsAndSendsOneARequest()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[] { "tap Proceed", "wait", "tap Kfar Saba Center", "tap Save", "wait" })
+            var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[] { "tap Proceed", "wait", "tap Kfar Saba Center", "tap Save", "wait" })
                 .Concat(Offer("Daily ride")).Concat(OpenCarpool).Concat(new[] { "tap Show more passengers", "wait", "tap Send request", "tap Request ride", "wait" }).ToArray());
 
             Assert.Contains("=== LookForCarpool: Passenger ride offers", output);
@@ -50,7 +50,7 @@ namespace jalvoVan.Tests
                 Id = store.CarpoolNextId(), RequesterWwid = passenger, DriverWwid = "10000001", PassengerWwid = passenger, PickupLocationId = 11, DropLocationId = 102,
                 PickupTime = "05:30:00 PM", CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center", TravelDate = Today
             }));
-            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[]
             {
                 "tap Accept in row 1", "tap Accept ride", "wait", "tap Reject", "tap No car for today", "tap Submit", "tap Proceed", "wait",
             }).ToArray());
@@ -74,7 +74,7 @@ namespace jalvoVan.Tests
                 Id = store.CarpoolNextId(), DriverWwid = "10000001", TravelDate = Today, CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center",
                 StartTime = "12:00:00 AM", Passengers = { new CarpoolPassengerRide { Id = store.CarpoolNextId(), PassengerWwid = passenger, LocationId = 102, PickupTime = "12:00:00 AM" } }
             }));
-            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[]
             {
                 "tap Start in row 1", "wait", "tap Pickup", "wait", "tap Stop", "wait", "tap Cancel", "tap Submit", "tap Proceed", "wait",
             }).Concat(Offer("Weekday mornings")).Concat(OpenCarpool).Concat(new[] { "tap CarpoolMenuPopUp #2", "tap Manage rides", "wait" }).ToArray());

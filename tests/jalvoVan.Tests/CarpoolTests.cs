@@ -9,9 +9,6 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class CarpoolTests
     {
-        internal static readonly string[] LogIn = LogInTestUser.Append("wait").ToArray();
-
-
         internal static readonly string[] OpenCarpool = { "menu", "tap Carpool", "wait" };
 
         internal static string[] Offer(string title) => new[] { "tap Create ride", "tap button #2", "wait", "type Give " + title, "tap Done", "wait" };
@@ -20,7 +17,7 @@ namespace jalvoVan.Tests
         public async Task TheCarpoolHomeShowsMyLocationAndTheRidesAroundItAndAnOfferAndARequestAreStored()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[]
             {
                 "tap Proceed", "wait", "tap Kfar Saba Center", "tap Save", "wait",
             }).ToArray());
@@ -36,12 +33,12 @@ namespace jalvoVan.Tests
             Assert.Contains("Guest Gil", home);
             lock (app.Store.Gate) Assert.Equal(102, app.Store.CarpoolHomes["10000001"]);
 
-            var offer = app.Run(LogIn.Concat(OpenCarpool).Concat(Offer("Evening ride home")).ToArray());
+            var offer = app.Run(LogInTestUser.Concat(OpenCarpool).Concat(Offer("Evening ride home")).ToArray());
             Assert.DoesNotContain("Tester Tal!", offer);
             Assert.Contains("[toast] Ride offer created", offer);
             Assert.Contains("Evening ride home", AppRun.LastScreen(offer));
 
-            var request = app.Run(LogIn.Concat(OpenCarpool).Concat(new[]
+            var request = app.Run(LogInTestUser.Concat(OpenCarpool).Concat(new[]
             {
                 "tap Create ride", "tap button", "wait", "type Title Morning ride in", "tap Done", "wait",
             }).ToArray());
@@ -62,7 +59,7 @@ namespace jalvoVan.Tests
         public async Task AnOfferWithATitleIAlreadyUseIsRefused()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenCarpool).Concat(new[] { "tap Proceed", "wait", "tap Ra'anana Junction", "tap Save", "wait" })
+            var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[] { "tap Proceed", "wait", "tap Ra'anana Junction", "tap Save", "wait" })
                 .Concat(Offer("Daily ride")).Concat(OpenCarpool).Concat(Offer("daily ride")).ToArray());
 
             var screen = AppRun.LastScreen(output);

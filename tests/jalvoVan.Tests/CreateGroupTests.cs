@@ -9,9 +9,8 @@ namespace jalvoVan.Tests
     public class CreateGroupTests
     {
         // The name is typed in two keystrokes: the page counts the name on TextChanged and shows "Add members" once it has one.
-        static readonly string[] OnboardTestUserAndNameAGroup = LogInTestUser.Concat(Onboard).Concat(new[]
+        static readonly string[] OnboardTestUserAndNameAGroup = LogInAndOnboardTestUser.Concat(GroupsTests.OpenMyGroups).Concat(new[]
         {
-            "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Lunch groups title", "tap My groups", "wait",
             "tap button #3", "type groupEntry Team lunc", "type groupEntry Team lunch", "tap Add members", "wait",
         }).ToArray();
 

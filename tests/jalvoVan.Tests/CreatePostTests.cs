@@ -10,7 +10,7 @@ namespace jalvoVan.Tests
         public async Task APostSharedWithAGroupIsCreatedEditedAndALeftEditIsDiscarded()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(MessageBoardTests.LogInAsNewTestUser.Concat(new[]
+            var output = app.Run(AppRun.LogInAndOnboardTestUser.Concat(new[]
             {
                 // the create page's buttons: back, then done
                 "menu", "tap Bulletin", "wait", "tap button", "wait", "tap Category check", "wait", "tap row General", "wait",

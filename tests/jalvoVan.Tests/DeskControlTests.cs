@@ -9,9 +9,6 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class DeskControlTests
     {
-        static readonly string[] LogIn = LogInTestUser.Append("wait").ToArray();
-
-
         static readonly string[] OpenDeskControl = { "menu", "tap Desk control", "wait 3" };
 
         static readonly string[] FavouriteDesk3222 =
@@ -24,7 +21,7 @@ namespace jalvoVan.Tests
         public async Task LevelsAreKeptAndAnotherDeskBecomesTheDefaultFavouriteAndIsRemoved()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn.Concat(Onboard).Concat(OpenDeskControl).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(OpenDeskControl).Concat(new[]
             {
                 "tap 4-101", "slide acSlider 24", "wait 2",
                 "tap Lighting", "wait 3", "tap button", "wait 2", "tap Floor", "tap row Floor 3", "wait 1", "tap Workspace", "tap row Open space 3", "wait 1",
@@ -51,7 +48,7 @@ namespace jalvoVan.Tests
             var favourite = app.Store.DeskFavourites.Single(f => f.Wwid == "10000001");
             Assert.Equal((40313, true), (favourite.DeskEntityId, favourite.IsDefault));
 
-            var removed = app.Run(LogIn.Concat(OpenDeskControl).Concat(new[] { "tap 3-222", "tap del", "tap Yes", "wait 4" }).ToArray());
+            var removed = app.Run(LogInTestUser.Concat(OpenDeskControl).Concat(new[] { "tap 3-222", "tap del", "tap Yes", "wait 4" }).ToArray());
             Assert.Contains("[toast] Removed desk from favorites", removed);
             screen = AppRun.LastScreen(removed);
             Assert.Matches(@"1\) \* 4-101\s+Default", screen);
@@ -68,7 +65,7 @@ namespace jalvoVan.Tests
             foreach (var entityId in new[] { 40311, 40312, 40321 })
                 app.Store.DeskFavourites.Add(new DeskFavourite { DeskLocationMapId = app.Store.ParkAndRide2NextId(), BuildingId = 4, DeskEntityId = entityId, EmailId = user.EmailId, Wwid = user.Wwid });
 
-            var output = app.Run(LogIn.Concat(OpenDeskControl).Concat(FavouriteDesk3222).ToArray());
+            var output = app.Run(LogInTestUser.Concat(OpenDeskControl).Concat(FavouriteDesk3222).ToArray());
 
             Assert.Contains("[toast] Already three fav added", output);
             Assert.DoesNotContain("Added as fav desk", output);

@@ -9,8 +9,6 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class EditGroupTests
     {
-        internal static readonly string[] OnboardTestUser = LogInTestUser.Concat(Onboard).ToArray();
-
         [Fact]
         public async Task AGroupRenamedWithAPhotoAndOtherMembersAnotherDeletedAndOneLeftShowInTheListsAndOnTheServer()
         {
@@ -24,9 +22,8 @@ namespace jalvoVan.Tests
             string output;
             try
             {
-                output = app.Run(OnboardTestUser.Concat(new[]
+                output = app.Run(LogInAndOnboardTestUser.Concat(GroupsTests.OpenMyGroups).Concat(new[]
                 {
-                    "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Lunch groups title", "tap My groups", "wait",
                     "tap button #2", "wait", "type groupEntry Coffee club", "tap button", "wait",
                     "tap selectedImage", "answer From my camera", "wait",
                     "tap row Friedman Yael", "tap button in row 1", "tap Proceed", "wait",
@@ -74,7 +71,7 @@ namespace jalvoVan.Tests
         public async Task AGroupCardTappedAmongThePostsShareGroupsShowsTheMembersTheServerHolds()
         {
             await using var app = await AppRun.StartAsync();
-            var screen = AppRun.LastScreen(app.Run(OnboardTestUser.Concat(new[] { "tap Create post", "wait", "tap groupsButton", "wait", "tap Floor 3 lunch", "wait", "show" }).ToArray()));
+            var screen = AppRun.LastScreen(app.Run(LogInAndOnboardTestUser.Concat(new[] { "tap Create post", "wait", "tap groupsButton", "wait", "tap Floor 3 lunch", "wait", "show" }).ToArray()));
 
             Assert.Contains("=== ViewGroupMembersPage: Floor 3 lunch ===", screen);
             Assert.Contains("1) Levi Dana\n     Admin flag\n  2) Tester Tal\n  3) Cohen Noa", screen);

@@ -10,7 +10,7 @@ namespace jalvoVan.Tests
         public async Task MyLockerIsSharedWithAPickedPersonAndGroup()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(MessageBoardTests.LogInAsNewTestUser.Concat(new[]
+            var output = app.Run(AppRun.LogInAndOnboardTestUser.Concat(new[]
             {
                 // the edit page's buttons: back, then done
                 "menu", "tap Lockers", "wait", "tap shareButton", "wait", "tap Select people", "wait", "tap row Dana Levi", "wait", "tap Done", "wait",

@@ -8,8 +8,6 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class FoodTests
     {
-
-
         static string ScreenAfter(string output, string command)
         {
             int start = output.IndexOf("\n> " + command + "\n", StringComparison.Ordinal) + 1;
@@ -21,7 +19,7 @@ namespace jalvoVan.Tests
         public async Task TheHomeShowsTodaysSpecialsAndPopularFoodAndADishShowsItsNutritionAndComments()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Food and dining", "wait", "tap Remind me later", "tap Mushroom ravioli", "wait", "tap 1 comments", "wait",
             }).ToArray());
@@ -71,7 +69,7 @@ namespace jalvoVan.Tests
             // A restaurant's tab shows its menu of the day from the server, its special marked.
             var meat = AppRun.LastScreen(app.Run(LogInTestUser.Concat(new[]
             {
-                "wait", "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Meat", "wait",
+                "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Meat", "wait",
             }).ToArray()));
             Assert.Contains($"<h2>Meat - {DateTime.Today:yyyy-MM-dd}</h2>", meat);
             Assert.Contains("<li>Chicken shawarma (special) - ₪42.00</li>", meat);
@@ -87,7 +85,7 @@ namespace jalvoVan.Tests
                 (user.BuildingId, user.TermsAccepted) = (4, "YES");
                 app.Store.FoodPreferences.Add(new FoodPreference { PrefId = app.Store.FoodPreferences.Count + 1, Wwid = user.Wwid, Kind = "dietary", OptionId = "1", Status = true });
             }
-            var output = app.Run(LogInTestUser.Concat(new[] { "wait", "menu", "tap Food and dining", "wait" }).ToArray());
+            var output = app.Run(LogInTestUser.Concat(new[] { "menu", "tap Food and dining", "wait" }).ToArray());
 
             var home = AppRun.LastScreen(output);
             Assert.Contains("=== FoodAndEntertainmentHomePage", home);
@@ -99,7 +97,7 @@ namespace jalvoVan.Tests
         public async Task PreferencesAndTheRestaurantReminderAreKeptAndTheLunchReminderIsSetAndDisabled()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Food and dining", "wait", "tap Set now", "wait", "toggle switch", "wait", "toggle switch #5", "wait",
                 "toggle reminderSwitch", "tap 12:00:00 PM", "time TimePickerPicker 12:30", "wait", "tap 12:30:00 PM", "time TimePickerPicker 15:00", "wait",
@@ -130,7 +128,7 @@ namespace jalvoVan.Tests
         public async Task APreviousOrderIsLikedAndGetsFeedback()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap My orders", "wait", "tap Previous", "wait", "tap Like", "wait", "tap Feedback", "wait", "type editor Great noodles", "tap Done", "wait",
             }).ToArray());
@@ -147,7 +145,7 @@ namespace jalvoVan.Tests
         public async Task TheAutomaticSnackOrderIsSavedAndChanged()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Automatic snack order", "wait", "toggle reminderSwitch", "tap Select snack", "wait", "tap row Cappuccino",
                 "tap End", "time orderTimePicker 10:30", "tap Set order", "wait",
@@ -158,7 +156,7 @@ namespace jalvoVan.Tests
 
             output = app.Run(LogInTestUser.Concat(new[]
             {
-                "wait", "menu", "tap Automatic snack order", "wait", "tap Cappuccino", "wait", "tap row Fruit salad", "tap Set order", "wait",
+                "menu", "tap Automatic snack order", "wait", "tap Cappuccino", "wait", "tap row Fruit salad", "tap Set order", "wait",
             }).ToArray());
             var kept = ScreenAfter(output, "tap Automatic snack order");
             Assert.Contains("[x] reminderSwitch", kept);

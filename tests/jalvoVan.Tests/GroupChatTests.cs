@@ -17,15 +17,15 @@ namespace jalvoVan.Tests
                     Id = 500, DriverWwid = "10000003", TravelDate = DateTime.Today.ToString("yyyy-MM-dd"), CommuteFromLabel = "Kfar Saba Center", CommuteToLabel = "IR4", StartTime = "08:00",
                     Passengers = { new CarpoolPassengerRide { Id = 501, LocationId = 1, PassengerWwid = "10000001", PickupTime = "08:10" } },
                 });
-            var output = app.Run(EditGroupTests.OnboardTestUser.Concat(new[]
+            var output = app.Run(AppRun.LogInAndOnboardTestUser.Concat(GroupsTests.OpenMyGroups).Concat(new[]
             {
-                "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Lunch groups title", "tap My groups", "wait",
                 "tap Joined groups", "wait", "tap Floor 3 lunch", "wait", "tap Members",
                 "type chatTextInput Table for three at noon", "tap Send", "wait", "show",
                 "menu", "tap Carpool", "wait", "tap Proceed", "wait", "tap Kfar Saba Center", "tap Save", "wait",
                 "tap commute_chat", "wait", "tap Riders", "type chatTextInput On my way", "tap Send", "wait", "show",
                 "menu", "tap Logout", "tap Proceed", "wait",
-                "type user dana.levi@intel.com", "tap Login", "wait", "type account dana.levi@intel.com", "tap Sign in", "wait", "answer Allow", "wait",
+            }).Concat(MyCarTests.LogInDana).Concat(new[]
+            {
                 "menu", "tap Food and dining", "wait", "tap row Lunch groups title", "tap My groups", "wait", "tap Floor 3 lunch", "wait", "show",
             }).ToArray());
 

@@ -7,10 +7,12 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class GroupsTests
     {
-        static readonly string[] OnboardTestUserAndOpenMyGroups = LogInTestUser.Concat(Onboard).Concat(new[]
+        internal static readonly string[] OpenMyGroups =
         {
             "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Lunch groups title", "tap My groups", "wait",
-        }).ToArray();
+        };
+
+        static readonly string[] OnboardTestUserAndOpenMyGroups = LogInAndOnboardTestUser.Concat(OpenMyGroups).ToArray();
 
         [Fact]
         public async Task MyGroupsListsTheGroupsTheUserRunsAndJoinedGroupsTheOthers()

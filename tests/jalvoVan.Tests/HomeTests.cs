@@ -8,13 +8,11 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class HomeTests
     {
-        static readonly string[] LogIn = LogInTestUser.Append("wait").ToArray();
-
         [Fact]
         public async Task HomeShowsTheServersWidgetsAndCardsAndHomeSettingsSaveTheWidgetChoiceOnTheServer()
         {
             await using var app = await AppRun.StartAsync();
-            var first = app.Run(LogIn.Concat(new[]
+            var first = app.Run(LogInTestUser.Concat(new[]
             {
                 "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
                 "tap button", "tap button #2", "tap I agree", "wait", "tap Parking level -2 closed", "wait",
@@ -28,7 +26,7 @@ namespace jalvoVan.Tests
             Assert.Contains("=== AllPostsPage", AppRun.LastScreen(first));
 
             // Home settings: Commute off, Carpool on, ✓ saves on the server and goes back Home, which shows the change.
-            var saved = app.Run(LogIn.Concat(new[] { "tap Home settings", "wait", "tap Commute", "tap Carpool", "tap Check_Icon.png", "wait" }).ToArray());
+            var saved = app.Run(LogInTestUser.Concat(new[] { "tap Home settings", "wait", "tap Commute", "tap Carpool", "tap Check_Icon.png", "wait" }).ToArray());
             Assert.Contains("=== WidgetListPage: Widgets ===", saved);
             var screen = AppRun.LastScreen(saved);
             Assert.Contains("=== HomePage: IR4 Home ===", screen);
@@ -38,7 +36,7 @@ namespace jalvoVan.Tests
             Assert.Equal((0, 1), (prefs[101], prefs[106]));
 
             // The next login reads the choice back from the server.
-            var again = AppRun.LastScreen(app.Run(LogIn));
+            var again = AppRun.LastScreen(app.Run(LogInTestUser));
             Assert.Contains("* Carpool", again);
             Assert.DoesNotContain("* Commute", again);
         }
@@ -47,7 +45,7 @@ namespace jalvoVan.Tests
         public async Task HomeSettingsSwitchAFeaturedCardOffAndHomeNoLongerShowsIt()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn.Concat(new[]
+            var output = app.Run(LogInTestUser.Concat(new[]
             {
                 "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
                 "tap button", "tap button #2", "tap I agree", "wait", "tap Home settings", "wait", "tap Featured info", "wait", "toggle switch #2", "tap Check_Icon.png", "wait",

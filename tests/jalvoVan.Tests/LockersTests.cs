@@ -7,13 +7,11 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class LockersTests
     {
-        static readonly string[] LogInAsNewTestUser = LogInTestUser.Concat(Onboard).ToArray();
-
         [Fact]
         public async Task RoomControlPicksFloorAndRoomAndTheServerKeepsTheAcAndLighting()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInAsNewTestUser.Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 // the floor rows are the floor numbers 2, 3, 4: row 2 is floor 3
                 "menu", "tap Room control", "wait", "tap floorlbl", "tap row 2", "wait", "tap roomlbl", "wait", "tap row Jordan", "wait",
@@ -38,7 +36,7 @@ namespace jalvoVan.Tests
         public async Task TheDashboardShowsMyAndSharedLockersAndFindShowsTheFreeOnesByFloorAndZone()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInAsNewTestUser.Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Lockers", "wait", "show", "tap button", "wait", "tap Desk control floor", "tap row Floor 3", "wait",
                 "tap Zone", "wait", "tap row Zone B", "wait",

@@ -7,8 +7,6 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class MapsTests
     {
-        static readonly string[] LogInAndOnboard = LogInTestUser.Concat(Onboard).ToArray();
-
         // The screen printed by the first run of a command (up to the next command).
         static string After(string output, string command)
         {
@@ -21,7 +19,7 @@ namespace jalvoVan.Tests
         public async Task TheMapsHomeShowsTheUsersFloorAndTheFilterNarrowsTheRooms()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInAndOnboard.Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Maps and facilities", "wait", "tap Floor map", "wait", "tap Facilities", "wait", "tap People", "wait", "tap All rooms", "wait",
                 "tap Filter", "tap floorDropdown", "wait", "tap row 3", "tap typeDropdown", "wait", "tap row Conference",
@@ -67,7 +65,7 @@ namespace jalvoVan.Tests
         public async Task WithNoMeetingGoingOnTheFloorMeetingsNowSaysSo()
         {
             await using var app = await AppRun.StartAsync();
-            var screen = AppRun.LastScreen(app.Run(LogInAndOnboard.Concat(new[] { "menu", "tap Maps and facilities", "wait", "tap Meetings now", "wait" }).ToArray()));
+            var screen = AppRun.LastScreen(app.Run(LogInAndOnboardTestUser.Concat(new[] { "menu", "tap Maps and facilities", "wait", "tap Meetings now", "wait" }).ToArray()));
 
             Assert.Contains("IR4\nFloor\n4", screen);
             Assert.Contains("No meetings info", screen);
@@ -81,7 +79,7 @@ namespace jalvoVan.Tests
         public async Task PeopleOnAnotherFloorShowWithTheirDesk()
         {
             await using var app = await AppRun.StartAsync();
-            var screen = AppRun.LastScreen(app.Run(LogInAndOnboard.Concat(new[]
+            var screen = AppRun.LastScreen(app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Maps and facilities", "wait", "tap People", "wait", "tap Filter", "tap floorDropdown", "wait", "tap row 3", "tap filterDone", "wait",
             }).ToArray()));
@@ -97,7 +95,7 @@ namespace jalvoVan.Tests
         public async Task AnotherBuildingChosenInTheFilterShowsItsPeopleFacilitiesAndRooms()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInAndOnboard.Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Maps and facilities", "wait", "tap People", "wait", "tap Filter", "tap buildingDropdown", "wait", "tap row IR2", "tap filterDone", "wait",
                 "tap Facilities", "wait", "tap All rooms", "wait",

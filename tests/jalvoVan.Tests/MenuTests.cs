@@ -9,15 +9,11 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class MenuTests
     {
-        static string[] LogIn(string user, string password) =>
-            new[] { $"type user {user}", "tap Login", "wait", $"type Password {password}", "tap Login", "answer Allow" };
-
-
         [Fact]
         public async Task TheMenuShowsTheServersGroupsOpensAPartAndLogsOut()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn("test.user@jalvovan.example", "Test@123").Concat(Onboard)
+            var output = app.Run(LogInAndOnboardTestUser
                 .Concat(new[] { "menu", "tap Food and dining", "wait" }).ToArray());
 
             string menu = output.Substring(output.IndexOf("--- menu ---"), output.IndexOf("--- end of menu ---") - output.IndexOf("--- menu ---"));
@@ -30,9 +26,9 @@ namespace jalvoVan.Tests
             }
             Assert.Contains("=== FoodAndEntertainmentHomePage", AppRun.LastScreen(output));
 
-            var logout = app.Run(LogIn("test.user@jalvovan.example", "Test@123").Concat(new[]
+            var logout = app.Run(LogInTestUser.Concat(new[]
             {
-                "wait", "menu", "tap Maps and facilities", "wait", "menu", "tap Logout",
+                "menu", "tap Maps and facilities", "wait", "menu", "tap Logout",
             }).ToArray());
             Assert.Contains("=== MapsAndFacilityHomePage", logout);
             var popup = AppRun.LastScreen(logout);
@@ -40,9 +36,9 @@ namespace jalvoVan.Tests
             Assert.Contains("(Proceed)", popup);
             lock (app.Store.Gate) Assert.NotEqual("", app.Store.Devices["10000001"].Str("deviceId"));
 
-            var cancelled = app.Run(LogIn("test.user@jalvovan.example", "Test@123").Concat(new[]
+            var cancelled = app.Run(LogInTestUser.Concat(new[]
             {
-                "wait", "menu", "tap Logout", "tap Cancel", "wait", "menu", "tap Logout", "tap Proceed", "wait",
+                "menu", "tap Logout", "tap Cancel", "wait", "menu", "tap Logout", "tap Proceed", "wait",
             }).ToArray());
             int cancel = cancelled.IndexOf("> tap Cancel");
             Assert.DoesNotContain("--- popup", cancelled.Substring(cancel, cancelled.IndexOf("\n> ", cancel + 1) - cancel));
@@ -60,7 +56,7 @@ namespace jalvoVan.Tests
         public async Task TheMenuChangesTheBuildingAndHomeShowsTheNewOne()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn("test.user@jalvovan.example", "Test@123").Concat(Onboard)
+            var output = app.Run(LogInAndOnboardTestUser
                 .Concat(new[] { "menu", "tap Change building", "wait", "tap row IDC9", "tap Check_Icon.png", "tap Proceed", "wait", "menu" }).ToArray());
 
             Assert.Contains("Are you sure you want to set IDC9 as your building location?", output);
@@ -80,7 +76,7 @@ namespace jalvoVan.Tests
             string output;
             try
             {
-                output = app.Run(LogIn("test.user@jalvovan.example", "Test@123").Concat(Onboard).Concat(new[]
+                output = app.Run(LogInAndOnboardTestUser.Concat(new[]
                 {
                     "menu", "tap Hamburgur_Profile.png", "tap button #2", "answer From my gallery", "wait", "back", "menu",
                 }).ToArray());
@@ -98,10 +94,10 @@ namespace jalvoVan.Tests
         public async Task TheBlockedEmployeeIsToldSoAndTheAppCloses()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn("blocked.user@jalvovan.example", "Blocked@123").Concat(new[] { "wait" }).ToArray());
+            var output = app.Run(LogInAs("blocked.user@jalvovan.example", "Blocked@123"));
             Assert.Contains("Blocked body\nanswer: Close", AppRun.LastScreen(output));
 
-            var closed = app.Run(LogIn("blocked.user@jalvovan.example", "Blocked@123").Concat(new[] { "wait", "answer Close" }).ToArray());
+            var closed = app.Run(LogInAs("blocked.user@jalvovan.example", "Blocked@123").Append("answer Close").ToArray());
             Assert.Contains("the app is closed", closed);
             Assert.True(app.Store.FindUser("blocked.user@jalvovan.example").Blocked);
         }

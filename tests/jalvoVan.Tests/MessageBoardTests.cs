@@ -7,13 +7,11 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class MessageBoardTests
     {
-        internal static readonly string[] LogInAsNewTestUser = LogInTestUser.Concat(Onboard).ToArray();
-
         [Fact]
         public async Task TheMenuOpensAllPostsByCategoryAndOpeningAPostMarksItRead()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInAsNewTestUser.Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Bulletin", "wait", "show", "tap row General", "wait", "tap row Lunch moves to 12:30", "wait",
             }).ToArray());
@@ -39,7 +37,7 @@ namespace jalvoVan.Tests
         {
             await using var app = await AppRun.StartAsync();
             // rows 7 to 16 are the first 10 posts of the "all" tab
-            var output = app.Run(LogInAsNewTestUser.Concat(new[] { "menu", "tap Bulletin", "wait", "scroll row 16", "wait" }).ToArray());
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[] { "menu", "tap Bulletin", "wait", "scroll row 16", "wait" }).ToArray());
 
             var screen = AppRun.LastScreen(output);
             Assert.Contains("Bike for sale", screen);

@@ -10,7 +10,7 @@ namespace jalvoVan.Tests
         public async Task APostIsArchivedAnotherDeletedAndAnArchivedOneReposted()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(MessageBoardTests.LogInAsNewTestUser.Concat(new[]
+            var output = app.Run(AppRun.LogInAndOnboardTestUser.Concat(new[]
             {
                 // My posts opens after a post is made
                 "menu", "tap Bulletin", "wait", "tap button", "wait", "tap Category check", "wait", "tap row General", "wait",

@@ -9,7 +9,7 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class ServicesTests
     {
-        static readonly string[] LogInAndOpenServices = LogInTestUser.Concat(Onboard).Concat(new[] { "menu", "tap Services", "wait" }).ToArray();
+        static readonly string[] LogInAndOpenServices = LogInAndOnboardTestUser.Concat(new[] { "menu", "tap Services", "wait" }).ToArray();
 
         static string Screen(string output, string command)
         {

@@ -8,14 +8,11 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class SettingsTests
     {
-        static readonly string[] LogIn = LogInTestUser.Append("wait").ToArray();
-
-
         [Fact]
         public async Task NotificationsAreSwitchedOffAndOnAndFeedbackWithAPhotoIsSent()
         {
             await using var app = await AppRun.StartAsync();
-            var off = app.Run(LogIn.Concat(Onboard).Concat(new[]
+            var off = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap Notification settings", "wait", "toggle notificationSwitch", "tap Save preference", "wait",
             }).ToArray());
@@ -24,7 +21,7 @@ namespace jalvoVan.Tests
             lock (app.Store.Gate) Assert.Equal(new[] { 0, 0, 0 }, new[] { 401, 402, 403 }.Select(id => app.Store.NotificationPrefs["10000001"][id]));
 
             // The server keeps the choice: the next start shows it off; switching it on again turns every module on.
-            var on = app.Run(LogIn.Concat(new[]
+            var on = app.Run(LogInTestUser.Concat(new[]
             {
                 "menu", "tap Notification settings", "wait", "show", "toggle notificationSwitch", "wait", "tap Save preference", "wait",
             }).ToArray());
@@ -47,7 +44,7 @@ namespace jalvoVan.Tests
             string sent;
             try
             {
-                sent = app.Run(LogIn.Concat(new[]
+                sent = app.Run(LogInTestUser.Concat(new[]
                 {
                     "menu", "tap App feedback", "wait", "tap Select feedback type", "tap row Suggestion",
                     "type FeedbackEditor Please add more parking spots", "tap From my camera", "wait", "tap Submit", "wait",
@@ -73,7 +70,7 @@ namespace jalvoVan.Tests
         public async Task FeedbackWithoutATypeIsRefusedAndSentOnceATypeIsPicked()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogIn.Concat(Onboard).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "menu", "tap App feedback", "wait", "type FeedbackEditor The map is out of date", "tap Submit", "wait",
             }).ToArray());
@@ -81,7 +78,7 @@ namespace jalvoVan.Tests
             Assert.Contains("=== Feedback", AppRun.LastScreen(output));
             lock (app.Store.Gate) Assert.Empty(app.Store.Feedback);
 
-            var retry = app.Run(LogIn.Concat(new[]
+            var retry = app.Run(LogInTestUser.Concat(new[]
             {
                 "menu", "tap App feedback", "wait", "type FeedbackEditor The map is out of date", "tap Submit", "wait",
                 "tap Select feedback type", "tap row Bug", "tap Submit", "wait",

@@ -7,16 +7,11 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class StartAndLoginTests
     {
-
         [Fact]
         public async Task OnboardingChoosesABuildingAndAcceptsTheTermsAndTheNextLoginGoesHome()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInTestUser.Concat(new[]
-            {
-                "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-                "tap button", "tap button #2", "tap I agree", "wait",
-            }).ToArray());
+            var output = app.Run(LogInAndOnboardTestUser);
 
             Assert.StartsWith("=== NewLoginPage", output.Split('\n').First(l => l.StartsWith("===")));
             Assert.Contains("Are you sure you want to set IR4 as your building location?", output);
@@ -28,7 +23,7 @@ namespace jalvoVan.Tests
             // A test user's session is not kept (the login removes "UserID" for test users): a restart asks again,
             // and the next login goes straight Home, the server keeping the building and the terms.
             Assert.Contains("=== NewLoginPage", AppRun.LastScreen(app.Run("wait")));
-            var again = app.Run(LogInTestUser.Append("wait").ToArray());
+            var again = app.Run(LogInTestUser);
             Assert.DoesNotContain("CountryListPage", again);
             Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(again));
         }

@@ -7,8 +7,6 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class VoucherTests
     {
-
-
         static string[] MakeVoucher(string name, string email) => new[]
         {
             "menu", "tap Guest meal voucher", "wait", "tap button", "wait",
@@ -28,7 +26,7 @@ namespace jalvoVan.Tests
             await using var app = await AppRun.StartAsync();
             // Before the cutoff the form offers today; the voucher shows under Today with its barcode.
             app.Store.GuestVoucherCutoff = "23:59:59";
-            var output = app.Run(LogInTestUser.Concat(Onboard).Concat(MakeVoucher("Ayala Cohen", "ayala@guest.example")).Append("tap Ayala Cohen").ToArray());
+            var output = app.Run(LogInAndOnboardTestUser.Concat(MakeVoucher("Ayala Cohen", "ayala@guest.example")).Append("tap Ayala Cohen").ToArray());
 
             Assert.Contains("(" + DateTime.Today.ToString("dd/MM/yyyy") + ")", ScreenAfter(output, "tap guestType"));
             var today = ScreenAfter(output, "tap Create voucher");
