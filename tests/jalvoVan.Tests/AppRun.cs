@@ -4,6 +4,7 @@ using System.Diagnostics;
 using jalvoVan.Backend;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using SkiaSharp;
 
 namespace jalvoVan.Tests
 {
@@ -59,6 +60,34 @@ namespace jalvoVan.Tests
                 process.Kill(true);
             return output.Result;
         }
+
+        // One start of the app whose camera and gallery hand over a photo: a blank PNG in the file named by JALVOVAN_PHOTO, which the app's process inherits.
+        public string RunWithPhoto(int width, int height, params string[] commands)
+        {
+            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-photo-" + Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new SKBitmap(width, height)) File.WriteAllBytes(photo, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
+            try { return Run(commands); }
+            finally
+            {
+                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
+                File.Delete(photo);
+            }
+        }
+
+        // The screens printed after each use of a command, and after its last use.
+        public static List<string> ScreensAfter(string output, string command)
+        {
+            var screens = new List<string>();
+            for (int start = output.IndexOf("\n> " + command + "\n", StringComparison.Ordinal); start >= 0; start = output.IndexOf("\n> " + command + "\n", start + 1, StringComparison.Ordinal))
+            {
+                int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
+                screens.Add(output.Substring(start + 1, end - start - 1));
+            }
+            return screens;
+        }
+
+        public static string ScreenAfter(string output, string command) => ScreensAfter(output, command).Last();
 
         // The screen printed after the last command.
         public static string LastScreen(string output)

@@ -1,5 +1,4 @@
 // Create a group (Core 008): a name and a photo on CreateGroupPage, a colleague found on AddMembersPage, run from the app's start on the console screen against the backend stand-in.
-using SkiaSharp;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 
@@ -18,35 +17,17 @@ namespace jalvoVan.Tests
         public async Task AGroupWithAPhotoAndAColleagueFoundBySearchAppearsInMyGroupsAndOnTheServer()
         {
             await using var app = await AppRun.StartAsync();
-            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-photo-" + Guid.NewGuid().ToString("N") + ".png");
-            using (var bitmap = new SKBitmap(300, 300))
+            var commands = OnboardTestUserAndNameAGroup.ToList();
+            commands.InsertRange(commands.IndexOf("type groupEntry Team lunc"), new[] { "tap button", "answer From my camera", "wait" });
+            var output = app.RunWithPhoto(300, 300, commands.Concat(new[]
             {
-                bitmap.Erase(SKColors.Orange);
-                using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
-                File.WriteAllBytes(photo, png.ToArray());
-            }
-            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
-            string output;
-            try
-            {
-                var commands = OnboardTestUserAndNameAGroup.ToList();
-                commands.InsertRange(commands.IndexOf("type groupEntry Team lunc"), new[] { "tap button", "answer From my camera", "wait" });
-                output = app.Run(commands.Concat(new[]
-                {
-                    "tap Search", "type discovery Dana", "enter discovery", "wait", "tap row Dana Levi", "tap button", "wait",
-                    "tap row Lunch groups title", "tap My groups", "wait", "show",
-                }).ToArray());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
-                File.Delete(photo);
-            }
+                "tap Search", "type discovery Dana", "enter discovery", "wait", "tap row Dana Levi", "tap button", "wait",
+                "tap row Lunch groups title", "tap My groups", "wait", "show",
+            }).ToArray());
 
             Assert.Contains("=== CreateGroupPage: Create group title ===", output);
             Assert.Contains("[camera] took", output);
-            int searched = output.LastIndexOf("\n> enter discovery", StringComparison.Ordinal);
-            var found = output.Substring(searched, output.IndexOf("\n> wait", searched, StringComparison.Ordinal) - searched);
+            var found = ScreenAfter(output, "enter discovery");
             Assert.Contains("=== AddMembersPage: List of members ===", found);
             Assert.Contains("Dana Levi", found);
             Assert.DoesNotContain("Yael Friedman", found);

@@ -11,11 +11,12 @@ namespace jalvoVan.Tests
     {
         static readonly string[] OpenDeskControl = { "menu", "tap Desk control", "wait 3" };
 
-        static readonly string[] FavouriteDesk3222 =
+        static readonly string[] ChooseDesk3222 =
         {
-            "tap button", "wait 2", "tap Floor", "tap row Floor 3", "wait 1", "tap Workspace", "tap row Open space 3", "wait 1",
-            "tap Desk", "tap row 3-222", "wait 1", "tap Favourite", "wait 2",
+            "tap button", "wait 2", "tap Floor", "tap row Floor 3", "wait 1", "tap Workspace", "tap row Open space 3", "wait 1", "tap Desk", "tap row 3-222", "wait 1",
         };
+
+        static readonly string[] FavouriteDesk3222 = ChooseDesk3222.Concat(new[] { "tap Favourite", "wait 2" }).ToArray();
 
         [Fact]
         public async Task LevelsAreKeptAndAnotherDeskBecomesTheDefaultFavouriteAndIsRemoved()
@@ -24,8 +25,10 @@ namespace jalvoVan.Tests
             var output = app.Run(LogInAndOnboardTestUser.Concat(OpenDeskControl).Concat(new[]
             {
                 "tap 4-101", "slide acSlider 24", "wait 2",
-                "tap Lighting", "wait 3", "tap button", "wait 2", "tap Floor", "tap row Floor 3", "wait 1", "tap Workspace", "tap row Open space 3", "wait 1",
-                "tap Desk", "tap row 3-222", "wait 1", "slide lightLevelSlider 40", "tap Save", "wait 4",
+                "tap Lighting", "wait 3",
+            }).Concat(ChooseDesk3222).Concat(new[]
+            {
+                "slide lightLevelSlider 40", "tap Save", "wait 4",
                 "tap 4-101", "slide lightLevelSlider 80", "wait 2", "tap Air conditioning", "wait 3",
             }).Concat(FavouriteDesk3222).Concat(new[]
             {

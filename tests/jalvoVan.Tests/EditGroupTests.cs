@@ -1,6 +1,5 @@
 // Issue 10, groups (Core 008), jobs 3 and 4: edit a group (rename, photo, remove and add members), delete a group and exit a group; view a group's members; run from the app's start on the console screen against the backend stand-in.
 using jalvoVan.Backend;
-using SkiaSharp;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 
@@ -15,39 +14,25 @@ namespace jalvoVan.Tests
             await using var app = await AppRun.StartAsync();
             lock (app.Store.Gate)
                 app.Store.EatingGroups.Add(new EatingGroup { GroupId = 90, GroupName = "Old team", GroupAdmin = "10000001", Members = { "10000001", "10000011" } });
-            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-edit-" + Guid.NewGuid().ToString("N") + ".png");
-            using (var bitmap = new SKBitmap(300, 300))
-                File.WriteAllBytes(photo, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
-            string output;
-            try
+            var output = app.RunWithPhoto(300, 300, LogInAndOnboardTestUser.Concat(GroupsTests.OpenMyGroups).Concat(new[]
             {
-                output = app.Run(LogInAndOnboardTestUser.Concat(GroupsTests.OpenMyGroups).Concat(new[]
-                {
-                    "tap button #2", "wait", "type groupEntry Coffee club", "tap button", "wait",
-                    "tap selectedImage", "answer From my camera", "wait",
-                    "tap row Friedman Yael", "tap button in row 1", "tap Proceed", "wait",
-                    "tap Add members", "wait", "tap row Dana Levi", "tap button", "wait",
-                    "tap row Lunch groups title", "tap My groups", "wait", "show",
-                    "tap button #3", "tap Delete", "wait", "show",
-                    "tap Joined groups", "wait", "tap button #1", "tap Exit", "wait", "show",
-                }).ToArray());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
-                File.Delete(photo);
-            }
+                "tap button #2", "wait", "type groupEntry Coffee club", "tap button", "wait",
+                "tap selectedImage", "answer From my camera", "wait",
+                "tap row Friedman Yael", "tap button in row 1", "tap Proceed", "wait",
+                "tap Add members", "wait", "tap row Dana Levi", "tap button", "wait",
+                "tap row Lunch groups title", "tap My groups", "wait", "show",
+                "tap button #3", "tap Delete", "wait", "show",
+                "tap Joined groups", "wait", "tap button #1", "tap Exit", "wait", "show",
+            }).ToArray());
 
             foreach (var toast in new[] { "Group name updated", "Image uploaded", "Friedman Yael, removed", "Members updated", "Old team deleted", "Exited Floor 3 lunch" })
                 Assert.Contains("[toast] " + toast, output);
-            int shown = output.IndexOf("\n> show", StringComparison.Ordinal);
-            var edited = output.Substring(shown, output.IndexOf("\n> tap button #3", shown, StringComparison.Ordinal) - shown);
+            var shown = ScreensAfter(output, "show");
+            var edited = shown[0];
             Assert.Contains("* Coffee club", edited);
             Assert.Contains("Tester Tal, Levi Dana", edited);
             Assert.Contains("* Old team", edited);
-            int shownAgain = output.IndexOf("\n> show", shown + 1, StringComparison.Ordinal);
-            var deleted = output.Substring(shownAgain, output.IndexOf("\n> tap Joined groups", shownAgain, StringComparison.Ordinal) - shownAgain);
+            var deleted = shown[1];
             Assert.Contains("* Coffee club", deleted);
             Assert.DoesNotContain("Old team", deleted);
             var joined = AppRun.LastScreen(output);

@@ -17,8 +17,7 @@ namespace jalvoVan.Tests
                 "tap Select groups", "wait", "tap button in row 2", "tap Edit", "wait", "show", "tap button #2", "wait",
             }).ToArray());
 
-            var edit = output.Substring(output.LastIndexOf("\n> show", StringComparison.Ordinal));
-            edit = edit.Substring(0, edit.IndexOf("\n> tap button #2", StringComparison.Ordinal));
+            var edit = AppRun.ScreenAfter(output, "show");
             Assert.Contains("=== EditLockerPage: Share locker title - My locker ===", edit);
             Assert.Contains("Dana Levi", edit);
             Assert.Contains("Coffee corner", edit);

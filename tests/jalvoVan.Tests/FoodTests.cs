@@ -8,13 +8,6 @@ namespace jalvoVan.Tests
     [Collection("app")]
     public class FoodTests
     {
-        static string ScreenAfter(string output, string command)
-        {
-            int start = output.IndexOf("\n> " + command + "\n", StringComparison.Ordinal) + 1;
-            int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
-            return output.Substring(start, end - start);
-        }
-
         [Fact]
         public async Task TheHomeShowsTodaysSpecialsAndPopularFoodAndADishShowsItsNutritionAndComments()
         {

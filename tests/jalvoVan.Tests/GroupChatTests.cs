@@ -29,12 +29,11 @@ namespace jalvoVan.Tests
                 "menu", "tap Food and dining", "wait", "tap row Lunch groups title", "tap My groups", "wait", "tap Floor 3 lunch", "wait", "show",
             }).ToArray());
 
-            int shown = output.IndexOf("\n> show", StringComparison.Ordinal);
-            var sent = output.Substring(shown, output.IndexOf("\n> menu", shown, StringComparison.Ordinal) - shown);
+            var shown = AppRun.ScreensAfter(output, "show");
+            var sent = shown[0];
             Assert.Contains("=== GroupChatPage: Floor 3 lunch ===\n* Members\n(button)\n  1) Levi Dana\n  2) Tester Tal\n  3) Cohen Noa\n  4) * You\n", sent);
             Assert.Contains("Table for three at noon\n[chatTextInput: ]", sent);
-            int rideShown = output.IndexOf("\n> show", shown + 1, StringComparison.Ordinal);
-            Assert.Contains("=== GroupChatPage: Carpool chat title ===\n* Riders\n(button)\n  1) Levi Dana\n  2) Tester Tal\n  3) * You\n", output.Substring(rideShown));
+            Assert.Contains("=== GroupChatPage: Carpool chat title ===\n* Riders\n(button)\n  1) Levi Dana\n  2) Tester Tal\n  3) * You\n", shown[1]);
             var received = AppRun.LastScreen(output);
             Assert.Contains("=== GroupChatPage: Floor 3 lunch ===\n* Members\n(button)\n  1) * Tester Tal\n", received);
             Assert.Contains("Table for three at noon", received);

@@ -20,8 +20,7 @@ namespace jalvoVan.Tests
             await using var app = await AppRun.StartAsync();
             var output = app.Run(OnboardTestUserAndOpenMyGroups.Concat(new[] { "show", "tap Joined groups", "wait" }).ToArray());
 
-            int shown = output.LastIndexOf("\n> show", StringComparison.Ordinal);
-            var dashboard = output.Substring(shown, output.IndexOf("\n> tap Joined groups", shown, StringComparison.Ordinal) - shown);
+            var dashboard = ScreenAfter(output, "show");
             Assert.Contains("tabs: [My groups] | Joined groups", dashboard);
             Assert.Contains("=== DashboardPage: My groups ===", dashboard);
             Assert.Contains("* Coffee corner", dashboard);

@@ -12,10 +12,9 @@ namespace jalvoVan.Tests
         public async Task HomeShowsTheServersWidgetsAndCardsAndHomeSettingsSaveTheWidgetChoiceOnTheServer()
         {
             await using var app = await AppRun.StartAsync();
-            var first = app.Run(LogInTestUser.Concat(new[]
+            var first = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
-                "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-                "tap button", "tap button #2", "tap I agree", "wait", "tap Parking level -2 closed", "wait",
+                "tap Parking level -2 closed", "wait",
             }).ToArray());
 
             // The seed's enabled widgets (Carpool is off) and the IR4 cards; a post on the message board's card opens the message board.
@@ -45,10 +44,9 @@ namespace jalvoVan.Tests
         public async Task HomeSettingsSwitchAFeaturedCardOffAndHomeNoLongerShowsIt()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run(LogInTestUser.Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
-                "tap row Israel", "tap Check_Icon.png", "tap row IR4", "tap Check_Icon.png", "tap Proceed",
-                "tap button", "tap button #2", "tap I agree", "wait", "tap Home settings", "wait", "tap Featured info", "wait", "toggle switch #2", "tap Check_Icon.png", "wait",
+                "tap Home settings", "wait", "tap Featured info", "wait", "toggle switch #2", "tap Check_Icon.png", "wait",
             }).ToArray());
 
             Assert.Contains("=== FeaturedCardPage: Featured info ===", output);

@@ -42,8 +42,7 @@ namespace jalvoVan.Tests
                 "tap Zone", "wait", "tap row Zone B", "wait",
             }).ToArray());
 
-            var dashboard = output.Substring(output.IndexOf("\n> show", StringComparison.Ordinal));
-            dashboard = dashboard.Substring(0, dashboard.IndexOf("\n> tap button", StringComparison.Ordinal));
+            var dashboard = ScreenAfter(output, "show");
             Assert.Contains("=== LockerDashboardPage", dashboard);
             Assert.Contains("My locker", dashboard);          // 4A-01, the user's own
             Assert.Contains("4A-01", dashboard);

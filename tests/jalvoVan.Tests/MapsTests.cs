@@ -8,13 +8,6 @@ namespace jalvoVan.Tests
     public class MapsTests
     {
         // The screen printed by the first run of a command (up to the next command).
-        static string After(string output, string command)
-        {
-            int start = output.IndexOf("\n> " + command + "\n", StringComparison.Ordinal);
-            int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
-            return output.Substring(start, end - start);
-        }
-
         [Fact]
         public async Task TheMapsHomeShowsTheUsersFloorAndTheFilterNarrowsTheRooms()
         {
@@ -27,24 +20,24 @@ namespace jalvoVan.Tests
             }).ToArray());
 
             // The user's floor (IR4, floor 4) by default: its room with its availability, its facility, its people.
-            var home = After(output, "tap Maps and facilities");
+            var home = ScreenAfter(output, "tap Maps and facilities");
             Assert.Contains("=== MapsAndFacilityHomePage", home);
             foreach (var category in app.Store.MapCategories)
                 Assert.Contains("(" + category.CategoryName + ")", home);
             Assert.Contains("Carmel\n     IR4 / Floor 4\n     Capacity\n     10\n     Availability\n     Available\n     All day", home);
-            Assert.Contains("[web: html]", After(output, "tap Floor map"));
-            var facilities = After(output, "tap Facilities");
+            Assert.Contains("[web: html]", ScreenAfter(output, "tap Floor map"));
+            var facilities = ScreenAfter(output, "tap Facilities");
             Assert.Contains("Mother's room", facilities);
             Assert.DoesNotContain("Cafeteria", facilities);
-            var people = After(output, "tap People");
+            var people = ScreenAfter(output, "tap People");
             Assert.Contains("Friedman Yael", people);
             Assert.Contains("Tester Tal", people);
             Assert.DoesNotContain("Cohen Noa", people);
 
             // The filter's lists come from the server's rooms on the chosen floor; choosing floor 3, Conference, 8 leaves only Jordan.
-            Assert.Contains("  4) PhoneBooth", After(output, "tap typeDropdown"));
-            Assert.Contains("  3) 8\n  4) 12", After(output, "tap capacityDropdown"));
-            var filtered = After(output, "tap filterDone");
+            Assert.Contains("  4) PhoneBooth", ScreenAfter(output, "tap typeDropdown"));
+            Assert.Contains("  3) 8\n  4) 12", ScreenAfter(output, "tap capacityDropdown"));
+            var filtered = ScreenAfter(output, "tap filterDone");
             Assert.Contains("IR4\nFloor\n3\nType\nConference\nCapacity\n8", filtered);
             Assert.Contains("Jordan\n     IR4 / Floor 3\n     Capacity\n     8\n     Booked by\n     Cohen Noa", filtered);
             foreach (var other in new[] { "Yarkon", "Kinneret", "Booth 3A", "Focus 3", "Carmel", "--- popup" })
@@ -101,12 +94,12 @@ namespace jalvoVan.Tests
                 "tap Facilities", "wait", "tap All rooms", "wait",
             }).ToArray());
 
-            Assert.Contains("  2) IR2", After(output, "tap buildingDropdown"));
-            var people = After(output, "tap filterDone");
+            Assert.Contains("  2) IR2", ScreenAfter(output, "tap buildingDropdown"));
+            var people = ScreenAfter(output, "tap filterDone");
             Assert.Contains("IR2\nFloor\nAll", people);
             Assert.Contains("Katz Omer", people);
             Assert.DoesNotContain("Tester Tal", people);
-            var facilities = After(output, "tap Facilities");
+            var facilities = ScreenAfter(output, "tap Facilities");
             foreach (var facility in app.Store.MapFacilities)
                 Assert.Equal(facility.BuildingId == 5, facilities.Contains(facility.FacilityName));
             var rooms = AppRun.LastScreen(output);

@@ -1,6 +1,5 @@
 // The hamburger menu (issue 12, jobs 5 and 10): its groups from the server, an item opening its part's page, change building, logout; the blocked employee; the profile picture.
 using jalvoVan.Backend;
-using SkiaSharp;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 
@@ -40,8 +39,7 @@ namespace jalvoVan.Tests
             {
                 "menu", "tap Logout", "tap Cancel", "wait", "menu", "tap Logout", "tap Proceed", "wait",
             }).ToArray());
-            int cancel = cancelled.IndexOf("> tap Cancel");
-            Assert.DoesNotContain("--- popup", cancelled.Substring(cancel, cancelled.IndexOf("\n> ", cancel + 1) - cancel));
+            Assert.DoesNotContain("--- popup", ScreenAfter(cancelled, "tap Cancel"));
             Assert.Contains("=== NewLoginPage", AppRun.LastScreen(cancelled));
             Assert.DoesNotContain("[error]", cancelled);
             // The logout registers the device again without its push token, so the server sends it nothing more.
@@ -70,18 +68,10 @@ namespace jalvoVan.Tests
         public async Task AProfilePictureFromTheGalleryIsUploadedAndShownInTheMenu()
         {
             await using var app = await AppRun.StartAsync();
-            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-avatar-" + Guid.NewGuid().ToString("N") + ".png");
-            using (var bitmap = new SKBitmap(600, 800)) File.WriteAllBytes(photo, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
-            string output;
-            try
+            var output = app.RunWithPhoto(600, 800, LogInAndOnboardTestUser.Concat(new[]
             {
-                output = app.Run(LogInAndOnboardTestUser.Concat(new[]
-                {
-                    "menu", "tap Hamburgur_Profile.png", "tap button #2", "answer From my gallery", "wait", "back", "menu",
-                }).ToArray());
-            }
-            finally { Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null); File.Delete(photo); }
+                "menu", "tap Hamburgur_Profile.png", "tap button #2", "answer From my gallery", "wait", "back", "menu",
+            }).ToArray());
 
             Assert.Contains("[toast] Profile pic updated", output);
             var image = app.Store.FindUser("10000001").UserImage;

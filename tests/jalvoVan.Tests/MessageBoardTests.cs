@@ -16,8 +16,7 @@ namespace jalvoVan.Tests
                 "menu", "tap Bulletin", "wait", "show", "tap row General", "wait", "tap row Lunch moves to 12:30", "wait",
             }).ToArray());
 
-            var all = output.Substring(output.IndexOf("\n> show", StringComparison.Ordinal));
-            all = all.Substring(0, all.IndexOf("\n> tap row General", StringComparison.Ordinal));
+            var all = ScreenAfter(output, "show");
             Assert.Contains("=== AllPostsPage: Message board ===", all);
             Assert.Contains("Blood drive", all);                 // an event, on the "all" tab
             Assert.DoesNotContain("Bike for sale", all);         // the 11th post: the list pages by 10

@@ -28,22 +28,8 @@ namespace jalvoVan.Tests
             Assert.Contains("12-345-67", listed);
             Assert.Contains("     -2\n     214", listed);
 
-            // The gallery hands over the file named by JALVOVAN_PHOTO (the app's process inherits it).
-            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-car-" + Guid.NewGuid().ToString("N") + ".png");
-            using (var bitmap = new SKBitmap(600, 800))
-            {
-                bitmap.Erase(SKColors.DarkRed);
-                using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
-                File.WriteAllBytes(photo, png.ToArray());
-            }
-            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
-            string output;
-            try { output = app.Run(OpenMyCar.Concat(Register("765", "43", "21")).Concat(OpenMyCar).ToArray()); }
-            finally
-            {
-                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
-                File.Delete(photo);
-            }
+            // The gallery hands over the photo.
+            var output = app.RunWithPhoto(600, 800, OpenMyCar.Concat(Register("765", "43", "21")).Concat(OpenMyCar).ToArray());
 
             Assert.Contains("[gallery] picked", output);
             Assert.Contains("[toast] Car information 7654321 Add successfully period", output);

@@ -19,8 +19,7 @@ namespace jalvoVan.Tests
                 "tap Archive", "wait", "show", "tap Repost in row 2", "wait", "tap button #2", "wait",
             }).ToArray());
 
-            var archive = output.Substring(output.IndexOf("\n> show", StringComparison.Ordinal));
-            archive = archive.Substring(0, archive.IndexOf("\n> tap Repost", StringComparison.Ordinal));
+            var archive = AppRun.ScreenAfter(output, "show");
             Assert.Contains("=== BulletinArchivedPage: Archive ===", archive);
             Assert.Contains("Team lunch", archive);
             Assert.Contains("Board games evening", archive);

@@ -11,13 +11,6 @@ namespace jalvoVan.Tests
     {
         static readonly string[] LogInAndOpenServices = LogInAndOnboardTestUser.Concat(new[] { "menu", "tap Services", "wait" }).ToArray();
 
-        static string Screen(string output, string command)
-        {
-            int start = output.LastIndexOf("\n> " + command + "\n", StringComparison.Ordinal);
-            int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
-            return output.Substring(start + 1, end - start - 1);
-        }
-
         [Fact]
         public async Task ServicesShowTheServersCategoriesAndOffersAndATakenSlotIsNotOffered()
         {
@@ -43,7 +36,7 @@ namespace jalvoVan.Tests
                 $"tap {at(free)} in row {row}", "wait", "tap Check_Icon.png",
             }).ToArray());
 
-            var home = Screen(output, "tap Services");
+            var home = ScreenAfter(output, "tap Services");
             Assert.Contains("=== ServicesHomePage: Workplace services ===", home);
             foreach (var vendor in app.Store.SvcVendors.Where(v => v.BuildingId == 4 && !v.IsEventHost))
                 Assert.Contains(vendor.Name, home);
@@ -55,11 +48,11 @@ namespace jalvoVan.Tests
             Assert.Contains("=== CategorieDetailPage: Barber shop ===", detail);
             Assert.Contains("Haircuts and beard trims on the ground floor.", detail);
 
-            var offer = Screen(output, "tap Men's haircut");
+            var offer = ScreenAfter(output, "tap Men's haircut");
             Assert.Contains("=== SpecialOfferDetailPage ===", offer);
             Assert.Contains("Cut, wash and style.", offer);
 
-            var slotsScreen = Screen(output, "tap Show times");
+            var slotsScreen = ScreenAfter(output, "tap Show times");
             Assert.Contains("=== DateAndTimeSlotPage: Time slots ===", slotsScreen);
             int dayAt = slotsScreen.IndexOf($"{row}) {day:dd/MM/yyyy}");
             int nextDay = slotsScreen.IndexOf($"  {row + 1}) ", dayAt);
@@ -67,13 +60,13 @@ namespace jalvoVan.Tests
             Assert.DoesNotContain($"({at(taken)})", daySlots);
             Assert.Contains($"({at(free)})", daySlots);
 
-            var form = Screen(output, $"tap {at(free)} in row {row}");
+            var form = ScreenAfter(output, $"tap {at(free)} in row {row}");
             Assert.Contains("=== BookAppointmentPage: Request appointment ===", form);
             Assert.Contains($"{day:dd/MM/yyyy}, {at(free)}", form);
             Assert.Contains("₪40", form);
 
             // Confirming without a mobile number is refused on the phone; nothing reaches the server.
-            Assert.Contains("[toast] Please enter valid mobile number", Screen(output, "tap Check_Icon.png"));
+            Assert.Contains("[toast] Please enter valid mobile number", ScreenAfter(output, "tap Check_Icon.png"));
             lock (app.Store.Gate) Assert.Equal(stored, app.Store.SvcAppointments.Count);
             Assert.DoesNotContain("[error]", output);
         }
@@ -102,13 +95,13 @@ namespace jalvoVan.Tests
                 "type entry 0501234567", "tap Check_Icon.png", "wait", "tap Accept", "wait", "tap Cancel in row 1", "tap Cancel it", "wait", "tap Previous", "wait",
             }).ToArray());
 
-            var upcoming = Screen(output, "tap Check_Icon.png");
+            var upcoming = ScreenAfter(output, "tap Check_Icon.png");
             Assert.Contains("[toast] Request sent successfully", upcoming);
             Assert.Contains("=== UpcomingAppointments: Upcoming ===", upcoming);
             Assert.Contains(stamp(slots[0].Start), upcoming);
             Assert.Contains("Rescheduled time: " + slots[2].Start.ToString("dd/MM/yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture), upcoming);
-            Assert.Contains("[toast] Appointment cancelled", Screen(output, "tap Cancel it"));
-            var previous = Screen(output, "tap Previous");
+            Assert.Contains("[toast] Appointment cancelled", ScreenAfter(output, "tap Cancel it"));
+            var previous = ScreenAfter(output, "tap Previous");
             Assert.Contains("=== PreviousAppointments: Previous ===", previous);
             Assert.Contains(stamp(past.Start), previous);
             lock (app.Store.Gate)
@@ -133,11 +126,11 @@ namespace jalvoVan.Tests
 
             var output = app.Run(LogInAndOpenServices.Concat(new[] { "tap row Barber shop", "wait", "tap more_icon.png", "tap activePosts", "wait", "back", "tap more_icon.png", "tap inactiveposts", "wait" }).ToArray());
 
-            var feedback = Screen(output, "tap activePosts");
+            var feedback = ScreenAfter(output, "tap activePosts");
             Assert.Contains("=== FeedBackPage: Feedback ===", feedback);
             Assert.Contains("Tester Tal\n     Best shave in town", feedback);
             Assert.Contains("Great cut, thanks", feedback);
-            var about = Screen(output, "tap inactiveposts");
+            var about = ScreenAfter(output, "tap inactiveposts");
             Assert.Contains("=== AboutUsPage: About us ===", about);
             foreach (var shown in new[] { barber.AboutUs, barber.ShopLocation, barber.OwnerName, barber.ContactNum })
                 Assert.Contains(shown, about);
@@ -155,11 +148,11 @@ namespace jalvoVan.Tests
                 "tap Check_Icon.png", "wait", "tap Check_Icon.png", "wait", "tap Cancel", "tap Cancel it", "wait",
             }).ToArray());
 
-            Assert.Contains("  1) Wellness week\n     IR4 auditorium\n     (See available time slots)\n  2) Family day", Screen(output, "tap View all #2"));
-            var booked = Screen(output, "tap Check_Icon.png");
+            Assert.Contains("  1) Wellness week\n     IR4 auditorium\n     (See available time slots)\n  2) Family day", ScreenAfter(output, "tap View all #2"));
+            var booked = ScreenAfter(output, "tap Check_Icon.png");
             Assert.Contains("[toast] Request sent successfully", booked);
             Assert.Contains("  1) Wellness week\n     Morning yoga", booked);
-            Assert.Contains("[toast] Event cancelled", Screen(output, "tap Cancel it"));
+            Assert.Contains("[toast] Event cancelled", ScreenAfter(output, "tap Cancel it"));
             lock (app.Store.Gate)
             {
                 var session = app.Store.SvcAppointments.Single(a => a.Wwid == "10000001" && app.Store.FindEvent(a.VendorServiceId) != null);
@@ -173,13 +166,13 @@ namespace jalvoVan.Tests
         {
             await using var app = await AppRun.StartAsync();
 
-            var output = app.Run(LogInAndOpenServices.Take(LogInAndOpenServices.Length - 3).Concat(new[]
+            var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 "tap Service requests", "wait", "tap Facilities", "wait", "type titleEntry Flickering lights", "type IssueLocationLabel Floor 2 east",
                 "type descriptionEntry The lights flicker all day", "tap row Lighting", "wait", "tap Check_Icon", "wait",
             }).ToArray());
 
-            var open = Screen(output, "tap Check_Icon");
+            var open = ScreenAfter(output, "tap Check_Icon");
             Assert.Contains("[toast] Service request created successfully", open);
             Assert.Contains("=== MyLoggedIssuesOpenPage: Open ===", open);
             Assert.Contains("  1) The lights flicker all day", open);
@@ -198,25 +191,14 @@ namespace jalvoVan.Tests
             await using var app = await AppRun.StartAsync();
             var chair = new Issue { IssueId = 9101, Wwid = "10000001", IssueType = 1, TaskId = "T-103", AssetId = "A-13", Title = "Wobbly chair", Description = "My chair wobbles", Location = "IR4 2.05", Created = DateTime.Now.AddDays(-1) };
             lock (app.Store.Gate) app.Store.Issues.Add(chair);
-            // The camera hands over the file named by JALVOVAN_PHOTO (the app's process inherits it); a new photo is what enables the edit's send tick.
-            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-issue-" + Guid.NewGuid().ToString("N") + ".png"), output;
-            using (var bitmap = new SKBitmap(600, 800)) File.WriteAllBytes(photo, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
-            try
+            // The camera hands over a photo: a new photo is what enables the edit's send tick.
+            var output = app.RunWithPhoto(600, 800, LogInAndOnboardTestUser.Concat(new[]
             {
-                output = app.Run(LogInAndOpenServices.Take(LogInAndOpenServices.Length - 3).Concat(new[]
-                {
-                    "tap Service requests", "wait", "tap Open", "wait", "tap EditBtn", "wait", "type descriptionEntry My chair wobbles and squeaks",
-                    "tap Take photo", "wait", "tap Check_Icon", "wait", "tap Closed", "wait",
-                }).ToArray());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
-                File.Delete(photo);
-            }
+                "tap Service requests", "wait", "tap Open", "wait", "tap EditBtn", "wait", "type descriptionEntry My chair wobbles and squeaks",
+                "tap Take photo", "wait", "tap Check_Icon", "wait", "tap Closed", "wait",
+            }).ToArray());
 
-            var edited = Screen(output, "tap Check_Icon");
+            var edited = ScreenAfter(output, "tap Check_Icon");
             Assert.Contains("[toast] Service request successful", edited);
             Assert.Contains("  1) My chair wobbles and squeaks\n     Status\n     N\n     Request id\n     #SR09101", edited);
             lock (app.Store.Gate)
@@ -224,7 +206,7 @@ namespace jalvoVan.Tests
                 Assert.Equal(("My chair wobbles and squeaks", "T-103"), (chair.Description, chair.TaskId));
                 Assert.NotNull(SKBitmap.Decode(app.Store.ServiceImages[chair.ImageName]));
             }
-            Assert.Contains("  1) Wi-Fi drops on floor 4\n     Status\n     C", Screen(output, "tap Closed"));
+            Assert.Contains("  1) Wi-Fi drops on floor 4\n     Status\n     C", ScreenAfter(output, "tap Closed"));
             Assert.DoesNotContain("[error]", output);
         }
     }

@@ -1,5 +1,4 @@
 // Notification settings and app feedback from the menu (issue 12, jobs 8 and 9), run from the app's start on the console screen against the backend stand-in.
-using SkiaSharp;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 
@@ -25,36 +24,18 @@ namespace jalvoVan.Tests
             {
                 "menu", "tap Notification settings", "wait", "show", "toggle notificationSwitch", "wait", "tap Save preference", "wait",
             }).ToArray());
-            int shown = on.LastIndexOf("> show");
-            Assert.Contains("[ ] notificationSwitch", on.Substring(shown, on.IndexOf("\n> ", shown + 1) - shown));
+            Assert.Contains("[ ] notificationSwitch", ScreenAfter(on, "show"));
             var screen = AppRun.LastScreen(on);
             Assert.Contains("[x] notificationSwitch", screen);
             Assert.Contains("Food and dining", screen);
             lock (app.Store.Gate) Assert.Equal(new[] { 1, 1, 1 }, new[] { 401, 402, 403 }.Select(id => app.Store.NotificationPrefs["10000001"][id]));
 
-            // App feedback: a type, a text and a photo from the camera (the file named by JALVOVAN_PHOTO, which the app's process inherits).
-            string photo = Path.Combine(Path.GetTempPath(), "jalvoVan-photo-" + Guid.NewGuid().ToString("N") + ".png");
-            using (var bitmap = new SKBitmap(600, 800))
+            // App feedback: a type, a text and a photo from the camera.
+            var sent = app.RunWithPhoto(600, 800, LogInTestUser.Concat(new[]
             {
-                bitmap.Erase(SKColors.Teal);
-                using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
-                File.WriteAllBytes(photo, png.ToArray());
-            }
-            Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", photo);
-            string sent;
-            try
-            {
-                sent = app.Run(LogInTestUser.Concat(new[]
-                {
-                    "menu", "tap App feedback", "wait", "tap Select feedback type", "tap row Suggestion",
-                    "type FeedbackEditor Please add more parking spots", "tap From my camera", "wait", "tap Submit", "wait",
-                }).ToArray());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
-                File.Delete(photo);
-            }
+                "menu", "tap App feedback", "wait", "tap Select feedback type", "tap row Suggestion",
+                "type FeedbackEditor Please add more parking spots", "tap From my camera", "wait", "tap Submit", "wait",
+            }).ToArray());
             Assert.Contains("[camera] took", sent);
             Assert.Contains("[toast] Thank you for feedback", sent);
             Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(sent));

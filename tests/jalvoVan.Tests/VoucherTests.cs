@@ -13,13 +13,6 @@ namespace jalvoVan.Tests
             "type guestName " + name, "type guestEmail " + email, "tap guestType", "tap row 1", "tap Create voucher", "wait",
         };
 
-        static string ScreenAfter(string output, string command)
-        {
-            int start = output.IndexOf("\n> " + command + "\n", StringComparison.Ordinal) + 1;
-            int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
-            return output.Substring(start, end - start);
-        }
-
         [Fact]
         public async Task AGuestVoucherIsMadeForTodayWithItsBarcodeAndOneForTomorrowIsDeleted()
         {
