@@ -32,7 +32,7 @@ namespace jalvoVan.Tests
 
             var output = app.Run(LogInAndOpenServices.Concat(new[]
             {
-                "tap row Barber shop", "wait", "back", "tap Men's haircut", "wait", "tap Show times", "wait",
+                "tap row Barber shop", "wait", "tap Haircut", "wait", "back", "tap Men's haircut", "wait", "tap Show times", "wait",
                 $"tap {at(free)} in row {row}", "wait", "tap Check_Icon.png",
             }).ToArray());
 
@@ -47,6 +47,8 @@ namespace jalvoVan.Tests
             var detail = output.Substring(output.IndexOf("> tap row Barber shop"), output.IndexOf("> back") - output.IndexOf("> tap row Barber shop"));
             Assert.Contains("=== CategorieDetailPage: Barber shop ===", detail);
             Assert.Contains("Haircuts and beard trims on the ground floor.", detail);
+            // The tab's discounted offer stands in its special-offers strip, at both prices, above the other offerings.
+            Assert.Contains("Special offers\n     * Men's haircut\n     30 min\n     ₪50\n     ₪40\n     (Show times)\n       5) Women's haircut", ScreenAfter(output, "tap Haircut"));
 
             var offer = ScreenAfter(output, "tap Men's haircut");
             Assert.Contains("=== SpecialOfferDetailPage ===", offer);
@@ -91,10 +93,12 @@ namespace jalvoVan.Tests
 
             var output = app.Run(LogInAndOpenServices.Concat(new[]
             {
-                "tap Men's haircut", "wait", "tap Show times", "wait", $"tap {slots[0].Start.ToString("hh:mm tt", System.Globalization.CultureInfo.InvariantCulture)} in row {(day - DateTime.Today).Days + 1}", "wait",
+                "tap Men's haircut #2", "wait", "tap Show times", "wait", $"tap {slots[0].Start.ToString("hh:mm tt", System.Globalization.CultureInfo.InvariantCulture)} in row {(day - DateTime.Today).Days + 1}", "wait",
                 "type entry 0501234567", "tap Check_Icon.png", "wait", "tap Accept", "wait", "tap Cancel in row 1", "tap Cancel it", "wait", "tap Previous", "wait",
             }).ToArray());
 
+            // The services home's card shows my upcoming appointment (its offer first, so the special offer is the second "Men's haircut").
+            Assert.Contains("Upcoming appointments (1/1)\n     Men's haircut\n     Barber shop", ScreenAfter(output, "tap Services"));
             var upcoming = ScreenAfter(output, "tap Check_Icon.png");
             Assert.Contains("[toast] Request sent successfully", upcoming);
             Assert.Contains("=== UpcomingAppointments: Upcoming ===", upcoming);
@@ -170,18 +174,23 @@ namespace jalvoVan.Tests
             {
                 "tap Service requests", "wait", "tap Facilities", "wait", "type titleEntry Flickering lights", "type IssueLocationLabel Floor 2 east",
                 "type descriptionEntry The lights flicker all day", "tap row Lighting", "wait", "tap Check_Icon", "wait",
+                "tap EditBtn", "wait", "type descriptionEntry The lights flicker all day long", "tap Check_Icon", "wait",
             }).ToArray());
 
-            var open = ScreenAfter(output, "tap Check_Icon");
+            var open = ScreensAfter(output, "tap Check_Icon")[0];
             Assert.Contains("[toast] Service request created successfully", open);
             Assert.Contains("=== MyLoggedIssuesOpenPage: Open ===", open);
             Assert.Contains("  1) The lights flicker all day", open);
             lock (app.Store.Gate)
             {
-                var issue = app.Store.Issues.Single(i => i.Wwid == "10000001" && i.Description == "The lights flicker all day");
-                Assert.Equal(("Floor 2 east", "N"), (issue.Location, issue.Status));
+                var issue = app.Store.Issues.Single(i => i.Wwid == "10000001" && i.Location == "Floor 2 east");
+                Assert.Equal(("The lights flicker all day long", "N"), (issue.Description, issue.Status));
                 Assert.Contains($"#SR{issue.IssueId:00000}", open);
             }
+            // A text-only edit enables the send tick, and is sent.
+            Assert.Contains("(Check_Icon) disabled", ScreenAfter(output, "tap EditBtn"));
+            Assert.DoesNotContain("(Check_Icon) disabled", ScreenAfter(output, "type descriptionEntry The lights flicker all day long"));
+            Assert.Contains("[toast] Service request successful", ScreenAfter(output, "tap Check_Icon"));
             Assert.DoesNotContain("[error]", output);
         }
 
@@ -191,11 +200,11 @@ namespace jalvoVan.Tests
             await using var app = await AppRun.StartAsync();
             var chair = new Issue { IssueId = 9101, Wwid = "10000001", IssueType = 1, TaskId = "T-103", AssetId = "A-13", Title = "Wobbly chair", Description = "My chair wobbles", Location = "IR4 2.05", Created = DateTime.Now.AddDays(-1) };
             lock (app.Store.Gate) app.Store.Issues.Add(chair);
-            // The camera hands over a photo: a new photo is what enables the edit's send tick.
+            // The camera hands over a photo; the edited request is then deleted from the open ones.
             var output = app.RunWithPhoto(600, 800, LogInAndOnboardTestUser.Concat(new[]
             {
                 "tap Service requests", "wait", "tap Open", "wait", "tap EditBtn", "wait", "type descriptionEntry My chair wobbles and squeaks",
-                "tap Take photo", "wait", "tap Check_Icon", "wait", "tap Closed", "wait",
+                "tap Take photo", "wait", "tap Check_Icon", "wait", "tap Closed", "wait", "tap Open", "wait", "tap DeleteBtn", "tap Proceed", "wait",
             }).ToArray());
 
             var edited = ScreenAfter(output, "tap Check_Icon");
@@ -207,6 +216,11 @@ namespace jalvoVan.Tests
                 Assert.NotNull(SKBitmap.Decode(app.Store.ServiceImages[chair.ImageName]));
             }
             Assert.Contains("  1) Wi-Fi drops on floor 4\n     Status\n     C", ScreenAfter(output, "tap Closed"));
+            Assert.Contains("Are you sure\n(Cancel)\n(Proceed)", ScreenAfter(output, "tap DeleteBtn"));
+            var deleted = ScreenAfter(output, "tap Proceed");
+            Assert.Contains("[toast] Issue deleted", deleted);
+            Assert.DoesNotContain("My chair wobbles", deleted);
+            lock (app.Store.Gate) Assert.DoesNotContain(chair, app.Store.Issues);
             Assert.DoesNotContain("[error]", output);
         }
     }

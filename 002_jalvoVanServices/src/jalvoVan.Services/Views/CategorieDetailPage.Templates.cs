@@ -1,3 +1,5 @@
+using jalvoVan.Core.Controls;
+using jalvoVan.Core.Resources;
 using jalvoVan.Services.Views.Partials;
 using Prism.Behaviors;
 using Xamarin.Forms;
@@ -29,6 +31,22 @@ namespace jalvoVan.Services.Views
             var aboutUs = new AboutUsPartial();
             aboutUs.SetBinding(IsVisibleProperty, new Binding("BindingContext.IsAboutUsPartialVisible", source: this));
 
+            var viewAll = new Button { Text = AppResources.ViewAllText, HorizontalOptions = LayoutOptions.EndAndExpand };
+            viewAll.SetBinding(Button.CommandProperty, new Binding("BindingContext.ViewAllSpecialOffers", source: this));
+            viewAll.SetBinding(IsVisibleProperty, new Binding("BindingContext.ViewAllButtonVisible", source: this));
+            var specialOffers = new RepeaterView { Orientation = StackOrientation.Horizontal, ShowSeparator = false, Spacing = 8, ItemTemplate = LoadDataTemplate() };
+            specialOffers.SetBinding(RepeaterView.ItemsSourceProperty, new Binding("BindingContext.SpecialOfferss", source: this));
+            specialOffers.SetBinding(RepeaterView.SelectedItemCommandProperty, new Binding("BindingContext.OfferingSelectedCommand", source: this));
+            var specialOffersStrip = new StackLayout
+            {
+                Children =
+                {
+                    new StackLayout { Orientation = StackOrientation.Horizontal, Children = { new Label { Text = AppResources.SpecialOffersLabel }, viewAll } },
+                    new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = specialOffers }
+                }
+            };
+            specialOffersStrip.SetBinding(IsVisibleProperty, new Binding("BindingContext.SpecialOfferVisible", source: this));
+
             var offerings = new ListView(ListViewCachingStrategy.RecycleElement)
             {
                 BackgroundColor = Color.Transparent,
@@ -46,7 +64,7 @@ namespace jalvoVan.Services.Views
             var noOffers = new Label { Text = "No offerings available.", HorizontalTextAlignment = TextAlignment.Center, VerticalOptions = LayoutOptions.CenterAndExpand };
             noOffers.SetBinding(IsVisibleProperty, new Binding("BindingContext.NoOffersLabel", source: this));
 
-            return new StackLayout { Children = { aboutUs, offerings, noOffers } };
+            return new StackLayout { Children = { aboutUs, specialOffersStrip, offerings, noOffers } };
         }
     }
 }

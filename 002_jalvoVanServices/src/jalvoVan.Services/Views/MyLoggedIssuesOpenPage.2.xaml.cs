@@ -228,6 +228,30 @@ namespace jalvoVan.Services.Views
             listLayout.Children.Add(toastFrame);
 
             rootLayout.Children.Add(listLayout);
+
+            var deletePopUp = new ContentView { BackgroundColor = Color.FromHex("#C0808080") };
+            AbsoluteLayout.SetLayoutBounds(deletePopUp, new Rectangle(0, 0, 1, 1));
+            AbsoluteLayout.SetLayoutFlags(deletePopUp, AbsoluteLayoutFlags.All);
+            deletePopUp.SetBinding(VisualElement.IsVisibleProperty, "IsDeleteRequestPopUpVisible");
+            var cancelDelete = new Button { Text = AppResources.CancelText, BackgroundColor = Color.FromHex("#F3F3F3"), TextColor = Color.FromHex("#555555"), HorizontalOptions = LayoutOptions.EndAndExpand };
+            cancelDelete.SetBinding(Button.CommandProperty, "CancelDeleteCommand");
+            var proceedDelete = new Button { Text = AppResources.ProceedText, BackgroundColor = Color.FromHex("#29B0ED"), TextColor = (Color)Application.Current.Resources["WhiteColor"] };
+            proceedDelete.SetBinding(Button.CommandProperty, "ProceedDeleteCommand");
+            deletePopUp.Content = new StackLayout
+            {
+                Padding = new Thickness(16),
+                BackgroundColor = Color.White,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                WidthRequest = 270,
+                Children =
+                {
+                    new Label { Text = AppResources.DeleteText, TextColor = Color.Black },
+                    new Label { Text = AppResources.AreYouSureText, TextColor = Color.Black },
+                    new StackLayout { Orientation = StackOrientation.Horizontal, Children = { cancelDelete, proceedDelete } }
+                }
+            };
+            rootLayout.Children.Add(deletePopUp);
             Content = rootLayout;
         }
     }

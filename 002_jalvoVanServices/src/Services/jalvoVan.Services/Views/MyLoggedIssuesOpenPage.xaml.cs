@@ -206,6 +206,13 @@ namespace jalvoVan.Services.Views
 			SetPlatformValue(editButton, VisualElement.WidthRequestProperty, 32d, 32d, 36d);
 			SetPlatformValue(editButton, Button.CornerRadiusProperty, 2, 2, 4);
 			editStack.Children.Add(editButton);
+			var deleteButton = new Button { StyleId = "DeleteBtn", Image = "delete_group.png", Margin = new Thickness(0, 8, 0, 0), BackgroundColor = Color.FromHex("#2AACE2") };
+			deleteButton.SetBinding(Element.ClassIdProperty, "IssueId");
+			deleteButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.OnDeleteIssueCommand", source: FindByName("OpenListIssuePage")));
+			deleteButton.CommandParameter = deleteButton;
+			SetPlatformValue(deleteButton, VisualElement.HeightRequestProperty, 32d, 32d, 36d);
+			SetPlatformValue(deleteButton, VisualElement.WidthRequestProperty, 32d, 32d, 36d);
+			editStack.Children.Add(deleteButton);
 			detailsStack.Children.Add(editStack);
 
 			contentStack.Children.Add(detailsStack);
