@@ -11,14 +11,18 @@ namespace jalvoVan.Tests
         public async Task RoomControlPicksFloorAndRoomAndTheServerKeepsTheAcAndLighting()
         {
             await using var app = await AppRun.StartAsync();
+            lock (app.Store.Gate) app.Store.RoomSettingOf(4, "Jordan").SetPoint = 21;
             var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 // the floor rows are the floor numbers 2, 3, 4: row 2 is floor 3
-                "menu", "tap Room control", "wait", "tap floorlbl", "tap row 2", "wait", "tap roomlbl", "wait", "tap row Jordan", "wait",
-                "toggle switch", "wait", "slide thermoSlider 25", "wait", "tap Lighting", "wait", "slide lightColorSlider 95", "wait",
+                "menu", "tap Room control", "wait", "tap floorlbl", "tap row 2", "wait", "tap roomlbl", "wait", "tap row Jordan", "wait", "show",
+                "toggle switch", "wait", "tap Medium", "wait", "slide thermoSlider 25", "wait", "tap Lighting", "wait", "tap Dim", "wait", "slide lightColorSlider 95", "wait",
             }).ToArray());
 
             Assert.Contains("--- popup FloorAndRoomPicker ---", output);
+            // The room's set point comes from the server; the fan-speed and brightness presets are buttons.
+            Assert.Contains("[thermoSlider: 21]\n* (Auto)\n* (Low)\n* (Medium)\n* (High)", ScreenAfter(output, "show"));
+            Assert.Contains("[lightColorSlider: 33.5]\n* (Off)\n* (Dim)\n* (Bright)\n* (Brightest)", ScreenAfter(output, "tap Dim"));
             Assert.Contains("[thermoSlider: 25]", output);
             var screen = AppRun.LastScreen(output);
             Assert.Contains("=== LightingRoomControlPage: Lighting ===", screen);
@@ -28,7 +32,7 @@ namespace jalvoVan.Tests
             lock (app.Store.Gate)
             {
                 var room = app.Store.RoomSettings.Single(s => s.BuildingId == 4 && s.RoomName == "Jordan");
-                Assert.Equal((1, 25, "95"), (room.AcOn, room.SetPoint, room.Lighting));
+                Assert.Equal((1, 3, 25, "95"), (room.AcOn, room.FanSpeed, room.SetPoint, room.Lighting));
             }
         }
 

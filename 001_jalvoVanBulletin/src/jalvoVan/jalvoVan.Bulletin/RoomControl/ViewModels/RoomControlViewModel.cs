@@ -424,10 +424,10 @@ namespace jalvoVan.Bulletin.RoomControl.ViewModels
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await Task.Run(() => GetAcValueAction())
-                    .ContinueWith(t1 =>
+                    .ContinueWith(async t1 =>
                     {
-                        Task.Run(() => GetTemperatureValueAction());
-                        Task.Run(GetFanSpeedDataAction);
+                        await GetTemperatureValueAction();
+                        await GetFanSpeedDataAction();
                     });
                 });
             }
