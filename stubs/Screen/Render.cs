@@ -160,7 +160,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                     Add(Kind.Time, "[" + (name ?? "time") + ": " + time.Time.ToString(@"hh\:mm") + "]", name, element, pad);
                     break;
                 case Slider slider:
-                    Add(Kind.Slider, "[" + (name ?? "slider") + ": " + slider.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]", name, element, pad);
+                    Add(Kind.Slider, "[" + (name ?? "slider") + ": " + slider.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]", name ?? "slider", element, pad);
                     break;
                 case ActivityIndicator spinner:
                     if (spinner.IsRunning) Add(Kind.Text, "(loading...)", null, element, pad);

@@ -1,4 +1,4 @@
-// Food & dining (issue 16, jobs 1 to 5): today's specials and popular food by restaurant from the server, a restaurant's menu of the day, a dish's nutrition and comments; preferences and reminders kept by the server, my orders with a like and feedback, the automatic snack order made and changed.
+// Food & dining (issue 16, jobs 1 to 5): today's specials and popular food by restaurant from the server, a restaurant's menu of the day in place of the home's lists and the Home tab bringing them back, today's restaurant choice stored and counted in the lunch groups, a dish's nutrition and comments; preferences and reminders kept by the server, my orders with a like and feedback, the automatic snack order made and changed.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
@@ -59,13 +59,37 @@ namespace jalvoVan.Tests
             }
             Assert.DoesNotContain("[error]", output);
 
-            // A restaurant's tab shows its menu of the day from the server, its special marked.
-            var meat = AppRun.LastScreen(app.Run(LogInTestUser.Concat(new[]
+            // A restaurant's tab shows its menu of the day from the server, its special marked, in place of the home's lists; the Home tab brings them back.
+            // Then today's restaurant choice, open all day on every day here: Meat at 12:30 is stored and counted in the user's lunch groups.
+            lock (app.Store.Gate)
             {
-                "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Meat", "wait",
-            }).ToArray()));
+                app.Store.RestaurantChoiceHours = new FoodOrderHours { From = "00:00", Until = "23:59:59" };
+                app.Store.FindBuilding(4).Weekends.Clear();
+            }
+            output = app.Run(LogInTestUser.Concat(new[]
+            {
+                "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Meat", "wait", "tap row Home", "wait",
+                "tap row Lunch groups title", "wait", "tap Meat in row 6", "slide slider 45", "tap Share choice with group", "wait",
+            }).ToArray());
+            var meat = ScreenAfter(output, "tap row Meat");
             Assert.Contains($"<h2>Meat - {DateTime.Today:yyyy-MM-dd}</h2>", meat);
             Assert.Contains("<li>Chicken shawarma (special) - ₪42.00</li>", meat);
+            Assert.DoesNotContain("Today's specials", meat);
+            Assert.DoesNotContain("xxxx", meat);
+            var back = ScreenAfter(output, "tap row Home");
+            Assert.Contains("(Mushroom ravioli)", back.Substring(back.IndexOf("Today's specials"), back.IndexOf("Popular food") - back.IndexOf("Today's specials")));
+            Assert.DoesNotContain("<h2>Meat", back);
+            var chosen = ScreenAfter(output, "tap Share choice with group");
+            Assert.Contains("[toast] You have set restaurant choice", chosen);
+            Assert.Contains("12:30:00 PM\n     [slider: 45]", chosen);
+            // Floor 3 lunch: a member had chosen Meat; now two have.
+            Assert.Contains("* Floor 3 lunch\n     (3)\n     * 0\n     * 2\n     * 0", chosen);
+            lock (app.Store.Gate)
+            {
+                var choice = app.Store.RestaurantChoices.Single(c => c.Wwid == "10000001");
+                Assert.Equal((2, "12:30", DateTime.Today), (choice.CategoryId, choice.Time, choice.Date));
+            }
+            Assert.DoesNotContain("[error]", output);
         }
 
         [Fact]

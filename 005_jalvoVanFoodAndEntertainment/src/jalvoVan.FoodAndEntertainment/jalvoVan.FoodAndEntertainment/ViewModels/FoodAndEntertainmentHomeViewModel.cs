@@ -513,6 +513,7 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 								SpecialFoodListCategory.Clear();
 								DairyProdutsListCategory.Clear();
 								SpecialFoodListSubCategory.Clear();
+								await CategorySelectedOtherActions(vm);
 								await GetFoodAndDiningRestDetails(vm.FoodDinSerVenderId);
 
 
@@ -534,6 +535,8 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 									GetMyEatingGroups();
 
 								}
+								else
+									await CategorySelectedHomeAction(vm);
 							}
 						}
 						else
@@ -658,6 +661,7 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 					{
 
 						CategoriesPageList = new ObservableCollection<FDCategories>();
+						CategoriesPageList.Add(new FDCategories() { FoodDinSerCategory = AppResources.HomeTitle, SelectedColorr = "White", SelectedTabColor = "White", FoodDinSerVenderId = "0" });
 						foreach (FDCategories x in items)
 						{
 							CategoryIDs.Add(x.FoodDinSerVenderId);
@@ -738,7 +742,7 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 					{
 						await PreferenceListSuccess(preferenceList);
 						isFirstTime = false;
-						IsRetaurantChoiceVisible();
+						IsRetaurantChoiceVisible(preferenceList.ResturantChoiceVisible);
 						IsDisplayAlert = preferenceList.IsDisplayAlert;
 						OrderAlert = preferenceList.OrderAlert;
 					}
@@ -821,26 +825,17 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 			await PopupNavigation.Instance.PushAsync(setfoodpopup, true);
 		}
 
-		private void IsRetaurantChoiceVisible()
+		// The server computes whether today's restaurant choice is open (the building's working days and choice hours) from the time the app sends.
+		private void IsRetaurantChoiceVisible(bool resturantChoiceVisible)
 		{
-
-			if (!CoreAppData.IsIsraelWeekend)
+			if (resturantChoiceVisible)
 			{
-				DateTime compareto;
-				DateTime comparefrom;
-				if (DateTime.TryParseExact("14:00:00", "HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out compareto) &&
-				DateTime.TryParseExact("07:00:00", "HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out comparefrom))
-				{
-					if (DateTime.Now.TimeOfDay < compareto.TimeOfDay && DateTime.Now.TimeOfDay > comparefrom.TimeOfDay)
-					{
-						IsRestaurentChoiceVisible = true; ChoiceForDayHeight = "100";
-					}
-					else
-					{
+				IsRestaurentChoiceVisible = true; ChoiceForDayHeight = "100";
+			}
+			else
+			{
 
-						IsRestaurentChoiceVisible = false; ChoiceForDayHeight = "0";
-					}
-				}
+				IsRestaurentChoiceVisible = false; ChoiceForDayHeight = "0";
 			}
 		}
 		public async Task GetFoodAndDiningDataBasedOnCategory()
