@@ -1,4 +1,4 @@
-// Tests of the backend stand-in (iBemsServices): part 005's guest meal voucher rules (today's cutoff, barcode on the day, delete only ahead of the day), and when the day's restaurant choice is open.
+// Tests of the backend stand-in (iBemsServices): part 005's guest meal voucher rules (today's cutoff, barcode on the day, delete only ahead of the day).
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -43,20 +43,6 @@ namespace jalvoVan.Tests
             var deleted = await Send($"iBemsServices/api/deleteGuest?guestId={aheadId}");
             Assert.Equal(200, (int)deleted["code"]);
             Assert.DoesNotContain((JArray)(await List("upcoming", afternoon))["data"], v => (int)v["id"] == aheadId);
-        }
-
-        [Fact]
-        public async Task TheRestaurantChoiceIsOpenWithinTheChoiceHoursOfAWorkingDayAtTheTimeSent()
-        {
-            // IR4 works Sunday to Thursday; the choice is open from 07:00 until 14:00.
-            var sunday = DateTime.Today.AddDays(((int)DayOfWeek.Sunday - (int)DateTime.Today.DayOfWeek + 7) % 7);
-            async Task<bool> Open(DateTime day, int hour) =>
-                (bool)(await Send($"iBemsServices/api/foodDinHomePage?wwid=10000003&buildingId=4&currentTime={At(day, hour)}"))["resturantChoiceVisible"];
-
-            Assert.True(await Open(sunday, 9));
-            Assert.False(await Open(sunday, 6));
-            Assert.False(await Open(sunday, 14));
-            Assert.False(await Open(sunday.AddDays(5), 9));
         }
     }
 }

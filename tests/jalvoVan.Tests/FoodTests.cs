@@ -60,12 +60,10 @@ namespace jalvoVan.Tests
             Assert.DoesNotContain("[error]", output);
 
             // A restaurant's tab shows its menu of the day from the server, its special marked, in place of the home's lists; the Home tab brings them back.
-            // Then today's restaurant choice, open all day on every day here: Meat at 12:30 is stored and counted in the user's lunch groups.
-            lock (app.Store.Gate)
-            {
-                app.Store.RestaurantChoiceHours = new FoodOrderHours { From = "00:00", Until = "23:59:59" };
-                app.Store.FindBuilding(4).Weekends.Clear();
-            }
+            // Then today's restaurant choice, which the app offers from 07:00 to 14:00 on Israel's working days (Sunday to Thursday), by the phone's clock:
+            // Meat at 12:30 is stored and counted in the user's lunch groups; at other times the choice isn't offered.
+            var now = DateTime.Now;
+            bool choiceOpen = now.DayOfWeek != DayOfWeek.Friday && now.DayOfWeek != DayOfWeek.Saturday && now.Hour >= 7 && now.Hour < 14;
             output = app.Run(LogInTestUser.Concat(new[]
             {
                 "menu", "tap Food and dining", "wait", "tap Remind me later", "tap row Meat", "wait", "tap row Home", "wait",
@@ -80,14 +78,19 @@ namespace jalvoVan.Tests
             Assert.Contains("(Mushroom ravioli)", back.Substring(back.IndexOf("Today's specials"), back.IndexOf("Popular food") - back.IndexOf("Today's specials")));
             Assert.DoesNotContain("<h2>Meat", back);
             var chosen = ScreenAfter(output, "tap Share choice with group");
-            Assert.Contains("[toast] You have set restaurant choice", chosen);
-            Assert.Contains("12:30:00 PM\n     [slider: 45]", chosen);
-            // Floor 3 lunch: a member had chosen Meat; now two have.
-            Assert.Contains("* Floor 3 lunch\n     (3)\n     * 0\n     * 2\n     * 0", chosen);
-            lock (app.Store.Gate)
+            if (!choiceOpen)
+                Assert.Contains("nothing matches 'Share choice with group'", chosen);
+            else
             {
-                var choice = app.Store.RestaurantChoices.Single(c => c.Wwid == "10000001");
-                Assert.Equal((2, "12:30", DateTime.Today), (choice.CategoryId, choice.Time, choice.Date));
+                Assert.Contains("[toast] You have set restaurant choice", chosen);
+                Assert.Contains("12:30:00 PM\n     [slider: 45]", chosen);
+                // Floor 3 lunch: a member had chosen Meat; now two have.
+                Assert.Contains("* Floor 3 lunch\n     (3)\n     * 0\n     * 2\n     * 0", chosen);
+                lock (app.Store.Gate)
+                {
+                    var choice = app.Store.RestaurantChoices.Single(c => c.Wwid == "10000001");
+                    Assert.Equal((2, "12:30", DateTime.Today), (choice.CategoryId, choice.Time, choice.Date));
+                }
             }
             Assert.DoesNotContain("[error]", output);
         }

@@ -30,8 +30,6 @@ namespace jalvoVan.Backend
     public partial class Store
     {
         public FoodOrderHours FoodOrderHours = new() { From = "07:00", Until = "11:00" };
-        // When the lunch-group restaurant choice for the day is open, on the building's working days.
-        public FoodOrderHours RestaurantChoiceHours = new() { From = "07:00", Until = "14:00" };
         public string GuestVoucherCutoff = "14:00";
         public List<FoodRestaurant> FoodRestaurants = new();
         public List<FoodDish> FoodDishes = new();
@@ -167,7 +165,7 @@ namespace jalvoVan.Backend
                             categoryItems = new[] { x.Menu.DishIds.Select(id => store.FoodDishes.First(d => d.Id == id)).OrderByDescending(store.DishLikes).Take(5).Select(d => store.DishJson(d)).ToList() }
                         }).ToList(),
                         foodPreferenceSet = user != null && store.FoodPreferences.Any(p => p.Wwid == user.Wwid && p.Status),
-                        resturantChoiceVisible = building != null && !building.Weekends.Contains(now.DayOfWeek.ToString()) && now.TimeOfDay >= TimeSpan.Parse(store.RestaurantChoiceHours.From) && now.TimeOfDay < TimeSpan.Parse(store.RestaurantChoiceHours.Until),
+                        resturantChoiceVisible = building != null && !building.Weekends.Contains(now.DayOfWeek.ToString()) && now.Hour >= 7 && now.Hour < 14,
                         orderAlert = canOrder || user == null || Store.IsGuestUser(user) || menus.Count == 0 ? "" : $"Food orders are taken from {store.FoodOrderHours.From} to {store.FoodOrderHours.Until} on working days",
                         isvalid = canOrder,
                         homePageDataAvailable = menus.Count > 0

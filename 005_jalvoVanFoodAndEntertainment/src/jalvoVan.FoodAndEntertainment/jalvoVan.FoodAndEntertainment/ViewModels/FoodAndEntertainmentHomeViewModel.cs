@@ -742,7 +742,7 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 					{
 						await PreferenceListSuccess(preferenceList);
 						isFirstTime = false;
-						IsRetaurantChoiceVisible(preferenceList.ResturantChoiceVisible);
+						IsRetaurantChoiceVisible();
 						IsDisplayAlert = preferenceList.IsDisplayAlert;
 						OrderAlert = preferenceList.OrderAlert;
 					}
@@ -825,17 +825,26 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 			await PopupNavigation.Instance.PushAsync(setfoodpopup, true);
 		}
 
-		// The server computes whether today's restaurant choice is open (the building's working days and choice hours) from the time the app sends.
-		private void IsRetaurantChoiceVisible(bool resturantChoiceVisible)
+		private void IsRetaurantChoiceVisible()
 		{
-			if (resturantChoiceVisible)
-			{
-				IsRestaurentChoiceVisible = true; ChoiceForDayHeight = "100";
-			}
-			else
-			{
 
-				IsRestaurentChoiceVisible = false; ChoiceForDayHeight = "0";
+			if (!CoreAppData.IsIsraelWeekend)
+			{
+				DateTime compareto;
+				DateTime comparefrom;
+				if (DateTime.TryParseExact("14:00:00", "HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out compareto) &&
+				DateTime.TryParseExact("07:00:00", "HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out comparefrom))
+				{
+					if (DateTime.Now.TimeOfDay < compareto.TimeOfDay && DateTime.Now.TimeOfDay > comparefrom.TimeOfDay)
+					{
+						IsRestaurentChoiceVisible = true; ChoiceForDayHeight = "100";
+					}
+					else
+					{
+
+						IsRestaurentChoiceVisible = false; ChoiceForDayHeight = "0";
+					}
+				}
 			}
 		}
 		public async Task GetFoodAndDiningDataBasedOnCategory()
