@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Skeleton;
 using Xamarin.Forms.Skeleton.Animations;
@@ -12,6 +13,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
     {
         private void InitializeComponent()
         {
+            NameScope.SetNameScope(this, new NameScope());
             Resources = new ResourceDictionary
             {
                 { "stringToImageConverter", new StringToImageConverter() },
@@ -120,6 +122,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
             RideListView.SetValue(Skeleton.AnimationProperty,
                 ((IMarkupExtension<BaseAnimation>)new DefaultAnimationExtension { Source = AnimationTypes.Fade }).ProvideValue(null));
             RideListView.SetValue(Skeleton.BackgroundColorProperty, Color.White);
+            NameScope.GetNameScope(this).RegisterName("RideListView", RideListView);
 
             listStack.Children.Add(RideListView);
             root.Children.Add(listStack);
