@@ -1,5 +1,6 @@
 // Carpool rides (issue 17, jobs 3 to 6): looking for a carpool and sending a request, accepting and rejecting requests,
-// starting a ride, picking up, finishing and cancelling rides, and the manage-rides list of my offers.
+// starting a ride, picking up, finishing and cancelling rides, and the manage-rides list of my offers; another date picked
+// on the carpool home and the look-for page reloads their lists for that date (issue 24).
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
@@ -11,6 +12,8 @@ namespace jalvoVan.Tests
     public class CarpoolRidesTests
     {
         static readonly string Today = DateTime.Today.ToString("yyyy-MM-dd");
+        static readonly DateTime Later = DateTime.Today.AddDays(2);
+        static readonly string[] PickLater = { "tap DatePicker", "date DatePicker " + Later.ToString("yyyy-MM-dd"), "wait 2" };
 
         // The test user lives at Kfar Saba Center and drives home from the office today, with Guest Gil and Levi Dana.
         static void SeedDriver(AppRun app, Action<Store, string> seed)
@@ -24,16 +27,22 @@ namespace jalvoVan.Tests
         }
 
         [Fact]
-        public async Task MyOfferFindsThePassengersAtMyStopsAndSendsOneARequest()
+        public async Task MyOfferFindsThePassengersAtMyStopsAndSendsOneARequestAndAnotherDateFindsThemAgain()
         {
             await using var app = await AppRun.StartAsync();
             var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[] { "tap Proceed", "wait", "tap Kfar Saba Center", "tap Save", "wait" })
-                .Concat(Offer("Daily ride")).Concat(OpenCarpool).Concat(new[] { "tap Show more passengers", "wait", "tap Send request", "tap Request ride", "wait" }).ToArray());
+                .Concat(Offer("Daily ride")).Concat(OpenCarpool).Concat(new[] { "tap Show more passengers", "wait", "tap Send request", "tap Request ride", "wait" })
+                .Concat(PickLater).ToArray());
 
             Assert.Contains("=== LookForCarpool: Passenger ride offers", output);
             Assert.Contains("Guest Gil", output);
             Assert.Contains("[toast] Request sent successfully", output);
-            Assert.Contains("No rides yet", AppRun.LastScreen(output));
+            Assert.Contains("No rides yet", AppRun.ScreenAfter(output, "wait"));
+            // Another date: Guest Gil, asked for today only, is offered again.
+            var later = AppRun.LastScreen(output);
+            Assert.Contains(Later.ToString("dd/MM/yyyy"), later);
+            Assert.Contains("Guest Gil", later);
+            Assert.DoesNotContain("No rides yet", later);
             lock (app.Store.Gate)
             {
                 var request = Assert.Single(app.Store.CarpoolRequests);
@@ -42,7 +51,7 @@ namespace jalvoVan.Tests
         }
 
         [Fact]
-        public async Task ADriverAcceptsOneRequestAndRejectsAnother()
+        public async Task ADriverAcceptsOneRequestAndRejectsAnotherAndAnotherDateShowsItsRequests()
         {
             await using var app = await AppRun.StartAsync();
             SeedDriver(app, (store, passenger) => store.CarpoolRequests.Add(new CarpoolRequest
@@ -50,17 +59,30 @@ namespace jalvoVan.Tests
                 Id = store.CarpoolNextId(), RequesterWwid = passenger, DriverWwid = "10000001", PassengerWwid = passenger, PickupLocationId = 11, DropLocationId = 102,
                 PickupTime = "05:30:00 PM", CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center", TravelDate = Today
             }));
+            // Levi Dana also asks for a ride on a later date, shown when that date is picked on the carpool home.
+            lock (app.Store.Gate)
+                app.Store.CarpoolRequests.Add(new CarpoolRequest
+                {
+                    Id = app.Store.CarpoolNextId(), RequesterWwid = "10000003", DriverWwid = "10000001", PassengerWwid = "10000003", PickupLocationId = 11, DropLocationId = 102,
+                    PickupTime = "06:40:00 PM", CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center", TravelDate = Later.ToString("yyyy-MM-dd")
+                });
             var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[]
             {
                 "tap Accept in row 1", "tap Accept ride", "wait", "tap Reject", "tap No car for today", "tap Submit", "tap Proceed", "wait",
-            }).ToArray());
+            }).Concat(PickLater).ToArray());
 
             Assert.Contains("Levi Dana", output);
             Assert.Contains("[toast] Rideaccepted", output);
-            Assert.DoesNotContain("Reject", AppRun.LastScreen(output));
+            var today = AppRun.ScreenAfter(output, "wait");
+            Assert.DoesNotContain("Reject", today);
+            Assert.DoesNotContain("6:40", today);
+            var later = AppRun.LastScreen(output);
+            Assert.Contains("My requests & offers for " + Later.ToString("dd/MM/yyyy"), later);
+            Assert.Contains("6:40", later);
+            Assert.Contains("Reject", later);
             lock (app.Store.Gate)
             {
-                Assert.Equal(new[] { "Accepted", "Rejected" }, app.Store.CarpoolRequests.Select(r => r.Status));
+                Assert.Equal(new[] { "Accepted", "Rejected", "Open" }, app.Store.CarpoolRequests.Select(r => r.Status));
                 Assert.Equal("10000004", Assert.Single(Assert.Single(app.Store.CarpoolRides).Passengers).PassengerWwid);
             }
         }

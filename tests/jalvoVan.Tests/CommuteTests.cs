@@ -1,4 +1,5 @@
-// Commute (issue 18, jobs 1-3): the commute home with the home location, today's routes and suggested rides; setting the home location; saved routes created, shown and deleted.
+// Commute (issue 18, jobs 1-3): the commute home with the home location, today's routes and suggested rides; setting the home location; saved routes created, shown and deleted;
+// the departure date and time picked on the commute home and a route's times picked when it is saved (issue 24).
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -9,14 +10,25 @@ namespace jalvoVan.Tests
         static readonly string[] OpenCommute = { "menu", "tap Commute", "wait 3" };
 
         [Fact]
-        public async Task TheCommuteHomeShowsMyHomeTodaysRoutesAndSuggestedRides()
+        public async Task TheCommuteHomeShowsMyHomeTodaysRoutesAndSuggestedRidesAndThePickedDepartureDateAndTime()
         {
             await using var app = await AppRun.StartAsync();
-            var screen = AppRun.LastScreen(app.Run(MyCarTests.LogInDana.Concat(OpenCommute).ToArray()));
+            var later = DateTime.Today.AddDays(2);
+            var output = app.Run(MyCarTests.LogInDana.Concat(OpenCommute).Concat(new[]
+            {
+                "tap DatePicker", "date DatePicker " + later.ToString("yyyy-MM-dd"), "wait 2", "tap TimePicker", "time TimePicker 08:05", "wait 2",
+            }).ToArray());
+            var screen = AppRun.ScreenAfter(output, "wait 3");
             lock (app.Store.Gate) Assert.Contains("Home (" + app.Store.CommuteHomes["10000003"].LocationName + ")", screen);
+            Assert.Contains(DateTime.Today.ToString("dd/MM/yyyy"), screen);
             Assert.Contains("Bus to work", screen);
             Assert.Contains("Train Kfar Saba - Tel Aviv", screen);
             Assert.Contains("Bike", screen);
+            // The picked date and time are shown, and the suggested rides leave then.
+            var picked = AppRun.LastScreen(output);
+            Assert.Contains(later.ToString("dd/MM/yyyy"), picked);
+            Assert.Contains("8:05:00 AM", picked);
+            Assert.Contains("08:05 AM - ", picked);
         }
 
         [Fact]
@@ -43,7 +55,8 @@ namespace jalvoVan.Tests
             var output = app.Run(MyCarTests.LogInDana.Concat(OpenCommute).Concat(new[]
             {
                 "tap Commute Route", "tap Saved routes", "wait 3", "tap button #4", "tap button #3", "wait 2",
-                "type Route Morning train", "tap MON", "tap Done", "wait 3", "tap button #2", "tap Delete", "wait 3",
+                "type Route Morning train", "tap MON", "tap HomeTimePicker", "time HomeTimePicker 07:30", "tap OfficeTimePicker", "time OfficeTimePicker 17:15",
+                "tap Done", "wait 3", "tap button #2", "tap Delete", "wait 3",
             }).ToArray());
             Assert.Contains("[toast] Route saved successfully", output);
             var screen = AppRun.LastScreen(output);
@@ -53,6 +66,7 @@ namespace jalvoVan.Tests
             {
                 var route = app.Store.CommuteSettings.Single(s => (string)s["wwid"] == "10000003");
                 Assert.Equal(("Morning train", "Train", 1, 0), ((string)route["title"], (string)route["commuteModeName"], (int)route["dayMondayActive"], (int)route["daySundayActive"]));
+                Assert.Equal(("07:30:00 AM", "05:15:00 PM"), ((string)route["fromHomeCommuteTime"], (string)route["fromOfficeCommuteTime"]));
             }
         }
     }
