@@ -1,4 +1,4 @@
-// Home (issue 12, jobs 6 and 7; issues 12/13/14, cards): widgets and cards from the server with their items (posts, appointments), a card tap, and the Home settings (widgets, featured cards) saved on the server.
+// Home (issue 12, jobs 6 and 7; issues 12/13/14/25, cards): widgets and cards from the server with their items (posts, appointments, special offers), card taps, and the Home settings (widgets, featured cards) saved on the server.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
@@ -41,19 +41,32 @@ namespace jalvoVan.Tests
         }
 
         [Fact]
-        public async Task HomeSettingsSwitchAFeaturedCardOffAndHomeNoLongerShowsIt()
+        public async Task HomeSettingsSwitchAFeaturedCardOffAndAnotherOnAndHomeFollows()
         {
             await using var app = await AppRun.StartAsync();
             var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
-                "tap Home settings", "wait", "tap Featured info", "wait", "toggle switch #2", "tap Check_Icon.png", "wait",
+                "tap Home settings", "wait", "tap Featured info", "wait", "toggle switch #2", "toggle switch #4", "tap Check_Icon.png", "wait", "show",
+                "tap Special offers", "wait",
             }).ToArray());
 
             Assert.Contains("=== FeaturedCardPage: Featured info ===", output);
-            var screen = AppRun.LastScreen(output);
+            var screen = ScreenAfter(output, "show");
             Assert.Contains("Welcome to IR4, Tal", screen);
             Assert.DoesNotContain("Message board", screen);
-            lock (app.Store.Gate) Assert.Equal(0, app.Store.CardPrefs["10000001"][202]);
+            lock (app.Store.Gate) Assert.Equal((0, 1), (app.Store.CardPrefs["10000001"][202], app.Store.CardPrefs["10000001"][204]));
+
+            // The special offers card (shown only with offers) carries IR4's special offers and opens them all.
+            Assert.Contains("Special offers", screen);
+            var offers = AppRun.LastScreen(output);
+            Assert.Contains("=== SpecialOfferViewAllPage", offers);
+            lock (app.Store.Gate)
+            {
+                var specials = app.Store.SpecialOffers(4);
+                Assert.NotEmpty(specials);
+                foreach (var special in specials)
+                    Assert.Contains(special.Offer.Name, offers);
+            }
         }
 
         [Fact]

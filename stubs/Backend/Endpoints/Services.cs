@@ -97,6 +97,10 @@ namespace jalvoVan.Backend
         public SvcVendor FindVendor(string vendorServiceId) => SvcVendors.FirstOrDefault(v => v.Id == vendorServiceId);
         public SvcEvent FindEvent(string vendorServiceId) => SvcEvents.FirstOrDefault(e => e.VendorServiceId == vendorServiceId);
         public SvcSubCategory SubCategoryOf(SvcOffer o) => SvcSubCategories.FirstOrDefault(s => s.Id == o?.SubCategoryId);
+        // Special offers (discountOfferStatus 1) of the building's services, with their sub-category and service.
+        public List<(SvcOffer Offer, SvcSubCategory Category, SvcVendor Vendor)> SpecialOffers(int buildingId) => SvcOffers.Where(o => o.DiscountOfferStatus == 1)
+            .Select(o => (Offer: o, Category: SubCategoryOf(o))).Select(x => (x.Offer, x.Category, Vendor: FindVendor(x.Category?.VendorServiceId)))
+            .Where(x => x.Vendor != null && x.Vendor.BuildingId == buildingId && !x.Vendor.IsEventHost).ToList();
         public static string IssueStatusText(string status) => status switch { "C" => "Closed", "I" => "In progress", _ => "Open" };
 
         // A weekend of the building or a holiday: the remark, else null.
@@ -240,6 +244,11 @@ namespace jalvoVan.Backend
         public static void Map(WebApplication app, Store store)
         {
             store.LoadServices(Path.Combine(AppContext.BaseDirectory, "Services.json"));
+            // Home card 4 (special offers): the building's special offers, as getServiceCategoriesForMobile serves them.
+            store.CardContent[4] = (user, buildingId) => JObject.FromObject(new
+            {
+                tData = store.SpecialOffers(buildingId).Select(x => new { text1 = x.Offer.Name, text2 = x.Offer.Description, Image = x.Offer.Images.FirstOrDefault() ?? "", value = x.Offer.Price, value1 = x.Offer.ActualPrice })
+            });
 
             // saveFeedbackLike / saveFeedbackComment are shared with the food part (FoodAndEntertainment.cs); the services' ones carry type "Cs" and are answered here.
             app.Use(async (context, next) =>
@@ -286,9 +295,7 @@ namespace jalvoVan.Backend
             {
                 lock (store.Gate)
                 {
-                    var specials = store.SvcOffers.Where(o => o.DiscountOfferStatus == 1)
-                        .Select(o => (Offer: o, Category: store.SubCategoryOf(o))).Select(x => (x.Offer, x.Category, Vendor: store.FindVendor(x.Category?.VendorServiceId)))
-                        .Where(x => x.Vendor != null && x.Vendor.BuildingId == buildingId && !x.Vendor.IsEventHost).ToList();
+                    var specials = store.SpecialOffers(buildingId);
                     if (isForViewAll)
                         return Store.Reply(new
                         {
