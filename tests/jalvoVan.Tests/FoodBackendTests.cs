@@ -1,6 +1,8 @@
-// Tests of the backend stand-in (iBemsServices): part 005's guest meal voucher rules (today's cutoff, barcode on the day, delete only ahead of the day).
+// Tests of the backend stand-in (iBemsServices): part 005's guest meal voucher rules (today's cutoff, barcode on the day and its image, delete only ahead of the day).
 using Newtonsoft.Json.Linq;
+using SkiaSharp;
 using Xunit;
+using ZXing;
 
 namespace jalvoVan.Tests
 {
@@ -34,6 +36,14 @@ namespace jalvoVan.Tests
             var todays = (JArray)(await List("today", afternoon))["data"];
             var ayala = Assert.Single(todays, v => (string)v["guestName"] == "Ayala");
             Assert.Contains("/GV", (string)ayala["guestBarcode"]);
+            // The barcode URL serves a PNG that reads as the voucher's code; a code no voucher has is not found.
+            var png = await client.GetByteArrayAsync((string)ayala["guestBarcode"]);
+            using (var bitmap = SKBitmap.Decode(png).Copy(SKColorType.Rgba8888))
+            {
+                var read = new BarcodeReaderGeneric().Decode(new RGBLuminanceSource(bitmap.Bytes, bitmap.Width, bitmap.Height, RGBLuminanceSource.BitmapFormat.RGBA32));
+                Assert.Equal(((string)ayala["guestBarcode"]).Split('/').Last(), read?.Text);
+            }
+            Assert.Equal(System.Net.HttpStatusCode.NotFound, (await client.GetAsync("iBemsServices/barcodes/GV000000999999")).StatusCode);
             Assert.DoesNotContain(todays, v => (string)v["guestName"] == "Boaz");
             var upcoming = (JArray)(await List("upcoming", afternoon))["data"];
             Assert.Equal("", (string)Assert.Single(upcoming, v => (int)v["id"] == aheadId)["guestBarcode"]);

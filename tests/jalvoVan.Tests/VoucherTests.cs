@@ -1,4 +1,4 @@
-// Guest meal vouchers (issue 16, job 6): the guest form makes a voucher on the server, today's shows with its barcode, an upcoming one is deleted.
+// Guest meal vouchers (issue 16, job 6; issue 25): the guest form makes a voucher on the server, today's shows with its barcode image, an upcoming one is deleted.
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 
@@ -19,7 +19,7 @@ namespace jalvoVan.Tests
             await using var app = await AppRun.StartAsync();
             // Before the cutoff the form offers today; the voucher shows under Today with its barcode.
             app.Store.GuestVoucherCutoff = "23:59:59";
-            var output = app.Run(LogInAndOnboardTestUser.Concat(MakeVoucher("Ayala Cohen", "ayala@guest.example")).Append("tap Ayala Cohen").ToArray());
+            var output = app.Run(LogInAndOnboardTestUser.Concat(MakeVoucher("Ayala Cohen", "ayala@guest.example")).Concat(new[] { "tap Ayala Cohen", "tap downbloadButton" }).ToArray());
 
             Assert.Contains("(" + DateTime.Today.ToString("dd/MM/yyyy") + ")", ScreenAfter(output, "tap guestType"));
             var today = ScreenAfter(output, "tap Create voucher");
@@ -31,6 +31,13 @@ namespace jalvoVan.Tests
                 (ayala.HostEmailId, ayala.GuestEmailId, ayala.GuestType, ayala.Date.Date));
             Assert.Contains("--- popup BarCodeFullView ---\nYour guest Ayala Cohen's barcode:", AppRun.LastScreen(output));
             Assert.False(string.IsNullOrEmpty(ayala.Barcode));
+            // The popup's barcode image (the URL its download button shares) is the server's PNG of the voucher's code.
+            var shared = ScreenAfter(output, "tap downbloadButton");
+            var url = shared.Substring(shared.IndexOf("[share] ") + 8).Split('\n')[0];
+            Assert.EndsWith("/iBemsServices/barcodes/" + ayala.Barcode, url);
+            using (var http = new HttpClient())
+            using (var image = await http.GetAsync(url))
+                Assert.Equal((System.Net.HttpStatusCode.OK, "image/png"), (image.StatusCode, image.Content.Headers.ContentType?.MediaType));
 
             // After the cutoff the form starts on tomorrow: the voucher is upcoming, without a barcode yet, and can be deleted.
             app.Store.GuestVoucherCutoff = "00:00";

@@ -2,6 +2,8 @@
 using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using SkiaSharp;
+using ZXing;
 
 namespace jalvoVan.Backend
 {
@@ -490,6 +492,17 @@ namespace jalvoVan.Backend
                     body["isvalid"] = host != null && !Store.IsGuestUser(host) && now.TimeOfDay < TimeSpan.Parse(store.GuestVoucherCutoff, Invariant);
                 }
                 return Store.Reply(body);
+            });
+
+            // A voucher's barcode: a Code 128 PNG of its code; 404 for a code no voucher has.
+            app.MapGet("/iBemsServices/barcodes/{code}", (string code) =>
+            {
+                lock (store.Gate) if (!store.GuestVouchers.Any(v => v.Barcode == code)) return Results.NotFound();
+                var matrix = new MultiFormatWriter().encode(code, BarcodeFormat.CODE_128, 400, 120);
+                using var bitmap = new SKBitmap(matrix.Width, matrix.Height);
+                for (int y = 0; y < matrix.Height; y++)
+                    for (int x = 0; x < matrix.Width; x++) bitmap.SetPixel(x, y, matrix[x, y] ? SKColors.Black : SKColors.White);
+                return Results.File(bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray(), "image/png");
             });
 
             app.MapPost(Api + "saveGuestFoodCoupon", async (HttpRequest request) =>
