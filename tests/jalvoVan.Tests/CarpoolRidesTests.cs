@@ -1,5 +1,5 @@
 // Carpool rides (issue 17, jobs 3 to 6): looking for a carpool and sending a request, accepting and rejecting requests,
-// starting a ride, picking up, finishing and cancelling rides, and the manage-rides list of my offers.
+// starting a ride, picking up, finishing and cancelling rides (a passenger cancelling their seat too), and the manage-rides list of my offers.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
@@ -74,16 +74,30 @@ namespace jalvoVan.Tests
                 Id = store.CarpoolNextId(), DriverWwid = "10000001", TravelDate = Today, CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center",
                 StartTime = "12:00:00 AM", Passengers = { new CarpoolPassengerRide { Id = store.CarpoolNextId(), PassengerWwid = passenger, LocationId = 102, PickupTime = "12:00:00 AM" } }
             }));
+            // Cohen Noa drives the test user home this evening: as her passenger, the test user cancels the seat with a reason.
+            lock (app.Store.Gate)
+                app.Store.CarpoolRides.Add(new CarpoolRide
+                {
+                    Id = app.Store.CarpoolNextId(), DriverWwid = "10000011", TravelDate = Today, CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center", StartTime = "11:30:00 PM",
+                    Passengers = { new CarpoolPassengerRide { Id = app.Store.CarpoolNextId(), PassengerWwid = "10000001", LocationId = 102, PickupTime = "11:30:00 PM" } }
+                });
             var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[]
             {
                 "tap Start in row 1", "wait", "tap Pickup", "wait", "tap Stop", "wait", "tap Cancel", "tap Submit", "tap Proceed", "wait",
+                "tap Cancel", "tap Others", "tap Submit", "tap Proceed", "wait", "show",
             }).Concat(Offer("Weekday mornings")).Concat(OpenCarpool).Concat(new[] { "tap CarpoolMenuPopUp #2", "tap Manage rides", "wait" }).ToArray());
 
+            var reasons = ScreensAfter(output, "tap Cancel")[1];
+            Assert.Contains("Cohen Noa", reasons);
+            Assert.Contains("(Others)", reasons);
+            Assert.DoesNotContain("Cohen Noa", ScreenAfter(output, "show"));
             Assert.Contains("Weekday mornings", AppRun.LastScreen(output));
             lock (app.Store.Gate)
             {
-                Assert.Equal(new[] { "Finished", "Cancelled" }, app.Store.CarpoolRides.Select(r => r.Status));
+                Assert.Equal(new[] { "Finished", "Cancelled", "default" }, app.Store.CarpoolRides.Select(r => r.Status));
                 Assert.Equal("Dropped", app.Store.CarpoolRides[0].Passengers[0].Status);
+                var seat = app.Store.CarpoolRides[2].Passengers[0];
+                Assert.Equal(("Cancelled", "Others"), (seat.Status, seat.Reason));
             }
         }
     }

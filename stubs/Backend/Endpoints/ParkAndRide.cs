@@ -486,7 +486,8 @@ namespace jalvoVan.Backend
         {
             driverRideId = r.Id, passengerRideId = p.Id, rideAsDriver = 0, pickupTime = p.PickupTime, rideStatus = p.Status, chatAdminWwid = r.DriverWwid,
             title = store.NameOf(r.DriverWwid), location = store.CarpoolPlaceName(p.LocationId), dropLocations = r.CommuteToLabel,
-            contactNo = store.CarpoolPhones.TryGetValue(r.DriverWwid, out var phone) ? phone : "", commuteFromLabel = r.CommuteFromLabel, commuteToLabel = r.CommuteToLabel
+            contactNo = store.CarpoolPhones.TryGetValue(r.DriverWwid, out var phone) ? phone : "", commuteFromLabel = r.CommuteFromLabel, commuteToLabel = r.CommuteToLabel,
+            passengerInfo = r.Passengers.Where(x => x.Status != "Cancelled").Select(x => PassengerInfo(store, r, x, p.PassengerWwid))
         };
 
         static object PassengerInfo(Store store, CarpoolRide r, CarpoolPassengerRide p, string viewer) => new

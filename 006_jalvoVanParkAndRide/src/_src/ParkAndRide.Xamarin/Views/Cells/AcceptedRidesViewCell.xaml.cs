@@ -15,7 +15,9 @@ namespace jalvoVan.ParkAndRide.Views.Cells {
                 #region Declarations
 
                 var outerLayout = new StackLayout { VerticalOptions = LayoutOptions.Center, StyleId = "Item" };
-                var buttonColorConverter = (IValueConverter)Application.Current.Resources["dynamicButtonColorConverter"];
+                // The converter and its parameters are the cell's own resources (InitializeComponent), not the application's.
+                var resources = ((StackLayout)((Frame)acceptedRideView.View).Content).Resources;
+                var buttonColorConverter = (IValueConverter)resources["dynamicButtonColorConverter"];
                 var btn = new Button() {
 
                     CornerRadius = 25,
@@ -30,9 +32,9 @@ namespace jalvoVan.ParkAndRide.Views.Cells {
                 };
 
                 btn.SetBinding(Button.TextProperty, new Binding("Name"));
-                btn.SetBinding(VisualElement.BackgroundColorProperty, new Binding("IsSelected", converter: buttonColorConverter, converterParameter: Application.Current.Resources["selectedBackground"]));
-                btn.SetBinding(Button.TextColorProperty, new Binding("IsSelected", converter: buttonColorConverter, converterParameter: Application.Current.Resources["selectedText"]));
-                btn.SetBinding(Button.BorderColorProperty, new Binding("IsSelected", converter: buttonColorConverter, converterParameter: Application.Current.Resources["selectedBorder"]));
+                btn.SetBinding(VisualElement.BackgroundColorProperty, new Binding("IsSelected", converter: buttonColorConverter, converterParameter: resources["selectedBackground"]));
+                btn.SetBinding(Button.TextColorProperty, new Binding("IsSelected", converter: buttonColorConverter, converterParameter: resources["selectedText"]));
+                btn.SetBinding(Button.BorderColorProperty, new Binding("IsSelected", converter: buttonColorConverter, converterParameter: resources["selectedBorder"]));
 
                 btn.SetBinding(Button.CommandProperty, new Binding("ParentBindingContext.CancelReasonCommand", source: acceptedRideView));
                 btn.SetBinding(Button.CommandParameterProperty, new Binding("."));
