@@ -1,4 +1,4 @@
-// Create a group (Core 008): a name and a photo on CreateGroupPage, a colleague found on AddMembersPage, run from the app's start on the console screen against the backend stand-in.
+// Create a group (Core 008): a name and a photo on CreateGroupPage, a colleague of the building found on AddMembersPage, run from the app's start on the console screen against the backend stand-in.
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 
@@ -56,9 +56,17 @@ namespace jalvoVan.Tests
             var output = app.Run(OnboardTestUserAndNameAGroup.Concat(new[] { "tap button", "wait" }).ToArray());
 
             Assert.Contains("[toast] Add one colleague", output);
-            Assert.Contains("=== AddMembersPage: List of members ===", AppRun.LastScreen(output));
+            var members = AppRun.LastScreen(output);
+            Assert.Contains("=== AddMembersPage: List of members ===", members);
             lock (app.Store.Gate)
             {
+                // Add members offers the colleagues of the user's building (IR4) only.
+                foreach (var user in app.Store.Users.Where(u => app.Store.CanChat(u) && u.Wwid != "10000001"))
+                {
+                    if (user.BuildingId == 4) Assert.Contains($"{user.FirstName} {user.LastName}", members);
+                    else Assert.DoesNotContain($"{user.FirstName} {user.LastName}", members);
+                }
+                Assert.Contains(app.Store.Users, u => app.Store.CanChat(u) && u.BuildingId != 4);
                 Assert.Equal(before, app.Store.EatingGroups.Count);
                 Assert.DoesNotContain(app.Store.EatingGroups, g => g.GroupName == "Team lunch");
             }

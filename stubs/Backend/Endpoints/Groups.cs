@@ -65,12 +65,12 @@ namespace jalvoVan.Backend
                 }
             });
 
-            // The app passes the page number as offset (0, 1, 2, ...); a page past the end answers 204 so the app stops asking.
-            app.MapGet(Api + "GetMasterUserList", (int limit = 50, int offset = 0, string search = null) =>
+            // The colleagues of the building the app names; the app passes the page number as offset (0, 1, 2, ...); a page past the end answers 204 so the app stops asking.
+            app.MapGet(Api + "GetMasterUserList", (int limit = 50, int offset = 0, string search = null, int buildingId = 0) =>
             {
                 lock (store.Gate)
                 {
-                    var users = store.Users.Where(store.CanChat).Where(u => string.IsNullOrWhiteSpace(search) || new[] { u.DisplayName, $"{u.FirstName} {u.LastName}", u.EmailId, u.Wwid }
+                    var users = store.Users.Where(store.CanChat).Where(u => u.BuildingId == buildingId).Where(u => string.IsNullOrWhiteSpace(search) || new[] { u.DisplayName, $"{u.FirstName} {u.LastName}", u.EmailId, u.Wwid }
                         .Any(s => s != null && s.Contains(search.Trim(), StringComparison.OrdinalIgnoreCase))).OrderBy(u => u.FirstName).ThenBy(u => u.LastName);
                     var page = users.Skip(Math.Max(0, offset) * Math.Max(1, limit)).Take(Math.Max(1, limit))
                         .Select(u => new { wwid = u.Wwid, name = $"{u.FirstName} {u.LastName}", displayName = u.DisplayName, imgUrl = u.UserImage ?? "" }).ToList();
