@@ -1,4 +1,4 @@
-// Food & dining (issue 16, jobs 1 to 5): today's specials and popular food by restaurant from the server, a restaurant's menu of the day, a dish's nutrition and comments; preferences and reminders kept by the server, my orders with a like and feedback, the automatic snack order made and changed.
+// Food & dining (issue 16, jobs 1 to 5): today's specials and popular food by restaurant from the server, a restaurant's menu of the day, a dish's nutrition and comments; preferences and reminders kept by the server (reopened from the menu), my orders with a like and feedback, the automatic snack order made and changed.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
@@ -95,7 +95,7 @@ namespace jalvoVan.Tests
                 "menu", "tap Food and dining", "wait", "tap Set now", "wait", "toggle switch", "wait", "toggle switch #5", "wait",
                 "toggle reminderSwitch", "tap 12:00:00 PM", "time TimePickerPicker 12:30", "wait", "tap 12:30:00 PM", "time TimePickerPicker 15:00", "wait",
                 "toggle notificationSwitch", "tap 12:00:00 PM", "time notificationTimePicker 09:00", "wait",
-                "toggle reminderSwitch", "tap Proceed", "wait",
+                "toggle reminderSwitch", "tap Proceed", "wait", "show", "menu", "tap Food preferences", "wait",
             }).ToArray());
 
             Assert.Contains("[toast] Lunch time reminder set", ScreenAfter(output, "time TimePickerPicker 12:30"));
@@ -104,12 +104,23 @@ namespace jalvoVan.Tests
             Assert.Contains("* 12:30:00 PM", late);
             Assert.Contains("* 9:00:00 AM", ScreenAfter(output, "time notificationTimePicker 09:00"));
             Assert.Contains("--- popup DisableReminderPopUp ---", output);
-            var screen = AppRun.LastScreen(output);
+            var screen = ScreenAfter(output, "show");
             Assert.Contains("[ ] reminderSwitch", screen);
             Assert.Contains("[x] notificationSwitch", screen);
+            // The menu's Food preferences reopens the page with the saved choices.
+            var reopened = AppRun.LastScreen(output);
+            Assert.Contains("=== FoodPreferencesPage", reopened);
+            Assert.Contains("[ ] reminderSwitch", reopened);
+            Assert.Contains("[x] notificationSwitch", reopened);
+            Assert.Contains("* 9:00:00 AM", reopened);
 
             lock (app.Store.Gate)
             {
+                string Row(FoodOption option, bool on) => $"{option.Name}\n     {option.Desc}\n     [{(on ? "x" : " ")}] switch";
+                Assert.Contains(Row(app.Store.FoodDietaryOptions[0], true), reopened);
+                Assert.Contains(Row(app.Store.FoodDietaryOptions[1], false), reopened);
+                Assert.Contains(Row(app.Store.FoodKitchenOptions[1], true), reopened);
+                Assert.Contains(Row(app.Store.FoodKitchenOptions[0], false), reopened);
                 var chosen = app.Store.FoodPreferences.Where(p => p.Wwid == "10000001" && p.Status).Select(p => (p.Kind, p.OptionId)).ToList();
                 Assert.Equal(new[] { ("dietary", app.Store.FoodDietaryOptions[0].Id), ("kitchen", app.Store.FoodKitchenOptions[1].Id) }, chosen.OrderBy(p => p.Kind));
                 Assert.False(app.Store.LunchReminders.ContainsKey("10000001"));

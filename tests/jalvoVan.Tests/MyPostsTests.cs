@@ -1,4 +1,4 @@
-// Issue 13, job 2 (and the repost of job 3): my posts' active and archived tabs, archive and delete from their popups, repost from the archive.
+// Issue 13, job 2 (and the repost of job 3): my posts' active and archived tabs, archive and delete from their popups, repost from the archive; My posts from the menu (issue 25).
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -17,6 +17,8 @@ namespace jalvoVan.Tests
                 "type TitleEntry Team lunch", "tap button #2", "wait",
                 "tap Archive post in row 1", "wait", "tap Move to archive", "wait", "tap Delete in row 1", "wait", "tap Delete", "wait",
                 "tap Archive", "wait", "show", "tap Repost in row 2", "wait", "tap button #2", "wait",
+                // and opens again from the menu
+                "menu", "tap My posts", "wait",
             }).ToArray());
 
             var archive = AppRun.ScreenAfter(output, "show");
@@ -24,6 +26,7 @@ namespace jalvoVan.Tests
             Assert.Contains("Team lunch", archive);
             Assert.Contains("Board games evening", archive);
             var active = AppRun.LastScreen(output);
+            Assert.Contains("=== MyPostsTabbedPage: My posts ===\ntabs: [Active] | Archive", active);
             Assert.Contains("Board games evening", active);
             Assert.DoesNotContain("Team lunch", active);
             Assert.DoesNotContain("Who is in on Thursday?", active);
