@@ -45,6 +45,7 @@ namespace jalvoVan.Backend
             Bulletin.Map(app, store);
             Groups.Map(app, store);
             Services.Map(app, store);
+            PubNub.Map(app, store);
             return app;
         }
 

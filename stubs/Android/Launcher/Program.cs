@@ -33,10 +33,11 @@ namespace jalvoVan.Launcher
             }
             backend = string.IsNullOrWhiteSpace(backend) ? DefaultBackend : backend.Trim();
             Core.GlobalSettings.Instance.BaseEndpoint = backend.EndsWith("/") ? backend : backend + "/";
-            // The third-party web APIs (weather, Google places) are answered by the same backend stand-in.
+            // The third-party web APIs (weather, Google places, PubNub) are answered by the same backend stand-in.
             var weather = new Uri(Core.GlobalSettings.Instance.OpenWeatherForecastAPI);
             Core.GlobalSettings.Instance.OpenWeatherForecastAPI = Core.GlobalSettings.Instance.BaseEndpoint + weather.PathAndQuery.TrimStart('/');
             ParkAndRide.ParkAndRideAppData.GetInstance.GoogleMapsBaseAddress = Core.GlobalSettings.Instance.BaseEndpoint;
+            Core.GlobalSettings.Instance.PubnubOriginURL = Core.GlobalSettings.Instance.BaseEndpoint;
 
             var head = Assembly.Load("jalvoVan.Android");
             var launchers = head.GetTypes()

@@ -1,7 +1,11 @@
-// Stand-in for PubnubApi: Pubnub client and its operation builders, over an in-process network of channels.
+// Stand-in for PubnubApi: Pubnub client and its operation builders, over PubNub's REST API (publish, history, subscribe) at the configured origin.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -20,104 +24,65 @@ namespace PubnubApi
         }
     }
 
-    internal static class InProcessNetwork
+    // PubNub's REST API at the configured origin: the backend stand-in, whose address the launcher sets as the origin.
+    internal static class Origin
     {
-        private static readonly object gate = new object();
-        private static readonly Dictionary<string, List<PNHistoryItemResult>> history = new Dictionary<string, List<PNHistoryItemResult>>();
-        private static readonly List<KeyValuePair<Pubnub, string>> subscriptions = new List<KeyValuePair<Pubnub, string>>();
-        private static long lastTimetoken;
+        private static readonly HttpClient http = new HttpClient();
 
-        private static string Key(Pubnub client, string channel)
+        // A host name (https when Secure) as PubNub takes it, or a full address.
+        private static string Address(PNConfiguration config)
         {
-            return client.Configuration.SubscribeKey + "/" + channel;
+            return config.Origin.Contains("://") ? config.Origin.TrimEnd('/') + "/" : (config.Secure ? "https://" : "http://") + config.Origin + "/";
         }
 
-        private static long NextTimetoken()
+        public static string Escape(string value)
         {
-            lastTimetoken = Math.Max(lastTimetoken + 1, DateTime.UtcNow.Ticks);
-            return lastTimetoken;
+            return Uri.EscapeDataString(value ?? "");
         }
 
-        public static long Publish(Pubnub sender, string channel, object message)
+        // The reply's JSON, or null when the request failed.
+        public static async Task<JToken> Request(PNConfiguration config, HttpMethod method, string path, object message)
         {
-            string json = JsonConvert.SerializeObject(message);
-            List<Pubnub> receivers;
-            long timetoken;
-            lock (gate)
+            try
             {
-                timetoken = NextTimetoken();
-                if (!history.TryGetValue(Key(sender, channel), out var entries))
+                using (var request = new HttpRequestMessage(method, Address(config) + path))
                 {
-                    history[Key(sender, channel)] = entries = new List<PNHistoryItemResult>();
-                }
-                entries.Add(new PNHistoryItemResult { Timetoken = timetoken, Entry = json });
-                receivers = subscriptions.Where(s => s.Value == channel && Key(s.Key, channel) == Key(sender, channel)).Select(s => s.Key).Distinct().ToList();
-            }
-            foreach (var receiver in receivers)
-            {
-                receiver.Deliver(new PNMessageResult<object> { Message = JToken.Parse(json), Channel = channel, Publisher = sender.Configuration.Uuid, Timetoken = timetoken });
-            }
-            return timetoken;
-        }
-
-        public static List<PNHistoryItemResult> History(Pubnub client, string channel, int count, bool reverse)
-        {
-            lock (gate)
-            {
-                history.TryGetValue(Key(client, channel), out var entries);
-                var all = entries ?? new List<PNHistoryItemResult>();
-                var selected = reverse ? all.Take(count) : all.Skip(Math.Max(0, all.Count - count));
-                return selected.Select(e => new PNHistoryItemResult { Timetoken = e.Timetoken, Entry = ToPlainObject(JToken.Parse((string)e.Entry)) }).ToList();
-            }
-        }
-
-        public static void Subscribe(Pubnub client, IEnumerable<string> channels, bool withPresence)
-        {
-            var joined = new List<string>();
-            lock (gate)
-            {
-                foreach (var channel in channels.Where(c => !subscriptions.Any(s => s.Key == client && s.Value == c)))
-                {
-                    subscriptions.Add(new KeyValuePair<Pubnub, string>(client, channel));
-                    joined.Add(channel);
-                }
-            }
-            if (withPresence)
-            {
-                joined.ForEach(channel => Announce(client, channel, "join"));
-            }
-        }
-
-        public static void Unsubscribe(Pubnub client, IEnumerable<string> channels)
-        {
-            var left = new List<string>();
-            lock (gate)
-            {
-                foreach (var channel in channels)
-                {
-                    if (subscriptions.RemoveAll(s => s.Key == client && s.Value == channel) > 0)
+                    if (message != null)
                     {
-                        left.Add(channel);
+                        request.Content = new StringContent(JsonConvert.SerializeObject(message), Encoding.UTF8, "application/json");
+                    }
+                    using (var response = await http.SendAsync(request).ConfigureAwait(false))
+                    {
+                        return response.IsSuccessStatusCode ? JToken.Parse(await response.Content.ReadAsStringAsync().ConfigureAwait(false)) : null;
                     }
                 }
             }
-            left.ForEach(channel => Announce(client, channel, "leave"));
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
-        private static void Announce(Pubnub client, string channel, string presenceEvent)
+        // An operation's request; its reply goes to the callback on the caller's synchronization context (the app's main thread).
+        public static void Execute(PNConfiguration config, HttpMethod method, string path, object message, Action<JToken> callback)
         {
-            List<Pubnub> receivers;
-            lock (gate)
+            var context = SynchronizationContext.Current;
+            Request(config, method, path, message).ContinueWith(reply => Post(context, () => callback(reply.Result)), TaskScheduler.Default);
+        }
+
+        public static void Post(SynchronizationContext context, Action action)
+        {
+            if (context != null)
             {
-                receivers = subscriptions.Where(s => s.Value == channel && Key(s.Key, channel) == Key(client, channel)).Select(s => s.Key).Distinct().ToList();
+                context.Post(_ => action(), null);
             }
-            foreach (var receiver in receivers)
+            else
             {
-                receiver.DeliverPresence(new PNPresenceEventResult { Event = presenceEvent, Channel = channel, Uuid = client.Configuration.Uuid, Timestamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
+                action();
             }
         }
 
-        private static object ToPlainObject(JToken token)
+        public static object ToPlainObject(JToken token)
         {
             switch (token)
             {
@@ -135,7 +100,10 @@ namespace PubnubApi
 
     public class Pubnub
     {
+        private static readonly TimeSpan PollInterval = TimeSpan.FromSeconds(2);
         private readonly List<SubscribeCallback> listeners = new List<SubscribeCallback>();
+        private readonly List<string> channels = new List<string>();
+        private bool polling;
 
         public Pubnub(PNConfiguration config)
         {
@@ -176,19 +144,72 @@ namespace PubnubApi
             return new UnsubscribeOperation<T>(this);
         }
 
-        internal void Deliver(PNMessageResult<object> message)
+        // The subscribe loop: while a channel is subscribed, asks the origin for the messages after the last timetoken and
+        // hands them to the listeners on the subscriber's synchronization context, then asks again after a pause.
+        internal void Subscribe(IEnumerable<string> names)
         {
-            foreach (var listener in Listeners())
+            lock (channels)
             {
-                listener.Message(this, message);
+                channels.AddRange(names.Where(c => !channels.Contains(c)));
+                if (polling || channels.Count == 0)
+                {
+                    return;
+                }
+                polling = true;
+            }
+            _ = Poll(SynchronizationContext.Current);
+        }
+
+        internal void Unsubscribe(IEnumerable<string> names)
+        {
+            lock (channels)
+            {
+                channels.RemoveAll(names.Contains);
             }
         }
 
-        internal void DeliverPresence(PNPresenceEventResult presence)
+        private async Task Poll(SynchronizationContext context)
         {
+            string timetoken = "0";
+            while (true)
+            {
+                string[] subscribed;
+                lock (channels)
+                {
+                    subscribed = channels.ToArray();
+                    polling = subscribed.Length > 0;
+                    if (!polling)
+                    {
+                        return;
+                    }
+                }
+                var reply = await Origin.Request(Configuration, HttpMethod.Get, "v2/subscribe/" + Origin.Escape(Configuration.SubscribeKey) + "/"
+                    + string.Join(",", subscribed.Select(Origin.Escape)) + "/0?tt=" + timetoken + "&uuid=" + Origin.Escape(Configuration.Uuid), null).ConfigureAwait(false);
+                if (reply != null)
+                {
+                    timetoken = (string)reply["t"]["t"];
+                    foreach (var message in reply["m"])
+                    {
+                        var result = new PNMessageResult<object> { Message = message["d"], Channel = (string)message["c"], Publisher = (string)message["i"], Timetoken = (long)message["p"]["t"] };
+                        Origin.Post(context, () => Deliver(result));
+                    }
+                }
+                await Task.Delay(PollInterval).ConfigureAwait(false);
+            }
+        }
+
+        private void Deliver(PNMessageResult<object> message)
+        {
+            lock (channels)
+            {
+                if (!channels.Contains(message.Channel))
+                {
+                    return;
+                }
+            }
             foreach (var listener in Listeners())
             {
-                listener.Presence(this, presence);
+                listener.Message(this, message);
             }
         }
 
@@ -231,8 +252,10 @@ namespace PubnubApi
                 callback.OnResponse(null, new PNStatus { Error = true, ErrorData = new PNErrorData { Information = "Missing channel or message" } });
                 return;
             }
-            long timetoken = InProcessNetwork.Publish(client, channel, message);
-            callback.OnResponse(new PNPublishResult { Timetoken = timetoken }, new PNStatus { AffectedChannels = { channel } });
+            var config = client.Configuration;
+            Origin.Execute(config, HttpMethod.Post, "publish/" + Origin.Escape(config.PublishKey) + "/" + Origin.Escape(config.SubscribeKey) + "/0/" + Origin.Escape(channel)
+                + "/0?uuid=" + Origin.Escape(config.Uuid), message, reply => callback.OnResponse(reply == null ? null : new PNPublishResult { Timetoken = (long)reply[2] },
+                reply == null ? new PNStatus { Error = true, ErrorData = new PNErrorData { Information = "Publish failed" }, AffectedChannels = { channel } } : new PNStatus { AffectedChannels = { channel } }));
         }
     }
 
@@ -268,7 +291,11 @@ namespace PubnubApi
 
         public void Execute(PNCallback<PNHistoryResult> callback)
         {
-            callback.OnResponse(new PNHistoryResult { Messages = InProcessNetwork.History(client, channel, count, reverse) }, new PNStatus { AffectedChannels = { channel } });
+            Origin.Execute(client.Configuration, HttpMethod.Get, "v2/history/sub-key/" + Origin.Escape(client.Configuration.SubscribeKey) + "/channel/" + Origin.Escape(channel)
+                + "?count=" + count + "&reverse=" + (reverse ? "true" : "false") + "&include_token=true", null, reply => callback.OnResponse(reply == null ? null : new PNHistoryResult
+                {
+                    Messages = reply[0].Select(e => new PNHistoryItemResult { Timetoken = (long)e["timetoken"], Entry = Origin.ToPlainObject(e["message"]) }).ToList()
+                }, reply == null ? new PNStatus { Error = true, ErrorData = new PNErrorData { Information = "History failed" }, AffectedChannels = { channel } } : new PNStatus { AffectedChannels = { channel } }));
         }
     }
 
@@ -276,7 +303,6 @@ namespace PubnubApi
     {
         private readonly Pubnub client;
         private string[] channels = new string[0];
-        private bool withPresence;
 
         internal SubscribeOperation(Pubnub client)
         {
@@ -296,13 +322,12 @@ namespace PubnubApi
 
         public SubscribeOperation<T> WithPresence()
         {
-            withPresence = true;
             return this;
         }
 
         public void Execute()
         {
-            InProcessNetwork.Subscribe(client, channels, withPresence);
+            client.Subscribe(channels);
         }
     }
 
@@ -324,7 +349,7 @@ namespace PubnubApi
 
         public void Execute()
         {
-            InProcessNetwork.Unsubscribe(client, channels);
+            client.Unsubscribe(channels);
         }
     }
 }
