@@ -1,6 +1,7 @@
 // Runs the app as a user does: the backend stand-in on loopback, and the app started through the launcher
 // (the Android head's MainActivity) in a process of its own, driven by the screen's commands on standard input.
 using System.Diagnostics;
+using System.Text;
 using jalvoVan.Backend;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -38,8 +39,7 @@ namespace jalvoVan.Tests
             return new AppRun(backend);
         }
 
-        // One start of the app: types the commands, then quits; returns what the screen showed.
-        public string Run(params string[] commands)
+        Process Launch(string preferences)
         {
             var start = new ProcessStartInfo("dotnet", $"jalvoVan.Launcher.dll --backend {Program.BaseAddress(backend)} --preferences {preferences}")
             {
@@ -49,7 +49,13 @@ namespace jalvoVan.Tests
                 RedirectStandardError = true,
             };
             start.Environment["JALVOVAN_LOCATION"] = "32.09,34.86";
-            using var process = Process.Start(start);
+            return Process.Start(start);
+        }
+
+        // One start of the app: types the commands, then quits; returns what the screen showed.
+        public string Run(params string[] commands)
+        {
+            using var process = Launch(preferences);
             var output = process.StandardOutput.ReadToEndAsync();
             var errors = process.StandardError.ReadToEndAsync();
             foreach (var command in commands)
@@ -72,6 +78,71 @@ namespace jalvoVan.Tests
             {
                 Environment.SetEnvironmentVariable("JALVOVAN_PHOTO", null);
                 File.Delete(photo);
+            }
+        }
+
+        // Another phone: the app started in a process of its own with its own preferences file, typed into step by step
+        // while other phones run beside it against the same backend (e.g. two users chatting).
+        public Phone StartPhone()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "jalvoVan-test-" + Guid.NewGuid().ToString("N") + ".json");
+            return new Phone(Launch(file), file);
+        }
+
+        public sealed class Phone : IDisposable
+        {
+            const string Done = "wait 0";
+            readonly Process process;
+            readonly string preferences;
+            readonly StringBuilder output = new();
+            int done;
+
+            internal Phone(Process process, string preferences)
+            {
+                this.process = process;
+                this.preferences = preferences;
+                process.OutputDataReceived += (_, e) =>
+                {
+                    lock (output)
+                    {
+                        if (e.Data != null) output.Append(e.Data).Append('\n');
+                        if (e.Data == "> " + Done) done++;
+                        Monitor.PulseAll(output);
+                    }
+                };
+                process.ErrorDataReceived += (_, _) => { };
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+            }
+
+            // Types the commands and returns once the app has run them: it reads (and echoes) the closing `wait 0` only after the last one's screen.
+            public void Type(params string[] commands)
+            {
+                int before;
+                lock (output) before = done;
+                foreach (var command in commands.Append(Done))
+                    process.StandardInput.WriteLine(command);
+                var until = DateTime.UtcNow.AddSeconds(120);
+                lock (output)
+                    while (done == before && DateTime.UtcNow < until) Monitor.Wait(output, 1000);
+            }
+
+            // Quits the app; returns what the screen showed.
+            public string Quit()
+            {
+                process.StandardInput.WriteLine("quit");
+                process.StandardInput.Close();
+                if (!process.WaitForExit(120_000))
+                    process.Kill(true);
+                process.WaitForExit();
+                lock (output) return output.ToString();
+            }
+
+            public void Dispose()
+            {
+                if (!process.HasExited) process.Kill(true);
+                process.Dispose();
+                File.Delete(preferences);
             }
         }
 
