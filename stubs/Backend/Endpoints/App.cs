@@ -1,4 +1,4 @@
-// Stand-in for the iBemsServices backend: part 007's profile picture and app feedback endpoints (uploadAvatar, saveAppfeedback, getFeedbackType, getAppFeature) and the welcome card.
+// Stand-in for the iBemsServices backend: part 007's profile picture and app feedback endpoints (uploadAvatar, saveAppfeedback, getFeedbackType, getAppFeature) and the welcome and what's-new cards.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -6,10 +6,12 @@ namespace jalvoVan.Backend
 {
     public class FeedbackValue { public int ValueId; public string Value; }
     public class AppFeedback { public string Wwid, Comments; public int BuildingId, TenantId, AppFeature, FeedbackType; public byte[] Image; public DateTime Received; }
+    public class ReleaseNote { public string Platform, AppVersion, WelcomeMsg; public List<string> Notes = new(); }
 
     public partial class Store
     {
         public List<FeedbackValue> FeedbackTypes = new(), AppFeatures = new();
+        public List<ReleaseNote> ReleaseNotes = new();
         [JsonIgnore] public readonly List<AppFeedback> Feedback = new();
         // Uploaded profile pictures by file name, served back at /iBemsServices/avatars/{name}.
         [JsonIgnore] public readonly Dictionary<string, byte[]> Avatars = new(StringComparer.OrdinalIgnoreCase);
@@ -40,6 +42,18 @@ namespace jalvoVan.Backend
             store.CardContent[14] = (user, buildingId) => store.FindBuilding(buildingId) is Building b
                 ? JObject.FromObject(new { tData = new[] { new { text = $"Welcome to {b.BuildingName}, {user.FirstName}", text1 = b.TenantName } } })
                 : null;
+            // Home card 17 (what's new): per platform, the release notes of the version the store publishes (the one installed after the update check).
+            store.CardContent[17] = (user, buildingId) =>
+            {
+                ReleaseNote Note(string platform, string listing) => store.ReleaseNotes.FirstOrDefault(n => n.Platform == platform && n.AppVersion == listing?.Split('|')[0].Trim());
+                JObject Json(ReleaseNote n) => JObject.FromObject(new { notes = n.Notes, welcomeMsg = n.WelcomeMsg });
+                var (android, ios, windows) = (Note("android", store.AppVersions.Android), Note("ios", store.AppVersions.Ios), Note("windows", store.AppVersions.Windows));
+                return android == null || ios == null || windows == null ? null : new JObject
+                {
+                    ["text1"] = $"Version {android.AppVersion}",
+                    ["tData"] = new JArray(new JObject { ["Android"] = Json(android), ["ios"] = Json(ios), ["Windows"] = Json(windows) })
+                };
+            };
 
             app.MapPost(Api + "uploadAvatar", async (HttpRequest request) =>
             {

@@ -1,4 +1,4 @@
-// Stand-in for the iBemsServices backend: part 001's bulletin endpoints (categories, posts, floors and public displays, lockers, room control).
+// Stand-in for the iBemsServices backend: part 001's bulletin endpoints (categories, posts, floors and public displays, lockers, room control) and the lockers cards.
 using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -84,6 +84,14 @@ namespace jalvoVan.Backend
         public static string Initials(User u) => u == null ? "" : $"{u.FirstName?.FirstOrDefault()}{u.LastName?.FirstOrDefault()}".ToUpperInvariant();
 
         public bool IsLockerTaken(Locker l, DateTime now) => l.OwnerWwid != null && l.ValidUntil > now;
+
+        // The user's lockers in the building, and the ones others share with the user or the user's groups.
+        public (List<Locker> Mine, List<Locker> SharedWithMe) LockersOf(User user, int buildingId, DateTime now)
+        {
+            var taken = Lockers.Where(l => l.BuildingId == buildingId && IsLockerTaken(l, now)).ToList();
+            var myGroups = EatingGroups.Where(g => g.Members.Contains(user.Wwid)).Select(g => g.GroupName).ToList();
+            return (taken.Where(l => l.OwnerWwid == user.Wwid).ToList(), taken.Where(l => l.OwnerWwid != user.Wwid && (l.SharedWith.Contains(user.Wwid) || l.SharedGroups.Any(myGroups.Contains))).ToList());
+        }
 
         public string FloorNameOf(int buildingId, int floorNo) => MapFloors.FirstOrDefault(f => f.BuildingId == buildingId && f.FloorNo == floorNo)?.FloorName ?? "Floor " + floorNo;
         public int FloorEntityOf(int buildingId, int floorNo) => MapFloors.FirstOrDefault(f => f.BuildingId == buildingId && f.FloorNo == floorNo)?.FloorId ?? 0;
@@ -190,11 +198,55 @@ namespace jalvoVan.Backend
             return JObject.FromObject(new { entity, entityID = entityId, totalLockerCount = total, freeLockerCount = free, freeLockerPercentage = percent, color = percent > 50 ? "#7AB800" : percent > 20 ? "#FDB813" : "#C4262E" });
         }
 
+        // Free lockers now, by floor and zone; the employee's floor (else the first with lockers) comes first in lockerCurrentData. Null when the building has none.
+        static object FreeLockers(Store store, User user, int buildingEntityId, DateTime now)
+        {
+            var lockers = store.Lockers.Where(l => l.BuildingId == buildingEntityId).ToList();
+            if (lockers.Count == 0) return null;
+            var floors = lockers.GroupBy(l => l.FloorNo).OrderBy(g => g.Key).ToList();
+            var employeeFloor = floors.Any(g => g.Key == user.FloorNo && user.BuildingId == buildingEntityId) ? user.FloorNo : floors[0].Key;
+            var all = Counts(store, "", 0, lockers, now);
+            int free = (int)all["freeLockerCount"], total = lockers.Count;
+            return new
+            {
+                lockerCurrentData = new
+                {
+                    totalLockerCount = total, availableLockerCount = free, occupiedLockerCount = total - free, availableLockerPercentage = (int)all["freeLockerPercentage"],
+                    occupiedLockerPercentage = 100 - (int)all["freeLockerPercentage"], color = (string)all["color"], buildingEntityId,
+                    employeeFloorID = employeeFloor, employeeFloorEntityID = store.FloorEntityOf(buildingEntityId, employeeFloor), employeeFloor = store.FloorNameOf(buildingEntityId, employeeFloor),
+                    isEmployeeFloor = (user.BuildingId == buildingEntityId && user.FloorNo == employeeFloor).ToString().ToLowerInvariant(),
+                    lockerTitle = $"{free} of {total} lockers free"
+                },
+                lockerCurrentFloorWiseData = floors.Select(g =>
+                {
+                    var floorEntity = store.FloorEntityOf(buildingEntityId, g.Key);
+                    var json = Counts(store, store.FloorNameOf(buildingEntityId, g.Key), floorEntity, g.ToList(), now);
+                    json["zonedata"] = new JArray(g.GroupBy(l => l.Zone).OrderBy(z => z.Key).Select((z, i) => Counts(store, "Zone " + z.Key, floorEntity * 100 + i + 1, z.ToList(), now)));
+                    return json;
+                }).ToList()
+            };
+        }
+
         static object Reply(int code, string message, object data) => new { code, message, data };
 
         public static void Map(WebApplication app, Store store)
         {
             store.LoadBulletin(Path.Combine(AppContext.BaseDirectory, "Bulletin.json"));
+            // Home card 18 (my lockers): the user's lockers and the ones shared with the user, with their zone (none: the no-locker card).
+            store.CardContent[18] = (user, buildingId) =>
+            {
+                var (mine, sharedWithMe) = store.LockersOf(user, buildingId, DateTime.Now);
+                return JObject.FromObject(new
+                {
+                    tData = new[] { new
+                    {
+                        mylocker = mine.Select(l => new { zoneName = "Zone " + l.Zone, lockerTitle = l.Title, lockerNo = l.LockerNo }),
+                        sharedbyothers = sharedWithMe.Select(l => new { zoneName = "Zone " + l.Zone, sharedLockerTitle = l.Title, lockerNo = l.LockerNo })
+                    } }
+                });
+            };
+            // Home card 19 (free lockers): the building's free lockers now, the user's floor first.
+            store.CardContent[19] = (user, buildingId) => FreeLockers(store, user, buildingId, DateTime.Now) is object free ? JObject.FromObject(new { tData = new[] { free } }) : null;
 
             app.MapGet(Api + "bulletinCategory", (int tenantId = 0) =>
             {
@@ -335,9 +387,7 @@ namespace jalvoVan.Backend
                 var now = DateTime.Now;
                 lock (store.Gate)
                 {
-                    var taken = store.Lockers.Where(l => l.BuildingId == buildingEntityId && store.IsLockerTaken(l, now)).ToList();
-                    var mine = taken.Where(l => l.OwnerWwid == user.Wwid).ToList();
-                    var myGroups = store.EatingGroups.Where(g => g.Members.Contains(user.Wwid)).Select(g => g.GroupName).ToList();
+                    var (mine, sharedWithMe) = store.LockersOf(user, buildingEntityId, now);
                     return Store.Reply(Reply(200, "Success", new
                     {
                         mylocker = mine.Select(l =>
@@ -354,7 +404,7 @@ namespace jalvoVan.Backend
                             }).ToList(),
                             groupArr = l.SharedGroups, sharedLockerDesc = l.Description, lockerEntityId = l.LockerEntityId.ToString(), sharedLockerTitle = l.Title
                         }).ToList(),
-                        sharedbyothers = taken.Where(l => l.OwnerWwid != user.Wwid && (l.SharedWith.Contains(user.Wwid) || l.SharedGroups.Any(myGroups.Contains))).Select(l =>
+                        sharedbyothers = sharedWithMe.Select(l =>
                         {
                             var owner = store.FindUser(l.OwnerWwid);
                             var json = LockerJson(store, l, now, BaseUrl(request));
@@ -399,30 +449,8 @@ namespace jalvoVan.Backend
                 var now = DateTime.Now;
                 lock (store.Gate)
                 {
-                    var lockers = store.Lockers.Where(l => l.BuildingId == buildingEntityId).ToList();
-                    if (lockers.Count == 0) return Store.Reply(Reply(404, "No lockers in this building", null));
-                    var floors = lockers.GroupBy(l => l.FloorNo).OrderBy(g => g.Key).ToList();
-                    var employeeFloor = floors.Any(g => g.Key == user.FloorNo && user.BuildingId == buildingEntityId) ? user.FloorNo : floors[0].Key;
-                    var all = Counts(store, "", 0, lockers, now);
-                    int free = (int)all["freeLockerCount"], total = lockers.Count;
-                    return Store.Reply(Reply(200, "Success", new
-                    {
-                        lockerCurrentData = new
-                        {
-                            totalLockerCount = total, availableLockerCount = free, occupiedLockerCount = total - free, availableLockerPercentage = (int)all["freeLockerPercentage"],
-                            occupiedLockerPercentage = 100 - (int)all["freeLockerPercentage"], color = (string)all["color"], buildingEntityId,
-                            employeeFloorID = employeeFloor, employeeFloorEntityID = store.FloorEntityOf(buildingEntityId, employeeFloor), employeeFloor = store.FloorNameOf(buildingEntityId, employeeFloor),
-                            isEmployeeFloor = (user.BuildingId == buildingEntityId && user.FloorNo == employeeFloor).ToString().ToLowerInvariant(),
-                            lockerTitle = $"{free} of {total} lockers free"
-                        },
-                        lockerCurrentFloorWiseData = floors.Select(g =>
-                        {
-                            var floorEntity = store.FloorEntityOf(buildingEntityId, g.Key);
-                            var json = Counts(store, store.FloorNameOf(buildingEntityId, g.Key), floorEntity, g.ToList(), now);
-                            json["zonedata"] = new JArray(g.GroupBy(l => l.Zone).OrderBy(z => z.Key).Select((z, i) => Counts(store, "Zone " + z.Key, floorEntity * 100 + i + 1, z.ToList(), now)));
-                            return json;
-                        }).ToList()
-                    }));
+                    var data = FreeLockers(store, user, buildingEntityId, now);
+                    return Store.Reply(data == null ? Reply(404, "No lockers in this building", null) : Reply(200, "Success", data));
                 }
             });
 

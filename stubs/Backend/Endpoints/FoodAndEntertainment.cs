@@ -1,4 +1,4 @@
-// Stand-in for the iBemsServices backend: part 005's food and entertainment endpoints (restaurants, menus, preferences, reminders, orders, snacks, guest vouchers, lunch groups).
+// Stand-in for the iBemsServices backend: part 005's food and entertainment endpoints (restaurants, menus, preferences, reminders, orders, snacks, guest vouchers, lunch groups) and the special-food and restaurant-occupancy cards.
 using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -134,6 +134,19 @@ namespace jalvoVan.Backend
                 return specials.Count == 0 ? null : JObject.FromObject(new
                 {
                     tData = specials.Select(d => new { text1 = d.Title, text2 = store.FoodCategoryName(d.CategoryId), image = d.ImageUrl, value = d.Price, likes = store.DishLikes(d).ToString() })
+                });
+            };
+            // Home card 13 (restaurant occupancy): each restaurant of the building with its dining and service areas' occupancy now.
+            store.CardContent[13] = (user, buildingId) =>
+            {
+                var restaurants = store.FoodRestaurants.Where(r => r.BuildingId == buildingId && r.DiningOccupancy.Count > 0 && r.ServiceOccupancy.Count > 0).ToList();
+                return restaurants.Count == 0 ? null : JObject.FromObject(new
+                {
+                    tData = restaurants.Select(r => new
+                    {
+                        slot = r.Name, diningAreaPercent = r.DiningOccupancy[0].Visits, serviceAreaPercent = r.ServiceOccupancy[0].Visits,
+                        diningAreacolor = r.DiningOccupancy[0].Color, serviceAreacolor = r.ServiceOccupancy[0].Color
+                    })
                 });
             };
 

@@ -1,5 +1,6 @@
-// Stand-in for the iBemsServices backend: part 004's maps and facility endpoints (categories, campus buildings, floors, meeting-room status and filters, facilities, people, restrooms).
+// Stand-in for the iBemsServices backend: part 004's maps and facility endpoints (categories, campus buildings, floors, meeting-room status and filters, facilities, people, restrooms) and the floor-occupancy and campus-navigation cards.
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace jalvoVan.Backend
 {
@@ -8,6 +9,8 @@ namespace jalvoVan.Backend
     public class MapRoom { public int RoomId, BuildingId, FloorNo, RoomTypeId, Capacity; public string RoomName, RoomType; }
     public class MapFacility { public int FacilityId, BuildingId, FloorNo, RoomId; public string FacilityName; }
     public class MapRestroom { public int RoomId, FwiRoomId, BuildingId, FloorNo, StatusId; public string Gender, Status, Color, Direction; }
+    public class FloorOccupancy { public int FloorId, Percent; }
+    public class WayFinding { public int BuildingId; public string Text, Image; }
 
     public class MapRoomBooking
     {
@@ -24,6 +27,8 @@ namespace jalvoVan.Backend
         public List<MapRoomBooking> MapRoomBookings = new();
         public List<MapFacility> MapFacilities = new();
         public List<MapRestroom> MapRestrooms = new();
+        public List<FloorOccupancy> FloorOccupancy = new();
+        public List<WayFinding> WayFinding = new();
         // Seed only: buildings and colleagues that join Buildings and Users.
         public List<Building> MapBuildings = new();
         public List<User> MapColleagues = new();
@@ -80,6 +85,19 @@ namespace jalvoVan.Backend
         public static void Map(WebApplication app, Store store)
         {
             store.LoadMapsAndFacility(Path.Combine(AppContext.BaseDirectory, "MapsAndFacility.json"));
+            // Home card 5 (floor occupancy): each floor of the building, coloured by how full it is.
+            store.CardContent[5] = (user, buildingId) =>
+            {
+                var floors = store.MapFloors.Where(f => f.BuildingId == buildingId).Join(store.FloorOccupancy, f => f.FloorId, o => o.FloorId, (f, o) => (f.FloorName, o.Percent)).ToList();
+                return floors.Count == 0 ? null : JObject.FromObject(new
+                {
+                    tData = floors.Select(f => new { text1 = f.FloorName, text2 = f.Percent >= 75 ? "#C4262E" : f.Percent >= 50 ? "#FDB813" : "#7AB800", value = f.Percent.ToString() })
+                });
+            };
+            // Home card 15 (campus navigation): the building's way-finding text and image.
+            store.CardContent[15] = (user, buildingId) => store.WayFinding.FirstOrDefault(w => w.BuildingId == buildingId) is WayFinding w
+                ? JObject.FromObject(new { tData = new[] { new { text = w.Text, imgUrl = w.Image } } })
+                : null;
 
             app.MapGet(Disp + "getBuildingCategory", (int buildingId = 0, string categoryType = null) =>
                 Store.Reply(new { data = store.FindBuilding(buildingId) == null ? new List<MapCategory>() : store.MapCategories }));

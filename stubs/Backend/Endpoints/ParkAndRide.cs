@@ -1,5 +1,5 @@
 // Stand-in for the iBemsServices backend: part 006's carpool endpoints (pick-up locations and the user's home location, ride offers and
-// requests, suggestions, daily requests, rides with their passengers and statuses, likes, comments and blocks).
+// requests, suggestions, daily requests, rides with their passengers and statuses, likes, comments and blocks) and the carpool cards.
 using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -125,6 +125,29 @@ namespace jalvoVan.Backend
         public static void Map(WebApplication app, Store store)
         {
             store.LoadParkAndRide(Path.Combine(AppContext.BaseDirectory, "ParkAndRide.json"));
+            // Home card 16 (carpool home): the others' ride offers to the building's office today.
+            store.CardContent[16] = (user, buildingId) =>
+            {
+                if (store.FindBuilding(buildingId) is not Building building) return null;
+                var offers = store.DriverSettings.Count(d => d.Str("wwid") != user.Wwid && !store.Blocked(d.Str("wwid"), user.Wwid) && d.Int("officeLocationId") == building.CarpoolOfficeLocationId
+                    && (Covers(d, DateTime.Today, false) || Covers(d, DateTime.Today, true)));
+                return JObject.FromObject(new { tData = new[] { new { text = $"{offers} ride offer{(offers == 1 ? "" : "s")} to {building.CarpoolOfficeLocationName} today" } } });
+            };
+            // Home card 8 (next ride): the user's next accepted ride, as driver (with passengers) or passenger, from today on.
+            store.CardContent[8] = (user, buildingId) =>
+            {
+                static TimeSpan At(string time) => DateTime.TryParse(time, Invariant, DateTimeStyles.None, out var t) ? t.TimeOfDay : TimeSpan.Zero;
+                var today = Date(DateTime.Today);
+                var next = store.CarpoolRides.Where(r => string.CompareOrdinal(r.TravelDate, today) >= 0 && r.Status != "Cancelled" && r.Status != "Finished")
+                    .SelectMany(r => r.DriverWwid == user.Wwid
+                        ? new[] { (Ride: r, At: r.StartTime, With: string.Join(", ", r.Passengers.Where(p => p.Status != "Cancelled").Select(p => store.NameOf(p.PassengerWwid)))) }.Where(x => x.With != "")
+                        : r.Passengers.Where(p => p.PassengerWwid == user.Wwid && p.Status != "Cancelled" && p.Status != "Dropped").Select(p => (Ride: r, At: p.PickupTime, With: store.NameOf(r.DriverWwid))))
+                    .OrderBy(x => x.Ride.TravelDate).ThenBy(x => At(x.At)).FirstOrDefault();
+                return next.Ride == null ? null : JObject.FromObject(new
+                {
+                    tData = new[] { new { text = $"With {next.With}, {next.Ride.CommuteFromLabel} to {next.Ride.CommuteToLabel}, {(next.Ride.TravelDate == today ? "today" : next.Ride.TravelDate)} ", rideAt = next.At } }
+                });
+            };
 
             app.MapGet(Api + "getCommuteUserLocations", (int countryId = 0) =>
             {

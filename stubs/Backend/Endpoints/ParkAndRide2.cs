@@ -1,6 +1,6 @@
 // Stand-in for the iBemsServices backend: part 006's commute (home location, today's routes, suggested rides, saved routes), desk control
 // (favourite and default desks, A/C and light levels, floors/workspaces/desks) and my-car endpoints, plus the OpenWeatherMap daily forecast
-// and the Google Places autocomplete/details answers that the app reaches through its base-address settings.
+// and the Google Places autocomplete/details answers that the app reaches through its base-address settings; the my-car, commute, traffic and parking cards.
 using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -25,6 +25,8 @@ namespace jalvoVan.Backend
     public class DeskFavourite { public int DeskLocationMapId, BuildingId, DeskEntityId; public string EmailId, Wwid; public bool IsDefault; }
     public class Car { public int RegisterId, NotifyStatus; public string Wwid, LprNo, CarType, CarMake, CarModel, Photo; }
     public class ParkedCar { public string LprNo, FloorName, ZoneName; public int SlotNumber; }
+    public class ParkingFloor { public int BuildingId, TotalSlots, FreeSlots; public string FloorName; }
+    public class CityTraffic { public int BuildingId, DelayMinutes; public string City; }
 
     public partial class Store
     {
@@ -40,6 +42,8 @@ namespace jalvoVan.Backend
         public List<Car> Cars = new();
         public Dictionary<string, byte[]> CarPhotos = new(StringComparer.OrdinalIgnoreCase);
         public List<ParkedCar> ParkedCars = new();
+        public List<ParkingFloor> ParkingFloors = new();
+        public List<CityTraffic> CityTraffic = new();
         [JsonIgnore] int parkAndRide2NextId = 1;
 
         public void LoadParkAndRide2(string path)
@@ -89,6 +93,17 @@ namespace jalvoVan.Backend
             return (ride + 2 * walk, km, steps);
         }
 
+        // One leg of a saved route: its way, the route by the route's mode, and the departure (an "Arrive" time departs the route's minutes earlier).
+        static (string FromLabel, string ToLabel, string Type, TimeSpan Time, TimeSpan Depart, int Minutes, double Km, object[] Steps) Leg(JObject s, CommuteMode mode, CommutePoint home, CommutePoint office, bool fromOffice)
+        {
+            var (minutes, km, steps) = fromOffice ? Route(mode, office, home) : Route(mode, home, office);
+            var type = s.Str(fromOffice ? "fromOfficeCommuteType" : "fromHomeCommuteType") ?? "Depart";
+            var time = ParseTime(s.Str(fromOffice ? "fromOfficeCommuteTime" : "fromHomeCommuteTime")) ?? TimeSpan.FromHours(fromOffice ? 17 : 8);
+            var depart = type.StartsWith("Arriv", StringComparison.OrdinalIgnoreCase) ? time - TimeSpan.FromMinutes(minutes) : time;
+            var (fromLabel, toLabel) = fromOffice ? ("Office", home.LocationName) : (home.LocationName, "Office");
+            return (fromLabel, toLabel, type, time, depart, minutes, km, steps);
+        }
+
         static CommutePoint Office(Store store, int officeId) => store.CommuteOffices.FirstOrDefault(o => o.Id == officeId);
         static CommutePoint Home(Store store, string wwid) => wwid != null && store.CommuteHomes.TryGetValue(wwid, out var h) ? h : null;
 
@@ -104,10 +119,68 @@ namespace jalvoVan.Backend
         public static void Map(WebApplication app, Store store)
         {
             store.LoadParkAndRide2(Path.Combine(AppContext.BaseDirectory, "ParkAndRide2.json"));
+            MapCards(app, store);
             MapCommute(app, store);
             MapDesks(app, store);
             MapCars(app, store);
             MapThirdParty(app, store);
+        }
+
+        static void MapCards(WebApplication app, Store store)
+        {
+            // Home card 7 (my car): the user's car, parked (1, with its place) or not (0); no car registered: -1.
+            store.CardContent[7] = (user, buildingId) =>
+            {
+                ParkedCar ParkedOf(Car c) => store.ParkedCars.FirstOrDefault(p => Digits(p.LprNo) == Digits(c.LprNo));
+                var car = store.Cars.Where(c => c.Wwid == user.Wwid).OrderBy(c => ParkedOf(c) == null ? 1 : 0).FirstOrDefault();
+                var parked = car == null ? null : ParkedOf(car);
+                return JObject.FromObject(new
+                {
+                    tData = new[] { new
+                    {
+                        locationValue = car == null ? -1 : parked == null ? 0 : 1, lprNo = car?.LprNo, spotName = parked?.SlotNumber.ToString(), zoneName = parked?.ZoneName, floorName = parked?.FloorName,
+                        carImageUrl = string.IsNullOrEmpty(car?.Photo) ? "" : Program.BaseAddress(app) + "iBemsServices/carImages/" + car.Photo
+                    } }
+                });
+            };
+
+            // Home card 10 (today's commute): the user's first saved route for today, the leg ahead (a round trip: to the office until noon, then home).
+            store.CardContent[10] = (user, buildingId) =>
+            {
+                var now = DateTime.Now;
+                var home = Home(store, user.Wwid);
+                var s = home == null ? null : store.CommuteSettings.FirstOrDefault(x => x.Str("wwid") == user.Wwid && x.Int(DayFields[(int)now.DayOfWeek]) == 1);
+                var mode = s == null ? null : store.CommuteModes.FirstOrDefault(m => m.Id == s.Int("commuteModeId"));
+                var office = s == null ? null : Office(store, s.Int("officeLocationId")) ?? Office(store, store.FindBuilding(buildingId)?.CarpoolOfficeLocationId ?? 0);
+                if (mode == null || office == null) return null;
+                var leg = Leg(s, mode, home, office, s.Int("isRoundTripOpted") == 1 ? now.Hour >= 12 : FromOffice(s.Str("commuteFromLabel")));
+                return JObject.FromObject(new { tData = new[] { new { text = $"Leave {leg.FromLabel} at {Clock(leg.Depart)}, {leg.Minutes} min to {leg.ToLabel}", commuteType = mode.Name } } });
+            };
+
+            // Home card 6 (traffic by city): the building's office on the map and the traffic from each city, coloured by its delay.
+            store.CardContent[6] = (user, buildingId) =>
+            {
+                var office = Office(store, store.FindBuilding(buildingId)?.CarpoolOfficeLocationId ?? 0);
+                var cities = store.CityTraffic.Where(t => t.BuildingId == buildingId).ToList();
+                return office == null || cities.Count == 0 ? null : new JObject
+                {
+                    ["co-ordinate"] = office.Latitude.ToString(Invariant) + "," + office.Longitude.ToString(Invariant),
+                    ["tData"] = JArray.FromObject(cities.Select(c => new { text1 = c.City, text2 = c.DelayMinutes >= 20 ? "#C4262E" : c.DelayMinutes >= 10 ? "#FDB813" : "#7AB800" }))
+                };
+            };
+
+            // Home card 11 (parking availability): each parking floor of the building with its free share and total slots.
+            store.CardContent[11] = (user, buildingId) =>
+            {
+                var floors = store.ParkingFloors.Where(f => f.BuildingId == buildingId && f.TotalSlots > 0).ToList();
+                return floors.Count == 0 ? null : JObject.FromObject(new
+                {
+                    tData = floors.Select(f => (Floor: f, Percent: f.FreeSlots * 100 / f.TotalSlots)).Select(x => new
+                    {
+                        floorName = x.Floor.FloorName, percentageAvail = x.Percent, availableColor = x.Percent > 50 ? "#7AB800" : x.Percent > 20 ? "#FDB813" : "#C4262E", totalSlot = x.Floor.TotalSlots
+                    })
+                });
+            };
         }
 
         static void MapCommute(WebApplication app, Store store)
@@ -161,12 +234,7 @@ namespace jalvoVan.Backend
                         var mode = store.CommuteModes.FirstOrDefault(m => m.Id == s.Int("commuteModeId"));
                         var office = Office(store, s.Int("officeLocationId")) ?? Office(store, body.Int("officeLocationId"));
                         if (mode == null || office == null) continue;
-                        var (minutes, km, steps) = fromOffice ? Route(mode, office, home) : Route(mode, home, office);
-                        var type = s.Str(fromOffice ? "fromOfficeCommuteType" : "fromHomeCommuteType") ?? "Depart";
-                        var time = ParseTime(s.Str(fromOffice ? "fromOfficeCommuteTime" : "fromHomeCommuteTime")) ?? TimeSpan.FromHours(fromOffice ? 17 : 8);
-                        var arrive = type.StartsWith("Arriv", StringComparison.OrdinalIgnoreCase);
-                        var depart = arrive ? time - TimeSpan.FromMinutes(minutes) : time;
-                        var (fromLabel, toLabel) = fromOffice ? ("Office", home.LocationName) : (home.LocationName, "Office");
+                        var (fromLabel, toLabel, type, time, depart, minutes, km, steps) = Leg(s, mode, home, office, fromOffice);
                         cards.Add(new
                         {
                             CommuteTolabel = toLabel, CommuteFromlabel = fromLabel, subTitle = $"{type} {Clock(time)}", commuteModeId = mode.Id, commuteModeName = mode.Name,
