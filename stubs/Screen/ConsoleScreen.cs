@@ -69,6 +69,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                 output.WriteLine("> " + command.Trim());
                 Execute(command);
             }
+            if (!quit) Quit();
         }
 
         // Runs one command and returns what it printed (also written to the output).
@@ -159,9 +160,11 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             return null;
         }
 
+        // The user leaves the app: as the platform does when its activity pauses, the app goes to sleep (Xamarin.Forms saves Application.Properties then).
         string Quit()
         {
             quit = true;
+            App?.SendSleep();
             return null;
         }
 

@@ -1,4 +1,4 @@
-// Home (issue 12, jobs 6 and 7; issues 12/13/14, cards): widgets and cards from the server with their items (posts, appointments), a card tap, and the Home settings (widgets, featured cards) saved on the server.
+// Home (issue 12, jobs 6 and 7; issues 12/13/14, cards; issue 22, back): widgets and cards from the server with their items (posts, appointments), a card tap, a card tapped after the hardware back from another, and the Home settings (widgets, featured cards) saved on the server.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
@@ -14,14 +14,17 @@ namespace jalvoVan.Tests
             await using var app = await AppRun.StartAsync();
             var first = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
-                "tap Parking level -2 closed", "wait",
+                "tap Special food for today", "wait", "back", "back", "wait", "tap Parking level -2 closed", "wait",
             }).ToArray());
 
-            // The seed's enabled widgets (Carpool is off) and the IR4 cards; a post on the message board's card opens the message board.
+            // The seed's enabled widgets (Carpool is off) and the IR4 cards; the food card opens the food home, from which the hardware back
+            // (the first closes its popup) returns Home, where a post on the message board's card still opens the message board.
             var home = first.Substring(first.LastIndexOf("=== HomePage: IR4 Home ===", StringComparison.Ordinal));
             foreach (var shown in new[] { "* Service requests", "* Commute", "* Create post", "* Services", "* Food", "* Maps", "Welcome to IR4, Tal", "Message board", "Special food for today" })
                 Assert.Contains(shown, home);
             Assert.DoesNotContain("* Carpool", home);
+            Assert.Contains("=== FoodAndEntertainmentHomePage", ScreenAfter(first, "tap Special food for today"));
+            Assert.Contains("=== HomePage: IR4 Home ===", ScreenAfter(first, "back"));
             Assert.Contains("=== AllPostsPage", AppRun.LastScreen(first));
 
             // Home settings: Commute off, Carpool on, ✓ saves on the server and goes back Home, which shows the change.

@@ -1,4 +1,4 @@
-// Services (issue 14, jobs 1 to 7): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (cancel, a new time accepted, previous), a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones, an open one edited with a photo and the closed ones listed.
+// Services (issue 14, jobs 1 to 7): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (cancel, a new time accepted, previous), feedback written from the Previous tab and a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones, an open one edited with a photo and the closed ones listed.
 using jalvoVan.Backend;
 using SkiaSharp;
 using Xunit;
@@ -118,16 +118,27 @@ namespace jalvoVan.Tests
         {
             await using var app = await AppRun.StartAsync();
             SvcVendor barber;
+            SvcAppointment trim;
             lock (app.Store.Gate)
             {
                 barber = app.Store.FindVendor("11_1");
+                trim = app.Store.SvcAppointments.Single(a => a.AppointmentId == 4);
                 app.Store.SvcAppointments.Add(new SvcAppointment { AppointmentId = 9004, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1001, Status = "A", Start = DateTime.Today.AddDays(-1).AddHours(9), Feedback = "Best shave in town", FeedbackDate = DateTime.Today });
             }
 
-            var output = app.Run(LogInAndOpenServices.Concat(new[] { "tap row Barber shop", "wait", "tap more_icon.png", "tap activePosts", "wait", "back", "tap more_icon.png", "tap inactiveposts", "wait" }).ToArray());
+            // Dana writes feedback on her past beard trim from the Previous tab of My appointments (the page's second button sends it).
+            var output = app.Run(MyCarTests.LogInDana.Concat(new[]
+            {
+                "tap My appointments", "wait", "tap Previous", "wait", "tap Feedback in row 2", "wait", "type editor Tidy beard, thank you", "tap button #2", "wait",
+                "menu", "tap Services", "wait", "tap row Barber shop", "wait", "tap more_icon.png", "tap activePosts", "wait", "back", "tap more_icon.png", "tap inactiveposts", "wait",
+            }).ToArray());
 
+            Assert.Contains("=== PostFeedbackPage", ScreenAfter(output, "tap Feedback in row 2"));
+            Assert.Contains("[toast] Feedback posted successfully", ScreenAfter(output, "tap button #2"));
+            lock (app.Store.Gate) Assert.Equal("Tidy beard, thank you", trim.Feedback);
             var feedback = ScreenAfter(output, "tap activePosts");
             Assert.Contains("=== FeedBackPage: Feedback ===", feedback);
+            Assert.Contains("Levi Dana\n     Tidy beard, thank you", feedback);
             Assert.Contains("Tester Tal\n     Best shave in town", feedback);
             Assert.Contains("Great cut, thanks", feedback);
             var about = ScreenAfter(output, "tap inactiveposts");

@@ -21,10 +21,12 @@ namespace jalvoVan.Tests
             Assert.Equal((4, "YES"), (user.BuildingId, user.TermsAccepted));
 
             // A test user's session is not kept (the login removes "UserID" for test users): a restart asks again,
-            // and the next login goes straight Home, the server keeping the building and the terms.
+            // and the next login goes straight Home, the server keeping the building and the terms, and the app its notification answer.
+            Assert.Contains("*** Notifications header ***", output);
             Assert.Contains("=== NewLoginPage", AppRun.LastScreen(app.Run("wait")));
             var again = app.Run(LogInTestUser);
             Assert.DoesNotContain("CountryListPage", again);
+            Assert.DoesNotContain("*** Notifications header ***", again);
             Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(again));
         }
 

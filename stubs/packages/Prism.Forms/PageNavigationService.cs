@@ -37,6 +37,9 @@ namespace Prism.Navigation
 
         public PageNavigationService(IContainerExtension container) => _container = container;
 
+        // As in Prism: a pop this service didn't make (the hardware back) is a system go-back.
+        internal static bool NavigationFromService { get; set; }
+
         public Page Page { get; set; }
 
         Page CurrentPage => Page ?? Application.Current.MainPage;
@@ -47,6 +50,7 @@ namespace Prism.Navigation
         {
             try
             {
+                NavigationFromService = true;
                 var page = CurrentPage;
                 var navigationParameters = Merge(null, parameters);
                 var nav = PageUtilities.GetNavigationPage(page);
@@ -77,6 +81,10 @@ namespace Prism.Navigation
             {
                 return new NavigationResult { Exception = ex };
             }
+            finally
+            {
+                NavigationFromService = false;
+            }
         }
 
         public Task<INavigationResult> NavigateAsync(string name) => NavigateAsync(name, null);
@@ -85,6 +93,7 @@ namespace Prism.Navigation
         {
             try
             {
+                NavigationFromService = true;
                 // "scheme:///A/B" and "/A/B" are absolute (they replace the main page); "A/B" and "../A" are relative to this service's page.
                 var path = name.Trim();
                 var schemeEnd = path.IndexOf("://", StringComparison.Ordinal);
@@ -97,6 +106,10 @@ namespace Prism.Navigation
             catch (Exception ex)
             {
                 return new NavigationResult { Exception = ex };
+            }
+            finally
+            {
+                NavigationFromService = false;
             }
         }
 
@@ -283,11 +296,13 @@ namespace Prism.Navigation
             if (GetPageType(name) == null) throw new InvalidOperationException($"{name} could not be created. Please make sure you have registered {name} for navigation.");
             var page = (Page)_container.Resolve(typeof(object), name);
             SetAutowireViewModel(page);
+            ApplySystemGoBack(page);
             if (page is TabbedPage tabbed)
             {
                 foreach (var child in tabbed.Children)
                 {
                     SetAutowireViewModel(child);
+                    ApplySystemGoBack(child);
                     if (child is NavigationPage childNav) SetAutowireViewModel(childNav.CurrentPage);
                 }
                 SelectTab(tabbed, Merge(segment, null));
@@ -298,6 +313,12 @@ namespace Prism.Navigation
         static void SetAutowireViewModel(Page page)
         {
             if (page != null && ViewModelLocator.GetAutowireViewModel(page) == null) ViewModelLocator.SetAutowireViewModel(page, true);
+        }
+
+        // Prism's NavigationPageSystemGoBackBehavior: a page popped by the device hears OnNavigatedFrom, the page revealed OnNavigatedTo.
+        static void ApplySystemGoBack(Page page)
+        {
+            if (page is NavigationPage nav) nav.Popped += (s, e) => { if (!NavigationFromService) PageUtilities.HandleSystemGoBack(e.Page, nav.CurrentPage); };
         }
 
         static void SelectTab(TabbedPage tabbed, INavigationParameters parameters)

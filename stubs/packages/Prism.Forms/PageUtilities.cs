@@ -43,6 +43,15 @@ namespace Prism.Common
         static bool HasOwnViewModel(Page page) => page.BindingContext != null && !ReferenceEquals(page.BindingContext, page)
             && !(page.Parent is BindableObject parent && ReferenceEquals(parent.BindingContext, page.BindingContext));
 
+        // A go-back the navigation service didn't make (the device's back): the popped page hears OnNavigatedFrom, the page shown OnNavigatedTo, and the popped page is destroyed.
+        public static void HandleSystemGoBack(Page previousPage, Page currentPage)
+        {
+            var parameters = new NavigationParameters();
+            OnNavigatedFrom(previousPage is NavigationPage ? GetOnNavigatedToTarget(previousPage) : previousPage, parameters);
+            OnNavigatedTo(GetOnNavigatedToTarget(currentPage), parameters);
+            DestroyPage(previousPage);
+        }
+
         public static void DestroyPage(Page page)
         {
             if (page == null) return;

@@ -1,6 +1,7 @@
 // Stand-in for Prism.Forms: Prism.PrismApplicationBase, IPlatformInitializer and the RegisterForNavigation extensions.
 using System;
 using System.Linq;
+using Prism.Common;
 using Prism.Ioc;
 using Prism.Modularity;
 using Prism.Mvvm;
@@ -23,6 +24,12 @@ namespace Prism
 
         protected PrismApplicationBase(IPlatformInitializer platformInitializer = null)
         {
+            // As Prism does, a modal page closed by the device (not by the navigation service) is a system go-back.
+            ModalPopped += (s, e) =>
+            {
+                if (!PageNavigationService.NavigationFromService)
+                    PageUtilities.HandleSystemGoBack(e.Modal, MainPage.Navigation.ModalStack.LastOrDefault() ?? MainPage);
+            };
             PlatformInitializer = platformInitializer;
             ViewModelLocationProvider.SetDefaultViewModelFactory((view, type) => _containerExtension.ResolveViewModelForView(view, type));
             Initialize();

@@ -82,5 +82,7 @@ namespace Xamarin.Essentials
         public static void Set(string key, string value) => SetValue(key, value, null);
         public static void Set(string key, bool value) => SetValue(key, value, null);
         public static void Set(string key, int value) => SetValue(key, value, null);
+        public static string Get(string key, string defaultValue, string sharedName) => GetValue(key, defaultValue, sharedName);
+        public static void Set(string key, string value, string sharedName) => SetValue(key, value, sharedName);
     }
 }

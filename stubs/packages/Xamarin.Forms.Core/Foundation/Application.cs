@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms (Xamarin.Forms.Core): Application (Current, MainPage, modal stack, Properties, Resources, lifecycle).
+// Stand-in for Xamarin.Forms (Xamarin.Forms.Core): Application (Current, MainPage, modal stack, Properties, Resources, lifecycle) and IDeserializer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +21,7 @@ namespace Xamarin.Forms
     {
         static Application current;
         readonly List<Page> modalStack = new List<Page>();
-        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+        IDictionary<string, object> properties;
         ResourceDictionary resources;
         Page mainPage;
 
@@ -60,7 +60,9 @@ namespace Xamarin.Forms
             }
         }
 
-        public IDictionary<string, object> Properties => properties;
+        // As in Xamarin.Forms, read through the platform's IDeserializer the first time they are asked for (kept from the last start).
+        public IDictionary<string, object> Properties
+            => properties ?? (properties = DependencyService.Get<Internals.IDeserializer>()?.DeserializePropertiesAsync().Result ?? new Dictionary<string, object>(4));
 
         public bool IsResourcesCreated => resources != null;
 
@@ -117,7 +119,7 @@ namespace Xamarin.Forms
             return Task.FromResult(page);
         }
 
-        public Task SavePropertiesAsync() => Task.CompletedTask;
+        public Task SavePropertiesAsync() => DependencyService.Get<Internals.IDeserializer>()?.SerializePropertiesAsync(Properties) ?? Task.CompletedTask;
 
         protected virtual void OnStart() { }
         protected virtual void OnSleep() { }
@@ -125,9 +127,24 @@ namespace Xamarin.Forms
 
         // Called by the platform (the Android head's activity) as the app starts, goes to the background and comes back.
         public void SendStart() => OnStart();
-        public void SendSleep() => OnSleep();
+        public void SendSleep()
+        {
+            OnSleep();
+            // As Xamarin.Forms does, going to sleep saves the Properties.
+            SavePropertiesAsync();
+        }
         public void SendResume() => OnResume();
 
         public IPlatformElementConfiguration<T, Application> On<T>() where T : IConfigPlatform => PlatformConfigurationRegistry<Application>.For<T>(this);
+    }
+}
+
+namespace Xamarin.Forms.Internals
+{
+    // The platform's store of Application.Properties between starts.
+    public interface IDeserializer
+    {
+        Task<IDictionary<string, object>> DeserializePropertiesAsync();
+        Task SerializePropertiesAsync(IDictionary<string, object> properties);
     }
 }

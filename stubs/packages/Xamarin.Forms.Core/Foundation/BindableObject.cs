@@ -324,10 +324,12 @@ namespace Xamarin.Forms
                 }
             }
             var old = slot.IsSet || slot.Created ? slot.Value : property.DefaultValue;
-            var same = Equals(old, value) && (slot.IsSet || slot.Created);
+            // As Xamarin.Forms does, a value equal to the current one (the default while unset) raises no change.
+            var same = Equals(old, value);
             slot.FromStyle = (flags & SetFlags.Style) != 0;
             if (same)
             {
+                slot.Value = value;
                 slot.IsSet = true;
                 return;
             }
