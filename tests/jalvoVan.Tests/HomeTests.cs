@@ -1,5 +1,5 @@
-// Home (issue 12, jobs 6 and 7; issues 12/13/14/25/26, cards): widgets and cards from the server with their items (posts, appointments, special offers, the cards by template), the order-food widget,
-// card taps, and the Home settings (widgets, featured cards) saved on the server.
+// Home (issue 12, jobs 6 and 7; issues 12/13/14/25/26, cards; issue 22, back): widgets and cards from the server with their items (posts, appointments, special offers, the cards by template),
+// the order-food widget, card taps, a card tapped after the hardware back from another, and the Home settings (widgets, featured cards) saved on the server.
 using jalvoVan.Backend;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -33,14 +33,15 @@ namespace jalvoVan.Tests
                 app.Store.FoodOrderHours = new FoodOrderHours { From = "00:00", Until = "1.00:00" };
                 app.Store.FindBuilding(4).Weekends.Clear();
             }
-            var first = app.Run(LogInAndOnboardTestUser.Concat(new[] { "show", "tap Parking level -2 closed", "wait" })
+            var first = app.Run(LogInAndOnboardTestUser.Concat(new[] { "show", "tap Special food for today", "wait", "back", "back", "wait", "tap Parking level -2 closed", "wait" })
                 .Concat(HomeAgain).Concat(new[] { "tap Order food", "wait", "tap Meat", "wait" })
                 .Concat(HomeAgain).Concat(new[] { "tap What's new in jalvoVan 1.0", "wait" })
                 .Concat(HomeAgain).Concat(new[] { "tap Campus navigation", "wait" })
                 .Concat(HomeAgain).Concat(new[] { "tap Parking description", "wait" })
                 .Concat(HomeAgain).Concat(new[] { "tap Rides to campus", "wait" }).ToArray());
 
-            // The seed's enabled widgets (Carpool is off) and the IR4 cards, each with its content from the store; a post on the message board's card opens the message board.
+            // The seed's enabled widgets (Carpool is off) and the IR4 cards, each with its content from the store; the food card opens the food home, from which the hardware back
+            // (the first closes its popup) returns Home, where a post on the message board's card still opens the message board.
             var home = ScreenAfter(first, "show");
             foreach (var shown in new[]
             {
@@ -52,6 +53,8 @@ namespace jalvoVan.Tests
             })
                 Assert.Contains(shown, home);
             Assert.DoesNotContain("* Carpool", home);
+            Assert.Contains("=== FoodAndEntertainmentHomePage", ScreenAfter(first, "tap Special food for today"));
+            Assert.Contains("=== HomePage: IR4 Home ===", ScreenAfter(first, "back"));
             Assert.Contains("=== AllPostsPage", ScreenAfter(first, "tap Parking level -2 closed"));
 
             // Order food: within the order hours, the building's restaurants, each opening the order site; each card's tap opens its page with the card's data.
