@@ -130,11 +130,12 @@ namespace jalvoVan.Tests
                 app.Store.SvcAppointments.Add(new SvcAppointment { AppointmentId = 9004, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1001, Status = "A", Start = DateTime.Today.AddDays(-1).AddHours(9), Feedback = "Best shave in town", FeedbackDate = DateTime.Today });
             }
 
-            // Dana writes feedback on her past beard trim from the Previous tab of My appointments (the page's second button sends it).
+            // Dana writes feedback on her past beard trim from the Previous tab of My appointments (the page's second button sends it);
+            // on the services home her upcoming appointment at the barber's comes first, so the category is the second "Barber shop" row.
             var output = app.Run(MyCarTests.LogInDana.Concat(new[]
             {
                 "tap My appointments", "wait", "tap Previous", "wait", "tap Feedback in row 2", "wait", "type editor Tidy beard, thank you", "tap button #2", "wait",
-                "menu", "tap Services", "wait", "tap row Barber shop", "wait", "tap more_icon.png", "tap activePosts", "wait", "back", "tap more_icon.png", "tap inactiveposts", "wait",
+                "menu", "tap Services", "wait", "tap row Barber shop #2", "wait", "tap more_icon.png", "tap activePosts", "wait", "back", "tap more_icon.png", "tap inactiveposts", "wait",
             }).ToArray());
 
             Assert.Contains("=== PostFeedbackPage", ScreenAfter(output, "tap Feedback in row 2"));
