@@ -72,11 +72,13 @@ namespace jalvoVan.Tests
             Assert.Contains("=== MyCarHomePage", ScreenAfter(first, "tap Parking description"));
             Assert.Contains("=== CarPoolMainTabbedPage", ScreenAfter(first, "tap Rides to campus"));
 
-            // Home settings: Commute off, Carpool on, ✓ saves on the server and goes back Home, which shows the change; outside the order hours, order food is refused.
+            // Home settings: Commute off, Carpool on, ✓ saves on the server and goes back Home, which shows the change; outside the order hours, order food is refused,
+            // and after the alert Home's widgets open their parts again.
             lock (app.Store.Gate) app.Store.FoodOrderHours = new FoodOrderHours { From = "00:00", Until = "00:00" };
-            var saved = app.Run(LogInTestUser.Concat(new[] { "tap Home settings", "wait", "tap Commute", "tap Carpool", "tap Check_Icon.png", "wait", "tap Order food", "wait" }).ToArray());
+            var saved = app.Run(LogInTestUser.Concat(new[] { "tap Home settings", "wait", "tap Commute", "tap Carpool", "tap Check_Icon.png", "wait", "tap Order food", "wait", "answer Okay", "tap Services", "wait" }).ToArray());
             Assert.Contains("=== WidgetListPage: Widgets ===", saved);
-            var screen = AppRun.LastScreen(saved);
+            Assert.Contains("=== ServicesHomePage", AppRun.LastScreen(saved));
+            var screen = ScreensAfter(saved, "wait")[^2];
             Assert.Contains("=== HomePage: IR4 Home ===", screen);
             Assert.Contains("* Carpool", screen);
             Assert.DoesNotContain("* Commute", screen);

@@ -1464,7 +1464,10 @@ namespace jalvoVan.ViewModels
                             await PopupNavigation.Instance.PushAsync(foodOrderPopup, true);
                         }
                         else
+                        {
                             await _dialogService.DisplayAlertAsync(AppResources.FoodAndDining, AppResources.CannotOrderFood, AppResources.OkayText);
+                            _isNavigated = false;
+                        }
                     }
                     else if (val == 20)
                     {
