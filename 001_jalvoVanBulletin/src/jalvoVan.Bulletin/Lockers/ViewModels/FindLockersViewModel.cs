@@ -315,8 +315,9 @@ namespace jalvoVan.Bulletin.Lockers.ViewModels
         /// <param name="zoneMetas">List of Zones in the selected floor</param>
         private void UpdateZoneData(List<ZoneMeta> zoneMetas)
         {
+            // On the main thread, after FloorSelectedAction's reset of the list posted there (set here first, the reset emptied it: "No zones available").
             if (zoneMetas.Count > 0)
-                ZoneDataList = new ObservableCollection<ZoneMeta>(zoneMetas);
+                Device.BeginInvokeOnMainThread(() => ZoneDataList = new ObservableCollection<ZoneMeta>(zoneMetas));
         }
 
         /// <summary>
