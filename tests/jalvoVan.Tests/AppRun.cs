@@ -12,7 +12,7 @@ namespace jalvoVan.Tests
     public sealed class AppRun : IAsyncDisposable
     {
         readonly WebApplication backend;
-        readonly string preferences = Path.Combine(Path.GetTempPath(), "jalvoVan-test-" + Guid.NewGuid().ToString("N") + ".json");
+        readonly string preferences = NewPreferencesFile();
 
         AppRun(WebApplication backend) { this.backend = backend; }
 
@@ -38,6 +38,9 @@ namespace jalvoVan.Tests
             await backend.StartAsync();
             return new AppRun(backend);
         }
+
+        // A phone's own preferences file (its session and stored state), new for each phone.
+        static string NewPreferencesFile() => Path.Combine(Path.GetTempPath(), "jalvoVan-test-" + Guid.NewGuid().ToString("N") + ".json");
 
         Process Launch(string preferences)
         {
@@ -85,7 +88,7 @@ namespace jalvoVan.Tests
         // while other phones run beside it against the same backend (e.g. two users chatting).
         public Phone StartPhone()
         {
-            var file = Path.Combine(Path.GetTempPath(), "jalvoVan-test-" + Guid.NewGuid().ToString("N") + ".json");
+            var file = NewPreferencesFile();
             return new Phone(Launch(file), file);
         }
 
