@@ -21,6 +21,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
         public CreateDriver()
         {
             InitializeComponent();
+            DayList.ItemTemplate = CreateDayItemTemplate();
             startDatePicker.MinimumDate = DateTime.Now;
             EndDatePicker.MinimumDate = DateTime.Now;
             startDatePicker.MaximumDate = DateTime.Now.AddMonths(3);

@@ -24,6 +24,7 @@ namespace jalvoVan.ParkAndRide.Views.Commute
         public CreateCommutePage()
         {
             InitializeComponent();
+            DayList.ItemTemplate = CreateDayItemTemplate();
             
             if (Device.RuntimePlatform == Device.UWP)
             {

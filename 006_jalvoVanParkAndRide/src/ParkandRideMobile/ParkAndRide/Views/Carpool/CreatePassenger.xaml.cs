@@ -24,6 +24,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
         public CreatePassenger()
         {
             InitializeComponent();
+            DayList.ItemTemplate = CreateDayTemplate();
             startDatePicker.MinimumDate = DateTime.Now;
             EndDatePicker.MinimumDate = DateTime.Now;
             startDatePicker.MaximumDate = DateTime.Now.AddMonths(3);
