@@ -1,5 +1,5 @@
 // Commute (issue 18, jobs 1-3): the commute home with the home location, today's routes and suggested rides; setting the home location; saved routes created, shown and deleted;
-// the departure date and time picked on the commute home and a route's times picked when it is saved (issue 24).
+// the departure date and time picked on the commute home and a route's times picked when it is saved (issue 24), one way with only its leg's time (issue 30).
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -55,7 +55,7 @@ namespace jalvoVan.Tests
             var output = app.Run(MyCarTests.LogInDana.Concat(OpenCommute).Concat(new[]
             {
                 "tap Commute Route", "tap Saved routes", "wait 3", "tap button #4", "tap button #3", "wait 2",
-                "type Route Morning train", "tap MON", "tap HomeTimePicker", "time HomeTimePicker 07:30", "tap OfficeTimePicker", "time OfficeTimePicker 17:15",
+                "type Route Morning train", "tap MON", "toggle CommuteSwitch", "tap HomeTimePicker", "time HomeTimePicker 07:30",
                 "tap Done", "wait 3", "tap button #2", "tap Delete", "wait 3",
             }).ToArray());
             Assert.Contains("[toast] Route saved successfully", output);
@@ -66,7 +66,7 @@ namespace jalvoVan.Tests
             {
                 var route = app.Store.CommuteSettings.Single(s => (string)s["wwid"] == "10000003");
                 Assert.Equal(("Morning train", "Train", 1, 0), ((string)route["title"], (string)route["commuteModeName"], (int)route["dayMondayActive"], (int)route["daySundayActive"]));
-                Assert.Equal(("07:30:00 AM", "05:15:00 PM"), ((string)route["fromHomeCommuteTime"], (string)route["fromOfficeCommuteTime"]));
+                Assert.Equal((0, "07:30:00 AM", ""), ((int)route["isRoundTripOpted"], (string)route["fromHomeCommuteTime"], (string)route["fromOfficeCommuteTime"]));
             }
         }
     }
