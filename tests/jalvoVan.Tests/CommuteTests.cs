@@ -1,5 +1,6 @@
 // Commute (issue 18, jobs 1-3): the commute home with the home location, today's routes and suggested rides; setting the home location; saved routes created, shown and deleted;
-// the departure date and time picked on the commute home and a route's times picked when it is saved (issue 24).
+// the departure date and time picked on the commute home and a route's times picked when it is saved (issue 24);
+// the commute home's routes and suggestions in the first commit's cells, and the suggestions' footer opening the transit app (issue 30).
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -17,6 +18,7 @@ namespace jalvoVan.Tests
             var output = app.Run(MyCarTests.LogInDana.Concat(OpenCommute).Concat(new[]
             {
                 "tap DatePicker", "date DatePicker " + later.ToString("yyyy-MM-dd"), "wait 2", "tap TimePicker", "time TimePicker 08:05", "wait 2",
+                "tap Find more options",
             }).ToArray());
             var screen = AppRun.ScreenAfter(output, "wait 3");
             lock (app.Store.Gate) Assert.Contains("Home (" + app.Store.CommuteHomes["10000003"].LocationName + ")", screen);
@@ -24,11 +26,16 @@ namespace jalvoVan.Tests
             Assert.Contains("Bus to work", screen);
             Assert.Contains("Train Kfar Saba - Tel Aviv", screen);
             Assert.Contains("Bike", screen);
+            // A route's card tells when to leave; a suggestion's shows its distance and its steps.
+            Assert.Matches(@"Leave .+ at 08:00 AM\n", screen);
+            Assert.Matches(@"\d+\.\d km\n", screen);
+            Assert.Contains("* Kfar Saba - Tel Aviv\n", screen);
             // The picked date and time are shown, and the suggested rides leave then.
             var picked = AppRun.LastScreen(output);
             Assert.Contains(later.ToString("dd/MM/yyyy"), picked);
             Assert.Contains("8:05:00 AM", picked);
             Assert.Contains("08:05 AM - ", picked);
+            Assert.Contains("[store] com.tranzmate is not installed", AppRun.ScreenAfter(output, "tap Find more options"));
         }
 
         [Fact]

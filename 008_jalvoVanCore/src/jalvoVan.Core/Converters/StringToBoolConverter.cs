@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace jalvoVan.Core.Converters
@@ -8,7 +10,8 @@ namespace jalvoVan.Core.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return !string.IsNullOrWhiteSpace(value as string);
+            // A text, or a list (e.g. a suggested ride's steps), has something to show.
+            return value is IEnumerable items && !(value is string) ? items.Cast<object>().Any() : !string.IsNullOrWhiteSpace(value as string);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -15,6 +15,8 @@ namespace jalvoVan.ParkAndRide.Views.Commute
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, true);
             DatePicker.MaximumDate = DateTime.Now.AddMonths(1);
+            CommuteListView.ItemTemplate = CreateTravelInfoTemplate();
+            SuggestedRidesListView.ItemTemplate = new DataTemplate(CreateCommuteOptionCell);
         }
         protected override bool OnBackButtonPressed()
         {
