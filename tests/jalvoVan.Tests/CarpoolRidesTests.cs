@@ -1,6 +1,7 @@
 // Carpool rides (issue 17, jobs 3 to 6): looking for a carpool and sending a request, accepting and rejecting requests,
-// starting a ride, picking up, finishing and cancelling rides (a passenger cancelling their seat too), and the manage-rides list of my offers;
+// withdrawing a request of mine (issue 30), starting a ride, picking up, finishing and cancelling rides (a passenger cancelling their seat too), and the manage-rides list of my offers with their days;
 // another date picked on the carpool home and the look-for page reloads their lists for that date (issue 24).
+using System.Text.RegularExpressions;
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
@@ -51,7 +52,7 @@ namespace jalvoVan.Tests
         }
 
         [Fact]
-        public async Task ADriverAcceptsOneRequestAndRejectsAnotherAndAnotherDateShowsItsRequests()
+        public async Task ADriverWithdrawsTheirOwnRequestAcceptsOneRequestAndRejectsAnotherAndAnotherDateShowsItsRequests()
         {
             await using var app = await AppRun.StartAsync();
             SeedDriver(app, (store, passenger) => store.CarpoolRequests.Add(new CarpoolRequest
@@ -59,21 +60,35 @@ namespace jalvoVan.Tests
                 Id = store.CarpoolNextId(), RequesterWwid = passenger, DriverWwid = "10000001", PassengerWwid = passenger, PickupLocationId = 11, DropLocationId = 102,
                 PickupTime = "05:30:00 PM", CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center", TravelDate = Today
             }));
-            // Levi Dana also asks for a ride on a later date, shown when that date is picked on the carpool home.
+            // Levi Dana also asks for a ride on a later date, shown when that date is picked on the carpool home;
+            // the test user asked Cohen Noa to ride with them today, a request they can only withdraw.
             lock (app.Store.Gate)
+            {
                 app.Store.CarpoolRequests.Add(new CarpoolRequest
                 {
                     Id = app.Store.CarpoolNextId(), RequesterWwid = "10000003", DriverWwid = "10000001", PassengerWwid = "10000003", PickupLocationId = 11, DropLocationId = 102,
                     PickupTime = "06:40:00 PM", CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center", TravelDate = Later.ToString("yyyy-MM-dd")
                 });
+                app.Store.CarpoolRequests.Add(new CarpoolRequest
+                {
+                    Id = app.Store.CarpoolNextId(), RequesterWwid = "10000001", DriverWwid = "10000001", PassengerWwid = "10000011", PickupLocationId = 11, DropLocationId = 102,
+                    PickupTime = "05:45:00 PM", CommuteFromLabel = "Office", CommuteToLabel = "Kfar Saba Center", TravelDate = Today
+                });
+            }
             var output = app.Run(LogInAndOnboardTestUser.Concat(OpenCarpool).Concat(new[]
             {
-                "tap Accept in row 1", "tap Accept ride", "wait", "tap Reject", "tap No car for today", "tap Submit", "tap Proceed", "wait",
+                "tap Cancel", "tap Proceed", "wait", "tap Accept in row 1", "tap Accept ride", "wait", "tap Reject", "tap No car for today", "tap Submit", "tap Proceed", "wait",
             }).Concat(PickLater).ToArray());
 
             Assert.Contains("Levi Dana", output);
+            // My own request offers Cancel (its confirmation shown above the list) in place of Accept and Reject.
+            var mine = ScreenAfter(output, "tap Cancel");
+            Assert.Matches(@"Cohen Noa\n.*\n.*5:45:00 PM\n\s+\(Cancel\)\n", mine);
+            Assert.Equal(2, Regex.Matches(mine, @"\(Accept\)").Count);
+            Assert.Contains("Areyousureyouwanttocanceltheride", mine);
             Assert.Contains("[toast] Rideaccepted", output);
             var today = AppRun.ScreenAfter(output, "wait");
+            Assert.DoesNotContain("Cohen Noa", today);
             Assert.DoesNotContain("Reject", today);
             Assert.DoesNotContain("6:40", today);
             var later = AppRun.LastScreen(output);
@@ -82,7 +97,7 @@ namespace jalvoVan.Tests
             Assert.Contains("Reject", later);
             lock (app.Store.Gate)
             {
-                Assert.Equal(new[] { "Accepted", "Rejected", "Open" }, app.Store.CarpoolRequests.Select(r => r.Status));
+                Assert.Equal(new[] { "Accepted", "Rejected", "Open", "Cancelled" }, app.Store.CarpoolRequests.Select(r => r.Status));
                 Assert.Equal("10000004", Assert.Single(Assert.Single(app.Store.CarpoolRides).Passengers).PassengerWwid);
             }
         }
@@ -113,7 +128,8 @@ namespace jalvoVan.Tests
             Assert.Contains("Cohen Noa", reasons);
             Assert.Contains("(Others)", reasons);
             Assert.DoesNotContain("Cohen Noa", ScreenAfter(output, "show"));
-            Assert.Contains("Weekday mornings", AppRun.LastScreen(output));
+            // Manage rides shows the offer's days once (the app composes them from the day fields).
+            Assert.Matches(@"Weekday mornings\n(.*\n)*\s+Pickup days\n\s+" + DateTime.Today.DayOfWeek.ToString().Substring(0, 3) + "\n", AppRun.LastScreen(output));
             lock (app.Store.Gate)
             {
                 Assert.Equal(new[] { "Finished", "Cancelled", "default" }, app.Store.CarpoolRides.Select(r => r.Status));

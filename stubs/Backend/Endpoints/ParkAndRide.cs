@@ -110,8 +110,7 @@ namespace jalvoVan.Backend
         static JObject Decorate(Store store, JObject setting, bool driver)
         {
             var copy = (JObject)setting.DeepClone();
-            var days = DayFields.Where(f => setting.Int(f) == 1).Select(f => f.Substring(3, 3)).ToList();
-            copy["pickUpDays"] = days.Count == 0 ? setting.Str("startDate") : string.Join(", ", days);
+            // No pickUpDays: the app composes the day names from the day fields (BaseManageRides.SetDays) after what the server sends.
             copy["homeLocationName"] = store.CarpoolPlaceName(setting.Int("homeLocationId"));
             copy["officeLocationName"] = store.CarpoolPlaceName(setting.Int("officeLocationId"));
             if (driver)
