@@ -185,7 +185,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             if (element is View tappable && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
             {
                 if (lines.Count == count || lines.Skip(count).All(l => l.Hidden))
-                    Add(Kind.Tap, "* (" + (name ?? (element is Image image ? FileOf(image.Source) : null) ?? "tap") + ")", name ?? (element is Image i ? FileOf(i.Source) : null) ?? "tap", element, pad);
+                    Add(Kind.Tap, "* (" + (name ?? FileOf(OnlyImage(element)?.Source) ?? "tap") + ")", name ?? FileOf(OnlyImage(element)?.Source) ?? "tap", element, pad);
                 else
                 {
                     var first = lines.Skip(count).First(l => !l.Hidden);
@@ -275,6 +275,10 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
 
         static object Property(object target, string name) =>
             target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(target);
+
+        // A tap target showing nothing but an image (itself, or the one view it holds) is known by the image's file.
+        static Image OnlyImage(Element element) =>
+            element as Image ?? (((IElementController)element).LogicalChildren is { Count: 1 } children ? OnlyImage(children[0]) : null);
 
         static string FileOf(ImageSource source) => source is FileImageSource file ? file.File : (source as UriImageSource)?.Uri?.Segments.Last();
 

@@ -1,4 +1,4 @@
-// Services (issue 14, jobs 1 to 7): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (cancel, a new time accepted, previous), feedback written from the Previous tab and a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones, an open one edited with a photo and the closed ones listed.
+// Services (issue 14, jobs 1 to 7): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (each on its card: cancel, a new time accepted and another rejected, the vendor called, previous), feedback written from the Previous tab and a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones, an open one edited with a photo and the closed ones listed.
 using jalvoVan.Backend;
 using SkiaSharp;
 using Xunit;
@@ -32,7 +32,7 @@ namespace jalvoVan.Tests
 
             var output = app.Run(LogInAndOpenServices.Concat(new[]
             {
-                "tap row Barber shop", "wait", "tap Haircut", "wait", "back", "tap Men's haircut", "wait", "tap Show times", "wait",
+                "tap row Barber shop", "wait", "tap Haircut", "wait", "tap mens_cut.png", "wait", "back", "back", "tap Men's haircut", "wait", "tap Show times", "wait",
                 $"tap {at(free)} in row {row}", "wait", "tap Check_Icon.png",
             }).ToArray());
 
@@ -47,8 +47,9 @@ namespace jalvoVan.Tests
             var detail = output.Substring(output.IndexOf("> tap row Barber shop"), output.IndexOf("> back") - output.IndexOf("> tap row Barber shop"));
             Assert.Contains("=== CategorieDetailPage: Barber shop ===", detail);
             Assert.Contains("Haircuts and beard trims on the ground floor.", detail);
-            // The tab's discounted offer stands in its special-offers strip, at both prices, above the other offerings.
-            Assert.Contains("Special offers\n     * Men's haircut\n     30 min\n     ₪50\n     ₪40\n     (Show times)\n       5) Women's haircut", ScreenAfter(output, "tap Haircut"));
+            // The tab's discounted offer stands in its special-offers strip as its image's tile, above the other offerings; the tile opens the offer.
+            Assert.Contains("Special offers\n     * (mens_cut.png)\n       5) Women's haircut", ScreenAfter(output, "tap Haircut"));
+            Assert.Contains("=== SpecialOfferDetailPage ===\nMen's haircut\n30 min", ScreenAfter(output, "tap mens_cut.png"));
 
             var offer = ScreenAfter(output, "tap Men's haircut");
             Assert.Contains("=== SpecialOfferDetailPage ===", offer);
@@ -74,37 +75,43 @@ namespace jalvoVan.Tests
         }
 
         [Fact]
-        public async Task ABookingIsStoredAndMyAppointmentsCancelItAndAcceptANewTime()
+        public async Task ABookingIsStoredAndMyAppointmentsCancelItAcceptANewTimeAndRejectAnother()
         {
             await using var app = await AppRun.StartAsync();
-            // Three free barber slots on one day: the first is booked on the screen, the second holds an appointment the barber moved to the third.
+            // Five free barber slots on one day: the first is booked on the screen, the second holds an appointment the barber moved to the third, the fourth one he moved to the fifth.
             DateTime day;
             List<(int Number, DateTime Start, DateTime End, SvcSession Session)> slots;
-            SvcAppointment moved, past;
+            SvcAppointment moved, movedAgain, past;
             lock (app.Store.Gate)
             {
-                day = Enumerable.Range(1, 6).Select(d => DateTime.Today.AddDays(d)).First(d => app.Store.SlotsOf("11_1", d).Count(s => app.Store.Bookings("11_1", s.Start) == 0) >= 3);
+                day = Enumerable.Range(1, 6).Select(d => DateTime.Today.AddDays(d)).First(d => app.Store.SlotsOf("11_1", d).Count(s => app.Store.Bookings("11_1", s.Start) == 0) >= 5);
                 slots = app.Store.SlotsOf("11_1", day).Where(s => app.Store.Bookings("11_1", s.Start) == 0).ToList();
                 moved = new SvcAppointment { AppointmentId = 9002, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1001, Status = "A", SlotNumber = slots[1].Number, Start = slots[1].Start, End = slots[1].End, Rescheduled = true, RescheduledStart = slots[2].Start };
+                movedAgain = new SvcAppointment { AppointmentId = 9005, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1003, Status = "A", SlotNumber = slots[3].Number, Start = slots[3].Start, End = slots[3].End, Rescheduled = true, RescheduledStart = slots[4].Start };
                 past = new SvcAppointment { AppointmentId = 9003, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1003, Status = "A", SlotNumber = 2, Start = DateTime.Today.AddDays(-2).AddHours(9), End = DateTime.Today.AddDays(-2).AddHours(10) };
-                app.Store.SvcAppointments.AddRange(new[] { moved, past });
+                app.Store.SvcAppointments.AddRange(new[] { moved, movedAgain, past });
             }
             string stamp(DateTime t) => t.ToString("yyyy-MM-dd HH:mm:ss");
+            string at(DateTime t) => t.ToString("hh:mm tt", System.Globalization.CultureInfo.InvariantCulture);
 
             var output = app.Run(LogInAndOpenServices.Concat(new[]
             {
-                "tap Men's haircut #2", "wait", "tap Show times", "wait", $"tap {slots[0].Start.ToString("hh:mm tt", System.Globalization.CultureInfo.InvariantCulture)} in row {(day - DateTime.Today).Days + 1}", "wait",
-                "type entry 0501234567", "tap Check_Icon.png", "wait", "tap Accept", "wait", "tap Cancel in row 1", "tap Cancel it", "wait", "tap Previous", "wait",
+                "tap Men's haircut #2", "wait", "tap Show times", "wait", $"tap {at(slots[0].Start)} in row {(day - DateTime.Today).Days + 1}", "wait",
+                "type entry 0501234567", "tap Check_Icon.png", "wait", "tap Accept", "wait", "tap Reject", "wait", "tap Cancel in row 1", "tap Cancel it", "wait", "tap call in row 1", "tap Previous", "wait",
             }).ToArray());
 
-            // The services home's card shows my upcoming appointment (its offer first, so the special offer is the second "Men's haircut").
-            Assert.Contains("Upcoming appointments (1/1)\n     Men's haircut\n     Barber shop", ScreenAfter(output, "tap Services"));
+            // The services home's card shows my first upcoming appointment (its offer first, so the special offer is the second "Men's haircut").
+            Assert.Contains("Upcoming appointments (1/2)\n     Men's haircut\n     Barber shop", ScreenAfter(output, "tap Services"));
             var upcoming = ScreenAfter(output, "tap Check_Icon.png");
             Assert.Contains("[toast] Request sent successfully", upcoming);
             Assert.Contains("=== UpcomingAppointments: Upcoming ===", upcoming);
-            Assert.Contains(stamp(slots[0].Start), upcoming);
-            Assert.Contains("Rescheduled time: " + slots[2].Start.ToString("dd/MM/yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture), upcoming);
+            // Each appointment's card: status, time and date, category, offer, duration and price, and what can be done with it.
+            Assert.Contains($"  1) upcoming\n     {at(slots[0].Start).TrimStart('0')}\n     {day.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture)}\n     Barber shop\n     Men's haircut\n     30 min\n     ₪40\n     (Cancel)\n     (call)\n  2) upcoming", upcoming);
+            Assert.Contains($"Rescheduled time:\n     {slots[2].Start.ToString("dd/MM/yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture)}\n     (Reject)\n     (Accept)", upcoming);
+            Assert.Contains("[toast] Appointment reject success", ScreenAfter(output, "tap Accept"));
+            Assert.Contains("[toast] Appointmentrejectedsuccessfully", ScreenAfter(output, "tap Reject"));
             Assert.Contains("[toast] Appointment cancelled", ScreenAfter(output, "tap Cancel it"));
+            Assert.Contains("[launcher] open tel://97235550101", ScreenAfter(output, "tap call in row 1"));
             var previous = ScreenAfter(output, "tap Previous");
             Assert.Contains("=== PreviousAppointments: Previous ===", previous);
             Assert.Contains(stamp(past.Start), previous);
@@ -113,6 +120,7 @@ namespace jalvoVan.Tests
                 var booked = app.Store.SvcAppointments.Single(a => a.Wwid == "10000001" && a.Start == slots[0].Start);
                 Assert.Equal(("C", "0501234567"), (booked.Status, booked.ContactNumber));
                 Assert.Equal((slots[2].Start, false), (moved.Start, moved.Rescheduled));
+                Assert.Equal(("R", slots[3].Start), (movedAgain.Status, movedAgain.Start));
             }
             Assert.DoesNotContain("[error]", output);
         }
@@ -165,15 +173,17 @@ namespace jalvoVan.Tests
             }).ToArray());
 
             Assert.Contains("  1) Wellness week\n     IR4 auditorium\n     (See available time slots)\n  2) Family day", ScreenAfter(output, "tap View all #2"));
-            var booked = ScreenAfter(output, "tap Check_Icon.png");
-            Assert.Contains("[toast] Request sent successfully", booked);
-            Assert.Contains("  1) Wellness week\n     Morning yoga", booked);
-            Assert.Contains("[toast] Event cancelled", ScreenAfter(output, "tap Cancel it"));
+            SvcAppointment session;
             lock (app.Store.Gate)
             {
-                var session = app.Store.SvcAppointments.Single(a => a.Wwid == "10000001" && app.Store.FindEvent(a.VendorServiceId) != null);
+                session = app.Store.SvcAppointments.Single(a => a.Wwid == "10000001" && app.Store.FindEvent(a.VendorServiceId) != null);
                 Assert.Equal(("Wellness week", "C"), (app.Store.FindEvent(session.VendorServiceId).Name, session.Status));
             }
+            // An event session's card shows its time, date and session, without price or category.
+            var booked = ScreenAfter(output, "tap Check_Icon.png");
+            Assert.Contains("[toast] Request sent successfully", booked);
+            Assert.Contains($"  1) upcoming\n     10:00 AM\n     {session.Start.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture)}\n     Morning yoga\n     (Cancel)", booked);
+            Assert.Contains("[toast] Event cancelled", ScreenAfter(output, "tap Cancel it"));
             Assert.DoesNotContain("[error]", output);
         }
 

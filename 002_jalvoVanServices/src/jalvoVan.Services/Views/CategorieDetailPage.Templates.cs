@@ -34,7 +34,7 @@ namespace jalvoVan.Services.Views
             var viewAll = new Button { Text = AppResources.ViewAllText, HorizontalOptions = LayoutOptions.EndAndExpand };
             viewAll.SetBinding(Button.CommandProperty, new Binding("BindingContext.ViewAllSpecialOffers", source: this));
             viewAll.SetBinding(IsVisibleProperty, new Binding("BindingContext.ViewAllButtonVisible", source: this));
-            var specialOffers = new RepeaterView { Orientation = StackOrientation.Horizontal, ShowSeparator = false, Spacing = 8, ItemTemplate = LoadDataTemplate() };
+            var specialOffers = new RepeaterView { Orientation = StackOrientation.Horizontal, ShowSeparator = false, Spacing = 8, ItemTemplate = CreateChildOfferTemplate() };
             specialOffers.SetBinding(RepeaterView.ItemsSourceProperty, new Binding("BindingContext.SpecialOfferss", source: this));
             specialOffers.SetBinding(RepeaterView.SelectedItemCommandProperty, new Binding("BindingContext.OfferingSelectedCommand", source: this));
             var specialOffersStrip = new StackLayout

@@ -10,6 +10,8 @@ namespace jalvoVan.Services.Views.AppointmentTabs
         public UpcomingAppointments()
         {
             InitializeComponent();
+            listView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            listView.FooterTemplate = CreateLoadingTemplate();
         }
         protected override bool OnBackButtonPressed()
         {
