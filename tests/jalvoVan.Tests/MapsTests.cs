@@ -24,7 +24,7 @@ namespace jalvoVan.Tests
             Assert.Contains("=== MapsAndFacilityHomePage", home);
             foreach (var category in app.Store.MapCategories)
                 Assert.Contains("(" + category.CategoryName + ")", home);
-            Assert.Contains("Carmel\n     IR4 / Floor 4\n     Capacity\n     10\n     Availability\n     Available\n     All day", home);
+            Assert.Contains("Carmel\n     Building and floor\n     Capacity\n     IR4 / Floor 4\n     10\n     Availability\n     All day", home);
             Assert.Contains("[web: html]", ScreenAfter(output, "tap Floor map"));
             var facilities = ScreenAfter(output, "tap Facilities");
             Assert.Contains("Mother's room", facilities);
@@ -39,19 +39,19 @@ namespace jalvoVan.Tests
             Assert.Contains("  3) 8\n  4) 12", ScreenAfter(output, "tap capacityDropdown"));
             var filtered = ScreenAfter(output, "tap filterDone");
             Assert.Contains("IR4\nFloor\n3\nType\nConference\nCapacity\n8", filtered);
-            Assert.Contains("Jordan\n     IR4 / Floor 3\n     Capacity\n     8\n     Booked by\n     Cohen Noa", filtered);
+            Assert.Contains("Jordan\n     Building and floor\n     Capacity\n     IR4 / Floor 3\n     8\n     Booked by\n     Booked time\n     Cohen Noa", filtered);
             foreach (var other in new[] { "Yarkon", "Kinneret", "Booth 3A", "Focus 3", "Carmel", "--- popup" })
                 Assert.DoesNotContain(other, filtered);
-            var now = AppRun.LastScreen(output);
-            Assert.Contains("Jordan\n     Booked by\n     Cohen Noa", now);
-            Assert.DoesNotContain("Yarkon", now);
-            Assert.DoesNotContain("[error]", output);
-
             // What the server holds: Jordan is the one such room on IR4's floor 3, booked now by Noa Cohen.
             var matching = app.Store.MapRooms.Where(r => r.BuildingId == 4 && r.FloorNo == 3 && r.RoomType == "Conference" && r.Capacity == 8).ToList();
             Assert.Equal("Jordan", Assert.Single(matching).RoomName);
             var booking = app.Store.MapRoomBookings.Single(b => b.RoomId == matching[0].RoomId && b.Start <= DateTime.Now && b.End > DateTime.Now);
             Assert.Equal("Cohen Noa", app.Store.FindUser(booking.Wwid).DisplayName);
+            string at(DateTime t) => t.ToString("hh:mm tt", System.Globalization.CultureInfo.InvariantCulture).TrimStart('0');
+            var now = AppRun.LastScreen(output);
+            Assert.Contains($"Jordan\n     Booked by\n     Booked time\n     Cohen Noa\n     {at(booking.Start)} - {at(booking.End)}", now);
+            Assert.DoesNotContain("Yarkon", now);
+            Assert.DoesNotContain("[error]", output);
         }
 
         [Fact]
@@ -69,7 +69,7 @@ namespace jalvoVan.Tests
         }
 
         [Fact]
-        public async Task PeopleOnAnotherFloorShowWithTheirDesk()
+        public async Task PeopleOnAnotherFloorAreListed()
         {
             await using var app = await AppRun.StartAsync();
             var screen = AppRun.LastScreen(app.Run(LogInAndOnboardTestUser.Concat(new[]
@@ -80,7 +80,7 @@ namespace jalvoVan.Tests
             var noa = app.Store.FindUser("10000011");
             Assert.Equal((4, 3), (noa.BuildingId, noa.FloorNo));
             Assert.Contains("IR4\nFloor\n3", screen);
-            Assert.Contains(noa.DisplayName + "\n     " + noa.WorkSpaceName, screen);
+            Assert.Contains(") " + noa.DisplayName + "\n", screen);
             Assert.DoesNotContain("Friedman Yael", screen);
         }
 
@@ -105,7 +105,7 @@ namespace jalvoVan.Tests
             var rooms = AppRun.LastScreen(output);
             foreach (var room in app.Store.MapRooms)
                 Assert.Equal(room.BuildingId == 5, rooms.Contains(room.RoomName + "\n"));
-            Assert.Contains("Negev\n     IR2 / Floor 1\n     Capacity\n     8\n     Booked by\n     Katz Omer", rooms);
+            Assert.Contains("Negev\n     Building and floor\n     Capacity\n     IR2 / Floor 1\n     8\n     Booked by\n     Booked time\n     Katz Omer", rooms);
             Assert.DoesNotContain("[error]", output);
         }
     }

@@ -9,6 +9,10 @@ namespace jalvoVan.MapsAndFacility.Views {
     public partial class MapsAndFacilityHomePage : ContentPage {
         public MapsAndFacilityHomePage() {
             InitializeComponent();
+            categoryList.ItemTemplate = CreateCategoryTemplate();
+            homeRoomList.ItemTemplate = floorRoomList.ItemTemplate = new DataTemplate(new RoomCellTemplate(this).LoadDataTemplate);
+            meetingRoomList.ItemTemplate = LoadDataTemplate();
+            personList.ItemTemplate = CreatePersonCellTemplate();
             MapsAndFacilityAppData.webView = webView;
         }
         protected override bool OnBackButtonPressed() {
