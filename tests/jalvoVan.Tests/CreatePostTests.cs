@@ -1,4 +1,5 @@
-// Issue 13, jobs 3 and 4: create a post shared with a group picked on the group picker, edit it, and the discard popup on leaving an edit.
+// Issue 13, jobs 3 and 4: create a post for chosen floors and display areas, and one shared with a group picked on the group picker, edit it,
+// and the discard popup on leaving an edit.
 using Xunit;
 
 namespace jalvoVan.Tests
@@ -12,7 +13,10 @@ namespace jalvoVan.Tests
             await using var app = await AppRun.StartAsync();
             var output = app.Run(AppRun.LogInAndOnboardTestUser.Concat(new[]
             {
-                // the create page's buttons: back, then done
+                // the create page's buttons: back, then done; a public post leaves out a floor and three of the building's display areas
+                "menu", "tap Bulletin", "wait", "tap button", "wait", "tap Category check", "wait", "tap row General", "wait",
+                "type TitleEntry Lobby screens", "toggle publicSwitch", "toggle publicSwitch", "tap Floor 4",
+                "tap row Kitchenette", "tap row Hallway", "tap row Workspace", "tap button #2", "wait",
                 "menu", "tap Bulletin", "wait", "tap button", "wait", "tap Category check", "wait", "tap row General", "wait",
                 "type TitleEntry Team lunch", "tap Share with groups", "wait", "tap button in row 1", "tap Edit", "wait", "tap button #2", "wait",
                 "tap Edit in row 1", "wait", "type TitleEntry Team lunch at noon", "tap button #2", "wait",
@@ -28,6 +32,8 @@ namespace jalvoVan.Tests
             Assert.Contains("Team lunch at noon", screen);
             lock (app.Store.Gate)
             {
+                var shown = app.Store.BulletinPosts.Single(p => p.Title == "Lobby screens");
+                Assert.Equal((1, "Floor 2,Floor 3", "Entrance,Common area"), (shown.IsDisplay, shown.Floors, shown.Areas));
                 var post = app.Store.BulletinPosts.Single(p => p.Title == "Team lunch at noon");
                 Assert.Equal(("10000001", "active", ""), (post.Wwid, post.Status, post.Description));
                 Assert.Equal(app.Store.EatingGroups.Single(g => g.GroupName == "Floor 3 lunch").GroupId.ToString(), post.GroupIds);

@@ -31,6 +31,7 @@ namespace jalvoVan.Bulletin.Views
         public BulletinCreatePostPage()
         {
             InitializeComponent();
+            floorsList.ItemTemplate = new DataTemplate(new FloorButtonTemplate().LoadDataTemplate);
             if (Device.RuntimePlatform == Device.Android)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
