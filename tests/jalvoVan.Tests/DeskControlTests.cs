@@ -1,5 +1,6 @@
 // Desk control (issue 18, job 4), run from the app's start on the console screen: the menu's desk-control item, the A/C and light levels
-// of the user's desk (kept by the server), another desk chosen by floor, workspace and desk, its light and A/C set and made a favourite, the default desk, removing it.
+// of the user's desk (kept by the server), another desk chosen by floor, workspace and desk, its light and A/C set and made a favourite, the default desk, removing it;
+// another desk's light colour preset going to the extended desks chosen on its picker.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;
@@ -26,6 +27,9 @@ namespace jalvoVan.Tests
             {
                 "tap 4-101", "slide acSlider 24", "wait 2",
                 "tap Lighting", "wait 3",
+                // 4-102, in the workspace of 4-101's extended desks: 4-101 chosen on the extended-desk picker goes with its colour preset
+                "tap button", "wait 2", "tap Floor", "tap row Floor 4", "wait 1", "tap Workspace", "tap row Open space 4", "wait 1", "tap Desk", "tap row 4-102", "wait 1",
+                "tap 4-102", "tap row 4-101", "tap Update", "tap Sunset", "tap Save", "wait 4",
             }).Concat(ChooseDesk3222).Concat(new[]
             {
                 "slide lightLevelSlider 40", "tap Save", "wait 4",
@@ -37,7 +41,10 @@ namespace jalvoVan.Tests
 
             Assert.Contains("=== MyDeskControl", output);
             Assert.Contains("[toast] The A/C temperature of 4-101 is set to 24°C", output);
-            Assert.Contains("[toast] The light level of 4-101 is set to 80%", output);
+            Assert.Contains("--- popup EwcDeskPicker ---", ScreenAfter(output, "tap 4-102"));
+            Assert.Contains("* 4-101, 4-102", ScreenAfter(output, "tap Update"));
+            Assert.Contains("[toast] The light colour of 4-102, 4-101 is set to 3828K", output);
+            Assert.Contains("[toast] The light level of 4-101, 4-102 is set to 80%", output);
             Assert.Contains("[toast] The light level of 3-222 is set to 40%", output);
             Assert.Contains("3-222 Added as fav desk", output);
             Assert.Contains("[toast] The A/C temperature of 3-222 is set to 25°C", output);
@@ -46,6 +53,8 @@ namespace jalvoVan.Tests
             Assert.Matches(@"1\) \* 3-222\s+Default\s+2\) \* 4-101", screen);
             var desk = app.Store.DeskEntities.Single(d => d.EntityName == "4-101");
             Assert.Equal(("24", "80"), (desk.AcLevel, desk.LightLevel));
+            var extended = app.Store.DeskEntities.Single(d => d.EntityName == "4-102");
+            Assert.Equal(("3828", "3828", 40411), (desk.LightColorLevel, extended.LightColorLevel, extended.ExtendedDeskIds.Single()));
             var other = app.Store.DeskEntities.Single(d => d.EntityName == "3-222");
             Assert.Equal(("25", "40"), (other.AcLevel, other.LightLevel));
             var favourite = app.Store.DeskFavourites.Single(f => f.Wwid == "10000001");

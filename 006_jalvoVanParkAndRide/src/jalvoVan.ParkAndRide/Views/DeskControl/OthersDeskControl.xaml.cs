@@ -13,6 +13,7 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl
         public OthersDeskControl()
         {
             InitializeComponent();
+            brightnessRepeater.ItemTemplate = colorRepeater.ItemTemplate = CreateLightButtonTemplate();
         }
 
         protected override void OnDisappearing()
