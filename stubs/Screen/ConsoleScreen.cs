@@ -251,6 +251,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             var view = (VisualElement)line.Element;
             if (!view.IsEnabled) return "'" + line.Label + "' is disabled";
             view.Focus();
+            loop.Pump(TimeSpan.Zero, TimeSpan.Zero); // what focusing posts to the main thread runs before the keys, as on a phone
             switch (view)
             {
                 case Entry entry: entry.Text = text; break;

@@ -184,11 +184,17 @@ namespace jalvoVan.Tests
 
             var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
-                "tap Service requests", "wait", "tap Facilities", "wait", "type titleEntry Flickering lights", "type IssueLocationLabel Floor 2 east",
+                "tap Service requests", "wait", "tap Facilities", "wait", "type IssueLocationLabel", "type descriptionEntry",
+                "type titleEntry Flickering lights", "type IssueLocationLabel Floor 2 east",
                 "type descriptionEntry The lights flicker all day", "tap row Lighting", "wait", "tap Check_Icon", "wait",
                 "tap EditBtn", "wait", "type descriptionEntry The lights flicker all day long", "tap Check_Icon", "wait",
             }).ToArray());
 
+            // Left empty, the location and description show their hints; filled, their floating labels instead.
+            Assert.Contains("[IssueLocationLabel: ]\nService request empty location\n[descriptionEntry: ]\nDescription cannot be empty", ScreenAfter(output, "type descriptionEntry"));
+            var filled = ScreenAfter(output, "type descriptionEntry The lights flicker all day");
+            Assert.Contains("Title\n[titleEntry: Flickering lights]", filled);
+            Assert.Contains("Issue location\n[IssueLocationLabel: Floor 2 east]\nService request description\n[descriptionEntry: The lights flicker all day]\n", filled);
             var open = ScreensAfter(output, "tap Check_Icon")[0];
             Assert.Contains("[toast] Service request created successfully", open);
             Assert.Contains("=== MyLoggedIssuesOpenPage: Open ===", open);

@@ -34,8 +34,10 @@ namespace jalvoVan.Tests
             var sent = app.RunWithPhoto(600, 800, LogInTestUser.Concat(new[]
             {
                 "menu", "tap App feedback", "wait", "tap Select feedback type", "tap row Suggestion",
-                "type FeedbackEditor Please add more parking spots", "tap From my camera", "wait", "tap Submit", "wait",
+                "type FeedbackEditor", "type FeedbackEditor Please add more parking spots", "tap From my camera", "wait", "tap Submit", "wait",
             }).ToArray());
+            Assert.Contains("[FeedbackEditor: ]\nFeedback cannot empty", ScreenAfter(sent, "type FeedbackEditor"));
+            Assert.DoesNotContain("Feedback cannot empty", ScreenAfter(sent, "type FeedbackEditor Please add more parking spots"));
             Assert.Contains("[camera] took", sent);
             Assert.Contains("[toast] Thank you for feedback", sent);
             Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(sent));
