@@ -185,7 +185,10 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
             if (element is View tappable && tappable.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
             {
                 if (lines.Count == count || lines.Skip(count).All(l => l.Hidden))
-                    Add(Kind.Tap, "* (" + (name ?? FileOf(OnlyImage(element)?.Source) ?? "tap") + ")", name ?? FileOf(OnlyImage(element)?.Source) ?? "tap", element, pad);
+                {
+                    var label = name ?? FileOf(OnlyImage(element)?.Source) ?? "tap";
+                    Add(Kind.Tap, "* (" + label + ")", label, element, pad);
+                }
                 else
                 {
                     var first = lines.Skip(count).First(l => !l.Hidden);
