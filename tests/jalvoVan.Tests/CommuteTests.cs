@@ -14,6 +14,9 @@ namespace jalvoVan.Tests
         public async Task TheCommuteHomeShowsMyHomeTodaysRoutesAndSuggestedRidesAndThePickedDepartureDateAndTime()
         {
             await using var app = await AppRun.StartAsync();
+            // Today's routes are asked from home before 14:00 and from the office from 14:00 on (CommuteMainViewModel.Init): the leg is read on each side of the run.
+            string Leg() => DateTime.Now.TimeOfDay < new TimeSpan(14, 0, 0) ? "fromHomeCommuteTime" : "fromOfficeCommuteTime";
+            var legs = new[] { Leg() };
             var later = DateTime.Today.AddDays(2);
             var output = app.Run(MyCarTests.LogInDana.Concat(OpenCommute).Concat(new[]
             {
@@ -26,8 +29,13 @@ namespace jalvoVan.Tests
             Assert.Contains("Bus to work", screen);
             Assert.Contains("Train Kfar Saba - Tel Aviv", screen);
             Assert.Contains("Bike", screen);
-            // A route's card tells when to leave; a suggestion's shows its distance and its steps.
-            Assert.Matches(@"Leave .+ at 08:00 AM\n", screen);
+            // A route's card tells when to leave on that leg, at the store's route's time; a suggestion's shows its distance and its steps.
+            lock (app.Store.Gate)
+            {
+                var route = app.Store.CommuteSettings.Single(s => (string)s["title"] == "Bus to work");
+                var leaveTimes = legs.Append(Leg()).Select(leg => DateTime.ParseExact((string)route[leg], "hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture).ToString("hh:mm tt", System.Globalization.CultureInfo.InvariantCulture));
+                Assert.Contains(leaveTimes, time => System.Text.RegularExpressions.Regex.IsMatch(screen, @"Leave .+ at " + time + "\n"));
+            }
             Assert.Matches(@"\d+\.\d km\n", screen);
             Assert.Contains("* Kfar Saba - Tel Aviv\n", screen);
             // The picked date and time are shown, and the suggested rides leave then.
