@@ -190,7 +190,7 @@ namespace jalvoVan.Backend
                 isDailySchedule = a.IsDailySchedule, offerDesc = offer?.Description, offerId = a.OfferId, offerName = session?.Description ?? offer?.Name, personalNote = a.Details,
                 serviceCategoryName = a.IsDailySchedule ? category?.Name ?? "" : vendor?.Name, serviceId = vendor?.ServiceId, serviceName = ev?.Name ?? vendor?.Name,
                 serviceTypeId = vendor?.ServiceTypeId ?? 0, slotNumber = a.SlotNumber.ToString(Invariant), vendorId = vendor?.VendorId,
-                rescheduledTime = a.Rescheduled ? a.RescheduledStart.ToString("dd/MM/yyyy hh:mm tt", Invariant) : "", vendorRescheduled = a.Rescheduled, likes = a.Liked
+                rescheduledTime = a.Rescheduled ? a.RescheduledStart.ToString("yyyy-MM-dd HH:mm:ss", Invariant) : "", vendorRescheduled = a.Rescheduled, likes = a.Liked
             };
         }
 

@@ -26,6 +26,8 @@ namespace jalvoVan.Core.Converters
                     return date.ToString(DateFormats.HhMmTt, CultureInfo.InvariantCulture).TrimStart('0');
                 case "DMY":
                     return date.ToString("dd MMM yyyy", CultureInfo.InvariantCulture);
+                case "DMYTime":
+                    return date.ToString(DateFormats.ddmmyyyyString + " " + DateFormats.HhMmTt, CultureInfo.InvariantCulture);
                 case "DateDayTime":
                     return date.ToString("ddd, dd MMM yyyy", CultureInfo.InvariantCulture) + ", " + date.ToString(DateFormats.HhMmTt, CultureInfo.InvariantCulture).TrimStart('0');
                 default:
