@@ -151,7 +151,7 @@ namespace jalvoVan.Bulletin.Views
                     if ((BindingContext as CreatePageViewModel).FromDatePickerLabel == (BindingContext as CreatePageViewModel).ToDatePickerLabel)
                     {
                         DateTime tempTime;
-                        var isParsed = DateTime.TryParseExact(dateForTimePicker.ToString(formatString), formatString, CultureInfo.InvariantCulture, DateTimeStyles.None, out tempTime);
+                        var isParsed = DateTime.TryParse((BindingContext as CreatePageViewModel).FromTimePickerLabel, CultureInfo.InvariantCulture, DateTimeStyles.None, out tempTime);
                         if (isParsed)
                         {
                             if (tempTime < dateForTimePicker)
@@ -226,7 +226,7 @@ namespace jalvoVan.Bulletin.Views
                 {
                     if ((BindingContext as CreatePageViewModel).FromDatePickerLabel == (BindingContext as CreatePageViewModel).ToDatePickerLabel)
                     {
-                        if (time > postTodateTime)
+                        if (DateTime.TryParse((BindingContext as CreatePageViewModel).ToTimePickerLabel, CultureInfo.InvariantCulture, DateTimeStyles.None, out postTodateTime) && time > postTodateTime)
                         {
                             CoreAppData.GetInstance.GenericAlert("", AppResources.SelectedFromTimeAlert);
                         }
@@ -276,7 +276,7 @@ namespace jalvoVan.Bulletin.Views
                     if ((BindingContext as CreatePageViewModel).CategoryFromDatePickerLabel == (BindingContext as CreatePageViewModel).CategoryToDatePickerLabel)
                     {
                         DateTime tempTime;
-                        var isParsed = DateTime.TryParseExact(dateForTimePicker.ToString(formatString), formatString, CultureInfo.InvariantCulture, DateTimeStyles.None, out tempTime);
+                        var isParsed = DateTime.TryParse((BindingContext as CreatePageViewModel).CategoryFromTimePickerLabel, CultureInfo.InvariantCulture, DateTimeStyles.None, out tempTime);
                         if (isParsed)
                         {
                             if (tempTime < dateForTimePicker)
@@ -342,7 +342,7 @@ namespace jalvoVan.Bulletin.Views
                         {
                             if ((BindingContext as CreatePageViewModel).CategoryFromDatePickerLabel == (BindingContext as CreatePageViewModel).CategoryToDatePickerLabel)
                             {
-                                CheckCategoryFromTime(dateForTimePicker, parsedFromTime, timepickerTimeSpan);
+                                CheckCategoryFromTime(dateForTimePicker, DateTime.TryParse((BindingContext as CreatePageViewModel).CategoryToTimePickerLabel, CultureInfo.InvariantCulture, DateTimeStyles.None, out parsedFromTime) ? parsedFromTime : DateTime.MaxValue, timepickerTimeSpan);
                             }
                             else
                             {
