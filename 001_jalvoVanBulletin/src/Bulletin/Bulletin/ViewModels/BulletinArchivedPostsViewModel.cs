@@ -414,7 +414,6 @@ namespace jalvoVan.Bulletin.ViewModels
             ArchiveSelectedPosts.Clear();
             ArchiveMenuItemVisible = EditItemVisible = false;
             CoreAppData.GetInstance.InvokeToast(AppResources.DeleteSelectedProjectsText);
-            BulletinAppData.GetInstance.MyActivePostsCount = BulletinAppData.GetInstance.MyActivePostsCount - 1;
         }
         public async Task GetReadPost(int postId)
         {
