@@ -577,6 +577,7 @@ namespace jalvoVan.Bulletin.ViewModels
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
                     IsBusy = true;
+                    _isArchiveUndoTapped = false;
                     int[] postIDData = ActiveSelectedPosts.Select(x => x.PostId).ToArray();
                     var createBulletinBody = new ArchiveDeletePostData
                     {
@@ -610,6 +611,7 @@ namespace jalvoVan.Bulletin.ViewModels
             }
             finally
             {
+                IsBusy = false;
                 PostLimitVisibleMethod();
             }
 
