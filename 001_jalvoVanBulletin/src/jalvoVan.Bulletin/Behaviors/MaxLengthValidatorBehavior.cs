@@ -23,7 +23,7 @@ namespace jalvoVan.Bulletin.Behaviors
 
         void bindable_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (e.NewTextValue.Length >= MaxLength)
+            if (e.NewTextValue != null && e.NewTextValue.Length >= MaxLength)
             {
                 ((ExtendedEntry)sender).Text = e.NewTextValue.Substring(0, MaxLength);
             }
