@@ -14,7 +14,7 @@ namespace jalvoVan.Tests
             var output = app.Run(AppRun.LogInAndOnboardTestUser.Concat(new[]
             {
                 // the create page's buttons: back, then done; a public post leaves out a floor and three of the building's display areas
-                "menu", "tap Bulletin", "wait", "tap button", "wait", "tap Category check", "wait", "tap row General", "wait",
+                "menu", "tap Bulletin", "wait", "tap button", "wait", "tap Category check", "wait", "back", "tap Category check", "wait", "tap row General", "wait",
                 "type TitleEntry Lobby screens", "toggle publicSwitch", "toggle publicSwitch", "tap Floor 4",
                 "tap row Kitchenette", "tap row Hallway", "tap row Workspace", "tap button #2", "wait",
                 "menu", "tap Bulletin", "wait", "tap button", "wait", "tap Category check", "wait", "tap row General", "wait",
@@ -23,6 +23,7 @@ namespace jalvoVan.Tests
                 "tap Edit in row 1", "wait", "type editor Pizza", "tap button", "wait", "tap Discard", "wait",
             }).ToArray());
 
+            Assert.DoesNotContain("--- popup CategorySelectionPopUp ---", AppRun.ScreenAfter(output, "back"));   // the hardware back closes the category popup
             Assert.Contains("[toast] Post successful", output);
             Assert.Contains("(Floor 3 lunch)", output);             // the group picked, shown on the create page
             Assert.Contains("[toast] Edit successful", output);

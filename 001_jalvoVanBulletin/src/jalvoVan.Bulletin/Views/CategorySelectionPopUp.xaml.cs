@@ -51,8 +51,21 @@ namespace jalvoVan.Bulletin.Views
 
         protected override bool OnBackButtonPressed()
         {
-            _ = this.floatingContent.TranslateTo(this.floatingContent.TranslationX, this.floatingContent.TranslationY + 275, 150, Easing.SinOut);
+            _ = CloseOnBackAsync();
             return true;
+        }
+
+        private async Task CloseOnBackAsync()
+        {
+            try
+            {
+                await StackAnimation();
+                await CoreAppData.GetInstance.RemovePopupPageMethod(false);
+            }
+            catch (Exception ex)
+            {
+                AnalyticsSingleton.GetInstance.Analyze(ex);
+            }
         }
 
         #endregion - Override -
