@@ -17,7 +17,7 @@ namespace jalvoVan.Bulletin.CustomRenderers
             Spacing = 10;
             ItemSelectedCommand = new Command((item) =>
             {
-                SelectedItemCommand.Execute(item);
+                SelectedItemCommand?.Execute(item);
             });
         }
 
@@ -49,6 +49,7 @@ namespace jalvoVan.Bulletin.CustomRenderers
 
         private static void ItemTemplateChanged(BindableObject bindable, object oldValue, object newValue)
         {
+            ItemsChanged(bindable, null, (bindable as RepeaterView)?.ItemsSource);
         }
 
 
