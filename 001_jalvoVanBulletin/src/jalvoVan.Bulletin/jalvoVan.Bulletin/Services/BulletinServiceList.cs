@@ -114,7 +114,7 @@ namespace jalvoVan.Bulletin.Services
                 Path = GetFloorlistApi ?? ""
             };
             var uri1 = UriBuilderInstance.ToString();
-            var strUri1 = uri1 + "?" + param + "&tenantId=1&buildingId=" + CoreAppData.BuildingId.ToString();
+            var strUri1 = uri1 + "?" + param + "&tenantId=" + CoreAppData.TenantId.ToString() + "&buildingId=" + CoreAppData.BuildingId.ToString();
             FloorDetailsList results;
             try
             {
