@@ -284,6 +284,7 @@ namespace jalvoVan.Bulletin.ViewModels
                 values = bulletinList.Split(',');
                 idValues = idValuesList.Split(',');
                 SelectedGroups.Clear();
+                SelectedGroupID.Clear();
                 foreach (string value in values)
                 {
                     SelectedGroups.Add(value);
