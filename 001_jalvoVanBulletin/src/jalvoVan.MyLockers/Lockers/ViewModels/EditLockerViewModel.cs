@@ -93,7 +93,7 @@ namespace jalvoVan.Bulletin.Lockers.ViewModels
             get { return _lockerDescription; }
             set
             {
-                _lockerDescription = value;
+                _lockerDescription = value ?? string.Empty;
                 RaisePropertyChanged("LockerDescription");
                 DescriptionCount = _lockerDescription.Trim().Length;
 
