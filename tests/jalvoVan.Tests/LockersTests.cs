@@ -11,15 +11,22 @@ namespace jalvoVan.Tests
         public async Task RoomControlPicksFloorAndRoomAndTheServerKeepsTheAcAndLighting()
         {
             await using var app = await AppRun.StartAsync();
-            lock (app.Store.Gate) app.Store.RoomSettingOf(4, "Jordan").SetPoint = 21;
+            lock (app.Store.Gate)
+            {
+                app.Store.RoomSettingOf(4, "Jordan").SetPoint = 21;
+                app.Store.MapRooms.RemoveAll(r => r.BuildingId == 4 && r.FloorNo == 4);
+            }
             var output = app.Run(LogInAndOnboardTestUser.Concat(new[]
             {
                 // the floor rows are the floor numbers 2, 3, 4: row 2 is floor 3
-                "menu", "tap Room control", "wait", "tap floorlbl", "tap row 2", "wait", "tap roomlbl", "wait", "tap row Jordan", "wait", "show",
+                // floor 4 has no meeting room: its room list is empty, not floor 3's
+                "menu", "tap Room control", "wait", "tap floorlbl", "tap row 2", "wait", "tap floorlbl", "tap row 3", "wait", "tap roomlbl", "wait", "back",
+                "tap floorlbl", "tap row 2", "wait", "tap roomlbl", "wait", "tap row Jordan", "wait", "show",
                 "toggle switch", "wait", "tap Medium", "wait", "slide thermoSlider 25", "wait", "tap Lighting", "wait", "tap Dim", "wait", "slide lightColorSlider 95", "wait",
             }).ToArray());
 
             Assert.Contains("--- popup FloorAndRoomPicker ---", output);
+            Assert.DoesNotContain("Jordan", ScreensAfter(output, "tap roomlbl")[0]);
             // The room's set point comes from the server; the fan-speed and brightness presets are buttons.
             Assert.Contains("[thermoSlider: 21]\n* (Auto)\n* (Low)\n* (Medium)\n* (High)", ScreenAfter(output, "show"));
             Assert.Contains("[lightColorSlider: 33.5]\n* (Off)\n* (Dim)\n* (Bright)\n* (Brightest)", ScreenAfter(output, "tap Dim"));

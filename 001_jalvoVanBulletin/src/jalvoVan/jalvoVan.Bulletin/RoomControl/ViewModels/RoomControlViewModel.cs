@@ -311,6 +311,7 @@ namespace jalvoVan.Bulletin.RoomControl.ViewModels
                             BulletinAppData.GetInstance.FloorNo = arg.FloorId;
                             FloorLabel = arg.FloorId.ToString();
                             RoomLabel = BulletinAppData.GetInstance.SelectedRoom = AppResources.Room;
+                            roomlist = BulletinAppData.GetInstance.RoomsList = new List<FloorWiseRoomDetails>();
                             Task.Run(GetFloorWiseMeetingRoomsListData);
                         }
                         MessagingCenter.Unsubscribe<FloorAndRoomPicker, FloorDetails>(this, "RoomControlFloorDetails");
