@@ -80,7 +80,7 @@ namespace jalvoVan.Services.Views
                     Padding = new Thickness(0)
                 };
                 timeButton.Clicked += TimeButton_Clicked;
-                timeButton.SetBinding(Button.CommandParameterProperty, ".");
+                timeButton.SetBinding(Button.CommandParameterProperty, "TimeSlots");
                 timeButton.SetBinding(Button.TextProperty, "TimeSlots");
                 timeButton.SetBinding(VisualElement.WidthRequestProperty, "SlotWidth");
 
