@@ -409,9 +409,12 @@ namespace jalvoVan.Services.ViewModels
                     {
                         AppData.IsNetworkAvailable = true;
                         IsBusy = true;
+                        var requestedSubCategoryId = AppData.ServiceSubCategoryId;
                         OffersList offersList = await _servicesListService.GetOffersListAsync(string.Empty, string.Empty);
                         Device.BeginInvokeOnMainThread(() =>
                         {
+                            if (!Equals(requestedSubCategoryId, AppData.ServiceSubCategoryId))
+                                return;
                             if (offersList == null)
                             {
                                 NoOffersLabel = true;
@@ -762,7 +765,7 @@ namespace jalvoVan.Services.ViewModels
 
             if (parameters.ContainsKey("IsDailySchedule"))
             {
-                _isDailySchedule = parameters.ContainsKey("IsDailySchedule");
+                _isDailySchedule = (bool)parameters["IsDailySchedule"];
             }
         }
 
