@@ -261,6 +261,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
                         localAppointments.Add(appointment);
                     }
                     UpcomingAppointmentsList = new ObservableCollection<Appointment>(localAppointments);
+                    UpcomingList = new ObservableCollection<Appointment>(localAppointments);
                 }
                 isProgress = false;
             }
