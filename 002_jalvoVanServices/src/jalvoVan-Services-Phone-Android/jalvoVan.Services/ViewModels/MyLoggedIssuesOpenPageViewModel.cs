@@ -284,6 +284,7 @@ namespace jalvoVan.Services.ViewModels
         public override void OnNavigatedTo(NavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
+            _isOpenIssue = true;
             if (parameters.ContainsKey("IsIssueCreated"))
                 issueLogged = (bool)parameters["IsIssueCreated"];
         }
