@@ -86,6 +86,8 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
 
                 InCompleteItemAppearingCommand = new Xamarin.Forms.Command(async () =>
                 {
+                    if (IsInfiniteLoad || InCompleteList.Count == 0)
+                        return;
                     IsInfiniteLoad = true;
                     await GetNextPageInCompleteData().ConfigureAwait(true);
 
