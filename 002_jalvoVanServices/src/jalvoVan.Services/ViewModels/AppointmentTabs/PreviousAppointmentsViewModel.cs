@@ -149,6 +149,8 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
                 PreviousAppointmentsList = PreviousList = new ObservableCollection<Appointment>();
                 ItemAppearingCommand = new Command(async () =>
                 {
+                    if (IsInfiniteLoad || PreviousList.Count == 0)
+                        return;
                     IsInfiniteLoad = true;
                     await GetNextPageData();
 
@@ -181,6 +183,8 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
             catch (Exception ex)
             {
                 AnalyticsSingleton.GetInstance.Analyze(ex);
+                PreviousAppointmentsList = new ObservableCollection<Appointment>();
+                NoAppointmentsText = true;
             }
             finally
             {
@@ -266,13 +270,13 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
             string t = (time[0] + ":" + time[1]);
             int i = int.Parse(t.Substring(0, 2));
 
-            if (i < 13)
+            if (i < 12)
             {
-                t += AppResources.AntiMeridiem;
+                t = (i == 0 ? t.Remove(0, 2).Insert(0, "12") : t) + AppResources.AntiMeridiem;
             }
             else
             {
-                t = t.Remove(0, 2).Insert(0, (i - 12).ToString()) + AppResources.PostMeridiem;
+                t = t.Remove(0, 2).Insert(0, (i > 12 ? i - 12 : i).ToString()) + AppResources.PostMeridiem;
             }
             AppData.OfferName = SelectedAppointment.OfferName;
             AppData.OfferDesc = SelectedAppointment.OfferDesc;
