@@ -22,6 +22,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
         private ObservableCollection<Appointment> _RejectedAppointmentsList;
         private ObservableCollection<Appointment> _RejectedList;
         private bool _NoRejectedAppointments;
+        private bool _isFetchingRejected;
 
         public ObservableCollection<Appointment> RejectedAppointmentsList
         {
@@ -72,8 +73,18 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
 
                 RejectedItemAppearingCommand = new Command(async () =>
                 {
+                    if (_isFetchingRejected)
+                        return;
+                    _isFetchingRejected = true;
                     IsInfiniteLoad = true;
-                    await GetNextPageRejectedData();
+                    try
+                    {
+                        await GetNextPageRejectedData();
+                    }
+                    finally
+                    {
+                        _isFetchingRejected = false;
+                    }
                 });
                 RejectedAppointmentsList = RejectedList = new ObservableCollection<Appointment>();
                 RefreshCommandRejectedAppointmentsList = new Command(() => RefreshDataForRejected());
@@ -91,6 +102,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
             {
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
+                    _isFetchingRejected = true;
                     await RejectedAppointmentsListData(page);
                 }
 
@@ -107,6 +119,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
             }
             finally
             {
+                _isFetchingRejected = false;
                 IsRefreshingRejectedList = false;
             }
 
