@@ -170,20 +170,28 @@ namespace jalvoVan.Tests
             {
                 "tap View all #2", "wait", "tap See available time slots in row 1", "wait", "tap 10:00 AM - 11:00 AM #1", "wait",
                 "tap Check_Icon.png", "wait", "tap Check_Icon.png", "wait", "tap Cancel", "tap Cancel it", "wait",
+                // booked again, then cancelled by leaving it out of the choice
+                "menu", "tap Services", "wait", "tap View all #2", "wait", "tap See available time slots in row 1", "wait", "tap 10:00 AM - 11:00 AM #1", "wait",
+                "tap Check_Icon.png", "wait", "tap Check_Icon.png", "wait",
+                "menu", "tap Services", "wait", "tap View all #2", "wait", "tap See available time slots in row 1", "wait", "tap 10:00 AM - 11:00 AM #1", "wait",
+                "tap Check_Icon.png", "wait", "tap Check_Icon.png", "wait",
             }).ToArray());
 
             Assert.Contains("  1) Wellness week\n     IR4 auditorium\n     (See available time slots)\n  2) Family day", ScreenAfter(output, "tap View all #2"));
             SvcAppointment session;
             lock (app.Store.Gate)
             {
-                session = app.Store.SvcAppointments.Single(a => a.Wwid == "10000001" && app.Store.FindEvent(a.VendorServiceId) != null);
-                Assert.Equal(("Wellness week", "C"), (app.Store.FindEvent(session.VendorServiceId).Name, session.Status));
+                var sessions = app.Store.SvcAppointments.Where(a => a.Wwid == "10000001" && app.Store.FindEvent(a.VendorServiceId) != null).ToList();
+                Assert.Equal(2, sessions.Count);
+                session = sessions[0];
+                Assert.Equal(("Wellness week", "C", "C"), (app.Store.FindEvent(session.VendorServiceId).Name, session.Status, sessions[1].Status));
             }
             // An event session's card shows its time, date and session, without price or category.
-            var booked = ScreenAfter(output, "tap Check_Icon.png");
+            var booked = ScreensAfter(output, "tap Check_Icon.png")[3];
             Assert.Contains("[toast] Request sent successfully", booked);
             Assert.Contains($"  1) upcoming\n     10:00 AM\n     {session.Start.ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture)}\n     Morning yoga\n     (Cancel)", booked);
             Assert.Contains("[toast] Event cancelled", ScreenAfter(output, "tap Cancel it"));
+            Assert.Contains("No upcoming appointments", ScreenAfter(output, "tap Check_Icon.png"));
             Assert.DoesNotContain("[error]", output);
         }
 

@@ -502,7 +502,7 @@ namespace jalvoVan.Backend
                 return Store.Reply(body);
             });
 
-            // Event sessions: all or none; a session is full at its capacity, and a user holds a session once.
+            // Event sessions: all or none (none when the request only cancels); a session is full at its capacity, and a user holds a session once.
             app.MapPost(Api + "saveEventAppointment", async (HttpRequest request, string currentTime) =>
             {
                 var body = await Store.Body(request);
@@ -511,7 +511,7 @@ namespace jalvoVan.Backend
                 var details = body.Field("bookingDetails") as JArray ?? new JArray();
                 lock (store.Gate)
                 {
-                    string error = user == null ? "User not found" : IsGuest(user) ? "Guests can't book events" : details.Count == 0 ? "No sessions chosen" : null;
+                    string error = user == null ? "User not found" : IsGuest(user) ? "Guests can't book events" : null;
                     var toAdd = new List<SvcAppointment>();
                     foreach (JObject d in details.OfType<JObject>())
                     {

@@ -248,7 +248,7 @@ namespace jalvoVan.Services.ViewModels
                 SenderEmailId = CoreAppData.EmailId,
                 SessionName = x.SessionName
             }).ToList();
-            if (toBook.Count == 0)
+            if (toBook.Count == 0 && booked.All(b => selected.Any(x => x.SlotNumber == b.SlotNumber)))
             {
                 CoreAppData.GetInstance.InvokeToast(AppResources.SameEventSlotBooked);
                 return;
