@@ -139,7 +139,7 @@ namespace jalvoVan.Services.ViewModels
                     BookCommand = new Command<SpecialOffersViewAll>(async (x) => await BookButtonAction(x));
                 }
 
-                MoreOptionsCommand = new Command<string>(PopUpCloseAction);
+                MoreOptionsCommand = new Command<string>((str) => IsMoreOptionPopUp = true);
                 PopUpCloseCommand = new Command<string>(PopUpCloseAction);
                 LoadPlaceHolderData();
                 Task.WhenAll(GetViewAllDetails());
