@@ -179,16 +179,16 @@ namespace jalvoVan.Services.ViewModels
                 {
                     if(_selectedTask == AppResources.ServiceTypeLabel)
                     {
-                        SelectedTaskColor = "#BBBBBB";
+                        _selectedTaskColor = "#BBBBBB";
                     }
                     else
                     {
-                        SelectedTaskColor = "#252525";
+                        _selectedTaskColor = "#252525";
                     }
                 }
                 else
                 {
-                    SelectedTaskColor = "#BBBBBB";
+                    _selectedTaskColor = "#BBBBBB";
                 }
                 return _selectedTaskColor;
             }
@@ -438,7 +438,7 @@ namespace jalvoVan.Services.ViewModels
                 {
                     ReportIssueTaskListModel model = await _ServicesListService.GetReportIssueTaskListModelAsync(string.Empty);
                     TaskList = new List<TaskDetails>(model.ResponseOfTasks.Data);
-                    if (TaskList != null && TaskList.Count > 0)
+                    if (TaskList != null && TaskList.Count > 0 && !keyValues.ContainsKey("EditPage"))
                     {
                         OnIssueSelectedAction(TaskList[0]);
                     }
@@ -786,7 +786,7 @@ namespace jalvoVan.Services.ViewModels
 
         public async Task SetAllDataToEdit(ReportIssueListModel item, int issueID)
         {
-            SelectedTaskId = GetTaskIdBasedOnName(item.TaskName);
+            SetSelectedIdsBasedOnName(item.TaskName);
             CreateOrEditReportIssueModel createOrEditReportIssueModel = new CreateOrEditReportIssueModel()
             {
                 Description = DescriptionEntry,
@@ -799,12 +799,24 @@ namespace jalvoVan.Services.ViewModels
                 VendorServiceId = item.VendorServiceId,
                 Wwid = AppData.UserID,
                 IssueFrom = AppResources.SmartApp,
-                TaskID = GetTaskIdBasedOnName(SelectedTask),
-                AssetID = GetAssetIdBasedOnName(SelectedTask),
+                TaskID = GetTaskIdBasedOnName(SelectedTaskId),
+                AssetID = GetAssetIdBasedOnName(SelectedAssetId),
                 EmailId = !String.IsNullOrEmpty(CoreAppData.EmailId) ? CoreAppData.EmailId : String.Empty,
                 IssueType = GetIssueTypeBasedSelectedTask(SelectedTaskId)
             };
             await CreateOrEditIssueAPI(createOrEditReportIssueModel, false);
+        }
+
+        private void SetSelectedIdsBasedOnName(string taskName)
+        {
+            foreach (TaskDetails item in TaskList)
+            {
+                if (item.TaskName == taskName)
+                {
+                    SelectedTaskId = item.TaskId;
+                    SelectedAssetId = item.AssetId;
+                }
+            }
         }
 
         private string GetTaskIdBasedOnName(string TaskID)
@@ -1345,7 +1357,8 @@ namespace jalvoVan.Services.ViewModels
                             IsImageExists(IssueImage, croped);
                         }
                     }
-                    GetTaskIdBasedOnName(SelectedTask);
+                    SetSelectedIdsBasedOnName(SelectedTask);
+                    GetTaskIdBasedOnName(SelectedTaskId);
                 }
 
             }
