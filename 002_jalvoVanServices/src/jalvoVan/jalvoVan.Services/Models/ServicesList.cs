@@ -1287,7 +1287,7 @@ namespace jalvoVan.Services.Models
         /// <value>The ServiceSubCategoryImg.</value>
         [JsonProperty(PropertyName = "serviceSubCategoryimg")]
         public List<string> ServiceSubCategoryImgList { get; set; }
-        public string ServiceSubCategoryImg { get { return ServiceSubCategoryImgList[0]; } }
+        public string ServiceSubCategoryImg { get { if (ServiceSubCategoryImgList != null && ServiceSubCategoryImgList.Count > 0) { return ServiceSubCategoryImgList[0]; } else return ""; } }
 
         private bool _IsSelected = false;
         /// <summary>
