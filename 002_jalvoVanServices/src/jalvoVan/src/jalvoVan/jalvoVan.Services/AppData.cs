@@ -245,8 +245,12 @@ namespace jalvoVan.Services
             var AppDateTime = AppointmentDateTime[1].Split(':');
             var AppHourMinutes = AppDateTime[0] + ":" + AppDateTime[1];
             var convertedTime = int.Parse(AppHourMinutes.Substring(0, 2));
-            if (convertedTime < 13)
+            if (convertedTime == 0)
+                AppHourMinutes = AppHourMinutes.Remove(0, 2).Insert(0, "12") + " am";
+            else if (convertedTime < 12)
                 AppHourMinutes += " am";
+            else if (convertedTime == 12)
+                AppHourMinutes += " pm";
             else
             {
                 var AppHourMinutesRemoveHour = AppHourMinutes.Remove(0, 2);
