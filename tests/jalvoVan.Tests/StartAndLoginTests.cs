@@ -63,9 +63,12 @@ namespace jalvoVan.Tests
         public async Task APushMessageShowsItsNotificationAndTappingItOpensTheApp()
         {
             await using var app = await AppRun.StartAsync();
-            var output = app.Run("push 7.1 | Feedback | Your ticket was answered", "notification tap 1");
+            var output = app.Run("push 7.1 | Feedback | Your ticket was answered", "notification tap 1",
+                "push 8.2 | Ride cancelled | Your ongoing ride was cancelled | id=7 | call=0501234567", "notification tap 2");
 
             Assert.Contains("[notification 1] Feedback: Your ticket was answered", output);
+            Assert.Contains("[notification 2] Ride cancelled: Your ongoing ride was cancelled (Call)", output);
+            Assert.DoesNotContain("has no content intent", output);   // a ride-cancelled notification's tap opens the app too
             Assert.Contains("=== NewLoginPage", AppRun.LastScreen(output));
             Assert.DoesNotContain("[error]", output);
         }

@@ -91,7 +91,7 @@ namespace jalvoVan.Droid
                         Intent intent = new Intent(this, typeof(MainActivity));
                         intent.PutExtra("Tagid", TagId);
                         intent.AddFlags(ActivityFlags.ClearTop);
-                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, 30, intent, PendingIntentFlags.OneShot);
+                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), intent, PendingIntentFlags.OneShot);
                         notificationBuilder.SetContentIntent(pendingIntent);
                         RemoteNotificationManager.Notify(new Random().Next(), notificationBuilder.Build());
 
@@ -193,7 +193,7 @@ namespace jalvoVan.Droid
                         Intent intent = new Intent(this, typeof(MainActivity));
                         intent.PutExtra("Tagid", TagId);
                         intent.AddFlags(ActivityFlags.ClearTop);
-                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, 4, intent, PendingIntentFlags.OneShot);
+                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), intent, PendingIntentFlags.OneShot);
                         notificationBuilder.SetContentIntent(pendingIntent);
                         RemoteNotificationManager.Notify(new Random().Next(), notificationBuilder.Build());
                         break;
@@ -247,6 +247,8 @@ namespace jalvoVan.Droid
                         Intent intent = new Intent(this, typeof(MainActivity));
                         intent.PutExtra("Tagid", TagId);
                         intent.AddFlags(ActivityFlags.ClearTop);
+                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), intent, PendingIntentFlags.OneShot);
+                        notificationBuilder.SetContentIntent(pendingIntent);
                         notificationBuilder.AddAction(Resource.Drawable.call_icon, "Call", okPendingIntent);
 
                         RemoteNotificationManager.Notify(new Random().Next(), notificationBuilder.Build());
@@ -276,7 +278,7 @@ namespace jalvoVan.Droid
                         intent.PutExtra("Tagid", TagId);
                         intent.AddFlags(ActivityFlags.ClearTop);
 
-                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, 28, intent, PendingIntentFlags.OneShot);
+                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), intent, PendingIntentFlags.OneShot);
                         notificationBuilder.SetContentIntent(pendingIntent);
                         notificationBuilder.AddAction(new Random().Next(), Btn1, acceptPendingIntent).AddAction(new Random().Next(), Btn2, cancelPendingIntent);
                         RemoteNotificationManager.Notify(new Random().Next(), notificationBuilder.Build());
