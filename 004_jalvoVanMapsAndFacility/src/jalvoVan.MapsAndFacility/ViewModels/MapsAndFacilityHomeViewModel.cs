@@ -1045,13 +1045,13 @@ namespace jalvoVan.MapsAndFacility.ViewModels
 
                         if (Location == (int)jalvoVan.MapsAndFacility.RoomsCategories.FloormMap)
                         {
+                            if (FloorName.Equals(AppResources.AllUpper))
+                            {
+                                FloorName = MapsAndFacilityAppData.FloorMapFloor.ToString();
+                            }
                             IsFloorImage = true;
                             IsTypenCapacity = false;
-                            await Task.Run(async () =>
-                            {
-                                await GetFloorWiseMeetingRooms();
-                                return;
-                            });
+                            await GetFloorWiseMeetingRooms();
 
                             await Task.Run(async () =>
                             {
