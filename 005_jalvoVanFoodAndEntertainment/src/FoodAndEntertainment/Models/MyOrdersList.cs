@@ -19,7 +19,7 @@ namespace jalvoVan.FoodAndEntertainment.Models
         {
             get
             {
-                if (Comments.Length > 1)
+                if (Comments != null && Comments.Length > 1)
                     return "blue_filled_chat.png";
                 else
                     return "blue_outlined_chat.png";
