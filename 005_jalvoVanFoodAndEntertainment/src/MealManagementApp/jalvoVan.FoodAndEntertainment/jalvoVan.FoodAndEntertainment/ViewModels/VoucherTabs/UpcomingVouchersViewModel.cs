@@ -180,6 +180,8 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels.VoucherTabs
                     }
                     else
                     {
+                        VouchersAvailable = false;
+                        NoVouchersAvailable = true;
                         CoreAppData.GetInstance.NoConnectivityAlert();
                     }
                 }
@@ -270,7 +272,7 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels.VoucherTabs
         public override void OnNavigatingTo(NavigationParameters parameters)
         {
             if (parameters.ContainsKey("DeleteVoucher"))
-                Task.Run(async () => await DeleteVoucherAction());
+                Device.BeginInvokeOnMainThread(async () => await DeleteVoucherAction());
         }
         #endregion
         #region Action
