@@ -175,7 +175,7 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 
             MySnackLabel = AppResources.SelectSnackLabel;
 
-            _ = Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(async () =>
             {
 
                 await GetData();
