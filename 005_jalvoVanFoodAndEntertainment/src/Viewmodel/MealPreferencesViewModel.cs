@@ -149,7 +149,8 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
                 }); 
                 LoadPlaceHolderdata();
 
-                Task.WhenAll(GetPreferenecesList(), GetLunchReminder(), GetRestaurantPreferenceReminder());
+                Task.WhenAll(GetPreferenecesList(), GetLunchReminder(), GetRestaurantPreferenceReminder())
+                    .ContinueWith(t => AnalyticsSingleton.GetInstance.Analyze(t.Exception.InnerException), TaskContinuationOptions.OnlyOnFaulted);
                 
             }
             catch (Exception ex)
