@@ -191,12 +191,14 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
                 }
                 else
                 {
+                    IsRefreshingUpcomingList = false;
                     IsBusy = false;
                 }
             }
             catch (Exception ex)
             {
                 AnalyticsSingleton.GetInstance.Analyze(ex);
+                IsRefreshingUpcomingList = false;
                 IsBusy = false;
             }
         }
@@ -224,12 +226,14 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
                 }
                 else
                 {
+                    IsRefreshingPreviousList = false;
                     IsBusy = false;
                 }
             }
             catch (Exception ex)
             {
                 AnalyticsSingleton.GetInstance.Analyze(ex);
+                IsRefreshingPreviousList = false;
                 IsBusy = false;
             }
         }
