@@ -49,7 +49,18 @@ namespace jalvoVan.FoodAndEntertainment.Views
         //Below method is overrided for control the back button of device
         protected override bool OnBackButtonPressed()
         {
-            floatingContent.TranslateTo(floatingContent.TranslationX, floatingContent.TranslationY + 275, 150, Easing.SinOut);
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await StackAnimation();
+                    await PopupNavigation.Instance.PopAsync(false);
+                }
+                catch (Exception ex)
+                {
+                    AnalyticsSingleton.GetInstance.Analyze(ex);
+                }
+            });
             return true;
         }
 
