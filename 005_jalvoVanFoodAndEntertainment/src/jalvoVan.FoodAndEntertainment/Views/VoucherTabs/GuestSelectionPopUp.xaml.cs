@@ -75,9 +75,18 @@ namespace jalvoVan.FoodAndEntertainment.Views.VoucherTabs
         /// <returns><c>true</c>, if back button pressed was oned, <c>false</c> otherwise.</returns>
         protected override bool OnBackButtonPressed()
         {
-            floatingContent.TranslateTo(
-                floatingContent.TranslationX, floatingContent.TranslationY + 275,
-                150, Easing.SinOut);
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await StackAnimation();
+                    await CoreAppData.GetInstance.RemovePopupPageMethod();
+                }
+                catch (Exception ex)
+                {
+                    AnalyticsSingleton.GetInstance.Analyze(ex);
+                }
+            });
             return true;
         }
 
