@@ -1253,6 +1253,10 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 						AnalyticsSingleton.GetInstance.Analyze(ex);
 
 					}
+					finally
+					{
+						IsBusy = false;
+					}
 				}
 			});
 		}
@@ -1353,9 +1357,9 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 			}
 			if (parameters.ContainsKey("LunchGroups"))
 			{
-				Task.Run(() =>
+				Device.BeginInvokeOnMainThread(async () =>
 				{
-					return CategorySelectedAction(new FDCategories() { FoodDinSerCategory = AppResources.LunchGroupsTitle, FoodDinSerVenderId = "100", SelectedColorr = "Transparent", SelectedTabColor = "#80FFFFFF" });
+					await CategorySelectedAction(new FDCategories() { FoodDinSerCategory = AppResources.LunchGroupsTitle, FoodDinSerVenderId = "100", SelectedColorr = "Transparent", SelectedTabColor = "#80FFFFFF" });
 				});
 			}
 			CanNavigate = true;
