@@ -117,13 +117,8 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 NoDataTextVisibility = false;
                 MainView = Helper.CarpoolMainView;
                 IsBusy = true;
-                await Task.Run(() =>
-                {
-                    return GetCarpoolCompletedRides();
-                }).ContinueWith(t1 =>
-                {
-                    IsBusy = false;
-                });
+                await GetCarpoolCompletedRides();
+                IsBusy = false;
                
             }
             catch (Exception s)

@@ -21,7 +21,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
                 (BindingContext as ViewModels.Carpool.CarpoolCompletedViewModel).CompletedRides = new System.Collections.ObjectModel.ObservableCollection<Models.Carpool.GetUserCarpoolCompletedData>();
                 (BindingContext as ViewModels.Carpool.CarpoolCompletedViewModel).LoadPlaceHolderData();
 
-                Task.Run(() => (BindingContext as ViewModels.Carpool.CarpoolCompletedViewModel).Init());
+                Device.BeginInvokeOnMainThread(async () => await (BindingContext as ViewModels.Carpool.CarpoolCompletedViewModel).Init());
             }
             catch (Exception e)
             {
