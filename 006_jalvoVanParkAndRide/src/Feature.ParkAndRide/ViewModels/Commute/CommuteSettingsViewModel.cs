@@ -195,7 +195,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
                 }
                 else
                 {
-                    Task.Run(() => GetCommuteSettings());
+                    Device.BeginInvokeOnMainThread(async () => await GetCommuteSettings());
                 }
             }
             catch (Exception ex)
@@ -352,7 +352,10 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
                         }
                     }
                     else
+                    {
+                        CommuteSettingsList.Clear();
                         CoreAppData.GetInstance.NoConnectivityAlert();
+                    }
                 }
                 catch (Exception e)
                 {
