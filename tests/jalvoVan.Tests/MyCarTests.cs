@@ -28,11 +28,13 @@ namespace jalvoVan.Tests
             Assert.Contains("12-345-67", listed);
             Assert.Contains("     -2\n     214", listed);
 
-            // The gallery hands over the photo.
-            var output = app.RunWithPhoto(600, 800, OpenMyCar.Concat(Register("765", "43", "21")).Concat(OpenMyCar).ToArray());
+            // The gallery hands over the photo; the new seven-digit car is then opened for editing and saved unchanged.
+            var output = app.RunWithPhoto(600, 800, OpenMyCar.Concat(Register("765", "43", "21")).Concat(OpenMyCar).Concat(new[] { "tap EditButtonControl #2", "wait", "tap Done", "wait" }).ToArray());
 
             Assert.Contains("[gallery] picked", output);
             Assert.Contains("[toast] Car information 7654321 Add successfully period", output);
+            Assert.Contains("[EntryBox1: 765]", AppRun.ScreenAfter(output, "tap EditButtonControl #2"));
+            Assert.Contains("[toast] Car information edited", output);
             Assert.DoesNotContain("[error]", output);
             // Opened again, the list shows the new car parked on floor -1, slot 35.
             var again = AppRun.LastScreen(output);

@@ -620,6 +620,18 @@ namespace jalvoVan.ParkAndRide.ViewModels.MyCar
                             break;
 
                       
+                        case 7:
+                            Pin1String = lprNo.Substring(0, 3);
+                            Pin2String = lprNo.Substring(3, 3);
+                            Pin3String = lprNo.Substring(6, 1);
+                            break;
+
+                        case 8:
+                            Pin1String = lprNo.Substring(0, 3);
+                            Pin2String = lprNo.Substring(3, 3);
+                            Pin3String = lprNo.Substring(6, 2);
+                            break;
+
                         case 9:
                             Pin1String = lprNo.Substring(0, 3);
                             Pin2String = lprNo.Substring(3, 3);
@@ -719,13 +731,12 @@ namespace jalvoVan.ParkAndRide.ViewModels.MyCar
                         else if (result.ResponseObject.Code == HttpResponseCode.Instance.Success)
                         {
                             CoreAppData.GetInstance.InvokeToast(AppResources.CarInformationEdited);
+                            SendEditedCarDataToCarList(carModel);
                         }
                         else
                         {
                             CoreAppData.GetInstance.InvokeToast(result.ResponseObject.Message);
                         }
-
-                        SendEditedCarDataToCarList(carModel);
 
                         IsBusy = false;
                         return;
