@@ -136,7 +136,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
-                    _ = Task.Run(() => GetRideOffers());
+                    Device.BeginInvokeOnMainThread(async () => await GetRideOffers());
                 }
             }
             catch (Exception ex) { AnalyticsSingleton.GetInstance.Analyze(ex); }
