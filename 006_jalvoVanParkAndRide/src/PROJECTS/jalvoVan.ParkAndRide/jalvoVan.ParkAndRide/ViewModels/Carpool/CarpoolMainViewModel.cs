@@ -581,7 +581,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                     else
                     {
                         FromLocationString = CoreAppData.BuildingName + AppResources.OfficeText;
-                        ToLocationString = ParkAndRideAppData.GetInstance.FromLocationHome;
+                        ToLocationString = ParkAndRideAppData.GetInstance.ToLocationHome;
                     }
                 }
 
