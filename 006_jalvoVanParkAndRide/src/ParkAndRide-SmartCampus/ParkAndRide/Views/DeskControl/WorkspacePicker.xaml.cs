@@ -70,8 +70,21 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl
 
     protected override bool OnBackButtonPressed()
     {
-      floatingContent.TranslateTo(floatingContent.TranslationX, floatingContent.TranslationY + 275, 150, Easing.SinOut);
+      CloseOnBackButton();
       return true;
+    }
+
+    private async void CloseOnBackButton()
+    {
+      try
+      {
+        await StackAnimation();
+        await CoreAppData.GetInstance.RemovePopupPageMethod(false);
+      }
+      catch (Exception ex)
+      {
+        AnalyticsSingleton.GetInstance.Analyze(ex);
+      }
     }
 
     protected override void OnAppearing()
