@@ -407,6 +407,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.DeskControl
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
+                IsBusy = false;
                 CoreAppData.GetInstance.NoConnectivityAlert();
                 return;
             }
