@@ -61,6 +61,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.DeskControl
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 AnalyticsSingleton.GetInstance.Analyze(ex);
             }
         }
