@@ -123,7 +123,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
-                    Task.Run(() => GetRideRequests());
+                    Device.BeginInvokeOnMainThread(async () => await GetRideRequests());
                 }
             }
             catch (Exception e)
