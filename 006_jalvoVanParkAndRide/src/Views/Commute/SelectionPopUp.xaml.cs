@@ -43,7 +43,18 @@ namespace jalvoVan.ParkAndRide.Views.Commute
         #endregion
         protected override bool OnBackButtonPressed()
         {
-            floatingContent.TranslateTo(floatingContent.TranslationX, floatingContent.TranslationY + 275, 150, easing: Easing.SinOut);
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await StackAnimation();
+                    await CoreAppData.GetInstance.RemovePopupPageMethod(false);
+                }
+                catch (Exception ex)
+                {
+                    AnalyticsSingleton.GetInstance.Analyze(ex);
+                }
+            });
             return true;
         }
         private async void TravelModesList_ItemTapped(object sender, ItemTappedEventArgs e)
