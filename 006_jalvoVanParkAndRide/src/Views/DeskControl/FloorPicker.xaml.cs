@@ -78,8 +78,18 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl
 
         protected override bool OnBackButtonPressed()
         {
-            floatingContent.TranslateTo(floatingContent.TranslationX,
-                                          floatingContent.TranslationY + 275, 150, Easing.SinOut);
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await StackAnimation();
+                    await CoreAppData.GetInstance.RemovePopupPageMethod();
+                }
+                catch (Exception ex)
+                {
+                    AnalyticsSingleton.GetInstance.Analyze(ex);
+                }
+            });
             return true;
         }
         protected override void OnAppearing()
