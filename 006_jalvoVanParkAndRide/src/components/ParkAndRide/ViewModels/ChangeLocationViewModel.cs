@@ -193,6 +193,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                     IsBusy = true;
                     CarpoolLocationsModel Response = await _parkAndRideServices.GetCarpoolLocations();
                     UserLocations.Clear();
+                    MultipleLocationList.Clear();
                     MasterLocationsList = Response.Data;
                     SearchResultsFound = MasterLocationsList.Count <= 0;
 
@@ -355,10 +356,11 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 NavigationBarVisibility = true;
                 if (_isSingleLocation)
                 {
+                    var selectedId = ProxyLocation?.ID ?? _SingleLocationID;
                     UserLocations.Clear();
                     foreach (var locations in MasterLocationsList)
                     {
-                        if (locations.ID == _SingleLocationID)
+                        if (locations.ID == selectedId)
                         {
                             if (!UserLocations.Any(x => x.ID == locations.ID))
                             {
@@ -395,7 +397,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
-                    Task.Run(async () => {
+                    Device.BeginInvokeOnMainThread(async () => {
                         await LocationsForMultiple();
                     });
                 }
@@ -424,7 +426,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                     {
                         if (masterList.LocationName.ToLower().Contains(SearchedText.ToLower()))
                         {
-                            UserLocations.Add(new CarpoolLocations {
+                            UserLocations.Add(MultipleLocationList.FirstOrDefault(x => x.ID == masterList.ID) ?? new CarpoolLocations {
                                 ID= masterList.ID,
                                 Latitude= masterList.Latitude,
                                 LocationName=masterList.LocationName,
