@@ -686,6 +686,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.DeskControl
             else
             {
                 CoreAppData.GetInstance.NoConnectivityAlert();
+                IsBusy = false;
             }
         }
 
