@@ -72,6 +72,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.DeskControl
             }
             else
             {
+                IsBusy = false;
                 CoreAppData.GetInstance.NoConnectivityAlert();
             }
         }
