@@ -43,7 +43,7 @@ namespace jalvoVan.ParkAndRide.Models.DeskControl
             PoleId = eWC.PoleId;
             LightLevel = eWC.LightLevel;
             IsExtendedWorkspaceEnabled = eWC.IsExtendedWorkspaceEnabled;
-            ExtendedWorkspaceDeskDetails = new List<ExtendedEwc>(eWC.ExtendedWorkspaceDeskDetails);
+            ExtendedWorkspaceDeskDetails = eWC.ExtendedWorkspaceDeskDetails == null ? new List<ExtendedEwc>() : new List<ExtendedEwc>(eWC.ExtendedWorkspaceDeskDetails);
             DeskLocationMapId = eWC.DeskLocationMapId;
             IsDefault = eWC.IsDefault;
         }
