@@ -98,6 +98,7 @@ namespace jalvoVan.Tests
             lock (app.Store.Gate)
             {
                 Assert.Equal(new[] { "Accepted", "Rejected", "Open", "Cancelled" }, app.Store.CarpoolRequests.Select(r => r.Status));
+                Assert.Equal("No car for today", app.Store.CarpoolRequests.Single(r => r.Status == "Rejected").Reason);   // the reason picked goes with the rejection
                 Assert.Equal("10000004", Assert.Single(Assert.Single(app.Store.CarpoolRides).Passengers).PassengerWwid);
             }
         }

@@ -730,7 +730,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                             IsBusy = true;
                             //For rejecting the ride
 
-                            await Task.Run(() => UpdateCarpoolStatus(string.Empty, AppResources.RejectedText, obj.ID, obj.RideAsDriver, AppResources.Open))
+                            await Task.Run(() => UpdateCarpoolStatus(string.Empty, AppResources.RejectedText, obj.ID, obj.RideAsDriver, AppResources.Open, obj.RejectReasonDetails.Where(x => x.IsSelected).FirstOrDefault()?.Name))
                             .ContinueWith(t1 =>
                             {
                                 if (t1.Result)
@@ -759,7 +759,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
             }
         }
 
-        public void ActualAcceptRideCommandAction(GetUserCarpoolOpenData obj)
+        public async void ActualAcceptRideCommandAction(GetUserCarpoolOpenData obj)
         {
             try
             {
@@ -775,6 +775,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                         var selectedLocation = passenger.StopLocationsDetails.Where(x => x.IsSelected).FirstOrDefault();
                         var selectedpickupTime = passenger.PickupTimeList.Where(x => x.IsSelected).FirstOrDefault();
                         var result = System.Threading.Tasks.Task.Run(() => AcceptRideRequest(passenger, selectedLocation.ID, selectedpickupTime.Name));
+                        await result;
                         CoreAppData.GetInstance.InvokeToast(result.Result.Item1);
                         if (result.Result.Item2)
                         {
