@@ -132,7 +132,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
                                 CreateDoneOpacity = 0.5;
                             }
                         }
-                        if (_autoCompleteText != ParkAndRideAppData.GetInstance.Location && _selectedLocation.Address != _autoCompleteText)
+                        if (_autoCompleteText != ParkAndRideAppData.GetInstance.Location && _selectedLocation?.Address != _autoCompleteText)
                         {
                             IsEnableCreate = true;
                             CreateDoneOpacity = 1;
@@ -273,7 +273,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
             {
                 task = ParkAndRideAppData.GetInstance.GetPlacesPredictionsAsync(AutoCompleteText);
 
-                await task.ContinueWith(t1 =>
+                await task.ContinueWith(t1 => Device.BeginInvokeOnMainThread(() =>
                 {
                     if (t1.Exception == null && task.Result != null)
                     {
@@ -291,7 +291,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
                     {
                         IsAutoCompleteVisibility = false;
                     }
-                });
+                }));
             }
             catch (Exception ex)
             {
