@@ -61,7 +61,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
                         await Task.Run(() => { (BindingContext as CarpoolAcceptedViewModel).GetCarpoolActiveRides(); }).
                        ContinueWith((t1) =>
                         {
-                            IsBusy = false;
+                            Device.BeginInvokeOnMainThread(() => IsBusy = false);
                         });
                     });
                 });
