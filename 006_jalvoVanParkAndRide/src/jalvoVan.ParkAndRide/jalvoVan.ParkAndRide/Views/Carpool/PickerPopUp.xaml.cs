@@ -65,7 +65,18 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
 
         protected override bool OnBackButtonPressed()
         {
-            floatingContent.TranslateTo(floatingContent.TranslationX, floatingContent.TranslationY + 275, 150, Easing.SinOut);
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    await StackAnimation();
+                    await CoreAppData.GetInstance.RemovePopupPageMethod(false);
+                }
+                catch (Exception ex)
+                {
+                    AnalyticsSingleton.GetInstance.Analyze(ex);
+                }
+            });
             return true;
         }
 
