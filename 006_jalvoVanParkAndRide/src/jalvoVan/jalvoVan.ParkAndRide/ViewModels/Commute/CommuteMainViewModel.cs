@@ -541,7 +541,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
                     var result = DestinationValidation();
                     if (result.Item2)
                     {
-                        await Task.Run(() => { return GetCommuteSettings(result.Item1); }).ContinueWith((t1) =>
+                        await GetCommuteSettings(result.Item1).ContinueWith((t1) =>
                         {
                             if (t1.Exception == null)
                             {
@@ -697,6 +697,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
                                 if (picker.Date.Date == DateTime.Today.Date)
                                 {
                                     DepartTimeLabel = DateTime.Now.ToString(DateFormats.TimeStringFormatWithSeconds);
+                                    APIDepartTime = DateTime.Now.ToString(DateFormats.hhmmssString);
                                 }
                                 DepartDateLabel = picker.Date.ToString(DateFormats.ddmmyyyyString).Replace("-", "/");
                                 APIDepartDate = picker.Date.ToString(DateFormats.yyyymmddString);
@@ -735,6 +736,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
         {
             if (dateResult.Date == DateTime.Today.Date)
             {
+                APIDepartTime = DateTime.Now.ToString(DateFormats.hhmmssString);
                 DepartTimeLabel = DateTime.Now.ToString(DateFormats.TimeStringFormatWithSeconds);
                 DepartTimeLabel = DepartTimeLabel.TrimStart(new char[] { '0' });
             }
@@ -997,8 +999,11 @@ namespace jalvoVan.ParkAndRide.ViewModels.Commute
                     {
                         if (t1.Exception == null && list.Result != null)
                         {
-                            IsAutoCompleteVisibility = true;
-                            GoogleLocationList = list.Result;
+                            Device.BeginInvokeOnMainThread(() =>
+                            {
+                                IsAutoCompleteVisibility = true;
+                                GoogleLocationList = list.Result;
+                            });
                         }
                     });
                 }
