@@ -71,8 +71,14 @@ namespace jalvoVan.ParkAndRide.Views.DeskControl {
         }
 
         protected override bool OnBackButtonPressed() {
-            floatingContent.TranslateTo(floatingContent.TranslationX, floatingContent.TranslationY + 275,
-              150, Easing.SinOut);
+            Device.BeginInvokeOnMainThread(async () => {
+                try {
+                    await StackAnimation();
+                    await Core.CoreAppData.GetInstance.RemovePopupPageMethod(false);
+                } catch (Exception ex) {
+                    Core.CustomException.AnalyticsSingleton.GetInstance.Analyze(ex);
+                }
+            });
             return true;
         }
 
