@@ -430,7 +430,7 @@ namespace jalvoVan.ViewModels
             for (int i = 0; i < groupDetail.Count;)
             {
                 GroupDetails Items = groupDetail[i];
-                if (Items.IsEnabled)
+                if (Items.IsEnabled && !(CoreAppData.IsGuest == true && Items.GroupName == Core.Resources.AppResources.CommuteAndRide))
                 {
                     GroupedListDetails Group = new GroupedListDetails
                     {
@@ -501,11 +501,15 @@ namespace jalvoVan.ViewModels
                     }
                     if (CoreAppData.IsGuest == true)
                     {
-                        foreach (GroupDetails memberlist in groupDetail)
+                        for (int k = 0; k < groupDetail.Count; k++)
                         {
-                            if (memberlist.GroupName == Core.Resources.AppResources.CommuteAndRide)
+                            if (groupDetail[k].GroupName == Core.Resources.AppResources.CommuteAndRide)
                             {
-                                groupDetail.Remove(memberlist);
+                                groupDetail.RemoveAt(k);
+                                if (k <= i)
+                                {
+                                    i -= 1;
+                                }
                                 break;
                             }
                         }
@@ -621,6 +625,10 @@ namespace jalvoVan.ViewModels
             catch (Exception ex)
             {
                 Core.CustomException.AnalyticsSingleton.GetInstance.Analyze(ex);
+            }
+            finally
+            {
+                App.IsHamburgerNavigated = false;
             }
 
         }
