@@ -273,6 +273,7 @@ namespace jalvoVan.ViewModels
                                 item.IsNotificationEnabled = false;
                                 item.NotificationModuleStatus = 0;
                             }
+                            IsSaveIconVisible = true;
                             await SaveMyNotificationPreference(false);
                         }
 
