@@ -58,7 +58,8 @@ namespace jalvoVan.Views
             Device.BeginInvokeOnMainThread(() => {
                 foreach (FoodDiningModel.FDCategories category in SitesList)
                 {
-                    category.CategoryIcon = icons[i];
+                    if (i < icons.Length)
+                        category.CategoryIcon = icons[i];
                     FDCategoriesCollecton.Add(category);
                     i++;
                 }
