@@ -416,12 +416,12 @@ namespace jalvoVan.ViewModels
 
         private async Task RemoveCardMethod()
         {
-            CardsList.Remove(SelectedCardLayout);
-
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
                 try
                 {
+                    CardsList.Remove(SelectedCardLayout);
+
                     SmartAppData.FeatureCardsLists.Where(x => x.CardID.ToString() == SelectedCardLayout.ID).ToList().ForEach(x =>
                     {
                         x.IsEnabled = 0;
@@ -445,6 +445,7 @@ namespace jalvoVan.ViewModels
             }
             else
             {
+                IsBusy = false;
                 CoreAppData.GetInstance.NoConnectivityAlert();
             }
         }
@@ -559,6 +560,10 @@ namespace jalvoVan.ViewModels
                 {
                     await NavigationService.NavigateAsync(NavigationData.FindLockersPage);
                 }
+                else
+                {
+                    _isNavigated = false;
+                }
             }
             else if (type == typeof(CardLayout))
             {
@@ -569,6 +574,10 @@ namespace jalvoVan.ViewModels
                     AppData.isViewAll = true;
                     AppData.IsHomeSpecialDetail = false;
                     await NavigationService.NavigateAsync(NavigationData.SpecialOfferViewAllPage);
+                }
+                else
+                {
+                    _isNavigated = false;
                 }
             }
         }
