@@ -483,10 +483,10 @@ namespace jalvoVan.Core.ViewModels
 
             switch (choiceString)
             {
-                case "From my gallery":
+                case var gallery when gallery == Resources.AppResources.GalleryText:
                     await PickPhotoFromGallery();
                     break;
-                case "From my camera":
+                case var camera when camera == Resources.AppResources.CameraText:
                     await TakePhotoFromCamera();
                     break;
             }
