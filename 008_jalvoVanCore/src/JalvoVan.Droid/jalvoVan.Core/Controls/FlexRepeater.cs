@@ -203,15 +203,7 @@ namespace jalvoVan.Core.Controls
                         return;
                     }
 
-                    foreach (View child in Children)
-                    {
-                        if (child.GestureRecognizers.Any())
-                        {
-                            child.GestureRecognizers.Clear();
-                        }
-                        BindSelectedItemCommand(child);
-                        BindLeftPanel(child);
-                    }
+                    UpdateItems();
                 }
 
                 if (propertyName == SeparatorTemplateProperty.PropertyName)
@@ -499,6 +491,11 @@ namespace jalvoVan.Core.Controls
 	            switch (e.Action)
 	            {
 	                case NotifyCollectionChangedAction.Add:
+	                    if (list.Count == e.NewItems.Count)
+	                    {
+	                        BuildItems();
+	                        break;
+	                    }
 	                    index = e.NewStartingIndex;
 
 	                    foreach (var newItem in e.NewItems)
@@ -508,7 +505,7 @@ namespace jalvoVan.Core.Controls
 
 	                    break;
 	                case NotifyCollectionChangedAction.Move:
-	                    item = list[e.OldStartingIndex];
+	                    item = list[e.NewStartingIndex];
 
 	                    Children.RemoveAt(e.OldStartingIndex);
 	                    Children.Insert(e.NewStartingIndex, GetItemView(item));
@@ -516,6 +513,10 @@ namespace jalvoVan.Core.Controls
 	                    break;
 	                case NotifyCollectionChangedAction.Remove:
 	                    Children.RemoveAt(e.OldStartingIndex);
+	                    if (IsEmpty)
+	                    {
+	                        BuildEmptyText();
+	                    }
 		                break;
 
 	                case NotifyCollectionChangedAction.Replace:
