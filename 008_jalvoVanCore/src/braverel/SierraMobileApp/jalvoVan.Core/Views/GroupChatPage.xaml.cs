@@ -18,11 +18,17 @@ namespace jalvoVan.Core.Views
             ConsumeChatClicked(vm);
         }
 
+        private bool _labelLoggedFontAdjusted;
+
         protected override void OnAppearing()
         {
             base.OnAppearing();
 
-            LabelLogged.FontSize = LabelLogged.FontSize - 3;
+            if (!_labelLoggedFontAdjusted)
+            {
+                LabelLogged.FontSize = LabelLogged.FontSize - 3;
+                _labelLoggedFontAdjusted = true;
+            }
         }
 
         private void ConsumeChatClicked(GroupChatPageViewModel viewModel)
