@@ -37,6 +37,7 @@ namespace jalvoVan.Core.Base.Services
             var statusSuccess = await ReponseStatusCodeMethod(response);
             if (!statusSuccess)
             {
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", GlobalSettings.Instance.AuthAccessToken);
                 response = await httpClient.GetAsync(uri);
             }
 
@@ -60,6 +61,9 @@ namespace jalvoVan.Core.Base.Services
             var statusSuccess = await ReponseStatusCodeMethod(response);
             if (!statusSuccess)
             {
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", GlobalSettings.Instance.AuthAccessToken);
+                content = new StringContent(serialized);
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 response = await httpClient.PostAsync(uri, content);
             }
 
@@ -83,6 +87,9 @@ namespace jalvoVan.Core.Base.Services
             var statusSuccess = await ReponseStatusCodeMethod(response);
             if (!statusSuccess)
             {
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", GlobalSettings.Instance.AuthAccessToken);
+                content = new StringContent(serialized);
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 response = await httpClient.PutAsync(uri, content);
             }
 
@@ -116,6 +123,9 @@ namespace jalvoVan.Core.Base.Services
                         AuthenticationResult result = await AuthenticationCallMethod();
                         if (result != null)
                         {
+                            Preferences.Set("AccessAuthToken", result.AccessToken);
+                            CoreAppData.AccessToken = result.AccessToken;
+                            GlobalSettings.Instance.AuthAccessToken = result.AccessToken;
                             return false;
                         }
                     }
@@ -208,6 +218,15 @@ namespace jalvoVan.Core.Base.Services
             var statusSuccess = await ReponseStatusCodeMethod(response);
             if (!statusSuccess)
             {
+                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", GlobalSettings.Instance.AuthAccessToken);
+                MPcontent = new MultipartFormDataContent();
+                content = new StringContent(jsonDataString);
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                if (imageBytes != null)
+                {
+                    MPcontent.Add(new ByteArrayContent(imageBytes), "file", "filename.png");
+                }
+                MPcontent.Add(content, "data");
                 response = await httpClient.PostAsync(uri, MPcontent);
             }
 
@@ -233,7 +252,10 @@ namespace jalvoVan.Core.Base.Services
             {
                 Path = GetAccessTokenApi
             }.ToString();
-            return await GetAsync<GetAccessTokenModel>(URL);
+            HttpClient httpClient = CreateHttpClient();
+            HttpResponseMessage response = await httpClient.GetAsync(URL);
+            string serialized = await response.Content.ReadAsStringAsync();
+            return await Task.Run(() => JsonConvert.DeserializeObject<GetAccessTokenModel>(serialized, _serializerSettings));
         }
         public class GetAccessTokenModel
         {
