@@ -216,7 +216,7 @@ namespace jalvoVan.Core
 
         public string ConvertStringToDateFormat(string createdDate, string dateFormatStyle)
         {
-            if (DateTime.TryParseExact(createdDate, dateFormatStyle, CultureInfo.CurrentCulture, DateTimeStyles.None, out _))
+            if (DateTime.TryParseExact(createdDate, dateFormatStyle, CultureInfo.InvariantCulture, DateTimeStyles.None, out _))
                 return DateTime.ParseExact(createdDate, dateFormatStyle, CultureInfo.InvariantCulture).ToString(DateFormats.ddmmyyyyString, CultureInfo.InvariantCulture);
             else
                 return createdDate;
@@ -228,7 +228,7 @@ namespace jalvoVan.Core
         {
             await CrossMedia.Current.Initialize();
 
-            if (!CrossMedia.Current.IsTakePhotoSupported)
+            if (!CrossMedia.Current.IsPickPhotoSupported)
             {
                 return null;
             }

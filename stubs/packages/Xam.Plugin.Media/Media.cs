@@ -54,6 +54,7 @@ namespace Plugin.Media.Abstractions
         Task<bool> Initialize();
         bool IsCameraAvailable { get; }
         bool IsTakePhotoSupported { get; }
+        bool IsPickPhotoSupported { get; }
         Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null, CancellationToken token = default(CancellationToken));
         Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options, CancellationToken token = default(CancellationToken));
     }
@@ -66,6 +67,7 @@ namespace Plugin.Media
         public Task<bool> Initialize() => Task.FromResult(true);
         public bool IsCameraAvailable => true;
         public bool IsTakePhotoSupported => true;
+        public bool IsPickPhotoSupported => true;
 
         static MediaFile Photo(string device, string verb)
         {
