@@ -678,6 +678,8 @@ namespace jalvoVan.Core.ViewModels
                         catch (Exception e)
                         {
                             AnalyticsSingleton.GetInstance.Analyze(e);
+                            CoreAppData.GetInstance.InvokeToast(AppResources.CouldntAddMembers);
+                            IsButtonVisible = true;
                         }
                         finally
                         {
@@ -762,6 +764,8 @@ namespace jalvoVan.Core.ViewModels
             catch (Exception e)
             {
                 AnalyticsSingleton.GetInstance.Analyze(e);
+                CouldntCreateAlert();
+                IsButtonVisible = true;
             }
             finally
             {
