@@ -377,10 +377,10 @@ namespace jalvoVan.Core.ViewModels
             var action = await Application.Current.MainPage.DisplayActionSheet(AppResources.ChooseGroupIcon, AppResources.CancelText, null, mainstring);
             switch (action)
             {
-                case "From my gallery":
+                case string g when g == AppResources.GalleryText:
                     await PickPhotoFromGallery();
                     break;
-                case "From my camera":
+                case string c when c == AppResources.CameraText:
                     await TakePhotoFromCamera();
                     break;
             }
