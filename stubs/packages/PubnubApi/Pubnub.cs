@@ -144,6 +144,19 @@ namespace PubnubApi
             return new UnsubscribeOperation<T>(this);
         }
 
+        // Ends the client: its subscriptions stop and its listeners hear no more.
+        public void Destroy()
+        {
+            lock (channels)
+            {
+                channels.Clear();
+            }
+            lock (listeners)
+            {
+                listeners.Clear();
+            }
+        }
+
         // The subscribe loop: while a channel is subscribed, asks the origin for the messages after the last timetoken and
         // hands them to the listeners on the subscriber's synchronization context, then asks again after a pause.
         internal void Subscribe(IEnumerable<string> names)
@@ -344,6 +357,11 @@ namespace PubnubApi
         public UnsubscribeOperation<T> Channels(string[] channels)
         {
             this.channels = channels ?? new string[0];
+            return this;
+        }
+
+        public UnsubscribeOperation<T> ChannelGroups(string[] channelGroups)
+        {
             return this;
         }
 

@@ -331,6 +331,7 @@ namespace jalvoVan.Core.ViewModels
             pNConfiguration.Origin = GlobalSettings.Instance.PubnubOriginURL;
             pNConfiguration.Secure = true;
             pNConfiguration.ReconnectionPolicy= PNReconnectionPolicy.LINEAR;
+            PubnubClient?.Destroy();
             PubnubClient = new Pubnub(pNConfiguration);
             GetHistoricMessages(PubnubClient);
             SubscribeToChannel(PubnubClient);
@@ -476,6 +477,7 @@ namespace jalvoVan.Core.ViewModels
             }
             _pubnubClient.Unsubscribe<string>()
                 .Channels(new[] { _myChannel })
+                .ChannelGroups(new[] { GroupChannel })
                 .Execute();
         }
 
