@@ -442,6 +442,8 @@ namespace jalvoVan.Core.ViewModels
                     catch (Exception ex)
                     {
                         AnalyticsSingleton.GetInstance.Analyze(ex);
+                        Dashboard.Clear();
+                        CoreAppData.GetInstance.InvokeToast(AppResources.ServerProblem);
                     }
                     finally
                     {
@@ -451,6 +453,8 @@ namespace jalvoVan.Core.ViewModels
                 }
                 else
                 {
+                    Dashboard.Clear();
+                    IsRefreshingUpcomingList = false;
                     CoreAppData.GetInstance.NoConnectivityAlert();
                 }
 
