@@ -154,7 +154,7 @@ namespace jalvoVan.Core.ViewModels
                         WWID = eachMember.WWID,
                         FrameColor = Color.White,
                         IsFrameSelected = false,
-                        AdminFlag = ParticipantsString
+                        AdminFlag = eachMember.AdminFlag
                     });
                 }
                 else
