@@ -208,7 +208,7 @@ namespace jalvoVan.Droid
                         Intent intent = new Intent(this, typeof(MainActivity));
                         intent.PutExtra("Tagid", TagId);
                         intent.AddFlags(ActivityFlags.ClearTop);
-                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, 77, intent, PendingIntentFlags.OneShot);
+                        PendingIntent pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), intent, PendingIntentFlags.OneShot);
                         notificationBuilder.SetContentIntent(pendingIntent);
                         RemoteNotificationManager.Notify(new Random().Next(), notificationBuilder.Build());
                         break;
