@@ -205,6 +205,8 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels.VoucherTabs
                     }
                     else
                     {
+                        NoVouchersAvailable = true;
+                        VouchersAvailable = false;
                         CoreAppData.GetInstance.NoConnectivityAlert();
                     }
 
