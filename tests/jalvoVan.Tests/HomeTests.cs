@@ -38,7 +38,8 @@ namespace jalvoVan.Tests
                 .Concat(HomeAgain).Concat(new[] { "tap What's new in jalvoVan 1.0", "wait" })
                 .Concat(HomeAgain).Concat(new[] { "tap Campus navigation", "wait" })
                 .Concat(HomeAgain).Concat(new[] { "tap Parking description", "wait" })
-                .Concat(HomeAgain).Concat(new[] { "tap Rides to campus", "wait" }).ToArray());
+                .Concat(HomeAgain).Concat(new[] { "tap Rides to campus", "wait" })
+                .Concat(HomeAgain).Concat(new[] { "tap Order food", "wait", "back", "tap Services", "wait" }).ToArray());
 
             // The seed's enabled widgets (Carpool is off) and the IR4 cards, each with its content from the store; the food card opens the food home, from which the hardware back
             // (the first closes its popup) returns Home, where a post on the message board's card still opens the message board.
@@ -71,6 +72,7 @@ namespace jalvoVan.Tests
             Assert.Contains("=== CampusNavigationPage: Campus navigation ===", ScreenAfter(first, "tap Campus navigation"));
             Assert.Contains("=== MyCarHomePage", ScreenAfter(first, "tap Parking description"));
             Assert.Contains("=== CarPoolMainTabbedPage", ScreenAfter(first, "tap Rides to campus"));
+            Assert.Contains("=== ServicesHomePage", ScreenAfter(first, "tap Services"));   // the order-food popup closed unused gives the widgets back
 
             // Home settings: Commute off, Carpool on, ✓ saves on the server and goes back Home, which shows the change; outside the order hours, order food is refused,
             // and after the alert Home's widgets open their parts again.

@@ -472,6 +472,10 @@ namespace jalvoVan.ViewModels
                         CoreAppData.IsFromHamburgerMenuPR = true;
                         await NavigationService.NavigateAsync(NavigationData.CarPoolMainTabbedPage);
                     }
+                    else
+                    {
+                        _isNavigated = false;
+                    }
                 }
                 else if (val == 4)
                 {
@@ -480,6 +484,10 @@ namespace jalvoVan.ViewModels
                 else if(val == 17)
                 {
                     await NavigationService.NavigateAsync(NavigationData.VersionFeatureListPage);
+                }
+                else
+                {
+                    _isNavigated = false;
                 }
             }
 
@@ -1471,6 +1479,7 @@ namespace jalvoVan.ViewModels
                             var foodOrderPopup = new FoodOrderPopup(NavigationService, _foodAndDiningServices);
 
                             await PopupNavigation.Instance.PushAsync(foodOrderPopup, true);
+                            _isNavigated = false;
                         }
                         else
                         {
@@ -1485,6 +1494,10 @@ namespace jalvoVan.ViewModels
                     else if (val == 8 || val == 9)  // maps and facility
                     {
                         await NavigationService.NavigateAsync(NavigationData.MapsAndFacilityHomePage);
+                    }
+                    else
+                    {
+                        _isNavigated = false;
                     }
                 }
             }
