@@ -469,6 +469,8 @@ namespace jalvoVan.Core.ViewModels
                     catch (Exception ex)
                     {
                         CustomException.AnalyticsSingleton.GetInstance.Analyze(ex);
+                        Dashboard.Clear();
+                        CoreAppData.GetInstance.InvokeToast(AppResources.ServerProblem);
                     }
                     finally
                     {
@@ -477,6 +479,8 @@ namespace jalvoVan.Core.ViewModels
                 }
                 else
                 {
+                    Dashboard.Clear();
+                    IsRefreshingUpcomingList = false;
                     CoreAppData.GetInstance.NoConnectivityAlert();
                 }
             });
