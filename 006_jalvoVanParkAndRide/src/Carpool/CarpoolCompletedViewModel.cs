@@ -327,6 +327,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
+                    CompletedRides.Clear();
                     CoreAppData.GetInstance.NoConnectivityAlert();
                 }
             }

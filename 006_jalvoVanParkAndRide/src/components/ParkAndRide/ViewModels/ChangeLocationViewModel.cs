@@ -171,6 +171,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
+                    UserLocations.Clear();
                     CoreAppData.GetInstance.NoConnectivityAlert();
                 }
             }
@@ -233,6 +234,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
+                    UserLocations.Clear();
                     CoreAppData.GetInstance.NoConnectivityAlert();
                 }
             }

@@ -220,6 +220,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
+                    RideOffers.Clear();
                     CoreAppData.GetInstance.NoConnectivityAlert();
                 }
             }

@@ -205,6 +205,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
+                    RideOffers.Clear();
                     CoreAppData.GetInstance.NoConnectivityAlert();
                 }
             }
