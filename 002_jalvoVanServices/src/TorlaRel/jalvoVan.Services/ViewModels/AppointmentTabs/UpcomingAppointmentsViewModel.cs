@@ -120,6 +120,8 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
 
                 UpcomingItemAppearingCommand = new Command(async () =>
                 {
+                    if (UpcomingList.Count == 0)
+                        return;
                     IsInfiniteLoad = true;
                     await GetNextPageUpcomingData();
                 });
