@@ -120,6 +120,8 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
 
                 UpcomingItemAppearingCommand = new Command(async () =>
                 {
+                    if (UpcomingList.Count == 0)
+                        return;
                     IsInfiniteLoad = true;
                     await GetNextPageUpcomingData();
                 });
@@ -261,6 +263,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
                         localAppointments.Add(appointment);
                     }
                     UpcomingAppointmentsList = new ObservableCollection<Appointment>(localAppointments);
+                    UpcomingList = new ObservableCollection<Appointment>(localAppointments);
                 }
                 isProgress = false;
             }

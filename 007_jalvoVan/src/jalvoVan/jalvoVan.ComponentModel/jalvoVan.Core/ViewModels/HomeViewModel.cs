@@ -416,12 +416,12 @@ namespace jalvoVan.ViewModels
 
         private async Task RemoveCardMethod()
         {
-            CardsList.Remove(SelectedCardLayout);
-
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
                 try
                 {
+                    CardsList.Remove(SelectedCardLayout);
+
                     SmartAppData.FeatureCardsLists.Where(x => x.CardID.ToString() == SelectedCardLayout.ID).ToList().ForEach(x =>
                     {
                         x.IsEnabled = 0;
@@ -445,6 +445,7 @@ namespace jalvoVan.ViewModels
             }
             else
             {
+                IsBusy = false;
                 CoreAppData.GetInstance.NoConnectivityAlert();
             }
         }
@@ -471,6 +472,10 @@ namespace jalvoVan.ViewModels
                         CoreAppData.IsFromHamburgerMenuPR = true;
                         await NavigationService.NavigateAsync(NavigationData.CarPoolMainTabbedPage);
                     }
+                    else
+                    {
+                        _isNavigated = false;
+                    }
                 }
                 else if (val == 4)
                 {
@@ -479,6 +484,10 @@ namespace jalvoVan.ViewModels
                 else if(val == 17)
                 {
                     await NavigationService.NavigateAsync(NavigationData.VersionFeatureListPage);
+                }
+                else
+                {
+                    _isNavigated = false;
                 }
             }
 
@@ -559,6 +568,10 @@ namespace jalvoVan.ViewModels
                 {
                     await NavigationService.NavigateAsync(NavigationData.FindLockersPage);
                 }
+                else
+                {
+                    _isNavigated = false;
+                }
             }
             else if (type == typeof(CardLayout))
             {
@@ -569,6 +582,10 @@ namespace jalvoVan.ViewModels
                     AppData.isViewAll = true;
                     AppData.IsHomeSpecialDetail = false;
                     await NavigationService.NavigateAsync(NavigationData.SpecialOfferViewAllPage);
+                }
+                else
+                {
+                    _isNavigated = false;
                 }
             }
         }
@@ -1462,6 +1479,7 @@ namespace jalvoVan.ViewModels
                             var foodOrderPopup = new FoodOrderPopup(NavigationService, _foodAndDiningServices);
 
                             await PopupNavigation.Instance.PushAsync(foodOrderPopup, true);
+                            _isNavigated = false;
                         }
                         else
                         {
@@ -1476,6 +1494,10 @@ namespace jalvoVan.ViewModels
                     else if (val == 8 || val == 9)  // maps and facility
                     {
                         await NavigationService.NavigateAsync(NavigationData.MapsAndFacilityHomePage);
+                    }
+                    else
+                    {
+                        _isNavigated = false;
                     }
                 }
             }

@@ -123,7 +123,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
-                    Task.Run(() => GetRideRequests());
+                    Device.BeginInvokeOnMainThread(async () => await GetRideRequests());
                 }
             }
             catch (Exception e)
@@ -205,6 +205,7 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                 }
                 else
                 {
+                    RideOffers.Clear();
                     CoreAppData.GetInstance.NoConnectivityAlert();
                 }
             }
