@@ -1,4 +1,4 @@
-// Carpool feedback (issue 17, job 5): on completed rides, a passenger likes and comments the ride and blocks the driver, a driver blocks a passenger.
+// Carpool feedback: on completed rides, a passenger likes and comments the ride and blocks the driver, a driver blocks a passenger.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;

@@ -1,6 +1,6 @@
-// Carpool rides (issue 17, jobs 3 to 6): looking for a carpool and sending a request, accepting and rejecting requests,
-// withdrawing a request of mine (issue 30), starting a ride, picking up, finishing and cancelling rides (a passenger cancelling their seat too), and the manage-rides list of my offers with their days;
-// another date picked on the carpool home and the look-for page reloads their lists for that date (issue 24).
+// Carpool rides: looking for a carpool and sending a request, accepting and rejecting requests,
+// withdrawing a request of mine, starting a ride, picking up, finishing and cancelling rides (a passenger cancelling their seat too), and the manage-rides list of my offers with their days;
+// another date picked on the carpool home and the look-for page reloads their lists for that date.
 using System.Text.RegularExpressions;
 using jalvoVan.Backend;
 using Xunit;

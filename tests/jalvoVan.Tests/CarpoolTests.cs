@@ -1,6 +1,6 @@
-// Carpool (issue 17, jobs 1 and 2): the carpool home with my home location, today's direction and the offers and requests
-// around it; offering a ride (create driver) and requesting one (create passenger) at the times picked on the screen (issue 24),
-// one way, on the days of the dates picked (issue 30), and my requests edited and deleted from Requested by me.
+// Carpool: the carpool home with my home location, today's direction and the offers and requests
+// around it; offering a ride (create driver) and requesting one (create passenger) at the times picked on the screen,
+// one way, on the days of the dates picked, and my requests edited and deleted from Requested by me.
 using jalvoVan.Backend;
 using Newtonsoft.Json.Linq;
 using Xunit;

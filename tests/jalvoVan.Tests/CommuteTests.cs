@@ -1,6 +1,6 @@
-// Commute (issue 18, jobs 1-3): the commute home with the home location, today's routes and suggested rides; setting the home location; saved routes created, shown and deleted;
-// the departure date and time picked on the commute home and a route's times picked when it is saved (issue 24), one way with only its leg's time;
-// the commute home's routes and suggestions in the first commit's cells, and the suggestions' footer opening the transit app (issue 30).
+// Commute: the commute home with the home location, today's routes and suggested rides; setting the home location; saved routes created, shown and deleted;
+// the departure date and time picked on the commute home and a route's times picked when it is saved, one way with only its leg's time;
+// the commute home's routes and suggestions in the first commit's cells, and the suggestions' footer opening the transit app.
 using Xunit;
 
 namespace jalvoVan.Tests

@@ -1,4 +1,4 @@
-// Issue 13, jobs 3 and 4: create a post for chosen floors and display areas, and one shared with a group picked on the group picker, edit it,
+// Create a post for chosen floors and display areas, and one shared with a group picked on the group picker, edit it,
 // and the discard popup on leaving an edit.
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Desk control (issue 18, job 4), run from the app's start on the console screen: the menu's desk-control item, the A/C and light levels
+// Desk control, run from the app's start on the console screen: the menu's desk-control item, the A/C and light levels
 // of the user's desk (kept by the server), another desk chosen by floor, workspace and desk, its light and A/C set and made a favourite, the default desk, removing it;
 // another desk's light colour preset going to the extended desks chosen on its picker.
 using jalvoVan.Backend;

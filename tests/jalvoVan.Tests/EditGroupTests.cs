@@ -1,4 +1,4 @@
-// Issue 10, groups (Core 008), jobs 3 and 4: edit a group (rename, photo, remove and add members), delete a group and exit a group; view a group's members; run from the app's start on the console screen against the backend stand-in.
+// Groups (Core 008): edit a group (rename, photo, remove and add members), delete a group and exit a group; view a group's members; run from the app's start on the console screen against the backend stand-in.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;

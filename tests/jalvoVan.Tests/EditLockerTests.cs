@@ -1,4 +1,4 @@
-// Issue 13, job 7 (with the group picker of job 4): share my locker with a person from the member picker and a group.
+// Share my locker with a person from the member picker and a group.
 using Xunit;
 
 namespace jalvoVan.Tests

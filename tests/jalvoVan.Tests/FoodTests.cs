@@ -1,4 +1,4 @@
-// Food & dining (issue 16, jobs 1 to 5): today's specials and popular food by restaurant from the server, a restaurant's menu of the day in place of the home's lists and the Home tab bringing them back, today's restaurant choice stored and counted in the lunch groups, a dish's nutrition and comments; preferences and reminders kept by the server (reopened from the menu), my orders with a like and feedback, the automatic snack order made and changed.
+// Food & dining: today's specials and popular food by restaurant from the server, a restaurant's menu of the day in place of the home's lists and the Home tab bringing them back, today's restaurant choice stored and counted in the lunch groups, a dish's nutrition and comments; preferences and reminders kept by the server (reopened from the menu), my orders with a like and feedback, the automatic snack order made and changed.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;

@@ -1,5 +1,5 @@
-// Issue 10, groups (Core 008), job 5: group chat, a message sent from the input bar, seen as outgoing by its sender and as incoming by another member
-// on another phone (issue 23: two app processes, the PubNub stand-in over the backend stand-in); a carpool ride's chat on the same page; run from the app's start on the console screen against the backend stand-in.
+// Groups (Core 008): group chat, a message sent from the input bar, seen as outgoing by its sender and as incoming by another member
+// on another phone (two app processes, the PubNub stand-in over the backend stand-in); a carpool ride's chat on the same page; run from the app's start on the console screen against the backend stand-in.
 using jalvoVan.Backend;
 using Xunit;
 

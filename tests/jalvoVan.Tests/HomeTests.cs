@@ -1,4 +1,4 @@
-// Home (issue 12, jobs 6 and 7; issues 12/13/14/25/26, cards; issue 22, back): widgets and cards from the server with their items (posts, appointments, special offers, the cards by template),
+// Home: widgets and cards from the server with their items (posts, appointments, special offers, the cards by template),
 // the order-food widget, card taps, a card tapped after the hardware back from another, and the Home settings (widgets, featured cards) saved on the server.
 using jalvoVan.Backend;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,4 @@
-// Lockers and room control (issue 13, jobs 5, 6 and 8), run from the app's start on the console screen against the backend stand-in.
+// Lockers and room control, run from the app's start on the console screen against the backend stand-in.
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 

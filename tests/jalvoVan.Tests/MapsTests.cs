@@ -1,4 +1,4 @@
-// Maps & Facility home (issue 15, jobs 1 and 2): floor map, facilities, people and a colleague found on another floor, rooms with their availability, and the filter with another building.
+// Maps & Facility home: floor map, facilities, people and a colleague found on another floor, rooms with their availability, and the filter with another building.
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 

@@ -1,4 +1,4 @@
-// The hamburger menu (issue 12, jobs 5 and 10): its groups from the server, an item opening its part's page, change building, logout; the blocked employee; the profile picture.
+// The hamburger menu: its groups from the server, an item opening its part's page, change building, logout; the blocked employee; the profile picture.
 using jalvoVan.Backend;
 using Xunit;
 using static jalvoVan.Tests.AppRun;

@@ -1,4 +1,4 @@
-// The message board (001; issue 13, job 1: posts by category, a post marked read, load more), run from the app's start on the console screen against the backend stand-in.
+// The message board (001: posts by category, a post marked read, load more), run from the app's start on the console screen against the backend stand-in.
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 

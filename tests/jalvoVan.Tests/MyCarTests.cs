@@ -1,4 +1,4 @@
-// My car (issue 18, job 5): my cars with their parking, registering a car with a photo from the gallery, deleting a car; a plate already registered is refused.
+// My car: my cars with their parking, registering a car with a photo from the gallery, deleting a car; a plate already registered is refused.
 using SkiaSharp;
 using Xunit;
 

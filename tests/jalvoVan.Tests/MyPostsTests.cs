@@ -1,4 +1,4 @@
-// Issue 13, job 2 (and the repost of job 3): my posts' active and archived tabs, archive and delete from their popups, repost from the archive; My posts from the menu (issue 25).
+// My posts' active and archived tabs, archive and delete from their popups, repost from the archive; My posts from the menu.
 using Xunit;
 
 namespace jalvoVan.Tests

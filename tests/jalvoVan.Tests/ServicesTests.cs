@@ -1,4 +1,4 @@
-// Services (issue 14, jobs 1 to 7): the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (each on its card: cancel, a new time accepted and another rejected, the vendor called, previous), feedback written from the Previous tab and a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones, an open one edited with a photo and the closed ones listed.
+// Services: the home's categories and offers from the server, a category and an offer opened, the time slots with a taken one left out, the booking form, a booking confirmed, my appointments (each on its card: cancel, a new time accepted and another rejected, the vendor called, previous), feedback written from the Previous tab and a service's feedback and About, an event session booked and cancelled, a service request reported and shown under open ones, an open one edited with a photo and the closed ones listed.
 using jalvoVan.Backend;
 using SkiaSharp;
 using Xunit;

@@ -1,4 +1,4 @@
-// Notification settings and app feedback from the menu (issue 12, jobs 8 and 9), run from the app's start on the console screen against the backend stand-in.
+// Notification settings and app feedback from the menu, run from the app's start on the console screen against the backend stand-in.
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 

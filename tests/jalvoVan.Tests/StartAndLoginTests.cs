@@ -1,4 +1,4 @@
-// The start (the Android head), login and onboarding (issue 12, jobs 1, 2 and 4), run from the app's start on the console screen against the backend stand-in.
+// The start (the Android head), login and onboarding, run from the app's start on the console screen against the backend stand-in.
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 

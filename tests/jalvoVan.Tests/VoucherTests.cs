@@ -1,4 +1,4 @@
-// Guest meal vouchers (issue 16, job 6; issue 25): the guest form makes a voucher on the server, today's shows with its barcode image, an upcoming one is deleted.
+// Guest meal vouchers: the guest form makes a voucher on the server, today's shows with its barcode image, an upcoming one is deleted.
 using Xunit;
 using static jalvoVan.Tests.AppRun;
 
