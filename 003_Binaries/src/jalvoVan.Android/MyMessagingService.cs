@@ -454,7 +454,7 @@ namespace jalvoVan.Droid
         private NotificationManager GetNotificationManager()
         {
             var RemoteMessagingManager = (NotificationManager)GetSystemService(Context.NotificationService);
-            if ((int)Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
             {
                 NotificationChannel NotifChannel = new NotificationChannel(NOTIFICATION_CHANNEL_ID, "Notification Channel", NotificationImportance.Default);
                 NotifChannel.Description = "My own channel";
@@ -469,7 +469,7 @@ namespace jalvoVan.Droid
         private NotificationCompat.Builder GetNotificationBuilder(string title, string body)
         {
             NotificationCompat.Builder builder = new NotificationCompat.Builder(this, NOTIFICATION_CHANNEL_ID);
-            if ((int)Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.Lollipop)
+            if (Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 builder.SetSmallIcon(Resource.Drawable.ic_stat_name);
                 builder.SetColor(Color.ParseColor("#2196F3"));
