@@ -453,7 +453,7 @@ namespace jalvoVan.Droid
         }
         private NotificationManager GetNotificationManager()
         {
-            var RemoteMessagingManager = (NotificationManager)GetSystemService(Context.NotificationService);
+            var notificationManager = (NotificationManager)GetSystemService(Context.NotificationService);
             if (Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
             {
                 NotificationChannel NotifChannel = new NotificationChannel(NOTIFICATION_CHANNEL_ID, "Notification Channel", NotificationImportance.Default);
@@ -462,9 +462,9 @@ namespace jalvoVan.Droid
                 NotifChannel.LightColor = (int)Color.Blue;
                 NotifChannel.LockscreenVisibility = NotificationVisibility.Public;
                 NotifChannel.SetVibrationPattern(new long[] { 0, 500 });
-                RemoteMessagingManager.CreateNotificationChannel(NotifChannel);
+                notificationManager.CreateNotificationChannel(NotifChannel);
             }
-            return RemoteMessagingManager;
+            return notificationManager;
         }
         private NotificationCompat.Builder GetNotificationBuilder(string title, string body)
         {
@@ -488,9 +488,9 @@ namespace jalvoVan.Droid
         }
         public void CancelNotification(int id)
         {
-            NotificationManagerCompat managerc = NotificationManagerCompat.From(Android.App.Application.Context);
-            managerc.CancelAll();
-            managerc.Cancel(id);
+            NotificationManagerCompat notificationManager = NotificationManagerCompat.From(Android.App.Application.Context);
+            notificationManager.CancelAll();
+            notificationManager.Cancel(id);
         }
         public ISharedPreferencesEditor PreferencesEditor { get; set; }
         public ISharedPreferences Preferences { get; set; } = Android.App.Application.Context.GetSharedPreferences("IntelSmartCampusNotificationList", FileCreationMode.Private);
