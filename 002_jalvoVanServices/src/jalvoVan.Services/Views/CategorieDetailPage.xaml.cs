@@ -1,18 +1,30 @@
-using jalvoVan.Core.Resources;
-using jalvoVan.Services.Models;
-using jalvoVan.Services.Views.Partials;
+using jalvoVan.Services.ViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.Services.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CategorieDetailPage : ContentPage
     {
         public CategorieDetailPage()
         {
-
             InitializeComponent();
+            RegisterNames();
+
+            Title = AppData.ServiceName;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            AppData.CanOpenDialler = true;
+
+            (BindingContext as CategorieDetailViewModel).CanNavigate = true;
+        }
+
+        void CarouselView_CurrentItemChanged(System.Object sender, Xamarin.Forms.CurrentItemChangedEventArgs e)
+        {
+            CustomTabsView.ScrollTo(e.CurrentItem, position: ScrollToPosition.Center);
         }
     }
 }
