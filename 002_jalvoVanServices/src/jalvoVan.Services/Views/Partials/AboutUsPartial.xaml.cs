@@ -1,422 +1,317 @@
+using jalvoVan.Core;
+using jalvoVan.Core.Services;
+using jalvoVan.Services.Models;
+using jalvoVan.Services.Services;
+using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
-using Xamarin.Forms;
-using jalvoVan.Core.Resources;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Essentials;
-using CarouselView.FormsPlugin.Abstractions;
-using ImageCircle.Forms.Plugin.Abstractions;
-using jalvoVan.Core.CustomRenderers;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using AppResource = jalvoVan.Core.Resources.AppResources;
+using jalvoVan.Core.Base.Services;
+using jalvoVan.Core.Models;
+using Rg.Plugins.Popup.Services;
+using System.Collections.ObjectModel;
+using jalvoVan.Core.CustomException;
 
 namespace jalvoVan.Services.Views.Partials
 {
-    public partial class AboutUsPartial : ContentView
-    {
-        private void InitializeComponent()
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class AboutUsPartial : ContentView
+	{
+		private readonly ServicesListService _servicesListService;
+		private readonly RequestProvider _requestProvider;
+		private List<string> ImagePath { get; set; }
+		private ObservableCollection<ServiceHoursData> ServiceHours { get; set; }
+		private string OverviewOwnerImg { get; set; }
+		private string OverviewOwnerName { get; set; }
+		private string PhoneNum { get; set; }
+		private string EmailId { get; set; }
+		Color ColorCode { get; set; }
+		public static bool IsEvent { get; set; }
+        public static bool IsDailySchedule { get; set; }
+        public static bool IsEventStarted { get; set; }
+        public static bool IsSingleEvent { get; set; }
+        public static int EventType { get; set; }
+        List<EventGrid> TheEventGrid { get; set; }
+        public static EventDatum EventSelected
         {
-            var resources = new ResourceDictionary();
-
-            var theBoldFont = new OnPlatform<string>();
-            theBoldFont.Platforms.Add(new On { Platform = new List<string> { Device.Android }, Value = "IntelClear_Bd.ttf#IntelClear" });
-            theBoldFont.Platforms.Add(new On { Platform = new List<string> { Device.UWP }, Value = "/Assets/IntelClear_Bd.ttf#Intel Clear" });
-            theBoldFont.Platforms.Add(new On { Platform = new List<string> { Device.iOS }, Value = "IntelClear-Bold" });
-            resources.Add("TheBoldFont", theBoldFont);
-            Resources = resources;
-
-            var alternateIssueTitleLabel = new Style(typeof(Label));
-            alternateIssueTitleLabel.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = Device.RuntimePlatform == Device.UWP ? 20d : 18d });
-            alternateIssueTitleLabel.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = theBoldFont });
-            alternateIssueTitleLabel.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = FindResource("BlackColor") });
-            resources.Add("AlternateIssueTitleLabel", alternateIssueTitleLabel);
-            Resources = resources;
-
-            // Service overview card
-            serviceCarousel = new CarouselViewControl
-            {
-                IsEnabled = false,
-                HeightRequest = 150,
-                HorizontalOptions = LayoutOptions.FillAndExpand,
-                Margin = new Thickness(-16, 0, -16, 8),
-                ItemTemplate = ServiceImageTemplate
-            };
-            serviceCarousel.SetBinding(CarouselViewControl.ItemsSourceProperty, "ImagePath");
-            serviceCarousel.SetBinding(VisualElement.IsVisibleProperty, "IsCarouselView");
-
-            serviceName = new Label
-            {
-                Margin = new Thickness(0, 8, 0, 0),
-                Style = (Style)ForPlatform(FindResource("Font18_Black_Bold"), FindResource("AlternateIssueTitleLabel"))
-            };
-
-            serviceDescription = new Label
-            {
-                Style = (Style)FindResource("Font14_label_DarkBlack_regulr")
-            };
-
-            var locationStack = new StackLayout
-            {
-                Margin = new Thickness(0, 8),
-                Orientation = StackOrientation.Horizontal,
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                HorizontalOptions = LayoutOptions.FillAndExpand
-            };
-            locationStack.Children.Add(new Image
-            {
-                Source = "nd_maps_gry.png",
-                WidthRequest = 20,
-                MinimumWidthRequest = 20,
-                HeightRequest = 20,
-                MinimumHeightRequest = 20
-            });
-            ownerShopLocation = new Label
-            {
-                Text = "",
-                Style = (Style)FindResource("Font16_label_DarkGrey_Regulr"),
-                VerticalOptions = LayoutOptions.Center,
-                HorizontalOptions = LayoutOptions.FillAndExpand
-            };
-            locationStack.Children.Add(ownerShopLocation);
-
-            statusStack = new StackLayout
-            {
-                Margin = new Thickness(0),
-                Padding = new Thickness(0)
-            };
-            statusStack.Children.Add(new Label
-            {
-                Margin = new Thickness(0, 0),
-                Text = AppResources.StatusLabel,
-                Style = (Style)FindResource("Font16_label_DarkGrey_Regulr")
-            });
-            var statusRow = new StackLayout
-            {
-                Margin = new Thickness(0, 0, 0, 16),
-                Orientation = StackOrientation.Horizontal,
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                HorizontalOptions = LayoutOptions.StartAndExpand,
-                Spacing = 8
-            };
-            serviceStatus = new Label
-            {
-                Text = "",
-                FontSize = 16,
-                HorizontalOptions = LayoutOptions.StartAndExpand,
-                HorizontalTextAlignment = TextAlignment.Start,
-                FontFamily = ForPlatform((string)FindResource("IntelBoldFont"), (string)theBoldFont)
-            };
-            statusRow.Children.Add(serviceStatus);
-            serviceHoursLeft = new Label
-            {
-                Text = "",
-                Style = (Style)FindResource("Font14_label_DarkBlack_regulr"),
-                VerticalOptions = LayoutOptions.Center,
-                HorizontalOptions = LayoutOptions.StartAndExpand,
-                HorizontalTextAlignment = TextAlignment.Start
-            };
-            statusRow.Children.Add(serviceHoursLeft);
-            statusStack.Children.Add(statusRow);
-
-            serviceHourstack = new StackLayout
-            {
-                Margin = new Thickness(0, -8, 0, 0)
-            };
-            serviceHourstack.Children.Add(new Label
-            {
-                Margin = new Thickness(0, 0),
-                Text = AppResources.ServiceHoursText,
-                Style = (Style)FindResource("Font16_label_DarkGrey_Regulr")
-            });
-            listView = new ListViewWithoutScroll
-            {
-                Margin = new Thickness(0, 0, 0, 0),
-                HasUnevenRows = false,
-                IsEnabled = false,
-                SeparatorVisibility = SeparatorVisibility.None,
-                RowHeight = 24,
-                BackgroundColor = Color.Transparent,
-                Footer = new StackLayout { Orientation = StackOrientation.Horizontal },
-                ItemTemplate = WorkingHoursTemplate
-            };
-            serviceHourstack.Children.Add(listView);
-
-            eventStack = new StackLayout
-            {
-                Margin = new Thickness(0, 0, 0, 8)
-            };
-            eventStack.Children.Add(new Label
-            {
-                Style = (Style)FindResource("Font14_DarkGrey_Reglr"),
-                Text = AppResources.EventDates,
-                HorizontalOptions = LayoutOptions.Start
-            });
-            eventTimeTable = new CustomListView
-            {
-                IsEnabled = false,
-                SeparatorVisibility = SeparatorVisibility.None,
-                ItemTemplate = EventTimeSlotTemplate
-            };
-            eventStack.Children.Add(eventTimeTable);
-
-            eventClose = new Label
-            {
-                IsVisible = false,
-                Margin = new Thickness(0, 0, 0, 16),
-                Text = "Bookings are closed for this event",
-                Style = (Style)FindResource("Font14_label_DarkBlack_regulr"),
-                TextColor = (Color)FindResource("OrangeColor")
-            };
-
-            var mainStack = new StackLayout
-            {
-                Orientation = StackOrientation.Vertical,
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                Padding = new Thickness(16, 0, 16, 0),
-                Margin = new Thickness(0, 0, 0, 0)
-            };
-            mainStack.Children.Add(serviceCarousel);
-            mainStack.Children.Add(serviceName);
-            mainStack.Children.Add(serviceDescription);
-            mainStack.Children.Add(locationStack);
-            mainStack.Children.Add(statusStack);
-            mainStack.Children.Add(serviceHourstack);
-            mainStack.Children.Add(eventStack);
-            mainStack.Children.Add(eventClose);
-
-            mainFrame = new Frame
-            {
-                Margin = new Thickness(16, 16, 16, 0),
-                Padding = new Thickness(0),
-                HasShadow = false,
-                CornerRadius = 5f,
-                IsClippedToBounds = true,
-                Content = mainStack
-            };
-
-            // Contact person card
-            emailCardOne = new Frame
-            {
-                Margin = new Thickness(16, 8, 16, 0),
-                Padding = new Thickness(0),
-                HasShadow = false,
-                CornerRadius = 5f,
-                MinimumHeightRequest = 80,
-                BackgroundColor = (Color)FindResource("WhiteColor")
-            };
-            emailCardOne.SetBinding(VisualElement.IsVisibleProperty, "EmailCardVisible");
-
-            var overviewStack = new StackLayout
-            {
-                Orientation = StackOrientation.Horizontal,
-                Margin = new Thickness(16, 0, 0, 0),
-                Padding = new Thickness(0),
-                Spacing = 0,
-                HorizontalOptions = LayoutOptions.FillAndExpand
-            };
-            overviewImage = new CircleImage
-            {
-                Aspect = Aspect.AspectFill,
-                HeightRequest = 40,
-                MinimumWidthRequest = 40,
-                MinimumHeightRequest = 40,
-                HorizontalOptions = LayoutOptions.Start,
-                VerticalOptions = LayoutOptions.CenterAndExpand,
-                WidthRequest = 40,
-                Margin = new Thickness(0, 0)
-            };
-            overviewStack.Children.Add(overviewImage);
-
-            var contactStack = new StackLayout
-            {
-                Margin = new Thickness(16, 0, 8, 8),
-                Spacing = 0,
-                HorizontalOptions = LayoutOptions.StartAndExpand
-            };
-            contactStack.Children.Add(new Label
-            {
-                Margin = new Thickness(0, 8, 0, 0),
-                Text = AppResources.ContactPerson,
-                Style = (Style)FindResource("Font16_label_DarkGrey_Regulr"),
-                HorizontalOptions = LayoutOptions.StartAndExpand
-            });
-            overviewName = new Label
-            {
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                HorizontalOptions = LayoutOptions.StartAndExpand,
-                Style = (Style)ForPlatform(FindResource("Font18_Black_Bold"), FindResource("AlternateIssueTitleLabel"))
-            };
-            overviewName.SetBinding(Label.TextProperty, "OverviewOwnerName");
-            contactStack.Children.Add(overviewName);
-            overviewStack.Children.Add(contactStack);
-            emailCardOne.Content = overviewStack;
-
-            // Phone card
-            phoneFrame = new Frame
-            {
-                Margin = new Thickness(16, 8, 16, 0),
-                Padding = new Thickness(0),
-                HasShadow = false,
-                CornerRadius = 5f,
-                MinimumHeightRequest = 80,
-                BackgroundColor = (Color)FindResource("WhiteColor")
-            };
-            phoneFrame.SetBinding(VisualElement.IsVisibleProperty, "PhoneNumberCardVisible");
-
-            var phoneStack = new StackLayout
-            {
-                Orientation = StackOrientation.Horizontal,
-                Margin = new Thickness(8, 0, 8, 0),
-                Padding = new Thickness(0)
-            };
-            var phoneTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-            phoneTap.Tapped += Phone_Tapped_Clicked;
-            phoneStack.GestureRecognizers.Add(phoneTap);
-
-            var phoneTextStack = new StackLayout
-            {
-                Margin = new Thickness(8, 0, 0, 8),
-                Spacing = 0
-            };
-            phoneTextStack.Children.Add(new Label
-            {
-                Margin = new Thickness(0, 8, 0, 0),
-                Text = AppResources.PhoneNumber,
-                Style = (Style)FindResource("Font16_label_DarkGrey_Regulr")
-            });
-            phoneNumberLabel = new Label
-            {
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                Style = (Style)ForPlatform(FindResource("Font18_Black_Bold"), FindResource("AlternateIssueTitleLabel"))
-            };
-            phoneNumberLabel.SetBinding(Label.TextProperty, "PhoneNum");
-            phoneTextStack.Children.Add(phoneNumberLabel);
-            phoneStack.Children.Add(phoneTextStack);
-
-            var phoneButton = new Button
-            {
-                Image = "nd_phone_w.png",
-                MinimumHeightRequest = 40,
-                MinimumWidthRequest = 40,
-                VerticalOptions = LayoutOptions.Center,
-                BackgroundColor = (Color)FindResource("TooDarkBlueColor"),
-                HorizontalOptions = LayoutOptions.EndAndExpand,
-                WidthRequest = Device.RuntimePlatform == Device.UWP ? 45 : 40,
-                HeightRequest = Device.RuntimePlatform == Device.UWP ? 45 : 40,
-                CornerRadius = Device.RuntimePlatform == Device.UWP ? 25 : 20,
-                IsVisible = true
-            };
-            phoneButton.Clicked += Phone_Tapped_Clicked;
-            phoneStack.Children.Add(phoneButton);
-            phoneFrame.Content = phoneStack;
-
-            // E-mail card
-            emailFrame = new Frame
-            {
-                Margin = new Thickness(16, 8, 16, 0),
-                Padding = new Thickness(0),
-                HasShadow = false,
-                CornerRadius = 5f,
-                MinimumHeightRequest = 80,
-                BackgroundColor = (Color)FindResource("WhiteColor")
-            };
-            emailFrame.SetBinding(VisualElement.IsVisibleProperty, "EmailCardVisible");
-
-            var emailStack = new StackLayout
-            {
-                Orientation = StackOrientation.Horizontal,
-                Margin = new Thickness(8, 0, 8, 0),
-                BackgroundColor = Color.Transparent
-            };
-            var emailTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-            emailTap.SetBinding(TapGestureRecognizer.CommandProperty, "EmailActionCommand");
-            emailTap.Tapped += Email_Tapped_Clicked;
-            emailStack.GestureRecognizers.Add(emailTap);
-
-            var emailTextStack = new StackLayout
-            {
-                Margin = new Thickness(8, 0, 0, 8),
-                Spacing = 0
-            };
-            emailTextStack.Children.Add(new Label
-            {
-                Margin = new Thickness(0, 8, 0, 0),
-                Text = AppResources.EmailAddress,
-                Style = (Style)FindResource("Font16_label_DarkGrey_Regulr")
-            });
-            emailLabel = new Label
-            {
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                Style = (Style)ForPlatform(FindResource("Font18_Black_Bold"), FindResource("AlternateIssueTitleLabel"))
-            };
-            emailLabel.SetBinding(Label.TextProperty, "EmailId");
-            emailTextStack.Children.Add(emailLabel);
-            emailStack.Children.Add(emailTextStack);
-
-            var emailButton = new Button
-            {
-                Image = "nd_email_w.png",
-                MinimumHeightRequest = 40,
-                MinimumWidthRequest = 40,
-                VerticalOptions = LayoutOptions.Center,
-                BackgroundColor = (Color)FindResource("TooDarkBlueColor"),
-                HorizontalOptions = LayoutOptions.EndAndExpand,
-                WidthRequest = Device.RuntimePlatform == Device.UWP ? 45 : 40,
-                HeightRequest = Device.RuntimePlatform == Device.UWP ? 45 : 40,
-                CornerRadius = Device.RuntimePlatform == Device.UWP ? 25 : 20
-            };
-            emailButton.SetBinding(Button.CommandProperty, "EmailActionCommand");
-            emailButton.Clicked += Email_Tapped_Clicked;
-            emailStack.Children.Add(emailButton);
-            emailFrame.Content = emailStack;
-
-            var pageStack = new StackLayout
-            {
-                Margin = new Thickness(0),
-                Padding = new Thickness(0),
-                Spacing = 0
-            };
-            pageStack.Children.Add(mainFrame);
-            pageStack.Children.Add(emailCardOne);
-            pageStack.Children.Add(phoneFrame);
-            pageStack.Children.Add(emailFrame);
-
-            var scrollView = new ScrollView
-            {
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                Margin = new Thickness(0, 0, 0, 0),
-                Padding = new Thickness(0, 0, 0, 96),
-                Content = pageStack
-            };
-            AbsoluteLayout.SetLayoutBounds(scrollView, new Rectangle(0, 0, 1, 1));
-            AbsoluteLayout.SetLayoutFlags(scrollView, AbsoluteLayoutFlags.All);
-
-            var rootLayout = new AbsoluteLayout
-            {
-                HorizontalOptions = LayoutOptions.FillAndExpand,
-                VerticalOptions = LayoutOptions.FillAndExpand
-            };
-            rootLayout.Children.Add(scrollView);
-
-            Content = rootLayout;
+            get; set;
         }
+        public AboutUsPartial()
+		{
+			InitializeComponent();
+            _requestProvider = new RequestProvider();
+            _servicesListService = new ServicesListService(_requestProvider);
+            ColorCode = Color.FromHex("#252525");
+            serviceStatus.TextColor = ColorCode;
+            serviceName.Text = AppData.ServiceName;
 
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out object value))
-                return value;
-            return Application.Current.Resources[key];
-        }
+            mainFrame.IsVisible = false;
 
-        private static T ForPlatform<T>(T androidAndIos, T uwp)
-        {
-            switch (Device.RuntimePlatform)
+            Device.BeginInvokeOnMainThread(async () =>
             {
-                case Device.Android:
-                case Device.iOS:
-                    return androidAndIos;
-                case Device.UWP:
-                    return uwp;
-                default:
-                    return default(T);
+                await GetAboutsUsDetails();
+
+                mainFrame.IsVisible = true;
+                bool eventVisible = EventType == AppData.OpenEvent || EventType == AppData.Ticket;
+                statusStack.IsVisible = !IsEvent && !IsDailySchedule;
+
+                eventStack.IsVisible = eventVisible;
+                eventClose.IsVisible = ((EventType == AppData.TimeSlots) || (EventType == AppData.Ticket)) && IsSingleEvent && IsEventStarted;
+                if (eventVisible)
+                {
+                    SetEventGrid();
+                }
+                
+            });
+            
+		}
+
+		public async Task GetAboutsUsDetails()
+		{
+			try
+			{
+				CoreAppData.ShowActivityIndicator();
+				if (AppData.IsNetworkAvailable)
+				{
+					string requestUri = $"vendorServiceId={AppData.VendorServiceId}";
+					AboutsUsData model = await _servicesListService.AboutUsAsync(requestUri, "");
+					if (string.IsNullOrEmpty(model.Data.OverviewAboutUs))
+						serviceDescription.IsVisible = false;
+					else
+					{
+						serviceDescription.IsVisible = true;
+						serviceDescription.Text = model.Data.OverviewAboutUs;
+					}
+					ServiceHours = model.Data.ServiceHours;
+					listView.ItemsSource = ServiceHours;
+					ColorCode = Color.FromHex(model.Data.ColorCode);
+					serviceStatus.TextColor = ColorCode;
+					serviceStatus.Text = model.Data.OverViewServiceHrsStatus;
+					CheckServiceHours();
+					PhoneNum = model.Data.OverviewOwnerPhone;
+					phoneNumberLabel.Text = PhoneNum;
+					CheckPhoneNum();
+					EmailId = model.Data.OverviewOwnerMail;
+					emailLabel.Text = EmailId;
+					CheckEmailId();
+					ImagePath = model.Data.ImagePath;
+					ownerShopLocation.Text = model.Data.OverviewOwnerShopLoc;
+					OverviewOwnerName = model.Data.OverviewOwnerName;
+					overviewName.Text = OverviewOwnerName;
+					OverviewOwnerImg = model.Data.OverviewOwnerImg;
+					overviewImage.Source = OverviewOwnerImg;
+					serviceCarousel.ItemsSource = ImagePath;
+					CheckOwnerImageandName();
+					if (model.Data.OverviewServiceHrsLeft == "")
+						serviceHoursLeft.Text = "";
+					else
+						serviceHoursLeft.Text = model.Data.OverviewServiceHrsLeft;
+					CheckImageAvailableOrnot();
+                    PopulateEventGrid(model.Data.HolidayList);
+					
+				}
+				else
+				{
+					CoreAppData.GetInstance.NoConnectivityAlert();
+				}
+			}
+			catch (Exception ex)
+			{
+				AnalyticsSingleton.GetInstance.Analyze(ex);
+			}
+			finally
+			{
+				CoreAppData.HideActivityIndicator();
+			}
+		}
+
+        public void PopulateEventGrid(List<HolidayDataList> holidayList)
+        {
+            if(holidayList == null)
+            {
+                holidayList = new List<HolidayDataList>();
             }
+            if(EventSelected == null)
+            {
+                return;
+            }
+            List<string> holidays = holidayList.Select(x => x.HolidayDate).ToList();
+            List<EventGrid> eventGrid = new List<EventGrid>();
+
+            EventSelected.FromDate = EventSelected.FromDate.Replace("-", "/");
+            EventSelected.ToDate = EventSelected.ToDate.Replace("-", "/");
+            if (DateTime.TryParseExact(EventSelected.FromDate, DateConstants.DateFormats.ddmmyyyyString, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime fromDate)
+                    && DateTime.TryParseExact(EventSelected.ToDate, DateConstants.DateFormats.ddmmyyyyString, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime toDate)
+                    && EventSelected.LineInformation.Count > 0)
+            {
+                DateCheckForEvents(holidays, eventGrid, fromDate, toDate);
+            }
+            TheEventGrid = eventGrid;
         }
-    }
+
+        private void DateCheckForEvents(List<string> holidays, List<EventGrid> eventGrid, DateTime fromDate, DateTime toDate)
+        {
+            int index = 0;
+
+            for(; fromDate <= toDate; fromDate = fromDate.AddDays(1))
+            {
+                string timeSlot = EventSelected.LineInformation.Count > index ? EventSelected.LineInformation[index] : EventSelected.LineInformation[EventSelected.LineInformation.Count - 1];
+                //move to next date if it's a friday or saturday, or a holiday
+                if (fromDate.DayOfWeek == DayOfWeek.Friday || fromDate.DayOfWeek == DayOfWeek.Saturday || holidays.Contains(fromDate.ToString(DateConstants.DateFormats.yyyymmddString).Replace("/", "-")))
+                    continue;
+                eventGrid.Add(new EventGrid()
+                {
+                    Date = fromDate.ToString(DateConstants.DateFormats.ddmmyyyyString).Replace("-", "/"),
+                    TimeSlot = timeSlot,
+                });
+               
+                index++;//increase the index only for valid dates
+
+            }
+	    }
+
+		private void CheckServiceHours()
+		{
+			//service hours will always be invisible for events
+			if (!IsEvent)
+			{
+				if (ServiceHours != null && ServiceHours.Count > 0)
+				{
+					serviceHourstack.IsVisible = true;
+					serviceHourstack.HeightRequest = 24 * ServiceHours.Count + 36;
+				}
+				else
+				{
+					serviceHourstack.IsVisible = false;
+				}
+			}
+			else
+			{
+				serviceHourstack.IsVisible = false;
+			}
+		}
+
+		private void CheckPhoneNum()
+		{
+			if (PhoneNum != "")
+				phoneFrame.IsVisible = true;
+			else
+				phoneFrame.IsVisible = false;
+		}
+
+		private void CheckEmailId()
+		{
+			if (EmailId != "")
+				emailFrame.IsVisible = true;
+			else
+				emailFrame.IsVisible = false;
+		}
+
+		private void CheckOwnerImageandName()
+		{
+			if (OverviewOwnerImg != "" || OverviewOwnerName != "")
+				emailCardOne.IsVisible = true;
+			else
+				emailCardOne.IsVisible = false;
+
+			if (OverviewOwnerImg == "")
+			{
+				OverviewOwnerImg = "Hamburgur_Profile.png";
+				overviewImage.Source = OverviewOwnerImg;
+				if (Device.RuntimePlatform == Device.UWP)
+				{
+					OverviewOwnerImg = "ms-appx:///Assets/blank_group.png";
+					overviewImage.Source = OverviewOwnerImg;
+				}
+			}
+		}
+
+		private void CheckImageAvailableOrnot()
+		{
+			if (ImagePath == null || ImagePath.Count == 0)
+			{
+				serviceCarousel.IsVisible = false;
+			}
+			else
+			{
+				serviceCarousel.IsVisible = true;
+			}
+		}
+
+		private void Phone_Tapped_Clicked(object sender, EventArgs e)
+		{
+			if (AppData.CanOpenDialler)
+			{
+				AppData.CanOpenDialler = false;
+				try
+				{
+					string phoneNumber = PhoneNum.Replace("-", "").Replace("+", "");
+					Launcher.OpenAsync(new Uri("tel://" + phoneNumber));
+				}
+				catch (Exception ex)
+				{
+					AppData.CanOpenDialler = true;
+					AnalyticsSingleton.GetInstance.Analyze(ex);
+				}
+				finally
+				{
+					if (Device.RuntimePlatform == Device.iOS)
+					{
+						AppData.CanOpenDialler = true;
+					}
+				}
+			}
+		}
+
+		private void Email_Tapped_Clicked(object sender, EventArgs e)
+		{
+			if (AppData.CanOpenDialler)
+			{
+				AppData.CanOpenDialler = false;
+				try
+				{
+					string uri = string.Empty;
+					string urlString = System.Text.RegularExpressions.Regex.Replace(EmailId, @"[^\u0000-\u00FF]", string.Empty);
+					if (Device.RuntimePlatform == Device.UWP)
+					{
+						uri = $"mailto:{urlString}?subject={string.Empty}";
+						CoreAppData.GetInstance.GenericAlert("", AppResource.OpeningEmail);
+					}
+					else
+						uri = $"mailto:{urlString}?subject=&body={string.Empty}";
+					Launcher.OpenAsync(new Uri(uri));
+				}
+				catch (Exception ex)
+				{
+					AppData.CanOpenDialler = true;
+					AnalyticsSingleton.GetInstance.Analyze(ex);
+				}
+				finally
+				{
+					if (Device.RuntimePlatform == Device.iOS || Device.RuntimePlatform == Device.UWP)
+					{
+						AppData.CanOpenDialler = true;
+					}
+				}
+			}
+		}
+
+        private void SetEventGrid()
+        {
+            if(TheEventGrid == null || TheEventGrid.Count == 0)
+            {
+                eventStack.IsVisible = false;
+                return;
+            }
+            eventTimeTable.HeightRequest = 26 * TheEventGrid.Count;
+            eventTimeTable.RowHeight = 26;
+            eventTimeTable.ItemsSource = TheEventGrid;
+        }
+
+	}
 }
