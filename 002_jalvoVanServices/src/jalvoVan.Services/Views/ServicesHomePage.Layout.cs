@@ -154,7 +154,7 @@ namespace jalvoVan.Services.Views
             carousel.SetBinding(CarouselViewControl.ItemsSourceProperty, "UpComingAppointments");
 
             var appointmentTemplate = new DataTemplate();
-            ((IDataTemplate)appointmentTemplate).LoadTemplate = new ae
+            ((IDataTemplate)appointmentTemplate).LoadTemplate = new AppointmentCardTemplate
             {
                 parentValues = new object[]
                 {
@@ -258,7 +258,7 @@ namespace jalvoVan.Services.Views
             offersRepeater.SetValue(SkeletonView.AnimationProperty, FadeAnimation());
 
             var offerTemplate = new DataTemplate();
-            ((IDataTemplate)offerTemplate).LoadTemplate = new af
+            ((IDataTemplate)offerTemplate).LoadTemplate = new SpecialOfferCardTemplate
             {
                 parentValues = new object[]
                 {
@@ -355,7 +355,7 @@ namespace jalvoVan.Services.Views
             eventsRepeater.SetBinding(RepeaterView.SelectedItemCommandProperty, new Binding("BindingContext.EventSelectedCommand", source: this));
 
             var eventTemplate = new DataTemplate();
-            ((IDataTemplate)eventTemplate).LoadTemplate = new ag
+            ((IDataTemplate)eventTemplate).LoadTemplate = new EventCardTemplate
             {
                 parentValues = new object[]
                 {

@@ -16,7 +16,7 @@ namespace jalvoVan.Services.Views
         /// <summary>
         /// Upcoming appointment card of the carousel.
         /// </summary>
-        private sealed class ae
+        private sealed class AppointmentCardTemplate
         {
             internal object[] parentValues;
             internal ServicesHomePage root;
@@ -75,7 +75,7 @@ namespace jalvoVan.Services.Views
         /// <summary>
         /// Special offer card.
         /// </summary>
-        private sealed class af
+        private sealed class SpecialOfferCardTemplate
         {
             internal object[] parentValues;
             internal ServicesHomePage root;
@@ -86,7 +86,7 @@ namespace jalvoVan.Services.Views
         /// <summary>
         /// Event card.
         /// </summary>
-        private sealed class ag
+        private sealed class EventCardTemplate
         {
             internal object[] parentValues;
             internal ServicesHomePage root;
