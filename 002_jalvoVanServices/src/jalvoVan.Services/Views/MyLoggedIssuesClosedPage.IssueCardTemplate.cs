@@ -11,7 +11,7 @@ namespace jalvoVan.Services.Views
 
 	public partial class MyLoggedIssuesClosedPage : ContentPage
 	{
-		private sealed partial class aa
+		private sealed partial class IssueCardTemplate
 		{
 			static readonly Color ShimmerColor = new Color(0.7333333492279053, 0.7333333492279053, 0.7333333492279053, 1);
 

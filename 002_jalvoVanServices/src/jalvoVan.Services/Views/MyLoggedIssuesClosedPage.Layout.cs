@@ -95,7 +95,7 @@ namespace jalvoVan.Services.Views {
             listView.SetValue(global::Xamarin.Forms.Skeleton.Skeleton.AnimationProperty, shimmerAnimation);
 
             var itemTemplate = new DataTemplate();
-            var templateLoader = new aa {
+            var templateLoader = new IssueCardTemplate {
                 parentValues = new object[] { itemTemplate, listView, listLayout, contentGrid, rootLayout, this },
                 root = this
             };

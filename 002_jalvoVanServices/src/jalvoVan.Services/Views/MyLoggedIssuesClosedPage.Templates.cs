@@ -4,7 +4,7 @@ namespace jalvoVan.Services.Views
     {
         private MyLoggedIssuesClosedPage ClosedTABpage;
 
-        private sealed partial class aa
+        private sealed partial class IssueCardTemplate
         {
             internal object[] parentValues;
             internal MyLoggedIssuesClosedPage root;
