@@ -6,7 +6,7 @@ namespace jalvoVan.Services.Views
 {
 	public partial class DateAndTimeSlotPage : ContentPage
 	{
-		private sealed partial class m
+		private sealed partial class EventDayTemplate
 		{
 			internal object[] parentValues;
 
@@ -42,7 +42,7 @@ namespace jalvoVan.Services.Views
 				};
 				customListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "SessionList");
 				customListView.SetBinding(VisualElement.HeightRequestProperty, "ListHeightRequest");
-				var sessionTemplateLoader = new n { root = root };
+				var sessionTemplateLoader = new EventSessionTemplate { root = root };
 				var sessionTemplate = new DataTemplate(sessionTemplateLoader.LoadDataTemplate);
 				sessionTemplateLoader.parentValues = new object[] { sessionTemplate, customListView, stackLayout, extendedViewCellCore }.Concat(parentValues).ToArray();
 				customListView.ItemTemplate = sessionTemplate;

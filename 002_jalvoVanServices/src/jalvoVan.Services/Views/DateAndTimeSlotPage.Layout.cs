@@ -359,7 +359,7 @@ namespace jalvoVan.Services.Views
             serviceSlotTemplate.parentValues = new object[] { serviceItemTemplate, serviceListView, slotsGrid, slotsFrame, contentStack, mainStack, rootLayout, this };
             serviceListView.ItemTemplate = serviceItemTemplate;
 
-            var eventSlotTemplate = new m { root = this };
+            var eventSlotTemplate = new EventDayTemplate { root = this };
             var eventItemTemplate = new DataTemplate(eventSlotTemplate.LoadDataTemplate);
             eventSlotTemplate.parentValues = new object[] { eventItemTemplate, eventsListView, slotsGrid, slotsFrame, contentStack, mainStack, rootLayout, this };
             eventsListView.ItemTemplate = eventItemTemplate;

@@ -26,7 +26,7 @@ namespace jalvoVan.Services.Views
         /// <summary>
         /// One session of an event day, with its time slots.
         /// </summary>
-        private sealed class n
+        private sealed class EventSessionTemplate
         {
             internal object[] parentValues;
             internal DateAndTimeSlotPage root;
