@@ -676,7 +676,7 @@ namespace jalvoVan.Services.ViewModels
                 SelectedAppointment = sender as Appointment;
                 bool isCancel = true;
                 string type = string.Empty;
-                if (SelectedAppointment.EventTypeId == 1 || SelectedAppointment.EventTypeId == 2)
+                if (SelectedAppointment.EventTypeId == AppData.TimeSlots || SelectedAppointment.EventTypeId == AppData.Ticket)
                 {
                     type = AppResources.EventLower;
                 }
@@ -703,7 +703,7 @@ namespace jalvoVan.Services.ViewModels
                     if (data.Message.ToLower() == AppResources.Success.ToLower())
                     {
                         string message;
-                        if (SelectedAppointment.EventTypeId == 1 || SelectedAppointment.EventTypeId == 2)
+                        if (SelectedAppointment.EventTypeId == AppData.TimeSlots || SelectedAppointment.EventTypeId == AppData.Ticket)
                         {
                             message =  AppResources.EventCancelled;
                         }

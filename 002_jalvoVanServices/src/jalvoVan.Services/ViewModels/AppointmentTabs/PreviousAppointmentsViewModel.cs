@@ -247,7 +247,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
         //Also can be utilised in RejectedApps
         private void CheckParams(Appointment appointment)
         {
-            if (appointment.EventTypeId == 1 || appointment.EventTypeId == 2 || appointment.EventTypeId == 3 || appointment.ServiceTypeId == 2)
+            if (appointment.EventTypeId == AppData.TimeSlots || appointment.EventTypeId == AppData.Ticket || appointment.EventTypeId == AppData.OpenEvent || appointment.ServiceTypeId == AppData.DailySchedule)
             {
                 appointment.IsPriceVisible = false;
                 appointment.CategoryVisibility = false;

@@ -207,8 +207,8 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
         }
         private void HandleParams(Appointment appointment)
         {
-            if (appointment.EventTypeId == 1 || appointment.EventTypeId == 2 
-                || appointment.EventTypeId == 3 || appointment.ServiceTypeId == 2)
+            if (appointment.EventTypeId == AppData.TimeSlots || appointment.EventTypeId == AppData.Ticket 
+                || appointment.EventTypeId == AppData.OpenEvent || appointment.ServiceTypeId == AppData.DailySchedule)
             {
                 appointment.IsPriceVisible = false;
                 appointment.CategoryVisibility = false;
@@ -289,7 +289,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
                 CanNavigate = false;
                 string conText = string.Empty;
 
-                if (SelectedAppointment.EventTypeId == 1 || SelectedAppointment.EventTypeId == 2)
+                if (SelectedAppointment.EventTypeId == AppData.TimeSlots || SelectedAppointment.EventTypeId == AppData.Ticket)
                     conText = "event booking";
                 else
                     conText = "appointment";
@@ -314,7 +314,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
                         PageIndexUpcoming = 0;
                         upcomingList = new ObservableCollection<Appointment>();
                         string toastMessage;
-                        if (SelectedAppointment.EventTypeId == 1 || SelectedAppointment.EventTypeId == 2)
+                        if (SelectedAppointment.EventTypeId == AppData.TimeSlots || SelectedAppointment.EventTypeId == AppData.Ticket)
                             toastMessage = AppResources.EventCancelled;
                         else
                             toastMessage = AppResources.AppointmentCancelled;
