@@ -28,10 +28,10 @@ namespace jalvoVan.FoodAndEntertainment.Views
                 initialLabel.SetBinding(Label.TextProperty, "RestaurantNameInitial");
                 initialLabel.SetBinding(SkeletonView.IsBusyProperty, "ShowShimmer");
 
-                var animation = ((IMarkupExtension<BaseAnimation>)new DefaultAnimationExtension
+                var animation = new DefaultAnimationExtension
                 {
                     Source = AnimationTypes.Fade
-                }).ProvideValue(null);
+                }.ProvideValue(null);
                 initialLabel.SetValue(SkeletonView.AnimationProperty, animation);
                 initialLabel.SetValue(SkeletonView.BackgroundColorProperty, Color.FromHex("#BBBBBB"));
 

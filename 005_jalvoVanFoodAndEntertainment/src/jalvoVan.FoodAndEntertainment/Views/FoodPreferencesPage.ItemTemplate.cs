@@ -45,7 +45,7 @@ namespace jalvoVan.FoodAndEntertainment.Views {
                 l1.SetBinding(Label.TextProperty, "FoodCategoryName");
                 l1.SetBinding(Skeleton.IsBusyProperty, "ShowShimmer");
                 var animation = new DefaultAnimationExtension { Source = AnimationTypes.Shimmer };
-                l1.SetValue(Skeleton.AnimationProperty, ((Xamarin.Forms.Xaml.IMarkupExtension<BaseAnimation>)animation).ProvideValue(null));
+                l1.SetValue(Skeleton.AnimationProperty, animation.ProvideValue(null));
                 l1.SetValue(Skeleton.BackgroundColorProperty, Color.FromHex("#BBBBBB"));
                 sl1.Children.Add(l1);
 

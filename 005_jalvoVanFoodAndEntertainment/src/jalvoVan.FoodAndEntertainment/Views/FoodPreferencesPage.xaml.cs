@@ -298,7 +298,7 @@ namespace jalvoVan.FoodAndEntertainment.Views
             theListView.SetBinding(ListView.ItemsSourceProperty, "Grouped");
             theListView.SetBinding(Xamarin.Forms.Skeleton.Skeleton.IsBusyProperty, "ShowShimmer");
             var shimmerAnimation = new Xamarin.Forms.Skeleton.DefaultAnimationExtension { Source = AnimationTypes.Fade };
-            theListView.SetValue(Xamarin.Forms.Skeleton.Skeleton.AnimationProperty, ((IMarkupExtension<BaseAnimation>)shimmerAnimation).ProvideValue(null));
+            theListView.SetValue(Xamarin.Forms.Skeleton.Skeleton.AnimationProperty, shimmerAnimation.ProvideValue(null));
             theListView.SetValue(Xamarin.Forms.Skeleton.Skeleton.BackgroundColorProperty, Color.FromHex("#BBBBBB"));
             theListView.SetValue(Xamarin.Forms.Skeleton.Skeleton.IsParentProperty, true);
             theListView.GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate);
