@@ -1271,8 +1271,8 @@ namespace jalvoVan.FoodAndEntertainment.ViewModels
 				int MeatCount = 0;
 				int ConceptCount = 0;
 				string image = "blank_group.png";
-				List<EatingGroupMember> AtdgCREpendingMemberList = new List<EatingGroupMember>(item.MemberList);
-				foreach (EatingGroupMember eatingGroupMember in AtdgCREpendingMemberList)
+				List<EatingGroupMember> memberList = new List<EatingGroupMember>(item.MemberList);
+				foreach (EatingGroupMember eatingGroupMember in memberList)
 				{
 					string foodType = eatingGroupMember.RestaurantChoice.Trim();
 					if (choicesDict.ContainsKey(foodType))
