@@ -29,10 +29,10 @@ namespace jalvoVan.FoodAndEntertainment.Views
                 NameScope.SetNameScope(this, nameScope);
                 ((INameScope)nameScope).RegisterName("preferencePage", preferencePage);
             }
-            return new j { parentValues = new object[] { this } }.LoadDataTemplate();
+            return new PreferenceItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
         }
 
-        private sealed partial class j
+        private sealed partial class PreferenceItemTemplate
         {
             public object[] parentValues;
         }

@@ -9,7 +9,7 @@ namespace jalvoVan.FoodAndEntertainment.Views {
 
     public partial class FoodPreferencesPage : ContentPage {
 
-        private sealed partial class j {
+        private sealed partial class PreferenceItemTemplate {
 
             internal object LoadDataTemplate() {
                 var expvc = new ExtendedViewCellCore();
