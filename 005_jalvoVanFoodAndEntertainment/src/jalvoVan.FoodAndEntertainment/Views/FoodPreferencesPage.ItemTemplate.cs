@@ -12,12 +12,12 @@ namespace jalvoVan.FoodAndEntertainment.Views {
         private sealed partial class PreferenceItemTemplate {
 
             internal object LoadDataTemplate() {
-                var expvc = new ExtendedViewCellCore();
-                var nameScope1 = new NameScope();
-                NameScope.SetNameScope(expvc, nameScope1);
-                expvc.SetValue(ExtendedViewCellCore.SelectedBackgroundColorProperty, Color.Transparent);
+                var cell = new ExtendedViewCellCore();
+                var nameScope = new NameScope();
+                NameScope.SetNameScope(cell, nameScope);
+                cell.SetValue(ExtendedViewCellCore.SelectedBackgroundColorProperty, Color.Transparent);
 
-                var sl2 = new StackLayout
+                var rowStack = new StackLayout
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Orientation = StackOrientation.Horizontal,
@@ -25,7 +25,7 @@ namespace jalvoVan.FoodAndEntertainment.Views {
                     Margin = new Thickness(10.0, 0.0, 12, 10.0)
                 };
 
-                var sl1 = new StackLayout
+                var textStack = new StackLayout
                 {
                     Orientation = StackOrientation.Vertical,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -33,7 +33,7 @@ namespace jalvoVan.FoodAndEntertainment.Views {
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
 
-                var l1 = new Label
+                var categoryNameLabel = new Label
                 {
                     Margin = new Thickness(6.0, 10.0, 5.0, 2.0),
                     HorizontalOptions = LayoutOptions.Start,
@@ -42,14 +42,14 @@ namespace jalvoVan.FoodAndEntertainment.Views {
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     FontSize = Device.RuntimePlatform == Device.UWP ? 20 : 18
                 };
-                l1.SetBinding(Label.TextProperty, "FoodCategoryName");
-                l1.SetBinding(Skeleton.IsBusyProperty, "ShowShimmer");
+                categoryNameLabel.SetBinding(Label.TextProperty, "FoodCategoryName");
+                categoryNameLabel.SetBinding(Skeleton.IsBusyProperty, "ShowShimmer");
                 var animation = new DefaultAnimationExtension { Source = AnimationTypes.Shimmer };
-                l1.SetValue(Skeleton.AnimationProperty, animation.ProvideValue(null));
-                l1.SetValue(Skeleton.BackgroundColorProperty, Color.FromHex("#BBBBBB"));
-                sl1.Children.Add(l1);
+                categoryNameLabel.SetValue(Skeleton.AnimationProperty, animation.ProvideValue(null));
+                categoryNameLabel.SetValue(Skeleton.BackgroundColorProperty, Color.FromHex("#BBBBBB"));
+                textStack.Children.Add(categoryNameLabel);
 
-                var l2 = new Label
+                var categoryDescriptionLabel = new Label
                 {
                     Margin = new Thickness(6.0, 0.0),
                     HorizontalOptions = LayoutOptions.Start,
@@ -58,35 +58,35 @@ namespace jalvoVan.FoodAndEntertainment.Views {
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     FontSize = Device.RuntimePlatform == Device.UWP ? 18 : 16
                 };
-                l2.SetBinding(Label.TextProperty, "FoodCategoryDesc");
-                sl1.Children.Add(l2);
-                sl2.Children.Add(sl1);
+                categoryDescriptionLabel.SetBinding(Label.TextProperty, "FoodCategoryDesc");
+                textStack.Children.Add(categoryDescriptionLabel);
+                rowStack.Children.Add(textStack);
 
-                var switch1 = new CustomSwitch
+                var preferenceSwitch = new CustomSwitch
                 {
                     HorizontalOptions = LayoutOptions.EndAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     Margin = Device.RuntimePlatform == Device.UWP ? new Thickness(0, 0, -80, 0) : new Thickness(0)
                 };
-                ((INameScope)nameScope1).RegisterName("switch", switch1);
-                if (switch1.StyleId == null)
+                ((INameScope)nameScope).RegisterName("switch", preferenceSwitch);
+                if (preferenceSwitch.StyleId == null)
                 {
-                    switch1.StyleId = "switch";
+                    preferenceSwitch.StyleId = "switch";
                 }
-                switch1.SetBinding(Switch.IsToggledProperty, "FoodStatus");
+                preferenceSwitch.SetBinding(Switch.IsToggledProperty, "FoodStatus");
                 if (Device.RuntimePlatform == Device.UWP)
                 {
-                    switch1.OnColor = Color.FromHex("#00AEEF");
+                    preferenceSwitch.OnColor = Color.FromHex("#00AEEF");
                 }
 
-                var e1 = new EventToCommandBehavior { EventName = "Toggled" };
-                e1.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("BindingContext.TogglePreferenceSwitchCommand", source: FindByName("preferencePage")));
-                e1.SetBinding(EventToCommandBehavior.CommandParameterProperty, ".");
-                switch1.Behaviors.Add(e1);
-                sl2.Children.Add(switch1);
+                var toggledBehavior = new EventToCommandBehavior { EventName = "Toggled" };
+                toggledBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("BindingContext.TogglePreferenceSwitchCommand", source: FindByName("preferencePage")));
+                toggledBehavior.SetBinding(EventToCommandBehavior.CommandParameterProperty, ".");
+                preferenceSwitch.Behaviors.Add(toggledBehavior);
+                rowStack.Children.Add(preferenceSwitch);
 
-                expvc.View = sl2;
-                return expvc;
+                cell.View = rowStack;
+                return cell;
             }
 
             private object FindByName(string name) {
