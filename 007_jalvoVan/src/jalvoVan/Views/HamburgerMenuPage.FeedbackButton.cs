@@ -50,7 +50,7 @@ namespace jalvoVan.Views
                     };
                     btn.Margin = new Thickness(20, 10, Device.RuntimePlatform == "Android" ? 48 : 20, Device.RuntimePlatform == "Android" ? 50 : -40);
                     btn.ClickActionButton += Btn_ClickActionButton;
-                    CoaFloatingactionbutton.Current.MainButtonView = (ActionButtonView)(btn);
+                    CoaFloatingactionbutton.Current.MainButtonView = btn;
                     CoaFloatingactionbutton.Current.ActionOrientation = StackActionOrientation.Left;
                     CoreAppData.GetInstance.ChangeUniversalFabVisibility(true);
                 }
