@@ -146,9 +146,9 @@ namespace jalvoVan.Services
         /// Posts the app feddback async.
         /// </summary>
         /// <returns>The app feddback async.</returns>
-        /// <param name="createOrRegisterCarModel">Create or register car model.</param>
+        /// <param name="feedbackModel">The feedback to post.</param>
         /// <param name="imageAsBytes">Image as bytes.</param>
-        Task<FeedbackiSmartModel> PostAppFeddbackAsync(FeedbackiSmartModel createOrRegisterCarModel, byte[] imageAsBytes);
+        Task<FeedbackiSmartModel> PostAppFeddbackAsync(FeedbackiSmartModel feedbackModel, byte[] imageAsBytes);
 
         /// <summary>
         /// Gets the feedback meta.

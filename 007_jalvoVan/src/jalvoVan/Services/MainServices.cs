@@ -194,10 +194,10 @@ namespace jalvoVan.Services
             var uri = new UriBuilder(GlobalSettings.Instance.BaseEndpoint) { Path = SaveUserNotificationMappingAPI }.ToString();
             return await _requestProvider.PostAsync<NotificationPost>(uri, postObj);
         }
-        public async Task<FeedbackiSmartModel> PostAppFeddbackAsync(FeedbackiSmartModel createOrRegisterCarModel, byte[] imageAsBytes)
+        public async Task<FeedbackiSmartModel> PostAppFeddbackAsync(FeedbackiSmartModel feedbackModel, byte[] imageAsBytes)
         {
             var uri = new UriBuilder(GlobalSettings.Instance.BaseEndpoint) { Path = SaveAppfeedback }.ToString();
-            return await _requestProvider.PostMultipartAsync<FeedbackiSmartModel>(uri, createOrRegisterCarModel, imageAsBytes);
+            return await _requestProvider.PostMultipartAsync<FeedbackiSmartModel>(uri, feedbackModel, imageAsBytes);
         }
 
         public async Task<GetFeedbackEntityResponse> GetFeedbackMeta(int api)
