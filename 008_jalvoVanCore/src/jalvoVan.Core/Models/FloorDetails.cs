@@ -177,8 +177,7 @@ namespace jalvoVan.Core.Models
 
 		public object Clone()
 		{
-			var fl = (FloorDetails)MemberwiseClone();
-			return fl;
+			return MemberwiseClone();
 		}
 	}
 }
