@@ -348,8 +348,7 @@ namespace jalvoVan.Core.ViewModels
                     if (messageResult != null)
                     {
                         string jsonData = messageResult.Message.ToString();
-                        var deserializedMessage = PubnubClient.JsonPluggableLibrary.DeserializeToObject<Dictionary<int, object>>(jsonData) as object;
-                        var data = (Dictionary<int, object>)deserializedMessage;
+                        var data = PubnubClient.JsonPluggableLibrary.DeserializeToObject<Dictionary<int, object>>(jsonData);
                         var list = new ObservableCollection<MessageModel>(this.Messages);
                         string receivedTMmsg = (string)data[3];
                         if (data.ContainsKey(4)) 
