@@ -304,7 +304,7 @@ namespace jalvoVan.Core.Models
         string _resturantChoice;
         string _memberImage;
         string _wwid;
-        string _mumberName;
+        string _memberName;
 
         [JsonProperty(PropertyName = "preferedTime")]
         public string PreferedTime
@@ -386,12 +386,12 @@ namespace jalvoVan.Core.Models
         [JsonProperty(PropertyName = "Name")]
         public string Name
         {
-            get => _mumberName;
+            get => _memberName;
             set
             {
-                if (!string.Equals(_mumberName, value, StringComparison.Ordinal))
+                if (!string.Equals(_memberName, value, StringComparison.Ordinal))
                 {
-                    _mumberName = value;
+                    _memberName = value;
                     OnPropertyChanged(nameof(Name));
                 }
             }
