@@ -350,7 +350,7 @@ namespace jalvoVan.Core.ViewModels
                         string jsonData = messageResult.Message.ToString();
                         var data = PubnubClient.JsonPluggableLibrary.DeserializeToObject<Dictionary<int, object>>(jsonData);
                         var list = new ObservableCollection<MessageModel>(this.Messages);
-                        string receivedTMmsg = (string)data[3];
+                        string receivedTime = (string)data[3];
                         if (data.ContainsKey(4)) 
                         {
                             if (DateTime.TryParseExact((string)data[4], DateFormats.FullDateString, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime originalUtcDateTime))
@@ -358,7 +358,7 @@ namespace jalvoVan.Core.ViewModels
 
                                 DateTime utcDateTime = new DateTime(originalUtcDateTime.Year, originalUtcDateTime.Month, originalUtcDateTime.Day, originalUtcDateTime.Hour, originalUtcDateTime.Minute, originalUtcDateTime.Second, DateTimeKind.Utc);
                                 TimeZoneInfo deviceTimeZone = TimeZoneInfo.FindSystemTimeZoneById(TimeZoneInfo.Local.Id);
-                                receivedTMmsg = TimeZoneInfo.ConvertTimeFromUtc(utcDateTime, deviceTimeZone).ToString(DateFormats.TimeStringFormatWithSeconds).TrimStart('0').ToUpper();
+                                receivedTime = TimeZoneInfo.ConvertTimeFromUtc(utcDateTime, deviceTimeZone).ToString(DateFormats.TimeStringFormatWithSeconds).TrimStart('0').ToUpper();
                             }
                         }
                         
@@ -367,7 +367,7 @@ namespace jalvoVan.Core.ViewModels
                             Text = (string)data[0],
                             User = (string)data[1],
                             WWID = (string)data[2],
-                            Time = receivedTMmsg,
+                            Time = receivedTime,
                             Status = StatusResult.NULL
                         });
                         Messages = new ObservableCollection<MessageModel>(list);
