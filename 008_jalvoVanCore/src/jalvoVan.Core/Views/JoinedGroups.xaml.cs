@@ -19,8 +19,8 @@ namespace jalvoVan.Core.Views
             base.OnAppearing();
             try
             {
-                var contexta = this.BindingContext as JoinedGroupsViewModel;
-                contexta.IsNavigated = false;
+                var context = this.BindingContext as JoinedGroupsViewModel;
+                context.IsNavigated = false;
             }
             catch (Exception ex)
             {
