@@ -1,14 +1,8 @@
-using Rg.Plugins.Popup.Contracts;
+using System;
+using Xamarin.Essentials;
 using Xamarin.Forms;
-using jalvoVan.Core.Resources;
-using PubnubApi;
-using jalvoVan.Core.Helpers;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
-using jalvoVan.Core.Models.GroupChat;
-using jalvoVan.Core.Models.Plus;
-using jalvoVan.Core.Rides;
-using jalvoVan.Core.Models.Rides;
-using Prism.Navigation;
 
 namespace jalvoVan.Core.Views
 {
@@ -18,6 +12,37 @@ namespace jalvoVan.Core.Views
         public GroupChatPage()
         {
             InitializeComponent();
+            Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust.Resize);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            CoreAppData.GetInstance.ChangeUniversalFabVisibility(false);
+        }
+
+        public void ScrollTap(object sender, EventArgs e)
+        {
+            lock (new object())
+            {
+                var _binding = BindingContext;
+            }
+        }
+
+        public void OnListTapped(object sender, ItemTappedEventArgs e)
+        {
+            chatInput.UnFocusEntry();
+        }
+
+        void Handle_ItemTapped(object sender, Xamarin.Forms.ItemTappedEventArgs e)
+        {
+            chatInput.UnFocusEntry();
+        }
+
+
+        void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
+        {
+            chatInput.UnFocusEntry();
         }
     }
 }
