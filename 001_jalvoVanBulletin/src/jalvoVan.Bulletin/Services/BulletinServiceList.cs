@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using jalvoVan.Bulletin.Constants;
 using jalvoVan.Bulletin.Models;
 using jalvoVan.Core;
 using jalvoVan.Core.Base.Services;
@@ -94,8 +95,8 @@ namespace jalvoVan.Bulletin.Services
                     var category = results.CategoriesList[index];
                     category.IsSelectedImage = false;
                     category.IsRead = false;
-                    category.SelectedColorr = "Transparent";
-                    category.SelectedTabColor = "#80FFFFFF";
+                    category.SelectedColorr = StringConstants.TransparentColor;
+                    category.SelectedTabColor = StringConstants.CategoriesSelectedTabColor;
                 }
             }
             catch (Exception ex)
