@@ -34,12 +34,12 @@ namespace jalvoVan.Bulletin.Views
 
         private object LoadPostCard(bool withImage, bool isEvent)
         {
-            var cell = (ViewCell)new bc { parentValues = new object[] { this } }.LoadDataTemplate();
+            var cell = (ViewCell)new PostCardTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
             PostCards.AddParts((StackLayout)((Frame)cell.View).Content, this, withImage, isEvent);
             return cell;
         }
 
-        private sealed partial class bc
+        private sealed partial class PostCardTemplate
         {
             internal IEnumerable<object> parentValues;
         }

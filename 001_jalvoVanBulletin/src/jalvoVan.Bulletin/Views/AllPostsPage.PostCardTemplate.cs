@@ -11,7 +11,7 @@ namespace jalvoVan.Bulletin.Views {
 
     public partial class AllPostsPage : ContentPage {
 
-        private sealed partial class bc {
+        private sealed partial class PostCardTemplate {
 
             internal object LoadDataTemplate() {
                 var TemplateView = new ExtendedViewCellCore();
