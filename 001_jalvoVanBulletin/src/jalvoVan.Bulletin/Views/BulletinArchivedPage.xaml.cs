@@ -1,64 +1,42 @@
-using jalvoVan.Core.CustomRenderers;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using FFImageLoading.Forms;
+using System.Diagnostics.CodeAnalysis;
+using System.Threading.Tasks;
 
 namespace jalvoVan.Bulletin.Views
 {
+    [ExcludeFromCodeCoverage]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BulletinArchivedPage : ContentPage
     {
-        private object LoadFooterTemplate()
+        public BulletinArchivedPage()
         {
-            var footerLayout = new StackLayout
-            {
-                Margin = new Thickness(0),
-                Padding = new Thickness(0),
-                Spacing = 0,
-                VerticalOptions = LayoutOptions.FillAndExpand,
-                HorizontalOptions = LayoutOptions.FillAndExpand,
-                BackgroundColor = Color.Transparent
-            };
-            footerLayout.MinimumHeightRequest = (double)FindResource("ListViewFooterHeight");
-            footerLayout.HeightRequest = (double)FindResource("ListViewFooterHeight");
-            footerLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("BindingContext.IsInfiniteLoad", source: this));
-
-            var loader = new CustomLoader
-            {
-                HeightRequest = 40,
-                HorizontalOptions = LayoutOptions.CenterAndExpand,
-                IsRunning = true,
-                VerticalOptions = LayoutOptions.CenterAndExpand
-            };
-
-            switch (Device.RuntimePlatform)
-            {
-                case Device.Android:
-                case Device.iOS:
-                    loader.WidthRequest = 100;
-                    break;
-                case Device.UWP:
-                    loader.WidthRequest = 400;
-                    break;
-            }
-
-            switch (Device.RuntimePlatform)
-            {
-                case Device.iOS:
-                case Device.UWP:
-                    loader.Color = Color.FromHex("#2499CE");
-                    break;
-            }
-
-            footerLayout.Children.Add(loader);
-            return footerLayout;
+			InitializeComponent();
         }
 
-        private object FindResource(string key)
+        protected override void OnAppearing()
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            base.OnAppearing();
+            if ((BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).ArchivePostsList != null)
             {
-                return value;
+                (BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).ArchivePostsList.Clear();
             }
+            if ((BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).ArchiveSelectedPosts != null)
+            {
+                (BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).ArchiveSelectedPosts.Clear();
+            }
+            (BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).EditItemVisible = (BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).ArchiveMenuItemVisible = false;
+            (BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).ArchivePostListOffset = 0;
+            (BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).LoadPlaceHolderData();
+            Task getArchivePostList = (BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).GetArchivePostList();
+            Task.WhenAll(getArchivePostList);
+        }
 
-            return Application.Current.Resources[key];
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as Bulletin.ViewModels.BulletinArchivedPostsViewModel).GoBackMethod();
+            return true;
         }
     }
 }
