@@ -110,7 +110,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
                 HasUnevenRows = true,
                 SeparatorVisibility = SeparatorVisibility.None,
                 BackgroundColor = Color.Transparent,
-                ItemTemplate = new DataTemplate(new el { parentValues = new object[] { this } }.LoadDataTemplate),
+                ItemTemplate = new DataTemplate(new RideItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate),
                 FooterTemplate = CreateListViewFooterTemplate()
             };
             RideListView.SetBinding(ListView.ItemsSourceProperty, new Binding("RideOffers", BindingMode.TwoWay));

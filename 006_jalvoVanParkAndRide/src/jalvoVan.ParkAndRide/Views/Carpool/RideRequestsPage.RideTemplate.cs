@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.Carpool {
 	public partial class RideRequestsPage : ContentPage {
-		private sealed partial class el {
+		private sealed partial class RideItemTemplate {
 			static readonly Color ShimmerColor = Color.FromHex("#BBBBBB");
 			static readonly Color ButtonColor = Color.FromHex("#2AACE2");
 

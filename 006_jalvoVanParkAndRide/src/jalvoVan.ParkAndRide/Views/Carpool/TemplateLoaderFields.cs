@@ -6,7 +6,7 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
     {
         private ListView RideListView;
 
-        private sealed partial class el
+        private sealed partial class RideItemTemplate
         {
             internal object[] parentValues = new object[0];
         }
