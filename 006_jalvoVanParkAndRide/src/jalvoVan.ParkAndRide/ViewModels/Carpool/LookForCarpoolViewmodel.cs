@@ -102,9 +102,9 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
         {
             try
             {
-                string sas = FromLocationString;
+                string fromLocation = FromLocationString;
                 FromLocationString = this.FromLocationString = ToLocationString;
-                ToLocationString = this.ToLocationString = sas;
+                ToLocationString = this.ToLocationString = fromLocation;
 
                 _isAutoCompleteEnable = false;
 
