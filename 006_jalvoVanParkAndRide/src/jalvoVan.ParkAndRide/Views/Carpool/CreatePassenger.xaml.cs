@@ -67,8 +67,8 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
             {
                 var myTimePicker = sender as Xamarin.Forms.TimePicker;
                 var t = myTimePicker.Time;
-                var xD = DateTime.Today + t;
-                if (DateTime.TryParseExact(xD.ToString(DateConstants.DateFormats.TimeStringFormatWithSeconds), DateConstants.DateFormats.TimeStringFormatWithSeconds, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime myDateTime))
+                var dateTimeWithDateAndTime = DateTime.Today + t;
+                if (DateTime.TryParseExact(dateTimeWithDateAndTime.ToString(DateConstants.DateFormats.TimeStringFormatWithSeconds), DateConstants.DateFormats.TimeStringFormatWithSeconds, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime myDateTime))
                 {
                     TimeSpan pickerTime = myDateTime.TimeOfDay;
                     myTimePicker.Time = pickerTime;
@@ -91,8 +91,8 @@ namespace jalvoVan.ParkAndRide.Views.Carpool
             {
                 var myTimePicker = sender as Xamarin.Forms.TimePicker;
                 var t = myTimePicker.Time;
-                var xD = DateTime.Today + t;
-                if (DateTime.TryParseExact(xD.ToString(DateConstants.DateFormats.TimeStringFormatWithSeconds), DateConstants.DateFormats.TimeStringFormatWithSeconds, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime myDateTime))
+                var dateTimeWithDateAndTime = DateTime.Today + t;
+                if (DateTime.TryParseExact(dateTimeWithDateAndTime.ToString(DateConstants.DateFormats.TimeStringFormatWithSeconds), DateConstants.DateFormats.TimeStringFormatWithSeconds, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime myDateTime))
                 {
                     TimeSpan pickerTime = myDateTime.TimeOfDay;
                     myTimePicker.Time = pickerTime;
