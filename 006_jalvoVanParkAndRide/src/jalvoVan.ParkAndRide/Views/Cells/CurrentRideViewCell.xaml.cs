@@ -1,8 +1,4 @@
-using jalvoVan.Core.Resources;
-using jalvoVan.Core.Utils;
 using jalvoVan.ParkAndRide.Helpers;
-using jalvoVan.ParkAndRide.ViewModels;
-using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.Cells
@@ -10,7 +6,7 @@ namespace jalvoVan.ParkAndRide.Views.Cells
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CurrentRideViewCell : BaseTemplate
     {
-        public CurrentRideViewCell()
+        public CurrentRideViewCell() : base()
         {
             InitializeComponent();
         }

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace jalvoVan.ParkAndRide.Views.Cells
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OpenRidesViewCell : Helpers.BaseTemplate
+    {
+        
+    }
+}
