@@ -64,7 +64,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
 
         public override SynchronizationContext CreateCopy() => this;
 
-        // Runs queued work and due timers until nothing has happened for `quiet` (and no HTTP request is in flight);
+        // Runs queued work and due timers until nothing has happened for `quiet` (no HTTP request is in flight and no work waits for a pool thread);
         // the timer clock advances by `advance`, following real time while it pumps.
         const long AfterResponse = 1000;
 
@@ -78,7 +78,7 @@ namespace Xamarin.Forms.Platform.ConsoleRenderer
                 var now = start + (watch.Elapsed < advance ? watch.Elapsed : advance);
                 if (RunOne() || RunTimer(now)) { lastBusy = watch.Elapsed; continue; }
                 clock = now;
-                if (watch.Elapsed >= advance && watch.Elapsed - lastBusy >= quiet && Volatile.Read(ref httpInFlight) <= 0
+                if (watch.Elapsed >= advance && watch.Elapsed - lastBusy >= quiet && Volatile.Read(ref httpInFlight) <= 0 && ThreadPool.PendingWorkItemCount == 0
                     && Environment.TickCount64 - Volatile.Read(ref lastResponse) >= AfterResponse) break;
                 lock (work) if (work.Count == 0) Monitor.Wait(work, 10);
             }
