@@ -1,11 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
 namespace jalvoVan.ParkAndRide.Views.Cells
 {
-    using jalvoVan.ParkAndRide.Helpers;
-    using Xamarin.Forms;
-    using Xamarin.Forms.Xaml;
-
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class CompletedPickupViewCell : BaseTemplate
+    public partial class CompletedPickupViewCell : Helpers.BaseTemplate
     {
+        public CompletedPickupViewCell()
+        {
+            InitializeComponent();
+        }
     }
 }

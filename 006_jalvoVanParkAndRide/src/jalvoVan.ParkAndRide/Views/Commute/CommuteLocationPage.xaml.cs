@@ -1,42 +1,34 @@
+using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using jalvoVan.ParkAndRide.ViewModels.Commute;
+using jalvoVan.ParkAndRide.Views.Commute;
 
 namespace jalvoVan.ParkAndRide.Views.Commute
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CommuteLocationPage : ContentPage
     {
-        private DataTemplate CreateLocationItemTemplate()
+        public CommuteLocationPage()
         {
-            return new DataTemplate(() =>
+            InitializeComponent();
+            if (Device.RuntimePlatform == "UWP")
             {
-                var stack = new StackLayout
-                {
-                    HorizontalOptions = LayoutOptions.FillAndExpand,
-                    VerticalOptions = LayoutOptions.FillAndExpand,
-                    BackgroundColor = Color.White
-                };
-
-                var label = new Label();
-                label.SetBinding(Label.TextProperty, "Address");
-                label.Margin = new Thickness(16d, 8d, 16d, 8d);
-                label.Style = (Style)FindResource("Font14_label_Grey");
-                label.TextColor = (Color)FindResource("DarkBlackColor");
-                label.HorizontalOptions = LayoutOptions.StartAndExpand;
-                label.VerticalOptions = LayoutOptions.CenterAndExpand;
-
-                stack.Children.Add(label);
-
-                return new ViewCell { View = stack };
-            });
+                NavigationPage.SetHasNavigationBar(this, true);
+            }
+            else
+            {
+                NavigationPage.SetHasNavigationBar(this, false);
+            }
         }
 
-        private object FindResource(string key)
+        protected override bool OnBackButtonPressed()
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            Device.BeginInvokeOnMainThread(async () =>
             {
-                return value;
-            }
-
-            return Application.Current.Resources[key];
+                await (this.BindingContext as CommuteLocationViewModel).CreateCancelAction();
+            });
+            return true;
         }
     }
 }

@@ -1,8 +1,6 @@
-using System;
-using FFImageLoading.Forms;
-using FFImageLoading.Transformations;
-using jalvoVan.Core.CustomRenderers;
 using jalvoVan.Core.Resources;
+using jalvoVan.ParkAndRide.Converters;
+using jalvoVan.ParkAndRide.ViewModels.MyCar;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Skeleton;
@@ -11,286 +9,196 @@ using Xamarin.Forms.Xaml;
 
 namespace jalvoVan.ParkAndRide.Views.MyCar
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyCarHomePage : ContentPage
     {
-        private static readonly Color ShimmerColor = Color.FromHex("#BBBBBB");
-        private static readonly Color ActionButtonColor = Color.FromHex("#2AACE2");
+        MyCarHomePageViewModel _viewModel;
 
-        private object CreateCarCell()
+        MyCarHomePage MyCarPage;
+        Frame CarMainView;
+        Label registerCarLbl;
+        StackLayout stackLayoutForToast;
+        ListView list;
+
+        public MyCarHomePage()
         {
-            var cell = new ExtendedViewCellCore
-            {
-                SelectedBackgroundColor = (Color)FindResource("WhiteColor")
-            };
+            InitializeComponent();
+            _viewModel = (MyCarHomePageViewModel)BindingContext;
+        }
 
-            var blurImage = new CachedImage
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+        }
+
+        private void InitializeComponent()
+        {
+            bool isUwp = Device.RuntimePlatform == Device.UWP;
+
+            MyCarPage = this;
+            NameScope.SetNameScope(this, new NameScope());
+            NameScope.GetNameScope(this).RegisterName("MyCarPage", this);
+
+            var resources = new ResourceDictionary();
+            resources.Add("floorToColor", new FloorToColorConverter());
+            resources.Add("floorToBool", new FloorToBoolConverter());
+            resources.Add("stringToBool", new StringToBoolConverter());
+            Resources = resources;
+
+            SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, false);
+            Title = "My car";
+
+            var rootLayout = new AbsoluteLayout();
+
+            var mainGrid = new Grid();
+            AbsoluteLayout.SetLayoutBounds(mainGrid, new Rectangle(0, 0, 1, 1));
+            AbsoluteLayout.SetLayoutFlags(mainGrid, AbsoluteLayoutFlags.All);
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+
+            CarMainView = new Frame
             {
+                BackgroundColor = Color.White,
+                CornerRadius = 4,
+                HasShadow = false,
+                Margin = new Thickness(16)
+            };
+            CarMainView.SetBinding(IsVisibleProperty, "MyCarMainView");
+
+            var cardGrid = new Grid();
+            cardGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(3.5, GridUnitType.Star) });
+            cardGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(3, GridUnitType.Star) });
+            cardGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(3.5, GridUnitType.Star) });
+
+            var imageLayout = new StackLayout
+            {
+                Padding = new Thickness(20),
+                Orientation = StackOrientation.Horizontal,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = LayoutOptions.End
+            };
+            Grid.SetRow(imageLayout, 0);
+            imageLayout.Children.Add(new Image
+            {
+                Source = "car_reg_blank.png",
                 Aspect = Aspect.AspectFill,
-                DownsampleToViewSize = true,
-                VerticalOptions = LayoutOptions.Fill,
-                HorizontalOptions = LayoutOptions.Fill
-            };
-            blurImage.SetBinding(CachedImage.SourceProperty, new Binding("CarImage"));
-            blurImage.Transformations.Add(new BlurredTransformation { Radius = 20 });
+                HorizontalOptions = LayoutOptions.Center
+            });
+            cardGrid.Children.Add(imageLayout);
 
-            var carImage = new Image
+            var greetingLayout = new StackLayout
             {
-                HeightRequest = 150,
+                Orientation = StackOrientation.Vertical,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = LayoutOptions.CenterAndExpand
+            };
+            Grid.SetRow(greetingLayout, 1);
+
+            var userNameLabel = new Label
+            {
+                FontFamily = (string)Application.Current.Resources["IntelRegularFont"],
+                HorizontalTextAlignment = TextAlignment.Center,
+                TextColor = (Color)Application.Current.Resources["FloatingButtonPurpleBG"],
+                FontSize = isUwp ? 26 : 24
+            };
+            userNameLabel.SetBinding(Label.TextProperty, "LoggedInUserName");
+            greetingLayout.Children.Add(userNameLabel);
+
+            greetingLayout.Children.Add(new Label
+            {
+                Margin = new Thickness(50, 0, 50, 0),
+                HorizontalTextAlignment = TextAlignment.Center,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                Text = AppResources.NoCarText,
+                FontFamily = (string)Application.Current.Resources["IntelLightFont"],
+                TextColor = (Color)Application.Current.Resources["DarkGreyColor"],
+                FontSize = isUwp ? 16 : 14
+            });
+            cardGrid.Children.Add(greetingLayout);
+
+            var registerLayout = new StackLayout
+            {
+                Orientation = StackOrientation.Vertical,
+                Margin = new Thickness(0, 0, 0, 40)
+            };
+            Grid.SetRow(registerLayout, 2);
+
+            registerCarLbl = new Label
+            {
+                Margin = new Thickness(20, 0, 20, 0),
+                HorizontalTextAlignment = TextAlignment.Center,
+                VerticalTextAlignment = TextAlignment.Center,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                FontFamily = (string)Application.Current.Resources["IntelRegularFont"],
+                TextColor = (Color)Application.Current.Resources["DarkGreyColor"],
+                FontSize = isUwp ? 18 : 16
+            };
+            registerLayout.Children.Add(registerCarLbl);
+            cardGrid.Children.Add(registerLayout);
+
+            CarMainView.Content = cardGrid;
+            mainGrid.Children.Add(CarMainView);
+
+            var carListGrid = new Grid
+            {
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-            carImage.SetBinding(Image.SourceProperty, new Binding("CarImage"));
-            carImage.SetBinding(VisualElement.IsVisibleProperty, new Binding("CarImage", converter: Converter("stringToBool")));
+            Grid.SetRow(carListGrid, 0);
+            carListGrid.SetBinding(IsVisibleProperty, "MyCarList");
 
-            var imageGrid = new Grid
+            stackLayoutForToast = new StackLayout();
+
+            list = new ListView(ListViewCachingStrategy.RecycleElement)
             {
-                HeightRequest = 150,
-                Margin = PlatformValue(new Thickness(0), new Thickness(0), new Thickness(-16, -16, -16, 8))
+                HasUnevenRows = true,
+                SelectionMode = ListViewSelectionMode.None,
+                SeparatorVisibility = SeparatorVisibility.None,
+                BackgroundColor = Color.Transparent
             };
-            AbsoluteLayout.SetLayoutBounds(imageGrid, new Rectangle(0, 0, 1, 1));
-            AbsoluteLayout.SetLayoutFlags(imageGrid, AbsoluteLayoutFlags.All);
-            imageGrid.SetBinding(VisualElement.IsVisibleProperty, new Binding("CarImage", converter: Converter("stringToBool")));
-            imageGrid.Children.Add(blurImage);
-            imageGrid.Children.Add(carImage);
+            list.SetBinding(ListView.ItemsSourceProperty, "CarList");
+            list.SetValue(Skeleton.IsParentProperty, true);
+            list.SetBinding(Skeleton.IsBusyProperty, "ShowShimmer");
+            var animation = ((IMarkupExtension<BaseAnimation>)new DefaultAnimationExtension { Source = AnimationTypes.Fade }).ProvideValue(null);
+            list.SetValue(Skeleton.AnimationProperty, animation);
 
-            var imageLayout = new AbsoluteLayout();
-            AbsoluteLayout.SetLayoutBounds(imageLayout, new Rectangle(0, 0, 1, 1));
-            AbsoluteLayout.SetLayoutFlags(imageLayout, AbsoluteLayoutFlags.All);
-            imageLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("CarImage", converter: Converter("stringToBool")));
-            imageLayout.Children.Add(imageGrid);
+            list.ItemTemplate = new DataTemplate(CreateCarCell);
 
-            var carIcon = new Image
+            list.Footer = new StackLayout
             {
-                Source = "car_commute_bk.png",
-                WidthRequest = 40,
-                Style = (Style)FindResource("RoundedImageStyle")
-            };
-            var carIconFrame = new Frame
-            {
-                Style = (Style)FindResource("RoundedImageFrameStyle"),
-                Content = carIcon
+                HeightRequest = (double)Application.Current.Resources["ListViewFooterHeight"]
             };
 
-            var numberCaption = new Label
-            {
-                Text = AppResources.CarNumberText,
-                HorizontalOptions = LayoutOptions.StartAndExpand,
-                Style = (Style)FindResource("Font14_label_Grey")
-            };
-            ApplyShimmer(numberCaption, ShimmerColor);
-
-            var numberLabel = new Label
-            {
-                HorizontalOptions = LayoutOptions.StartAndExpand,
-                Style = (Style)FindResource("Font20_DarkBlack_Reglr"),
-                FontSize = PlatformValue(18d, 18d, 20d)
-            };
-            numberLabel.SetBinding(Label.TextProperty, new Binding("LprNo"));
-            ApplyShimmer(numberLabel, ShimmerColor);
-
-            var numberLayout = new StackLayout
-            {
-                Orientation = StackOrientation.Vertical,
-                HorizontalOptions = LayoutOptions.StartAndExpand
-            };
-            numberLayout.Children.Add(numberCaption);
-            numberLayout.Children.Add(numberLabel);
-
-            var locationCaption = new Label
-            {
-                Text = AppResources.CarLocationText,
-                HorizontalOptions = LayoutOptions.EndAndExpand,
-                Style = (Style)FindResource("Font14_label_Grey")
-            };
-            ApplyShimmer(locationCaption, ShimmerColor);
-
-            var floorName = new Label
-            {
-                Style = (Style)FindResource("Font20_DarkBlack_Reglr")
-            };
-            floorName.SetBinding(Label.TextProperty, new Binding("FloorName"));
-
-            var zoneImage = new Image();
-            zoneImage.SetBinding(Image.SourceProperty, new Binding("ZoneImg"));
-
-            var slotNumber = new Label
-            {
-                Style = (Style)FindResource("Font20_DarkBlack_Reglr")
-            };
-            slotNumber.SetBinding(Label.TextProperty, new Binding("SlotNumber"));
-
-            var floorLayout = new StackLayout
-            {
-                Orientation = StackOrientation.Horizontal,
-                Padding = new Thickness(5, 0, 5, 0),
-                HorizontalOptions = LayoutOptions.EndAndExpand
-            };
-            floorLayout.SetBinding(VisualElement.BackgroundColorProperty, new Binding("FloorName", converter: Converter("floorToColor")));
-            floorLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("SlotNumber", converter: Converter("floorToBool"), converterParameter: "11"));
-            ApplyShimmer(floorLayout, ShimmerColor);
-            floorLayout.Children.Add(floorName);
-            floorLayout.Children.Add(zoneImage);
-            floorLayout.Children.Add(slotNumber);
-
-            var noParkingLabel = new Label
-            {
-                Text = AppResources.NoParkingInfo,
-                HorizontalOptions = LayoutOptions.EndAndExpand,
-                HorizontalTextAlignment = TextAlignment.End,
-                Style = (Style)FindResource("Font20_DarkBlack_Reglr"),
-                FontSize = PlatformValue(12d, 12d, 14d)
-            };
-            noParkingLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("SlotNumber", converter: Converter("floorToBool"), converterParameter: "00"));
-            ApplyShimmer(noParkingLabel, ShimmerColor);
-
-            var locationLayout = new StackLayout
-            {
-                Orientation = StackOrientation.Vertical,
-                HorizontalOptions = LayoutOptions.EndAndExpand
-            };
-            locationLayout.Children.Add(locationCaption);
-            locationLayout.Children.Add(floorLayout);
-            locationLayout.Children.Add(noParkingLabel);
-
-            var detailsLayout = new StackLayout
-            {
-                Orientation = StackOrientation.Horizontal,
-                Padding = new Thickness(8, 16, 8, 0)
-            };
-            Grid.SetRow(detailsLayout, 0);
-            detailsLayout.Children.Add(carIconFrame);
-            detailsLayout.Children.Add(numberLayout);
-            detailsLayout.Children.Add(locationLayout);
-
-            var topSection = new StackLayout
-            {
-                Padding = new Thickness(0),
-                Spacing = 0
-            };
-            Grid.SetRow(topSection, 0);
-            topSection.Children.Add(imageLayout);
-            topSection.Children.Add(detailsLayout);
-
-            var removeButton = new Button
-            {
-                Image = "delete_group.png",
-                Margin = new Thickness(0, 0, 0, 0),
-                BackgroundColor = ActionButtonColor,
-                HeightRequest = PlatformValue(32d, 32d, 36d),
-                WidthRequest = PlatformValue(32d, 32d, 36d),
-                CornerRadius = PlatformValue(2, 2, 4)
-            };
-            removeButton.SetBinding(Element.ClassIdProperty, new Binding("RegisterId"));
-            removeButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.RemoveCarCommand", source: FindByName("MyCarPage")));
-            removeButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
-            ApplyButtonShimmer(removeButton);
-
-            var editButton = new Button
-            {
-                Image = "edit_group.png",
-                Margin = new Thickness(8, 0, 0, 0),
-                BackgroundColor = ActionButtonColor,
-                HeightRequest = PlatformValue(32d, 32d, 36d),
-                WidthRequest = PlatformValue(32d, 32d, 36d),
-                CornerRadius = PlatformValue(2, 2, 4)
-            };
-            editButton.SetBinding(Element.ClassIdProperty, new Binding("RegisterId"));
-            editButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.EditCarCommand", source: FindByName("MyCarPage")));
-            editButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
-            ApplyButtonShimmer(editButton);
+            stackLayoutForToast.Children.Add(list);
+            carListGrid.Children.Add(stackLayoutForToast);
+            mainGrid.Children.Add(carListGrid);
+            rootLayout.Children.Add(mainGrid);
 
             var buttonLayout = new StackLayout
             {
-                Orientation = StackOrientation.Horizontal,
-                HorizontalOptions = LayoutOptions.Start,
-                Padding = new Thickness(8, 8, 8, 0),
-                VerticalOptions = LayoutOptions.Start,
-                Spacing = 0
+                Margin = isUwp ? new Thickness(0, 0, 20, 55) : new Thickness(0, 0, 20, 90),
+                HorizontalOptions = LayoutOptions.EndAndExpand,
+                VerticalOptions = LayoutOptions.EndAndExpand
             };
-            Grid.SetRow(buttonLayout, 1);
-            buttonLayout.Children.Add(removeButton);
-            buttonLayout.Children.Add(editButton);
+            AbsoluteLayout.SetLayoutBounds(buttonLayout, new Rectangle(1, 1, 1, 1));
+            AbsoluteLayout.SetLayoutFlags(buttonLayout, AbsoluteLayoutFlags.All);
 
-            var contentGrid = new Grid();
-            contentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            contentGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            contentGrid.Children.Add(topSection);
-            contentGrid.Children.Add(buttonLayout);
-
-            var cardFrame = new Frame
+            var myCarButton = new Button
             {
-                HasShadow = true,
-                Margin = new Thickness(16, 8),
-                Padding = new Thickness(0, 0, 0, 16),
-                BackgroundColor = (Color)FindResource("WhiteColor"),
-                IsClippedToBounds = true,
-                Content = contentGrid
+                BackgroundColor = (Color)Application.Current.Resources["FloatingButtonPurpleBG"],
+                CornerRadius = 30,
+                HeightRequest = 60,
+                Image = (FileImageSource)"car_commute.png",
+                WidthRequest = 60
             };
-            cardFrame.SetValue(Skeleton.IsParentProperty, true);
-            ApplyShimmer(cardFrame, Color.White);
+            myCarButton.SetBinding(Button.CommandProperty, "TapOnMyCarCommand");
+            buttonLayout.Children.Add(myCarButton);
+            rootLayout.Children.Add(buttonLayout);
 
-            var nameScope = new NameScope();
-            NameScope.SetNameScope(cell, nameScope);
-            RegisterCellName(nameScope, "BlurImage", blurImage);
-            RegisterCellName(nameScope, "FloorName", floorName);
-            RegisterCellName(nameScope, "ZoneName", zoneImage);
-            RegisterCellName(nameScope, "SlotNumber", slotNumber);
-            RegisterCellName(nameScope, "RemoveButtonControl", removeButton);
-            RegisterCellName(nameScope, "EditButtonControl", editButton);
-
-            cell.View = cardFrame;
-            return cell;
-        }
-
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
-
-        private IValueConverter Converter(string key)
-        {
-            return (IValueConverter)FindResource(key);
-        }
-
-        private static T PlatformValue<T>(T android, T iOS, T uwp)
-        {
-            switch (Device.RuntimePlatform)
-            {
-                case Device.UWP:
-                    return uwp;
-                case Device.iOS:
-                    return iOS;
-                default:
-                    return android;
-            }
-        }
-
-        private static BaseAnimation CreateShimmerAnimation()
-        {
-            return ((IMarkupExtension<BaseAnimation>)new DefaultAnimationExtension { Source = AnimationTypes.Fade }).ProvideValue(null);
-        }
-
-        private static void ApplyShimmer(BindableObject view, Color shimmerBackground)
-        {
-            view.SetBinding(Skeleton.IsBusyProperty, new Binding("ShowShimmer"));
-            view.SetValue(Skeleton.AnimationProperty, CreateShimmerAnimation());
-            view.SetValue(Skeleton.BackgroundColorProperty, shimmerBackground);
-        }
-
-        private static void ApplyButtonShimmer(Button button)
-        {
-            button.SetBinding(Skeleton.IsBusyProperty, new Binding("ShowShimmer"));
-            button.SetValue(Skeleton.AnimationProperty, CreateShimmerAnimation());
-            button.SetValue(Skeleton.HideProperty, true);
-        }
-
-        private static void RegisterCellName(INameScope nameScope, string name, Element element)
-        {
-            nameScope.RegisterName(name, element);
-            if (element.StyleId == null)
-                element.StyleId = name;
+            Content = rootLayout;
         }
     }
 }
