@@ -22,7 +22,6 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
         private ObservableCollection<Appointment> _RejectedAppointmentsList;
         private ObservableCollection<Appointment> _RejectedList;
         private bool _NoRejectedAppointments;
-        private bool _isFetchingRejected;
 
         public ObservableCollection<Appointment> RejectedAppointmentsList
         {
@@ -73,18 +72,10 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
 
                 RejectedItemAppearingCommand = new Command(async () =>
                 {
-                    if (_isFetchingRejected)
+                    if (IsInfiniteLoad || RejectedList.Count == 0)
                         return;
-                    _isFetchingRejected = true;
                     IsInfiniteLoad = true;
-                    try
-                    {
-                        await GetNextPageRejectedData();
-                    }
-                    finally
-                    {
-                        _isFetchingRejected = false;
-                    }
+                    await GetNextPageRejectedData();
                 });
                 RejectedAppointmentsList = RejectedList = new ObservableCollection<Appointment>();
                 RefreshCommandRejectedAppointmentsList = new Command(() => RefreshDataForRejected());
@@ -102,7 +93,6 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
             {
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    _isFetchingRejected = true;
                     await RejectedAppointmentsListData(page);
                 }
 
@@ -119,7 +109,6 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
             }
             finally
             {
-                _isFetchingRejected = false;
                 IsRefreshingRejectedList = false;
             }
 
