@@ -472,10 +472,6 @@ namespace jalvoVan.ViewModels
                         CoreAppData.IsFromHamburgerMenuPR = true;
                         await NavigationService.NavigateAsync(NavigationData.CarPoolMainTabbedPage);
                     }
-                    else
-                    {
-                        _isNavigated = false;
-                    }
                 }
                 else if (val == 4)
                 {
@@ -485,10 +481,7 @@ namespace jalvoVan.ViewModels
                 {
                     await NavigationService.NavigateAsync(NavigationData.VersionFeatureListPage);
                 }
-                else
-                {
-                    _isNavigated = false;
-                }
+                _isNavigated = false;
             }
 
         }
@@ -568,10 +561,6 @@ namespace jalvoVan.ViewModels
                 {
                     await NavigationService.NavigateAsync(NavigationData.FindLockersPage);
                 }
-                else
-                {
-                    _isNavigated = false;
-                }
             }
             else if (type == typeof(CardLayout))
             {
@@ -583,11 +572,8 @@ namespace jalvoVan.ViewModels
                     AppData.IsHomeSpecialDetail = false;
                     await NavigationService.NavigateAsync(NavigationData.SpecialOfferViewAllPage);
                 }
-                else
-                {
-                    _isNavigated = false;
-                }
             }
+            _isNavigated = false;
         }
 
         public async Task HomeScreenServices()
@@ -1479,12 +1465,10 @@ namespace jalvoVan.ViewModels
                             var foodOrderPopup = new FoodOrderPopup(NavigationService, _foodAndDiningServices);
 
                             await PopupNavigation.Instance.PushAsync(foodOrderPopup, true);
-                            _isNavigated = false;
                         }
                         else
                         {
                             await _dialogService.DisplayAlertAsync(AppResources.FoodAndDining, AppResources.CannotOrderFood, AppResources.OkayText);
-                            _isNavigated = false;
                         }
                     }
                     else if (val == 20)
@@ -1495,10 +1479,7 @@ namespace jalvoVan.ViewModels
                     {
                         await NavigationService.NavigateAsync(NavigationData.MapsAndFacilityHomePage);
                     }
-                    else
-                    {
-                        _isNavigated = false;
-                    }
+                    _isNavigated = false;
                 }
             }
         }
