@@ -48,5 +48,19 @@ namespace jalvoVan.Tests
             Assert.DoesNotContain("User canceled action", left);
             Assert.False(app.Store.Devices.ContainsKey("10000003"));
         }
+
+        [Fact]
+        public async Task TryAgainOnASecondFailedRegistrationRegistersAgain()
+        {
+            await using var app = await AppRun.StartAsync();
+            var dana = app.Store.FindUser("dana.levi@intel.com");
+            // registerUser finds no wwid for the account until it is given back
+            lock (app.Store.Gate) dana.Wwid = "";
+            using var phone = app.StartPhone();
+            phone.Type(OpenSignIn.Concat(new[] { "type account dana.levi@intel.com", "tap Sign in", "wait", "tap Try again", "wait" }).ToArray());
+            lock (app.Store.Gate) dana.Wwid = "10000003";
+            phone.Type("tap Try again", "wait", "answer Allow", "wait");
+            Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(phone.Quit()));
+        }
     }
 }

@@ -206,8 +206,8 @@ namespace jalvoVan.ViewModels
             MessagingCenter.Unsubscribe<LogoutPopUp>(this, "LoginErrorTryAgain");
             MessagingCenter.Subscribe<LogoutPopUp>(this, "LoginErrorTryAgain", async (sender) =>
             {
-                await GetWWID();
                 MessagingCenter.Unsubscribe<LogoutPopUp>(this, "LoginErrorTryAgain");
+                await GetWWID();
             });
             LogoutPopUp logoutPopUp = new LogoutPopUp("loginerror","");
             await PopupNavigation.Instance.PushAsync(logoutPopUp);
