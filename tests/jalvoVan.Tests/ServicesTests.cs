@@ -78,7 +78,7 @@ namespace jalvoVan.Tests
         public async Task ABookingIsStoredAndMyAppointmentsCancelItAcceptANewTimeAndRejectAnother()
         {
             await using var app = await AppRun.StartAsync();
-            // Five free barber slots on one day: the first is booked on the screen, the second holds an appointment the barber moved to the third, the fourth one he moved to the fifth.
+            // Five free barber slots on one day: the first is booked on the screen, the second holds an appointment the barber moved to the third, the fourth one he moved to the fifth (both ids past a 16-bit number).
             DateTime day;
             List<(int Number, DateTime Start, DateTime End, SvcSession Session)> slots;
             SvcAppointment moved, movedAgain, past;
@@ -86,8 +86,8 @@ namespace jalvoVan.Tests
             {
                 day = Enumerable.Range(1, 6).Select(d => DateTime.Today.AddDays(d)).First(d => app.Store.SlotsOf("11_1", d).Count(s => app.Store.Bookings("11_1", s.Start) == 0) >= 5);
                 slots = app.Store.SlotsOf("11_1", day).Where(s => app.Store.Bookings("11_1", s.Start) == 0).ToList();
-                moved = new SvcAppointment { AppointmentId = 9002, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1001, Status = "A", SlotNumber = slots[1].Number, Start = slots[1].Start, End = slots[1].End, Rescheduled = true, RescheduledStart = slots[2].Start };
-                movedAgain = new SvcAppointment { AppointmentId = 9005, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1003, Status = "A", SlotNumber = slots[3].Number, Start = slots[3].Start, End = slots[3].End, Rescheduled = true, RescheduledStart = slots[4].Start };
+                moved = new SvcAppointment { AppointmentId = 40002, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1001, Status = "A", SlotNumber = slots[1].Number, Start = slots[1].Start, End = slots[1].End, Rescheduled = true, RescheduledStart = slots[2].Start };
+                movedAgain = new SvcAppointment { AppointmentId = 40005, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1003, Status = "A", SlotNumber = slots[3].Number, Start = slots[3].Start, End = slots[3].End, Rescheduled = true, RescheduledStart = slots[4].Start };
                 past = new SvcAppointment { AppointmentId = 9003, Wwid = "10000001", VendorServiceId = "11_1", OfferId = 1003, Status = "A", SlotNumber = 2, Start = DateTime.Today.AddDays(-2).AddHours(9), End = DateTime.Today.AddDays(-2).AddHours(10) };
                 app.Store.SvcAppointments.AddRange(new[] { moved, movedAgain, past });
             }

@@ -365,7 +365,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
                    
                     var rescheduleModel = new RescheduleAppointmentModel()
                     {
-                        ID = Convert.ToInt16(obj.AppointmentId),
+                        ID = obj.AppointmentId,
                         NewAppointmentDateTime = obj.AppointmentDate,
                         OldSlotNumber = Convert.ToInt16(obj.SlotNumber),
                         VendorId = obj.VendorId,
@@ -414,7 +414,7 @@ namespace jalvoVan.Services.ViewModels.AppointmentTabs
 
                     var rejectModel = new RejectUserAppointment()
                     {
-                        ID = Convert.ToInt16(obj.AppointmentId),
+                        ID = obj.AppointmentId,
                         AppointmentStatus = "R",
                         AppoinmentComment = string.Empty,
                         AppoinmentTime = obj.AppointmentDate,
