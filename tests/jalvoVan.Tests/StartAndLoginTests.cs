@@ -24,10 +24,13 @@ namespace jalvoVan.Tests
             // and the next login goes straight Home, the server keeping the building and the terms, and the app its notification answer.
             Assert.Contains("*** Notifications header ***", output);
             Assert.Contains("=== NewLoginPage", AppRun.LastScreen(app.Run("wait")));
-            var again = app.Run(LogInTestUser);
+            // Its token expires while it is Home: the next requests get a new one and are sent again.
+            app.Store.TokenLifetime = TimeSpan.FromSeconds(5);
+            var again = app.Run(LogInTestUser.Concat(new[] { "wait 6", "menu", "tap Services", "wait" }).ToArray());
             Assert.DoesNotContain("CountryListPage", again);
             Assert.DoesNotContain("*** Notifications header ***", again);
-            Assert.Contains("=== HomePage: IR4 Home ===", AppRun.LastScreen(again));
+            Assert.Contains("=== HomePage: IR4 Home ===", ScreenAfter(again, "wait 6"));
+            Assert.Contains("Barber shop", ScreenAfter(again, "tap Services"));
         }
 
         [Fact]

@@ -116,6 +116,7 @@ namespace jalvoVan.Core.Base.Services
                             Preferences.Set("AccessAuthToken", AccessTokenModel.Access_token);
                             CoreAppData.AccessToken = AccessTokenModel.Access_token;
                             GlobalSettings.Instance.AuthAccessToken = AccessTokenModel.Access_token;
+                            return false;
                         }
                     }
                     else if (Preferences.ContainsKey("AccessAuthToken"))
