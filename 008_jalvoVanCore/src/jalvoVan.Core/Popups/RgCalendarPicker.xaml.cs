@@ -62,13 +62,13 @@ namespace jalvoVan.Core.Popups
 
         private async void cancelBtn_Clicked(object sender, EventArgs e)
         {
-            _taskComplete?.SetResult(new RgCalendarModel { IsOK = false });
+            _taskComplete?.TrySetResult(new RgCalendarModel { IsOK = false });
             await CoreAppData.GetInstance.RemovePopupPageMethod(true);
         }
 
         private async void okBtn_Clicked(object sender, EventArgs e)
         {
-            _taskComplete?.SetResult(new RgCalendarModel { 
+            _taskComplete?.TrySetResult(new RgCalendarModel { 
                 SelectedDate = new DateTime(
                     rgCalendar.SelectedDate.Year,
                     rgCalendar.SelectedDate.Month,
@@ -76,6 +76,13 @@ namespace jalvoVan.Core.Popups
                     ),
                 IsOK = true });
             await CoreAppData.GetInstance.RemovePopupPageMethod(true);
+        }
+
+        // A tap on the background or the hardware back closes the popup too: the caller then gets no date.
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            _taskComplete?.TrySetResult(new RgCalendarModel { IsOK = false });
         }
 
         public async Task<RgCalendarModel> Show()
