@@ -18,7 +18,6 @@ namespace jalvoVan.Core
 
         public string PubnubPublishKey { get; set; } = "YOUR_PUBNUB_PUBLISH_KEY";
         public string PubnubSubscribeKey { get; set; } = "YOUR_PUBNUB_SUBSCRIBE_KEY";
-        public string PubnubSecretKey { get; set; } = "YOUR_PUBNUB_SECRET_KEY";
         public string PubnubOriginURL { get; set; } = "ps.pndsn.com";
 
         public string OpenWeatherForecastAPI { get; set; } = "http://api.openweathermap.org/data/2.5/forecast/daily?q=Petah Tikva,IL&mode=json&units=metric&cnt=7&appid=YOUR_OPENWEATHERMAP_APP_ID";

@@ -14,7 +14,6 @@ namespace PubnubApi
     {
         public string SubscribeKey { get; set; } = "";
         public string PublishKey { get; set; } = "";
-        public string SecretKey { get; set; } = "";
         public PNLogVerbosity LogVerbosity { get; set; }
         public string Uuid { get; set; } = "";
         public string Origin { get; set; } = "ps.pndsn.com";

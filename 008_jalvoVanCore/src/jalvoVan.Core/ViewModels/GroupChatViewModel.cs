@@ -325,7 +325,6 @@ namespace jalvoVan.Core.ViewModels
             PNConfiguration pNConfiguration = new PNConfiguration();
             pNConfiguration.SubscribeKey = GlobalSettings.Instance.PubnubSubscribeKey;
             pNConfiguration.PublishKey = GlobalSettings.Instance.PubnubPublishKey;
-            pNConfiguration.SecretKey = GlobalSettings.Instance.PubnubSecretKey;
             pNConfiguration.LogVerbosity = PNLogVerbosity.BODY;
             pNConfiguration.Uuid = UserId;
             pNConfiguration.Origin = GlobalSettings.Instance.PubnubOriginURL;
