@@ -792,15 +792,15 @@ namespace jalvoVan.ParkAndRide.ViewModels.Carpool
                             var val = mmap / 2;
                             if (mmap > 2)
                                 RideOffersListHeight = RideOffersListHeight - (val * 65);
-                            Task.Run(() => GetCarpoolRideOffers());
+                            await Task.Run(() => GetCarpoolRideOffers());
                             if (ParkAndRideAppData.GetInstance.TabName == AppResources.HomeTitle)
                             {
-                                Task.Run(() => GetCarpoolActiveRides());
+                                await Task.Run(() => GetCarpoolActiveRides());
                             }
                         }
                         else
                         {
-                            Task.Run(() => GetCarpoolRideOffers());
+                            await Task.Run(() => GetCarpoolRideOffers());
                         }
                         if (OpenRides.Count == 0)
                         {
